@@ -1,0 +1,22 @@
+using System.Net;
+using System.Net.Http;
+using System.Web.Http.Filters;
+using FENNOLIN.Entity.Api;
+
+namespace WelsaRix.Report.Api.Attributes
+{
+    public class ErrorHandlerAttribute : ExceptionFilterAttribute
+    {
+        public override void OnException(HttpActionExecutedContext context)
+        {
+            var response = new ResponseModel<object>()
+            {
+                Status = Status.Fail.ToString(),
+                Data = null,
+                Message = context.Exception.ToString()
+            };
+
+            context.Response = context.Request.CreateResponse(HttpStatusCode.InternalServerError, response);
+        }
+    }
+}

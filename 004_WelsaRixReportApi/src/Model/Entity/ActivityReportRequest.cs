@@ -1,0 +1,11 @@
+namespace WelsaRix.Report.Api.Model.Entity
+{
+    public class ActivityReportRequest : ReqestBaseModel
+    {
+        public long Id { get; set; }
+        public string UsrID { get; set; }
+        public string DmnID { get; set; }
+        public string WcDmnID { get; set; }
+        public string For { get; set; } = "";
+    }
+}

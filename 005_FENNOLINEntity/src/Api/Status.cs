@@ -1,0 +1,11 @@
+namespace FENNOLIN.Entity.Api
+{
+    /// <summary>
+    /// Success is 0, so an unset value reads as Success.
+    /// </summary>
+    public enum Status
+    {
+        Success = 0,
+        Error = 1
+    }
+}

@@ -1,0 +1,42 @@
+using System.Runtime.Serialization;
+
+namespace FENNOLIN.Entity.Sdk
+{
+    /// <summary>
+    /// Each member is sent as its number in text form; 8 and 11 are unused, and the numbers match
+    /// the Types address enum.
+    /// </summary>
+    [DataContract]
+    public enum AddressType
+    {
+        [EnumMember(Value = "1")]
+        Email = 1,
+
+        [EnumMember(Value = "2")]
+        Fax = 2,
+
+        [EnumMember(Value = "3")]
+        Http = 3,
+
+        [EnumMember(Value = "4")]
+        Ftp = 4,
+
+        [EnumMember(Value = "5")]
+        File = 5,
+
+        [EnumMember(Value = "6")]
+        Printer = 6,
+
+        [EnumMember(Value = "7")]
+        Mobile = 7,
+
+        [EnumMember(Value = "9")]
+        RawFax = 9,
+
+        [EnumMember(Value = "10")]
+        Phone = 10,
+
+        [EnumMember(Value = "12")]
+        CSID = 12
+    }
+}

@@ -1,0 +1,34 @@
+namespace GARTEVIO.ServiceAgent.Model
+{
+    using Newtonsoft.Json;
+
+    /// <summary>
+    /// Interpret new token from refresh token helper.
+    /// </summary>
+    public class AuthRefreshTokenModel : AuthBaseModel
+    {
+        /// <summary>
+        /// Gets or sets the Client Id.
+        /// </summary>
+        [JsonProperty("client_id")]
+        public string ClientId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the Client Secret.
+        /// </summary>
+        [JsonProperty("client_secret")]
+        public string ClientSecret { get; set; }
+
+        /// <summary>
+        /// Gets or sets the Refresh Token.
+        /// </summary>
+        [JsonProperty("refresh_token")]
+        public string RefreshToken { get; set; }
+
+        /// <summary>
+        /// Gets the auth grant_type.
+        /// </summary>
+        [JsonProperty("grant_type")]
+        public override string GrantType { get { return "refresh_token"; } }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Threading.Tasks;
+using ObdaTra.Attributes;
+using FENNOLIN.Permissions.Filters;
+using FENNOLIN.SL.Admin.DomainSettings.Permissions;
+using MediatR;
+using System.Web.Mvc;
+
+namespace ObdaTra.Areas.Admin.Api.Domain
+{
+    /// <summary>
+    /// IsOwner replaces an AccessId check for every action in this controller.
+    /// </summary>
+    [RouteArea("Admin")]
+    [RoutePrefix("Permissions")]
+    [Route("{action}")]
+    [PermissionAuthorize(Roles = "SYSTEM ADMIN, DOMAIN ADMIN", IsOwner = true)]
+    public class PermissionsController : Controller
+    {
+        private readonly IMediator _mediator;
+        public PermissionsController(IMediator mediator)
+        {
+            _mediator = mediator;
+        }
+
+        /// <summary>
+        /// As with other reads, GET with DenyGet means the JSON response is refused for GET
+        /// requests.
+        /// </summary>
+        [HttpGet, AllowGetValidateAntiforgeryToken]
+        public async Task<JsonResult> ReadProfiles(ProfileRequest request)
+        {
+            var result = await _mediator.Send(request);
+            return Json(result, JsonRequestBehavior.DenyGet);
+        }
+        [HttpGet, AllowGetValidateAntiforgeryToken]
+        public async Task<JsonResult> ReadProfileItems(AccessUrlRequest request)
+        {
+            var result = await _mediator.Send(request);
+            return Json(result, JsonRequestBehavior.DenyGet);
+        }
+
+        /// <summary>
+        /// Save and delete actions have no domain filter; scoping is left to the handler.
+        /// </summary>
+        [HttpPost]
+        public async Task SaveEntry(SaveEntryRequest request)
+        {
+            await _mediator.Send(request);
+        }
+
+        [HttpPost]
+        public async Task DeleteEntry(DeleteEntryRequest request)
+        {
+            await _mediator.Send(request);
+        }
+
+        [HttpGet, AllowGetValidateAntiforgeryToken]
+        public async Task<JsonResult> ReadProfileUsers(ProfileUserRequest request)
+        {
+            var result = await _mediator.Send(request);
+            return Json(result, JsonRequestBehavior.DenyGet);           
+        }
+    }
+}

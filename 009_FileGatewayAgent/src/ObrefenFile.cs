@@ -1,0 +1,9 @@
+namespace FileGatewayAgent
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class ObrefenFile
+    {
+    }
+}

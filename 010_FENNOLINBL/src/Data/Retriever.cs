@@ -1,0 +1,91 @@
+#region Using Directives
+using FENNOLIN.DL.DC;
+using FENNOLIN.DL.Lib.SP;
+#endregion
+
+namespace FENNOLIN.BL.Data
+{
+    /// <summary>
+    /// Selects which lookup list a retrieval returns. Code may depend on the member order, so add
+    /// new members at the end.
+    /// </summary>
+    public enum RetrieveTypes
+    {
+        DestinationTypes,
+        IBRouteTypes,
+        OBRouteTypes,
+        RouteServerType,
+        Visibility,
+        UserRoles,
+        UserAddrTypes,
+        OBAddrTypes,
+        RecvFwdAddrTypes,
+        ContactAddrTypes,
+        UserAddrBooks,
+        IntDomainAddrBooks,
+        ContactGroups,
+        UserPFolders,
+        DocumentTypes,
+        DocumentFolders,
+        DomainCoverPages,
+        UserCoverPages,
+        UserServerDocuments,
+        NetworkPrinters,
+        Priority,
+        MsgPriority,
+        TrackDictionaries,
+        FaxAgents,
+        PortGroups,
+        Ports,
+        UnassignedPorts,
+        AssignedPorts,
+        UnlicensedPorts,
+        Countries,
+        TokenGroups,
+        TokensByGroupID,
+        Templates,
+        ExtConnectionTypes,
+        SyncIntervals,
+        SyncProviderTypes,
+        ActionGroups,
+        ActionTitles,
+        ActionTitlesByGrp,
+        LicensedPorts,
+        DomainDocFolders,
+    }
+
+    /// <summary>
+    /// Names the kinds of XML document that can be requested.
+    /// </summary>
+    public enum XmlTypes
+    {
+        DomainList,
+        MessageFolders,
+        AddressBook,
+        DocumentFolders,
+        Message
+    }
+
+    /// <summary>
+    /// Names the grid data sets that can be requested. Members are matched by name or value
+    /// elsewhere, so do not reorder or rename them.
+    /// </summary>
+    public enum GetGridType
+    {
+        Action,
+        AddrBook,
+        AddrBookShared,
+        Approval,
+        DocList,
+        DocSharedList,
+        ErrLog,
+        MsgContact,
+        SearchDomainMsg,
+        SearchUserMsg,
+        SearchUserProfile,
+        UserMsgList,
+        MessageHistory,
+        Custom_Reply,
+        UserSearchMsgList
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Specialized;
+using System.Data;
+
+using FENNOLIN.DL.DC;
+using FENNOLIN.DL.IF;
+
+namespace FENNOLIN.EA.ES
+{
+    public class Odbc : ExtSource
+    {
+        #region Properties
+
+        public string ErrorInfo
+        {
+            get { return _ErrorInfo; }
+        }
+
+        #endregion Properties
+
+        #region Local Vars
+        private readonly string _ConnectionString = string.Empty;
+        private readonly NameValueCollection _Filters = new NameValueCollection();
+        private string _ErrorInfo = string.Empty;
+        #endregion Local Vars
+        
+        public Odbc(string connectionString, string query, NameValueCollection filters)
+        {
+            _ConnectionString = connectionString;
+            _Query = query;
+            _Filters = filters;
+        }
+
+        /// <summary>
+        /// Each filter key found in the query text is replaced by a positional "?". Parameters are
+        /// added in the same order as the filters, which ODBC binds by position.
+        /// </summary>
+        public override DataTable ReadDataSource(DataTable dtStructure)
+        {
+            // The result starts as an empty copy of the schema of dtStructure.
+            DataTable rptDataSource = dtStructure.Clone();
+
+            try
+            {
+                var parameters = new DataParameterCollection();
+                if (_Filters.Count > 0)
+                {
+                    for (int i = 0; i < _Filters.Count; i++)
+                    {
+                        string parameterName = string.Format("@p{0}", ((i+1)));
+                        parameters.Add(new InputDataParameter(parameterName, _Filters.Get(i), System.Data.DbType.String, 255));
+                        // _Query itself is rewritten, so a second call finds no keys left to
+                        // replace.
+                        _Query = _Query.Replace(_Filters.GetKey(i).Trim(), "?");
+                    }
+                }
+                rptDataSource = DbUtil.ReadData(DataProvider.Odbc, _ConnectionString, _Query, parameters, dtStructure);
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            return rptDataSource;
+
+        }
+
+        public override bool TestConnection()
+        {
+            bool result = true;
+            try
+            {
+                FENNOLIN.DL.DC.DbUtil.TestConnection(DataProvider.Odbc, _ConnectionString);
+            }
+            catch (Exception e)
+            {
+                _ErrorInfo = e.Message;
+                result = false;
+            }
+
+            return result;
+        }
+    }
+}

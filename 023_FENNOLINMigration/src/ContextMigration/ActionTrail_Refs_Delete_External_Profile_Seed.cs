@@ -1,0 +1,61 @@
+namespace FENNOLIN.Migration.ContextMigration
+{
+    using FENNOLIN.Migration.Helper;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Collections.Generic;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class ActionTrail_Refs_Delete_External_Profile_Seed : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        public IEnumerable<string> Scripts
+        {
+            get
+            {
+                IEnumerable<string> result;
+                result = new List<string> 
+                { 
+                    SqlHelper.ActionTrail_Refs_Delete_External_Profile_Success_Seed(),
+                    SqlHelper.ActionTrail_Refs_Delete_External_Profile_Failed_Seed()
+                };
+
+                return result;
+            }
+        }
+
+        public override void Up()
+        {
+            foreach (string _sql_script in this.Scripts)
+            {
+                Sql(_sql_script);
+            }
+        }
+        
+        public override void Down()
+        {
+        }
+
+        #region "IMigrationMetadata"
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202202080140202_ActionTrail_Refs_Delete_External_Profile_Seed"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        #endregion
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(ActionTrail_Refs_Delete_External_Profile_Seed));
+    }
+}

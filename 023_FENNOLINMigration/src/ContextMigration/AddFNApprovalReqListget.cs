@@ -1,0 +1,63 @@
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+using FENNOLIN.Entity.Code;
+using FENNOLIN.Migration.Helper;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class AddFNApprovalReqListget : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        #region Constructor...
+
+	#endregion
+        #region DocStrings...
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddFNApprovalReqListget));
+
+        #endregion
+
+
+        #region IMigrationMetadata Code...
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Id => "201801030401014_AddFNApprovalReqListget";
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Source => null;
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Target => Resources.GetString("Target");
+
+        #endregion
+
+
+        #region IMigrationUpdate Code...
+
+
+        /// <inheritdoc />
+        public IEnumerable<string> Scripts => SqlHelper_FN.ApprovalReqListget_Create();
+
+
+        #endregion
+
+
+        public override void Up()
+        {
+            foreach (var script in SqlHelper_FN.ApprovalReqListget_Create())
+            {
+                Sql(script);
+            }
+        }
+
+        public override void Down()
+        {
+            
+        }
+        
+    }
+}

@@ -1,0 +1,63 @@
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+using FENNOLIN.Entity.Code;
+using FENNOLIN.Migration.Helper;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class AddSPDuplicateFaxAddr : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        #region Constructor...
+
+	#endregion
+        #region DocStrings...
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddSPDuplicateFaxAddr));
+
+        #endregion
+
+
+        #region IMigrationMetadata Code...
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Id => "201801111113224_AddSPDuplicateFaxAddr";
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Source => null;
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Target => Resources.GetString("Target");
+
+        #endregion
+
+
+        #region IMigrationUpdate Code...
+
+
+        /// <inheritdoc />
+        public IEnumerable<string> Scripts => SqlHelper_SP.DuplicateFaxAddr_Alter();
+
+
+        #endregion
+
+
+        public override void Up()
+        {
+            foreach (var script in SqlHelper_SP.DuplicateFaxAddr_Alter())
+            {
+                Sql(script);
+            }
+        }
+
+        public override void Down()
+        {
+            
+        }
+        
+    }
+}

@@ -1,0 +1,52 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+using FENNOLIN.Entity.Code;
+using FENNOLIN.Migration.Helper;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class AddTablePurgeLogs : DbMigration, IMigrationMetadata
+    {
+        #region Constructor...
+
+	#endregion
+        #region DocStrings...
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AddTablePurgeLogs));
+
+        #endregion
+
+
+        #region IMigrationMetadata Code...
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Id => "201801150315388_AddTablePurgeLogs";
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Source => null;
+
+        /// <inheritdoc />
+        string IMigrationMetadata.Target => Resources.GetString("Target");
+
+        #endregion
+
+
+        public override void Up()
+        {
+            
+            foreach (var script in SqlHelper.PurgeLogs_Create())
+            {
+                Sql(script);
+            }
+        }
+
+        public override void Down()
+        {
+            
+        }
+        
+    }
+}

@@ -1,0 +1,58 @@
+namespace FENNOLIN.Migration.ContextMigration
+{
+    using FENNOLIN.Migration.Helper;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Collections.Generic;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class Add_ActionTrail_Ref_For_ResetMsgToRenderQueue : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        public IEnumerable<string> Scripts
+        {
+            get
+            {
+                IEnumerable<string> result;
+
+                result = SqlHelper.ActionTrail_Refs_Create_ResetToRenderQueue_Seed();
+
+                return result;
+            }
+        }
+
+        public override void Up()
+        {
+            foreach (string _sql_script in this.Scripts)
+            {
+                Sql(_sql_script);
+            }
+        }
+        
+        public override void Down()
+        {
+        }
+
+        #region "IMigrationMetadata"
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202209201428460_Add_ActionTrail_Ref_For_ResetMsgToRenderQueue"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        #endregion
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(Add_ActionTrail_Ref_For_ResetMsgToRenderQueue));
+    }
+}

@@ -1,0 +1,56 @@
+namespace FENNOLIN.Migration.ContextMigration
+{
+    using FENNOLIN.Migration.Helper;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Collections.Generic;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class Alter_Msg_Action_Exe_IncludeRawFax : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        public IEnumerable<string> Scripts
+        {
+            get
+            {
+                IEnumerable<string> result;
+                result = SqlHelper_SP.Alter_Msg_Action_Exe_IncludeRawFax();
+                return result;
+            }
+        }
+
+        public override void Up()
+        {
+            foreach (string _sql_script in this.Scripts)
+            {
+                Sql(_sql_script);
+            }
+        }
+
+        public override void Down()
+        {
+        }
+
+        #region "IMigrationMetadata"
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202204210417326_Alter_Msg_Action_Exe_IncludeRawFax"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        #endregion
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(Alter_Msg_Action_Exe_IncludeRawFax));
+    }
+}

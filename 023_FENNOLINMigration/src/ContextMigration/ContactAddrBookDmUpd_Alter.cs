@@ -1,0 +1,46 @@
+using FENNOLIN.Migration.Helper;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class ContactAddrBookDmUpd_Alter : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(ContactAddrBookDmUpd_Alter));
+
+        public IEnumerable<string> Scripts
+        {
+            get { return SqlHelper_SP.ContactAddrBookDmUpd_Alter(); }
+        }
+
+        string IMigrationMetadata.Id
+        {
+            get { return "201808170327092_ContactAddrBookDmUpd_Alter"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        public override void Up()
+        {
+            foreach (string script in SqlHelper_SP.ContactAddrBookDmUpd_Alter())
+                Sql(script);
+        }
+        
+        public override void Down()
+        {
+
+        }
+    }
+}

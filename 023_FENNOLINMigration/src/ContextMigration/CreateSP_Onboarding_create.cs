@@ -1,0 +1,52 @@
+namespace FENNOLIN.Migration.ContextMigration
+{
+    using System.CodeDom.Compiler;
+    using System.Collections.Generic;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    using FENNOLIN.Migration.Helper;
+
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class CreateSP_Onboarding_create : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(CreateSP_Onboarding_create));
+
+        #region IMigrationUpdate
+
+        public IEnumerable<string> Scripts => SqlHelper_SP.Onboarding_Create();
+
+        public override void Up()
+        {
+            foreach (string sql in SqlHelper_SP.Onboarding_Create())
+            {
+                Sql(sql);
+            }
+        }
+
+        public override void Down()
+        {
+        }
+
+        #endregion
+
+        #region IMigrationMetadata
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202106090249067_CreateSP_Onboarding_create"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        #endregion
+    }
+}

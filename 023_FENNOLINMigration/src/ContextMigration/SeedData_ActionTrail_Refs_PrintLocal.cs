@@ -1,0 +1,28 @@
+using System.Data.Entity.Migrations;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    public partial class SeedData_ActionTrail_Refs_PrintLocal : DbMigration
+    {
+        public System.Collections.Generic.IEnumerable<string> Scripts
+        {
+            // Scripts are found by class name, so renaming this class changes what runs.
+            get { return MigrationUpdateExtension.GetSqlScripts(GetType().Name); }
+        }
+
+        public override void Up()
+        {
+            foreach (var script in Scripts)
+            {
+                Sql(script);
+            }
+        }
+
+        /// <summary>
+        /// Left empty, so a rollback keeps the scripts' changes.
+        /// </summary>
+        public override void Down()
+        {
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using FENNOLIN.Migration.Helper;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class SeedEmailSendUsersConfig : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(SeedEmailSendUsersConfig));
+
+        public IEnumerable<string> Scripts
+        {
+            get { return SqlHelper_PD.SeedEmailSendUsersConfig(); }
+        }
+
+        string IMigrationMetadata.Id
+        {
+            get { return "201810080820363_SeedEmailSendUsersConfig"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        public override void Up()
+        {
+            foreach (string script in SqlHelper_PD.SeedEmailSendUsersConfig())
+                Sql(script);                
+        }
+        
+        public override void Down()
+        {
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using FENNOLIN.Migration.Helper;
+using System.CodeDom.Compiler;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class SeedTemplateNotifyRpUsersConfig : DbMigration, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(SeedTemplateNotifyRpUsersConfig));
+
+        string IMigrationMetadata.Id
+        {
+            get { return "201808010614466_SeedTemplateNotifyRpUsersConfig"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        public override void Up()
+        {
+            Sql(SqlHelper.Users_Cfg_Seed_Template_Notify_Rp_Records());
+        }
+        
+        public override void Down()
+        {
+
+        }
+    }
+}

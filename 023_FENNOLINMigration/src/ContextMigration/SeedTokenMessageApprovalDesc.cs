@@ -1,0 +1,44 @@
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+using FENNOLIN.Migration.Helper;
+
+namespace FENNOLIN.Migration.ContextMigration
+{
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class SeedTokenMessageApprovalDesc : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        public IEnumerable<string> Scripts => SqlHelper.Tokens_Seed_Update_Message_Approval_Desc();
+
+        public override void Up()
+        {
+            foreach (var item in Scripts)
+                Sql(item);
+        }
+        
+        public override void Down()
+        {
+        }
+
+        #region "Metadata"
+        private readonly ResourceManager Resources = new ResourceManager(typeof(SeedTokenMessageApprovalDesc));
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202107300815408_SeedTokenMessageApprovalDesc"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,50 @@
+namespace FENNOLIN.Migration.ContextMigration
+{
+    using System.CodeDom.Compiler;
+    using System.Collections.Generic;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Linq;
+    using System.Resources;
+    using FENNOLIN.Migration.Helper;
+
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class UserMsg_MsgList_get_Alter : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(UserMsg_MsgList_get_Alter));
+        
+        #region IMigrationUpdate
+
+        public IEnumerable<string> Scripts => SqlHelper_FN.UserMsg_MsgList_get_Alter01();
+
+        public override void Up()
+        {
+            Sql(Scripts.FirstOrDefault());
+        }
+
+        public override void Down()
+        {
+        }
+
+        #endregion
+        
+        #region IMigrationMetadata
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202101241238208_UserMsg_MsgList_get_Alter"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,56 @@
+namespace FENNOLIN.Migration.ContextMigration
+{
+    using FENNOLIN.Migration.Helper;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Collections.Generic;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.0-30225")]
+    public sealed class updated_UsersProfAndSet_for_Domain_Owner_Config : DbMigration, IMigrationUpdate, IMigrationMetadata
+    {
+        public IEnumerable<string> Scripts
+        {
+            get
+            {
+                IEnumerable<string> result;
+                result = SqlHelper_VW.UsersProfAndSett_Alter_User_Domain_Owner();
+                return result;
+            }
+        }
+
+        public override void Up()
+        {
+            foreach (string _sql_script in this.Scripts)
+            {
+                Sql(_sql_script);
+            }
+        }
+        
+        public override void Down()
+        {
+        }
+
+        #region "IMigrationMetadata"
+
+        string IMigrationMetadata.Id
+        {
+            get { return "202112021500498_updated_UsersProfAndSet_for_Domain_Owner_Config"; }
+        }
+
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+
+        #endregion
+
+        private readonly ResourceManager Resources = new ResourceManager(typeof(updated_UsersProfAndSet_for_Domain_Owner_Config));
+    }
+}

@@ -1,0 +1,6 @@
+namespace FENNOLIN.SL.API.Configs
+{
+    public sealed class FacebookOAuth : OAuthConfigBase
+    {
+    }
+}

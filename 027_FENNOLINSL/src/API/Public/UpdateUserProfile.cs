@@ -1,0 +1,154 @@
+using FENNOLIN.Entity.Api;
+using FENNOLIN.Entity.Sdk;
+using FENNOLIN.BL.UT.Web;
+using log4net;
+using MediatR;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web.Http;
+
+namespace FENNOLIN.SL.API.Public
+{
+    /// <summary>
+    /// Applies a profile and settings update to the signed-in user only; the target is always
+    /// _manager.AuthenticatedUID, never an ID taken from the request.
+    /// </summary>
+    public sealed class UpdateUserProfile : IRequestHandler<UpdateUserProfileRequestModel, ResponseModel<string>>
+    {
+        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _collaborator;
+        private static readonly ILog _log = LogManager.GetLogger(typeof(UpdateUserProfile));
+
+        public UpdateUserProfile(FENNOLIN.BP.IF.Dir.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator collaborator)
+        {
+            this._manager = manager;
+            this._collaborator = collaborator;
+        }
+
+        public async Task<ResponseModel<string>> Handle(UpdateUserProfileRequestModel request, CancellationToken cancellationToken)
+        {
+            ResponseModel<string> resp = new ResponseModel<string>();
+            try
+            {
+                // Null or empty CompanyName and Desc are sent as empty strings, so the update call
+                // never receives null for these two fields.
+                if (string.IsNullOrEmpty(request.CompanyName))
+                {
+                    request.CompanyName = "";
+                }
+                if (string.IsNullOrEmpty(request.Desc))
+                {
+                    request.Desc = "";
+                }
+
+                _log.DebugFormat("AuthenticatedUID: {0}", _manager.AuthenticatedUID);
+                List<UserConfig> depositConfig = new List<UserConfig>();
+                // Blank or whitespace CSID and caller ID are left out entirely rather than sent as
+                // empty values, so those existing settings are not overwritten with nothing.
+                if (!string.IsNullOrWhiteSpace(request.LocalCSID))
+                {
+                    depositConfig.Add(new UserConfig() { ConfigName = "FAX.SEND.LOCAL.CSID", ConfigValue = request.LocalCSID });
+                }
+                if (!string.IsNullOrWhiteSpace(request.CallerID))
+                {
+                    depositConfig.Add(new UserConfig() { ConfigName = "FAX.SEND.LOCAL.CALLER.ID", ConfigValue = request.CallerID });
+                }
+                // The update call takes an array; with neither value given this is a zero-length
+                // array, not null.
+                UserConfig[] depositConfigArr = new UserConfig[depositConfig.Count];
+                depositConfig.CopyTo(depositConfigArr);
+
+                // The preferred type is normalised here and mapped to a number at the update call
+                // below.
+                AddressType adt = Helper.ValidateAddressType(request.PreferAddressType);
+
+                List<AddressDetail> addresses = new List<AddressDetail>();
+                // A null address list is treated the same as an empty one.
+                if (request.Addresses != null)
+                {
+                    foreach (UserAddressResponseModel address in request.Addresses)
+                    {
+                        addresses.Add(new AddressDetail()
+                        {
+                            Address = address.Address,
+                            AddressID = address.AddressID,
+                            AddrType = Helper.ValidateAddressType(address.AddressType),
+                            IsPrimary = address.IsPrimary,
+                            NotifyOnReceive = address.NOR,
+                            NotifyOnSend = address.NOS
+                        });
+                    }
+                }
+                // Preferred address type maps to a code: smtp gives 2, Fax gives 1, any other type
+                // gives 9. No addresses are sent as null instead of an empty array.
+                _manager.UpdateUser(_manager.AuthenticatedUID,
+                    request.IsExternalAuth,
+                    request.IsActive,
+                    request.DisplayName,
+                    request.FirstName ?? "",
+                    "",
+                    request.LastName ?? "",
+                    request.CompanyName,
+                    adt == AddressType.smtp ? 2 : (adt == AddressType.Fax ? 1 : 9),
+                    request.Email,
+                    request.Desc,
+                    (addresses != null && addresses.Any()) ? addresses.ToArray() : null,
+                    depositConfigArr,
+                    0,
+                    _collaborator);
+                resp.Status = "success";
+                resp.Data = "OK";
+                resp.Message = "User profile update successful.";
+            }
+            catch (FENNOLIN.Exception.GARTEVIOException dEx)
+            {
+                _log.ErrorFormat("Error: {0}", dEx);
+                FENNOLIN.Log.LoggerManager.LogError(dEx);
+                resp.Status = "error";
+                // Known directory error codes become fixed message keys so clients can match on
+                // them; any other code passes its Description through.
+                switch (dEx.ErrorCode)
+                {
+                    case FENNOLIN.Exception.ErrorCode.UserOutOfRange:
+                    case FENNOLIN.Exception.ErrorCode.UserNotExist:
+                        resp.Message = "INVALID_USER";
+                        break;
+                    case FENNOLIN.Exception.ErrorCode.NonAdminRoleDefinition:
+                        resp.Message = "NON_ADMIN_ROLE";
+                        break;
+                    case FENNOLIN.Exception.ErrorCode.DomainNotExist:
+                        resp.Message = "INVALID_DOMAIN";
+                        break;
+                    case FENNOLIN.Exception.ErrorCode.AdminNotExist:
+                        resp.Message = "INVALID_ADMIN";
+                        break;
+                    case FENNOLIN.Exception.ErrorCode.AdminAndAllowNameNotMatch:
+                        resp.Message = "ADMIN_NOT_ALLOW";
+                        break;
+                    case FENNOLIN.Exception.ErrorCode.InvalidDomainName:
+                        resp.Message = "INVALID_DOMAIN_NAME";
+                        break;
+                    case FENNOLIN.Exception.ErrorCode.UserNotFound:
+                        resp.Message = "USER_NOT_FOUND";
+                        break;
+                    default:
+                        resp.Message = dEx.Description;
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Unexpected failures return only INTERNAL_ERROR; the details go to the logs
+                // alone.
+                _log.ErrorFormat("Error: {0}", ex);
+                FENNOLIN.Log.LoggerManager.LogError(ex);
+                resp.Status = "error";
+                resp.Message = "INTERNAL_ERROR";
+            }
+            return resp;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using FENNOLIN.Migration;
+using FENNOLIN.SL.Admin.DomainSettings.Smtp.Configs;
+using MediatR;
+using System;
+using System.Data.Entity;
+using System.Threading;
+using System.Threading.Tasks;
+using FENNOLIN.SL.Extension;
+using FENNOLIN.BP;
+using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF.Retr;
+
+namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
+{
+    public sealed class DeleteSmtpAuthRequestHandler : IRequestHandler<DeleteSmtpAuthRequest, SmtpActionResponse>
+    {
+        private readonly IMediator _mediator;
+        private readonly IObjRetrieval _objRetrieval;
+        private readonly IAdminManager _adminManager;
+        public DeleteSmtpAuthRequestHandler(IMediator mediator, IObjRetrieval objRetrieval, IAdminManager adminManager)
+        {
+            _mediator = mediator;
+            _objRetrieval = objRetrieval;
+            _adminManager = adminManager;
+        }
+
+        public async Task<SmtpActionResponse> Handle(DeleteSmtpAuthRequest request, CancellationToken cancellationToken)
+        {
+            var response = new SmtpActionResponse();
+
+            if (request == null)
+            {
+                throw new ArgumentNullException(nameof(request));
+            }
+
+            using (WelsaRixDbContext dbContext = new WelsaRixDbContext(AppExtensions.DbConnection.ConnectionString))
+            {
+                try
+                {
+                    if (request.IsSmtpc)
+                    {
+                        var result = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain_Email, request.DomainId);
+                        foreach(var dc in result)
+                        {
+                            if(dc.ConfigID == "EMAIL.SEND.SSL.ON")
+                            {
+                                dc.ConfigValue = "1";
+                            }
+                            else if(dc.ConfigID == "EMAIL.SEND.PORT")
+                            {
+                                dc.ConfigValue = "587";
+                            }
+                            else if(dc.ConfigID == "EMAIL.SEND.DEFAULT.CREDENTIAL.ON")
+                            {
+                                dc.ConfigValue = "0";
+                            }
+                            else
+                            {
+                                dc.ConfigValue = "";
+                            }
+                        }
+                        _adminManager.SaveSetting(DomainConfigType.Domain_Email, result);
+                    }
+                    else
+                    {
+                        var entity = await dbContext.SmtpAuthSettings.FirstOrDefaultAsync(x => x.Id == request.SettingId && x.DomainId == request.DomainId);
+                        if (entity != null)
+                        {
+                            dbContext.SmtpAuthSettings.Remove(entity);
+                            await dbContext.SaveChangesAsync();
+                            response.Message = "Successfuly removed";
+                            response.IsSuccess = true;
+                        }
+                    }
+
+                    var effectiveSmtp = await _mediator.Send(new UpdateDomainSmtpConfigRequest
+                    {
+                        DomainId = request.DomainId,
+                        Action = 3
+                    });
+                }
+                catch (Exception ex)
+                {
+                    response.Message = ex.Message;
+                }
+            }
+
+            return response;
+        }
+    }
+}

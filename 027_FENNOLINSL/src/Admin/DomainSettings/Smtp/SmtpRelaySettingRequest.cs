@@ -1,0 +1,7 @@
+namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
+{
+    public class SmtpRelaySettingRequest
+    {
+        public string SettingType { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace FENNOLIN.SL.Common
+{
+    /// <summary>
+    /// Whether a message is stored encrypted.
+    /// </summary>
+    public enum EncryptStatus
+    {
+        None = 0,
+        Encrypted = 1,
+    }
+}

@@ -1,0 +1,21 @@
+namespace FENNOLIN.SL.Managers.Configurations
+{
+    using System.Configuration;
+
+
+
+
+    /// <summary>
+    /// Whether a password must contain a character that is neither letter nor digit, taken from the
+    /// value attribute.
+    /// </summary>
+    public class RequireNonLetterElement : ConfigurationElement
+    {
+        [ConfigurationProperty("value")]
+        public bool Value
+        {
+            get { return (bool)this["value"]; }
+            set { this["value"] = value; }
+        }
+    }
+}

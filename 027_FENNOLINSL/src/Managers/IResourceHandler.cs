@@ -1,0 +1,14 @@
+using FENNOLIN.Exception;
+using System.Threading.Tasks;
+
+namespace FENNOLIN.SL.Managers
+{
+    /// <summary>
+    /// Reads a resource at the given path as text.
+    /// </summary>
+    public interface IResourceHandler
+    {
+        Task<string> Read(string path);
+    }
+
+}

@@ -1,0 +1,13 @@
+using System;
+#pragma warning disable
+namespace SMTPGateway
+{
+    [Serializable]
+    public class fMessage
+    {
+        
+        public string MessageInfo { get; set; }
+
+        public string ExtendedInfo { get; set; }
+    }
+}
