@@ -709,7 +709,7 @@ namespace FENNOLIN.Licensing
         private static string mProxyUsername = "";
         private static string mProxyPassword = "";
 
-        private static string mHostName = "www.keyserver.example";
+        private static string mHostName = System.Configuration.ConfigurationManager.AppSettings["NLSHostName"] ?? "localhost";
 
         private static int mLicensePeriod;
 

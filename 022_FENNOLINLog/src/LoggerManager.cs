@@ -2,7 +2,7 @@ using System;
 using FENNOLIN.DL.DC;
 using FENNOLIN.DL.Lib.SP;
 using System.Data;
-using FENNOLIN.Exception;
+using FENNOLIN;
 
 namespace FENNOLIN.Log
 {

@@ -46,6 +46,7 @@ namespace FENNOLIN.SMTP.MailGun
         public override MailGunEmailBuilder WithSender(string name, string address)
         {
             _model.SenderName = name;
+            _model.FromEmail = address;
             return this;
         }
 

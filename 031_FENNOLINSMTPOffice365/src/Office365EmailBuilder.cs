@@ -6,6 +6,7 @@ using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Graph.Users.Item.SendMail;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Threading.Tasks;
 
 namespace FENNOLIN.SMTP.Office365
@@ -252,7 +253,8 @@ namespace FENNOLIN.SMTP.Office365
                 // A new credential and client are made on every send, so each call asks for its
                 // own token.
                 ClientSecretCredential clientSecretCredential = new ClientSecretCredential(_config.TenantId, _config.ClientId, _config.ClientSecret);
-                GraphServiceClient graphClient = new GraphServiceClient(clientSecretCredential, _config.Scopes);
+                // The Graph address comes from appSettings Office365GraphUrl; without it the library's own.
+                GraphServiceClient graphClient = new GraphServiceClient(clientSecretCredential, _config.Scopes, ConfigurationManager.AppSettings["Office365GraphUrl"]);
 
                 // Sends as the user keyed by ServiceEmail; a null or unknown mailbox ends in the
                 // catch block.

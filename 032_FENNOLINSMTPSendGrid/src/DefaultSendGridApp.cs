@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using SendGrid;
 using SendGrid.Helpers.Mail;
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -31,7 +32,8 @@ namespace FENNOLIN.SMTP.SendGrid
 
             try
             {
-                var client = new SendGridClient(_config.ApiKey);
+                // The service address comes from appSettings SendGridHost; without it the library's own.
+                var client = new SendGridClient(_config.ApiKey, ConfigurationManager.AppSettings["SendGridHost"]);
 
                 Response result = await client.SendEmailAsync(_message).ConfigureAwait(false);
 

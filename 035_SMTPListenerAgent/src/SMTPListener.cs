@@ -69,7 +69,7 @@ namespace SMTPListenerAgent
                     CreateWorkDirectory(_config.UnauthorisedDirectory);
 
                     // Configure FileSystemWatcher on the inbox (only — not SMTPGateway)
-                    watcher.Filter = "*.EML";
+                    watcher.Filter = "*.eml";
                     // The SMTP gateway folder is never watched or created here. Files moved into
                     // it are only handed off, so it must already exist or the move fails.
                     watcher.IncludeSubdirectories = false;

@@ -33,3 +33,15 @@ public static class SP_fxsp_ActionTrailLog_rmv
     public static string pLogID => "@xLogID";
     public static string pResultID => "@xResultID";
 }
+
+/// <summary>
+/// Names for the action trail respond procedure, which tells for an action whether it is an error
+/// and returns its message (a format string for the action's arguments).
+/// </summary>
+public static class SP_fxsp_ActionTrail_Respond
+{
+    public static string SP_Name => "fxsp_ActionTrail_Respond";
+    public static string pActionID => "@xActionID";
+    public static string pIsActionError => "@xIsActionError";
+    public static string pReturnActionMsg => "@xReturnActionMsg";
+}
