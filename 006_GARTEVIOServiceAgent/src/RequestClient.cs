@@ -63,7 +63,7 @@ namespace GARTEVIO.ServiceAgent
             // override of CreateClient does not affect this path.
             IRestClient client = new RestClient(this.BaseUrl);
 
-            var request = new RestRequest(uri, type);
+            var request = new RestRequest(uri, (Method)type);
 
             // Only a direct subclass of AuthBaseModel counts as a sign-in model, because just
             // BaseType is compared. A type derived one level further down goes through the session
@@ -117,7 +117,7 @@ namespace GARTEVIO.ServiceAgent
             // Goes through CreateClient, so a derived client can supply its own IRestClient here.
             IRestClient client = this.CreateClient(this.BaseUrl);
 
-            var request = new RestRequest(uri, type);
+            var request = new RestRequest(uri, (Method)type);
 
             if (model.GetType().BaseType != typeof(AuthBaseModel) && AuthContextSession.Instance.HasToken && !AuthContextSession.Instance.IsTokenExpired)
             {

@@ -78,7 +78,7 @@ namespace GARTEVIO.ServiceAgent
         {
             var client = new RestClient(this.BaseUrl);
 
-            var request = new RestRequest(uri, type);
+            var request = new RestRequest(uri, (Method)type);
 
             // The service key is always sent, and the bearer session is never consulted, so this
             // works without signing in.

@@ -79,8 +79,9 @@ namespace FENNOLIN.Broadcast
                         _listener.Client.Disconnect(false);
                     }
                     // Shutdown comes before Close so both directions are ended before the socket
-                    // is released.
-                    _listener.Client.Shutdown(SocketShutdown.Both);
+                    // is released. Linux reports "not connected" for an unconnected UDP socket
+                    // (after ending it), which must not stop the Close.
+                    try { _listener.Client.Shutdown(SocketShutdown.Both); } catch (SocketException) { }
                     _listener.Close();
                     _listener = null;               
                 }

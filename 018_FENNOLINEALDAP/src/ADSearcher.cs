@@ -5,15 +5,15 @@ using System.Collections.Specialized;
 using System.Data;
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
+using Domain = System.DirectoryServices.ActiveDirectory.Domain;
 using System.Text;
 
 using FENNOLIN.BL.UT.Parser;
-using FENNOLIN.EA.LDAP.Helper;
 using FENNOLIN.Entity.AD;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Lib;
-using FENNOLIN.EXP;
+using FENNOLIN;
 
 namespace FENNOLIN.EA.LDAP
 {

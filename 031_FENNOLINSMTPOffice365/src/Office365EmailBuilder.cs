@@ -7,6 +7,7 @@ using Microsoft.Graph.Users.Item.SendMail;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace FENNOLIN.SMTP.Office365
@@ -254,7 +255,10 @@ namespace FENNOLIN.SMTP.Office365
                 // own token.
                 ClientSecretCredential clientSecretCredential = new ClientSecretCredential(_config.TenantId, _config.ClientId, _config.ClientSecret);
                 // The Graph address comes from appSettings Office365GraphUrl; without it the library's own.
-                GraphServiceClient graphClient = new GraphServiceClient(clientSecretCredential, _config.Scopes, ConfigurationManager.AppSettings["Office365GraphUrl"]);
+                // The managed HTTP handler is given, as the Windows one the library picks on .NET
+                // Framework does not load under Mono.
+                GraphServiceClient graphClient = new GraphServiceClient(GraphClientFactory.Create(finalHandler: new HttpClientHandler()),
+                    clientSecretCredential, _config.Scopes, ConfigurationManager.AppSettings["Office365GraphUrl"]);
 
                 // Sends as the user keyed by ServiceEmail; a null or unknown mailbox ends in the
                 // catch block.

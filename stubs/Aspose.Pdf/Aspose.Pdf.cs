@@ -126,7 +126,7 @@ namespace Aspose.Pdf.Facades
 
         /// <summary>
         /// One Group 3 page per PDF page, 1728 pixels wide, the height keeping the page's
-        /// proportions at the vertical resolution, e.g. Letter at 204 x 196 dpi is 1728 x 2148.
+        /// proportions at the vertical resolution, e.g. Letter at 204 x 196 dpi is 1728 x 2149.
         /// </summary>
         public void SaveAsTIFFClassF(Stream outputStream)
         {

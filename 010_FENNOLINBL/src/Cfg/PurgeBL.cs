@@ -5,7 +5,7 @@ using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.IF;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.DL.Lib.SP;
 
@@ -232,7 +232,7 @@ namespace FENNOLIN.BL.Cfg
         /// Purges a single message for userID. delPermanent is passed to the procedure as its
         /// permanent-delete flag. The action trail records userMsgID as the key.
         /// </summary>
-        public IEnumerable<Object> ExePurgeByMsg(long userID, long userMsgID, long msgID,
+        public IEnumerable<object> ExePurgeByMsg(long userID, long userMsgID, long msgID,
                                                  bool delPermanent, bool isDebug)
         {
             IEnumerable<object> result = Enumerable.Empty<object>();

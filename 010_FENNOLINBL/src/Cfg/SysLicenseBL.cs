@@ -5,7 +5,7 @@ using FENNOLIN.DL.DC;
 using FENNOLIN.DL.Lib.Query;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 
 namespace FENNOLIN.BL.Cfg

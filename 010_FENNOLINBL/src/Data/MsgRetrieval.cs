@@ -15,7 +15,9 @@ using FENNOLIN.Log;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.Entity.Job;
-using static FENNOLIN.DL.Lib.Query;
+using FENNOLIN.DL.Lib.Query;
+using Query = FENNOLIN.DL.Lib.Query;
+using Function = FENNOLIN.DL.Lib.Function;
 #endregion
 
 namespace FENNOLIN.BL.Data

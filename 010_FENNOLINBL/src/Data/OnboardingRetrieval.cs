@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace FENNOLIN.BL.Data
 {
+    using Log = FENNOLIN.Log;
     /// <summary>
     /// Reads onboarding records through DbUtil with the injected connection string; failures are
     /// logged against that connection and rethrown unchanged.

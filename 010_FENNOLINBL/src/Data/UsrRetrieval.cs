@@ -20,11 +20,12 @@ using FENNOLIN.DL.Lib.Util;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Sdk;
+using UserConfig = FENNOLIN.Entity.Cfg.UserConfig;
 using FENNOLIN.Entity.Uti;
 using FENNOLIN.Log;
 
 using WelsaRix.Web.Localization.Global;
-using FENNOLIN.Exception;
+using FENNOLIN;
 
 #endregion // using directives
 

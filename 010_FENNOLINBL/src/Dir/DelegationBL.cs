@@ -4,6 +4,7 @@ using Polly;
 
 namespace FENNOLIN.BL.Dir
 {
+    using Log = FENNOLIN.Log;
     /// <summary>
     /// Each public method runs one stored procedure, reads its result code into _ResultID and
     /// writes an audit entry only when that code is positive. Errors are logged under UsrDelegation

@@ -5,6 +5,7 @@ using Polly;
 
 namespace FENNOLIN.BL.Dir
 {
+    using Log = FENNOLIN.Log;
     /// <summary>
     /// Manages the domain tree through stored procedures, following the same pattern as
     /// DelegationBL: fill parameters, execute, read the result code, audit if positive. Errors are

@@ -355,7 +355,7 @@ namespace FENNOLIN.BL.Fax
         /// All eight dial prefixes and suffixes are sent on every call, each limited to 50
         /// characters. The whole rule set is replaced, not merged.
         /// </summary>
-        public void UpdateDialRule(DialingRule obj)
+        public void UpdateDialRule(Entity.Fax.DialingRule obj)
         {
             try
             {

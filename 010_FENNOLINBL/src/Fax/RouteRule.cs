@@ -3,7 +3,7 @@ using System.Data;
 using FENNOLIN.BL.IF.Fax;
 using FENNOLIN.DL.DC;
 using FENNOLIN.DL.Lib.SP;
-using FENNOLIN.Exception.Lib;
+using FENNOLIN;
 using FENNOLIN.Log;
 
 namespace FENNOLIN.BL.Fax

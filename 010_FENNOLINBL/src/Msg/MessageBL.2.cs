@@ -2,6 +2,7 @@ using FENNOLIN.BL.IF.Msg;
 using FENNOLIN.DL.BLToDL.Msg;
 using FENNOLIN.DL.IF.Msg;
 using FENNOLIN.DL.Lib;
+using SP = FENNOLIN.DL.Lib.SP;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.Log;
 using Polly;

@@ -9,11 +9,11 @@ using FENNOLIN.DL.DC;
 using FENNOLIN.DL.Lib.SP;
 using FENNOLIN.Log;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Exception;
+using FENNOLIN;
 
 namespace FENNOLIN.BL.Msg
 {
-    public class MessageBL : BaseBL, IMessageBL
+    public partial class MessageBL : BaseBL, IMessageBL
     {
         #region BarCode
         public void CreateBarCode(BarCode obj)

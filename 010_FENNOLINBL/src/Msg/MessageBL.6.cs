@@ -12,6 +12,7 @@ using FENNOLIN.Log;
 
 namespace FENNOLIN.BL.Msg
 {
+    using Log = FENNOLIN.Log;
     public partial class MessageBL : BaseBL, IMessageBL
     {
         /// <summary>

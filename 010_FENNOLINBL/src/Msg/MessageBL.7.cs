@@ -3,6 +3,7 @@ using FENNOLIN.BL.IF.Msg;
 using FENNOLIN.DL.DC;
 using FENNOLIN.DL.IF.Msg;
 using FENNOLIN.DL.Lib;
+using Query = FENNOLIN.DL.Lib.Query;
 using FENNOLIN.DL.Lib.SP;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.Log;

@@ -11,7 +11,7 @@ using FENNOLIN.DL.DC;
 using FENNOLIN.DL.DL.Msg;
 using FENNOLIN.DL.Lib.Query;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.Util;
 using Msg = FENNOLIN.BL.IF.Msg;

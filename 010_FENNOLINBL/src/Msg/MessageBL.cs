@@ -15,7 +15,7 @@ namespace FENNOLIN.BL.Msg
     /// Each instance carries the calling user, IP address and connection used for logging and audit
     /// entries.
     /// </summary>
-    public class MessageBL : BaseBL, IMessageBL
+    public partial class MessageBL : BaseBL, IMessageBL
     {
         private readonly ILog _log;
         public MessageBL(long userID, string ipAddr, DbConnectionString connStr)

@@ -3,13 +3,13 @@ using System.Linq;
 using FENNOLIN.BL.IF.Msg;
 using FENNOLIN.DL.DC;
 using System.Data;
-using Log = FENNOLIN.Log;
 using SP = FENNOLIN.DL.Lib.SP;
 using FENNOLIN.Entity.Job;
 using FENNOLIN.DL.Lib.SP;
 
 namespace FENNOLIN.BL.Msg
 {
+    using Log = FENNOLIN.Log;
 	/// <summary>
 	/// Each public method makes one database call and, on failure, logs under a fixed group and
 	/// level before rethrowing. No method swallows an exception.

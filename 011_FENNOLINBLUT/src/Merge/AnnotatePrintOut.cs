@@ -116,7 +116,7 @@ namespace FENNOLIN.BL.UT.Merge
                     {
                         // GDI+ cannot create a Graphics object on indexed or 1-bit images, so the
                         // page is converted to RGB before anything is drawn.
-                        annotatedBMPTemp = ImgConvert.ConvertToRGB(ImageConverter.ConvertImage(bmptemp));
+                        annotatedBMPTemp = ImgConvert.ConvertToRGB(FENNOLIN.Img.Util.ImageConverter.ConvertImage(bmptemp));
 
                         using (Graphics graphicsHandle = Graphics.FromImage(annotatedBMPTemp))
                         {

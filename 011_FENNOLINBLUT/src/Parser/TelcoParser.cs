@@ -1,6 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
-using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 
 namespace FENNOLIN.BL.UT.Parser
 {

@@ -1,5 +1,5 @@
 using System.Text.RegularExpressions;
-using global::WelsaRix.Web.Localization;
+using Global = global::WelsaRix.Web.Localization.Global;
 using System;
 
 namespace FENNOLIN.BL.UT.Parser

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using BitMiracle.LibTiff.Classic;
+using Photo = BitMiracle.LibTiff.Classic.Photometric;
 namespace FENNOLIN.DocumentFactory.Ccitt
 {
     internal sealed class CcittStrip

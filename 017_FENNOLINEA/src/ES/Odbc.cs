@@ -54,7 +54,7 @@ namespace FENNOLIN.EA.ES
                         _Query = _Query.Replace(_Filters.GetKey(i).Trim(), "?");
                     }
                 }
-                rptDataSource = DbUtil.ReadData(DataProvider.Odbc, _ConnectionString, _Query, parameters, dtStructure);
+                rptDataSource = DbUtil.ReadData(DataProvider.ODBC, _ConnectionString, _Query, parameters, dtStructure);
             }
             catch (Exception e)
             {
@@ -69,7 +69,7 @@ namespace FENNOLIN.EA.ES
             bool result = true;
             try
             {
-                FENNOLIN.DL.DC.DbUtil.TestConnection(DataProvider.Odbc, _ConnectionString);
+                FENNOLIN.DL.DC.DbUtil.TestConnection(DataProvider.ODBC, _ConnectionString);
             }
             catch (Exception e)
             {

@@ -49,7 +49,7 @@ namespace FENNOLIN.EA.ES
                         parameters.Add(new InputDataParameter(this._Filters.GetKey(i), this._Filters.Get(i), System.Data.DbType.String, 255));
                     }
                 }
-                rptDataSource = DbUtil.ReadData(DataProvider.OleDb, _ConnectionString, _Query, parameters, dtStructure);
+                rptDataSource = DbUtil.ReadData(DataProvider.OLEDB, _ConnectionString, _Query, parameters, dtStructure);
             }
             catch (Exception e)
             {
@@ -64,7 +64,7 @@ namespace FENNOLIN.EA.ES
             bool result = true;
             try
             {
-                FENNOLIN.DL.DC.DbUtil.TestConnection(DataProvider.OleDb, this._ConnectionString);
+                FENNOLIN.DL.DC.DbUtil.TestConnection(DataProvider.OLEDB, this._ConnectionString);
             }
             catch (Exception e)
             {

@@ -10,7 +10,7 @@ namespace FENNOLIN.Migration.Helper
     /// procedure. Each method returns its scripts as an ordered list, and each entry is meant to
     /// run as its own batch.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> Templateupd_Alter() 
         {

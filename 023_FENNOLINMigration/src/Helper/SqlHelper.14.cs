@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Each member returns one T-SQL batch as a string and does not run it. The migration that
     /// calls these decides when, and in what order, they run.
     /// </summary>
-    public static class SqlHelper
+    public static partial class SqlHelper
     {
         #region Identity Seed
 

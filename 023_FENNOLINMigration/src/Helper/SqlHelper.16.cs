@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// Each method only returns SQL text; nothing here opens a connection or runs it, so the order
     /// in which a caller runs the scripts decides the outcome.
     /// </summary>
-    public static class SqlHelper
+    public static partial class SqlHelper
     {
         /// <summary>
         /// The check matches on both the id and the title. A row with id 7019 under another title

@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds only static members and keeps no state, so any caller can fetch the seed script
     /// without creating an instance first.
     /// </summary>
-    public static class SqlHelper
+    public static partial class SqlHelper
     {
         /// <summary>
         /// Returns one T-SQL batch that inserts every reference row for dbo.fxtb_ActionTrail_Refs.

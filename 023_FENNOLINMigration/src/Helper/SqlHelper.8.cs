@@ -6,7 +6,7 @@ namespace FENNOLIN.Migration.Helper
     /// Every method returns T-SQL text and runs nothing. The caller executes it. Each method that
     /// returns a List gives its statements in the order they must run.
     /// </summary>
-    public static class SqlHelper
+    public static partial class SqlHelper
     {
         #region For table: [fxtb_Delg_Assign]
         public static string DelgAssign_Alter()

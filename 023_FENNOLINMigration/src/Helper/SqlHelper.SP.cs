@@ -9,7 +9,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the upgrade scripts for the stored procedure behind the message search grid. Each
     /// method returns the SQL batches for one change, in the order they must run.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         #region Stored Procedure
 

@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// returns the statements as a list of strings for the migration step to execute in turn, and
     /// nothing here touches the database itself.
     /// </summary>
-    public class SqlHelper_FN
+    public partial class SqlHelper_FN
     {
         /// /// ///
         /// TB: UserMsg ///

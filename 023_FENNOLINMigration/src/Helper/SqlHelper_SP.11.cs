@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Builds upgrade scripts that replace stored procedures. Each method returns the batches in
     /// the order they must run.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// Returns two batches for fxsp_Contact_AddrBook_Dm_upd: first a drop if the procedure

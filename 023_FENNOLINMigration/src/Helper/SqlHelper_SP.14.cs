@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the SQL text for migrating stored procedures as static members; each method returns
     /// the batches for one procedure change.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> GridSrchDomainMsgget_Alter03_IncludeOnHoldStatus()
         {

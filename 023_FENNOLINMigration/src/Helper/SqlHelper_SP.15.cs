@@ -10,7 +10,7 @@ namespace FENNOLIN.Migration.Helper
     /// after it runs the procedure text cannot be read back from the catalog views. Each string
     /// must run as a separate batch, against a database where the procedure already exists.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<String> Msg_Notify_Transact_Cr_Alter01_ScopeIdentity()
         {

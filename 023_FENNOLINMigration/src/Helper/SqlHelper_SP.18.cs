@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the SQL text of stored procedures for the migrations. Every method is static and only
     /// returns script strings; none of them runs anything against the database.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// Returns the ALTER script for the inbound transaction procedure as a single batch.

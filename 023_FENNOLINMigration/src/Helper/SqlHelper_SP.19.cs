@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the raw SQL text for the database upgrade. Every member is static and returns script
     /// text only; executing the scripts and choosing the batch order are left to the caller.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> Report_DomainFaxUsage_ParentOnly_Create()
         {

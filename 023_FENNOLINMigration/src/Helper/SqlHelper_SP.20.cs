@@ -5,7 +5,7 @@ namespace FENNOLIN.Migration.Helper
     /// <summary>
     /// Holds the stored procedure scripts the migration runs against SQL Server.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// Returns the CREATE PROCEDURE text for fxsp_Populate_PurgeRecord as a verbatim string.

@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Supplies the SQL that rebuilds stored procedures, each as a list of batches to run in the
     /// order given.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// Returns the two scripts that rebuild dbo.fxsp_Purge_Messages_exe. The first drops the

@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the upgrade scripts as static string factories. Nothing here opens a connection or
     /// runs SQL.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         #region To Stabilize fxsp_Grid_Approval_get on xTopXsactPageCount is not null
         public static List<string> Grid_Approval_Get_Alter01()

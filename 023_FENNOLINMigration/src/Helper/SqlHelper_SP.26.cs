@@ -6,7 +6,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds migration SQL scripts for stored procedures. Each method returns the batches that
     /// replace one procedure, in the order they must run.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> Grid_Srch_UserMsg_Get_Alter_SearchByMessageId()
     {

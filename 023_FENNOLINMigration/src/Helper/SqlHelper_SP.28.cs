@@ -10,7 +10,7 @@ namespace FENNOLIN.Migration.Helper
     /// without an instance. Each method returns statements that must run one per batch in the given
     /// order.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
 
         public static List<string> Grid_Srch_DomainMsg_Get_Alter_OrderByMessageId()

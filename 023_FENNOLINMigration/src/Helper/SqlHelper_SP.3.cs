@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// <summary>
     /// Holds the raw SQL scripts the migration runs to replace stored procedures.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// Returns the upgrade batches for fxsp_Grid_Srch_DomainMsg_get. They must run in list

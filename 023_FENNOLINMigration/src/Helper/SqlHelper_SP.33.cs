@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds raw T-SQL as strings for the migration runner; nothing here opens a connection. Each
     /// list element is meant to be sent as its own batch.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         #region "Create"
 

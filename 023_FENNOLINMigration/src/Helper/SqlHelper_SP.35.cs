@@ -2,7 +2,7 @@ namespace FENNOLIN.Migration.Helper
 {
     using System.Collections.Generic;
 
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> Grid_UserMsgList_Get_Alter_ColCallerNumber() {
             List<string> sqlForSp = new List<string>{

@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the upgrade scripts for the message action stored procedure. Each method returns the
     /// SQL batches that a migration runs in list order.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> Alter_Msg_Action_Exe_PauseResumeAction()
         {

@@ -15,7 +15,7 @@ namespace FENNOLIN.Migration.Helper
     /// Each method returns T-SQL batches for the upgrade to run in list order. Each procedure comes
     /// as a drop batch followed by a create batch.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// Returns six batches, a drop and a create for each of the insert, update and remove

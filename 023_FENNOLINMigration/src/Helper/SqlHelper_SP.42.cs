@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the raw T-SQL that the database upgrade runs to install stored procedures. Nothing
     /// here connects to the database; the caller executes the returned text.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         public static List<string> Update_fxsp_qp2_Noport()
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace FENNOLIN.Migration.Helper
 {
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         #region MsgActionExe
         public static List<String> MsgActionExe_Create()

@@ -11,7 +11,7 @@ namespace FENNOLIN.Migration.Helper
     /// procedure: a drop-if-exists followed by the CREATE. They must run in that order, because
     /// CREATE PROCEDURE fails when a procedure of that name already exists.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         #region sqlsp_ -- SP for SQL -- 
         #region MsgIBcr_Alter

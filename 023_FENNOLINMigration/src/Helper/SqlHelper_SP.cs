@@ -9,7 +9,7 @@ namespace FENNOLIN.Migration.Helper
     /// must be the first statement of its own batch, so the two strings are run as separate
     /// commands.
     /// </summary>
-    public class SqlHelper_SP
+    public partial class SqlHelper_SP
     {
         /// <summary>
         /// BLP_Alter - Black List Publications

@@ -5,7 +5,7 @@ namespace FENNOLIN.Migration.Helper
     /// <summary>
     /// Holds the SQL text used during migration to rebuild views; the class keeps no state.
     /// </summary>
-    public class SqlHelper_VW
+    public partial class SqlHelper_VW
     {
         /// <summary>
         /// Returns the drop and create statements for fxvw_Users_ProfAndSett as a new list on each

@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the SQL text for upgrade steps that rebuild database views. It keeps no state, so each
     /// method can be called on its own and in any order, and each call builds a fresh result.
     /// </summary>
-    public class SqlHelper_VW
+    public partial class SqlHelper_VW
     {
         /// <summary>
         /// Returns the statements that rebuild fxvw_Domains_ProfAndSett. The caller must run them

@@ -9,7 +9,7 @@ namespace FENNOLIN.Migration.Helper
     /// connection or runs SQL, and the class keeps no state, so its methods can be called at any
     /// time and in any order.
     /// </summary>
-    public class SqlHelper_VW
+    public partial class SqlHelper_VW
     {
         /// <summary>
         /// Builds the upgrade that rebuilds fxvw_Users_ProfAndSett with the per-user

@@ -7,7 +7,7 @@ namespace FENNOLIN.Migration.Helper
     /// Holds the SQL text that upgrade steps run against the database to rebuild views. The methods
     /// only return statements and never execute them.
     /// </summary>
-    public class SqlHelper_VW
+    public partial class SqlHelper_VW
     {
         /// <summary>
         /// Returns a new list on every call, holding the drop statement followed by the create

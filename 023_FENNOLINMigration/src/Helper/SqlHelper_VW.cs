@@ -9,7 +9,7 @@ namespace FENNOLIN.Migration.Helper
     /// ENCRYPTION, so its definition cannot be read back from the database; this list is the only
     /// readable copy.
     /// </summary>
-    public class SqlHelper_VW
+    public partial class SqlHelper_VW
     {
         #region View list
         /// <summary>

@@ -8,7 +8,7 @@ namespace FENNOLIN.Migration.Helper
     /// A static holder for view migration scripts. It keeps no state, so its methods can be called
     /// in any order and from any thread.
     /// </summary>
-    public class SqlHelper_VW
+    public partial class SqlHelper_VW
     {
         /// <summary>
         /// Builds the two SQL batches that replace fxvw_Domains_ProfAndSett with a version that

@@ -42,10 +42,14 @@ namespace Backend.Tests.P013
                 Assert.Equal(payload, got.Data);
                 Assert.Equal(IPAddress.Loopback, got.EndPoint.Address);
                 Assert.Equal(IPAddress.Loopback, sender.BroadcastAddress);
+
+                // Stopping closes the socket, so the port can be bound again.
+                listener.StopListener();
+                using (new UdpClient(port)) { }
             }
             finally
             {
-                listener.StopListener();
+                listener.Dispose();
             }
         }
 

@@ -4,6 +4,7 @@ using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -42,7 +43,8 @@ namespace Backend.Tests.P030
             ContentType = ctx.Request.ContentType;
             Headers = ctx.Request.Headers;
             using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) Body = r.ReadToEnd();
-            var (status, body) = Reply(this);
+            var (status, body) = (500, "");
+            try { (status, body) = Reply(this); } catch (Exception) { }
             var bytes = Encoding.UTF8.GetBytes(body);
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = body.StartsWith("<") ? "text/xml" : "application/json";
@@ -51,14 +53,17 @@ namespace Backend.Tests.P030
             ctx.Response.Close();
         }
 
-        /// <summary>Points an appSettings key at this listener for the run (written to the test's config file).</summary>
+        /// <summary>
+        /// Points an appSettings key at this listener for the run: sets it in the configuration
+        /// Mono's ConfigurationManager holds, which builds AppSettings afresh from it on every read.
+        /// </summary>
         public static void SetAppSetting(string key, string value)
         {
-            var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove(key);
-            config.AppSettings.Settings.Add(key, value);
-            config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
+            var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var config = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(system);
+            var settings = config.AppSettings.Settings;
+            if (settings[key] == null) settings.Add(key, value);
+            else settings[key].Value = value;
         }
 
         public void Dispose()

@@ -2,6 +2,7 @@ using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Uti;
 using FENNOLIN.Entity.Sdk;
+using UserConfig = FENNOLIN.Entity.Cfg.UserConfig;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,5 +1,6 @@
 using FENNOLIN.Entity.Job;
 using FENNOLIN.Entity.Msg;
+using Render = FENNOLIN.Entity.Msg.Render;
 
 namespace FENNOLIN.BL.IF.Msg
 {

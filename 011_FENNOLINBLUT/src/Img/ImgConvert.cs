@@ -1,0 +1,75 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
+
+namespace FENNOLIN.Img.Util
+{
+    /// <summary>
+    /// Pixel-format conversions for fax pages: to 32-bit RGB so that GDI+ can draw on a page, and
+    /// back to 1-bit black and white for CCITT compression.
+    /// </summary>
+    public static class ImgConvert
+    {
+        public static Bitmap ConvertToRGB(Bitmap original)
+        {
+            Bitmap rgb = new Bitmap(original.Width, original.Height, PixelFormat.Format32bppArgb);
+            rgb.SetResolution(original.HorizontalResolution, original.VerticalResolution);
+            using (Graphics g = Graphics.FromImage(rgb))
+            {
+                g.Clear(Color.White);
+                g.DrawImageUnscaled(original, 0, 0);
+            }
+            return rgb;
+        }
+
+        /// <summary>
+        /// A pixel becomes black when its brightness (R+G+B) is below half of the full scale.
+        /// </summary>
+        public static Bitmap ConvertToBitonal(Bitmap original)
+        {
+            Bitmap source = original.PixelFormat == PixelFormat.Format32bppArgb ? original : ConvertToRGB(original);
+            int width = source.Width, height = source.Height;
+
+            BitmapData sourceData = source.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            byte[] sourceBuffer = new byte[sourceData.Stride * height];
+            Marshal.Copy(sourceData.Scan0, sourceBuffer, 0, sourceBuffer.Length);
+            int sourceStride = sourceData.Stride;
+            source.UnlockBits(sourceData);
+
+            Bitmap result = new Bitmap(width, height, PixelFormat.Format1bppIndexed);
+            result.SetResolution(original.HorizontalResolution, original.VerticalResolution);
+            BitmapData resultData = result.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
+            byte[] resultBuffer = new byte[resultData.Stride * height];
+
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    int p = y * sourceStride + x * 4;
+                    // In the default 1-bit palette a set bit is white.
+                    if (sourceBuffer[p] + sourceBuffer[p + 1] + sourceBuffer[p + 2] >= 382)
+                        resultBuffer[y * resultData.Stride + (x >> 3)] |= (byte)(0x80 >> (x & 7));
+                }
+            }
+
+            Marshal.Copy(resultBuffer, 0, resultData.Scan0, resultBuffer.Length);
+            result.UnlockBits(resultData);
+            if (!ReferenceEquals(source, original)) source.Dispose();
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// Decodes one page (for example the active frame of a multi-page TIFF) into a stand-alone
+    /// bitmap that keeps the page's resolution.
+    /// </summary>
+    public static class ImageConverter
+    {
+        public static Bitmap ConvertImage(Bitmap page)
+        {
+            Bitmap copy = new Bitmap(page);
+            copy.SetResolution(page.HorizontalResolution, page.VerticalResolution);
+            return copy;
+        }
+    }
+}

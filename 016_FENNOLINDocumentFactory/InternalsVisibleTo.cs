@@ -1,0 +1,2 @@
+// Lets the tests reach the internal CCITT probe and PDF emitter.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Backend.Tests")]
