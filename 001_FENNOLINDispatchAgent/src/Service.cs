@@ -587,7 +587,7 @@ namespace FENNOLIN.DispatchAgent
                         ClientSecret = _clientSecret
                     };
 
-                    var response = await AuthenticationFactory.Instance.CreateSession(credentialModel, refreshToken: false);
+                    var response = await AuthenticationFactory.Instance.CreateSession(credentialModel, autoRefresh: false);
                     if (!response.IsSuccess())
                     {
                         throw new Exception($"Token refresh failed: {response.Message}");
@@ -1078,7 +1078,7 @@ namespace FENNOLIN.DispatchAgent
                     // The continuation runs only after the task finishes, so IsCompleted is true
                     // even when it faulted. Reading Result on a faulted task throws, which Polly
                     // then treats as a failed attempt.
-                    AuthenticationFactory.Instance.CreateSession(request, refreshToken : false).ContinueWith(model =>
+                    AuthenticationFactory.Instance.CreateSession(request, autoRefresh : false).ContinueWith(model =>
                     {
                         if (model.IsCompleted)
                         {
@@ -1233,7 +1233,7 @@ namespace FENNOLIN.DispatchAgent
 
                 // The request body is null. The success check below matches the Status string
                 // without regard to case.
-                var response = await _requestClient.Execute<QueryScheduleRequestModel, ResponseModel<string>>(null, "/api/dispatch/schedule", RequestType.Post);
+                var response = await _requestClient.Execute<QueryScheduleRequestModel, ResponseModel<string>>(new QueryScheduleRequestModel(), "/api/dispatch/schedule", RequestType.Post);
 
                 if (response != null && response.Status != null && response.Status.Equals("Success", StringComparison.OrdinalIgnoreCase))
                 {
@@ -1288,7 +1288,7 @@ namespace FENNOLIN.DispatchAgent
 
                 // Execute GetEmailQueue with retry (3 attempts, exponential backoff)
                 var apiResult = await ExecuteWithRetry(
-                    () => _requestClient.Execute<EmailQueueRequestModel, ResponseModel<QJob>>(null, "/api/dispatch/emailq", RequestType.Get),
+                    () => _requestClient.Execute<EmailQueueRequestModel, ResponseModel<QJob>>(new EmailQueueRequestModel(), "/api/dispatch/emailq", RequestType.Get),
                     "GetEmailQueue",
                     "JobEmail");
 
@@ -1386,7 +1386,7 @@ namespace FENNOLIN.DispatchAgent
                 ExitDegradedModeIfApplicable("JobFtp");
 
                 var apiResult = await ExecuteWithRetry(
-                    () => _requestClient.Execute<FtpQueueRequestModel, ResponseModel<QJob>>(null, "/api/dispatch/ftpq", RequestType.Get),
+                    () => _requestClient.Execute<FtpQueueRequestModel, ResponseModel<QJob>>(new FtpQueueRequestModel(), "/api/dispatch/ftpq", RequestType.Get),
                     "GetFtpQueue",
                     "JobFtp");
 
@@ -1472,7 +1472,7 @@ namespace FENNOLIN.DispatchAgent
                 ExitDegradedModeIfApplicable("JobHttp");
 
                 var apiResult = await ExecuteWithRetry(
-                    () => _requestClient.Execute<HttpQueueRequestModel, ResponseModel<QJob>>(null, "/api/dispatch/httpq", RequestType.Get),
+                    () => _requestClient.Execute<HttpQueueRequestModel, ResponseModel<QJob>>(new HttpQueueRequestModel(), "/api/dispatch/httpq", RequestType.Get),
                     "GetHttpQueue",
                     "JobHttp");
 
@@ -1558,7 +1558,7 @@ namespace FENNOLIN.DispatchAgent
                 ExitDegradedModeIfApplicable("JobFile");
 
                 var apiResult = await ExecuteWithRetry(
-                    () => _requestClient.Execute<FileQueueRequestModel, ResponseModel<QJob>>(null, "/api/dispatch/fileq", RequestType.Get),
+                    () => _requestClient.Execute<FileQueueRequestModel, ResponseModel<QJob>>(new FileQueueRequestModel(), "/api/dispatch/fileq", RequestType.Get),
                     "GetFileQueue",
                     "JobFile");
 
@@ -1644,7 +1644,7 @@ namespace FENNOLIN.DispatchAgent
                 ExitDegradedModeIfApplicable("JobPrint");
 
                 var apiResult = await ExecuteWithRetry(
-                    () => _requestClient.Execute<PrintQueueRequestModel, ResponseModel<QJob>>(null, "/api/dispatch/printq", RequestType.Get),
+                    () => _requestClient.Execute<PrintQueueRequestModel, ResponseModel<QJob>>(new PrintQueueRequestModel(), "/api/dispatch/printq", RequestType.Get),
                     "GetPrintQueue",
                     "JobPrint");
 
@@ -1730,7 +1730,7 @@ namespace FENNOLIN.DispatchAgent
                 ExitDegradedModeIfApplicable("JobInternal");
 
                 var apiResult = await ExecuteWithRetry(
-                    () => _requestClient.Execute<InternalQueueRequestModel, ResponseModel<QJob>>(null, "/api/dispatch/internalq", RequestType.Get),
+                    () => _requestClient.Execute<InternalQueueRequestModel, ResponseModel<QJob>>(new InternalQueueRequestModel(), "/api/dispatch/internalq", RequestType.Get),
                     "GetInternalQueue",
                     "JobInternal");
 
@@ -1814,7 +1814,7 @@ namespace FENNOLIN.DispatchAgent
 
                 // This call has no retry wrapper. A failure goes straight to the catch, and the
                 // next cycle tries again.
-                var unprocessedJob = await _requestClient.Execute<UnproccessedQueueModel, ResponseModel<List<int>>>(null, "/api/dispatch/unprocessed_queue", RequestType.Get);
+                var unprocessedJob = await _requestClient.Execute<UnproccessedQueueModel, ResponseModel<List<int>>>(new UnproccessedQueueModel(), "/api/dispatch/unprocessed_queue", RequestType.Get);
                 // A null response, null Data and an empty list are all treated as "nothing
                 // unprocessed". Each of them clears all stuck-job tracking.
                 if (unprocessedJob != null && unprocessedJob.Data != null && unprocessedJob.Data.Count > 0)
@@ -1901,7 +1901,7 @@ namespace FENNOLIN.DispatchAgent
                     // this loop.
                     while (next == true)
                     {
-                        var num = await _requestClient.Execute<PurgeLogsRequestModel, ResponseModel<bool>>(null, "/api/dispatch/purge_logs", RequestType.Post);
+                        var num = await _requestClient.Execute<PurgeLogsRequestModel, ResponseModel<bool>>(new PurgeLogsRequestModel(), "/api/dispatch/purge_logs", RequestType.Post);
 
                         ConsoleLog($"PurgeLogs: {num.Status}-{num.Message}");
 
@@ -1926,7 +1926,7 @@ namespace FENNOLIN.DispatchAgent
                     // not stop error logs from being purged.
                     while (nextError == true)
                     {
-                        var num = await _requestClient.Execute<PurgeErrorLogsRequestModel, ResponseModel<bool>>(null, "/api/dispatch/purge_error", RequestType.Post);
+                        var num = await _requestClient.Execute<PurgeErrorLogsRequestModel, ResponseModel<bool>>(new PurgeErrorLogsRequestModel(), "/api/dispatch/purge_error", RequestType.Post);
 
                         ConsoleLog($"PurgeErrorLogs: {num.Status}-{num.Message}");
 

@@ -388,11 +388,7 @@ namespace GARTEVIO.ServiceAgent
                     name = p.Name;
                 }
 
-                yield return new Parameter
-                {
-                    Name = name,
-                    Value = p.GetValue(model, null)
-                };
+                yield return new Parameter(name, p.GetValue(model, null), ParameterType.GetOrPost);
             }
         }
 

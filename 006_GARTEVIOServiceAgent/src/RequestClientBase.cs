@@ -269,11 +269,7 @@ namespace GARTEVIO.ServiceAgent
                     propertyName = property.Name;
                 }
 
-                yield return new Parameter
-                {
-                    Name = propertyName,
-                    Value = property.GetValue(model, null)
-                };
+                yield return new Parameter(propertyName, property.GetValue(model, null), ParameterType.GetOrPost);
             }
         }
     }

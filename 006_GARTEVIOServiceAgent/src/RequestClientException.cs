@@ -48,35 +48,35 @@ namespace GARTEVIO.ServiceAgent
         /// Initializes a new <see cref="RequestClientException"/> instance.
         /// </summary>
         /// <param name="message">Human readable exception message.</param>
-        /// <param name="httpStatusCode">HTTP status code.</param>
+        /// <param name="statusCode">HTTP status code.</param>
         /// <param name="responseStatus">RestSharp response status.</param>
-        /// <param name="responseBodyTruncated">Truncated response body sample.</param>
-        /// <param name="requestUri">Absolute request URI.</param>
+        /// <param name="responseContent">Truncated response body sample.</param>
+        /// <param name="responseUri">Absolute request URI.</param>
         /// <param name="requestMethod">REST method name.</param>
-        /// <param name="exceptionType">Exception type origin.</param>
-        /// <param name="exceptionMessage">Exception message origin.</param>
+        /// <param name="errorClass">Exception type origin.</param>
+        /// <param name="errorMessage">Exception message origin.</param>
         /// <param name="inner">Optional inner exception.</param>
         public RequestClientException(
             string message,
-            int httpStatusCode,
+            int statusCode,
             string responseStatus,
-            string responseBodyTruncated,
-            string requestUri,
+            string responseContent,
+            string responseUri,
             string requestMethod,
-            string exceptionType,
-            string exceptionMessage,
+            string errorClass,
+            string errorMessage,
             Exception inner = null)
             : base(message, inner)
         {
             // Optional details default to empty so callers can read them without null checks;
             // ExceptionType is kept exactly as passed and may be null.
-            HttpStatusCode = httpStatusCode;
+            HttpStatusCode = statusCode;
             ResponseStatus = responseStatus ?? string.Empty;
-            ResponseBodyTruncated = responseBodyTruncated ?? string.Empty;
-            RequestUri = requestUri ?? string.Empty;
+            ResponseBodyTruncated = responseContent ?? string.Empty;
+            RequestUri = responseUri ?? string.Empty;
             RequestMethod = requestMethod ?? string.Empty;
-            ExceptionType = exceptionType;
-            ExceptionMessage = exceptionMessage ?? string.Empty;
+            ExceptionType = errorClass;
+            ExceptionMessage = errorMessage ?? string.Empty;
         }
 
         /// <summary>

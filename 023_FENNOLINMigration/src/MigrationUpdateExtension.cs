@@ -29,7 +29,7 @@ namespace FENNOLIN.Migration
         /// up that step's scripts. Ordinal ordering is by character code, so "10_x.sql" runs before
         /// "2_x.sql". No match gives an empty list.
         /// </summary>
-        public static List<string> GetSqlScripts(string migrationName)
+        public static List<string> GetSqlScripts(this string migrationName)
         {
             var sqlScriptsList = new List<string>();
             var thisAssembly = Assembly.GetExecutingAssembly();

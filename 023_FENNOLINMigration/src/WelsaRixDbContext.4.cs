@@ -10,8 +10,6 @@ using System.Data.Entity;
 
 namespace FENNOLIN.Migration
 {
-    using FENNOLIN.Entity.AB;
-    using FENNOLIN.Entity.DB;
     using FENNOLIN.Entity.Dir;
     using FENNOLIN.Entity.Doc;
     using FENNOLIN.Entity.Fax;

@@ -3,13 +3,10 @@ using Microsoft.AspNet.Identity.EntityFramework;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.ModelConfiguration;
-using static System.Data.Entity.ModelConfiguration.Conventions.ForeignKeyAttributeConvention;
 
 using System.Security.Claims;
 using Microsoft.AspNet.Identity;
-using FENNOLIN.Lib;
 using FENNOLIN.Entity.Identity;
-using AlriZo;
 using System.Security;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Fax;

@@ -1,13 +1,8 @@
-using FENNOLIN.Entity.Agent;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Fax;
-using FENNOLIN.Entity.Fax.SendOut;
-using FENNOLIN.Entity.File;
 using FENNOLIN.Entity.Identity;
 using FENNOLIN.Entity.Log;
-using FENNOLIN.Entity.Packet;
-using FENNOLIN.Entity.Route;
 using ConfigurationManager = System.Configuration.ConfigurationManager;
 using Microsoft.AspNet.Identity.EntityFramework;
 using System;

@@ -1,5 +1,3 @@
-using FENNOLIN.Entity.Account;
-using FENNOLIN.Entity.App;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.Entity.Identity;
 using FENNOLIN.Entity.Msg;

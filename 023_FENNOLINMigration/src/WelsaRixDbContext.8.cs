@@ -1,6 +1,5 @@
 #nullable disable
 using FENNOLIN.Entity.Cfg;
-using FENNOLIN.Entity.Csi;
 using FENNOLIN.Entity.Identity;
 using FENNOLIN.Entity.Job;
 using FENNOLIN.Entity.Msg;

@@ -811,7 +811,7 @@ namespace FENNOLIN.BL.Data
                 DataParameterCollection dpc = new DataParameterCollection() {
                     new InputDataParameter("@xEmailAddr", email, DbType.String) };
 
-                var identity = DbUtil.Query(FENNOLIN.DL.Lib.Query.Sql_Addr_Book.Sql_Check_EmailAvailable, dpc, CommandType.Text, _ConnStr);
+                IEnumerable<dynamic> identity = DbUtil.Query(FENNOLIN.DL.Lib.Query.Sql_Addr_Book.Sql_Check_EmailAvailable, dpc, CommandType.Text, _ConnStr);
                 // SingleOrDefault throws if the query returns more than one row. Convert.ToInt64
                 // turns the dynamic xAddressID column into the long that is returned. The -1 set
                 // above is only the starting value, because any failure is rethrown rather than

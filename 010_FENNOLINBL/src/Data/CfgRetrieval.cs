@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.DL.DC;
 using FENNOLIN.DL.Lib.Function;

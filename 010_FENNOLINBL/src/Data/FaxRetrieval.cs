@@ -235,14 +235,14 @@ namespace FENNOLIN.BL.Data
         /// <summary>        
         /// Get Inbound Routing Rule List
         /// </summary>
-        /// <returns>IBRouteRule List</returns>
-        public List<IBRouteRule> GetIBRouteRuleList()
+        /// <returns>IBRoute List</returns>
+        public List<IBRoute> GetIBRouteRuleList()
         {
-            List<IBRouteRule> lstRule = new List<IBRouteRule>();
+            List<IBRoute> lstRule = new List<IBRoute>();
 
             try
             {
-                lstRule = DbUtil.RetrieveObjectList<IBRouteRule>(Sql_Route_Rule.Sql_Get_AllIBRouteList, new DataParameterCollection(), _ConnStr);
+                lstRule = DbUtil.RetrieveObjectList<IBRoute>(Sql_Route_Rule.Sql_Get_AllIBRouteList, new DataParameterCollection(), _ConnStr);
             }
             catch (Exception ex)
             {
@@ -257,10 +257,10 @@ namespace FENNOLIN.BL.Data
         /// Get Inbound Routing Rule List By Filter
         /// </summary>
         /// <param name="filter">Filter Value</param>
-        /// <returns>IBRouteRule List</returns>
-        public List<IBRouteRule> FilterIBRouteRuleList(string filter)
+        /// <returns>IBRoute List</returns>
+        public List<IBRoute> FilterIBRouteRuleList(string filter)
         {
-            List<IBRouteRule> lstRule = new List<IBRouteRule>();
+            List<IBRoute> lstRule = new List<IBRoute>();
 
             try
             {
@@ -269,7 +269,7 @@ namespace FENNOLIN.BL.Data
                 // Parameter Filter
                 parameters.Add(new InputDataParameter(Sql_Parameter.pParam, filter, DbType.String, 256));
 
-                lstRule = DbUtil.RetrieveObjectList<IBRouteRule>(Sql_Route_Rule.Sql_Filter_IBRouteList, parameters, _ConnStr);
+                lstRule = DbUtil.RetrieveObjectList<IBRoute>(Sql_Route_Rule.Sql_Filter_IBRouteList, parameters, _ConnStr);
             }
             catch (Exception ex)
             {

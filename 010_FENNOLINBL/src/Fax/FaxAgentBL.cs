@@ -441,7 +441,7 @@ namespace FENNOLIN.BL.Fax
 
             try
             {
-                var row = DbUtil.Query(strQuery, queryParams, System.Data.CommandType.Text, this._ConnStr);
+                IEnumerable<dynamic> row = DbUtil.Query(strQuery, queryParams, System.Data.CommandType.Text, this._ConnStr);
 
                 // Each message is updated by its own statement. No transaction is opened here, so
                 // if a later update fails, the earlier ones stay applied.
@@ -485,7 +485,7 @@ namespace FENNOLIN.BL.Fax
             {
                 // COUNT always returns exactly one row, so SingleOrDefault yields that row. When
                 // nothing matches, the total is 0.
-                var row = DbUtil.Query(Sql_String, queryParams, System.Data.CommandType.Text, this._ConnStr).SingleOrDefault();
+                dynamic row = DbUtil.Query(Sql_String, queryParams, System.Data.CommandType.Text, this._ConnStr).SingleOrDefault();
 
                 _count = (int)row.total;
             }
@@ -728,7 +728,7 @@ namespace FENNOLIN.BL.Fax
             // Selects pickable messages whose schedule date is more than `minute` minutes in the
             // past, using UTC and a strict comparison. This differs from ResetChannel, which tests
             // the creation date.
-            var query = DbUtil.Query(String.Format(@"
+            IEnumerable<dynamic> query = DbUtil.Query(String.Format(@"
 					SELECT [xMsgTransmitID] FROM [dbo].[fxtb_queue_2] WITH (NOLOCK) 
 					WHERE [xPickable] = 1 AND 
 					[xAgentID] = @AgentID AND 

@@ -137,13 +137,13 @@ namespace FENNOLIN.BL.Msg
 
                 if (result != null && result.Any())
                 {
-                    foreach (var item in result)
+                    foreach (IDictionary<string, object> item in result)
                     {
                         // Null rows are skipped. Any non-null row must carry a parseable integer
                         // in xRenderJobID, or int.Parse throws and the error is logged and
                         // rethrown.
                         if (item != null)
-                            jobIds.Add(int.Parse(item["xRenderJobID"]));
+                            jobIds.Add(int.Parse(item["xRenderJobID"].ToString()));
                     }
                 }
             }
@@ -245,7 +245,7 @@ namespace FENNOLIN.BL.Msg
 
                 // Only the first row is used. When no message matches, the empty string set above
                 // is returned.
-                var r = DbUtil.Query(query, param, CommandType.Text, _ConnStr).FirstOrDefault();
+                dynamic r = DbUtil.Query(query, param, CommandType.Text, _ConnStr).FirstOrDefault();
                 if (r != null)
                     result = r.xSubject;
 

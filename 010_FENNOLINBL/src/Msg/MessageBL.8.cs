@@ -34,7 +34,7 @@ namespace FENNOLIN.BL.Msg
 
             // Only the first matching transaction row is used. Any row in status 9 or 22 is enough
             // to allow the reset.
-            var rsGetMsgTransAct = DbUtil.Query(sGet, param, CommandType.Text, _ConnStr).FirstOrDefault();
+            dynamic rsGetMsgTransAct = DbUtil.Query(sGet, param, CommandType.Text, _ConnStr).FirstOrDefault();
             // A null row means no transaction of this message is in Rendering or Rendering Queue.
             // This check runs before any update, so nothing changes for a message in another
             // state.
@@ -57,7 +57,7 @@ namespace FENNOLIN.BL.Msg
             param.Add(new InputDataParameter(Sql_Parameter.pParam, msgId, DbType.Int64));
             // The batch returns @@ROWCOUNT from the UPDATE as xCnt. This reports how many render
             // jobs of this message were in status 3 or 9 and were set back to 5.
-            var rsResetQueue = DbUtil.Query(sRnd, param, CommandType.Text, _ConnStr).FirstOrDefault();
+            dynamic rsResetQueue = DbUtil.Query(sRnd, param, CommandType.Text, _ConnStr).FirstOrDefault();
 
             // When no render job was reset, the message status is left untouched. This keeps
             // transactions from returning to the queue with no job to render them.

@@ -60,8 +60,8 @@ namespace FENNOLIN.BL.UT.Parser
         private string _Host = string.Empty;
         private string _AuthUsr = string.Empty;
         private string _AuthPwd = string.Empty;
-        private string patternValidate = @"(([a-zA-Z][0-9a-zA-Z+\-\.]*:)?/{0,2}[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?" +
-            @"(#[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?";
+        private string patternValidate = @"^(([a-zA-Z][0-9a-zA-Z+\-\.]*:)?/{0,2}[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?" +
+            @"(#[0-9a-zA-Z;/?:@&=+$\.\-_!~*'()%]+)?$";
         private string patternWithPort = @"^(?<proto>\w+://[^/]+?)?" + ":(?<port>\\d*)(?<path>[/\\w+\\p{P}*\\p{S}*]*)";
 
         public UrlParser(string address, string authUsr, string authPwd, string format)

@@ -5,7 +5,7 @@ using System.Data.Entity.Migrations;
 
 namespace FENNOLIN.Migration.ContextMigration
 {
-    public sealed class Configuration : DbMigrationsConfiguration<Entity.WelsaRixDbContext>
+    public sealed class Configuration : DbMigrationsConfiguration<WelsaRixDbContext>
     {
         public Configuration()
         {
@@ -26,7 +26,7 @@ namespace FENNOLIN.Migration.ContextMigration
 
         public static string FileGroupDir { get; set; }
 
-        protected override void Seed(Entity.WelsaRixDbContext context)
+        protected override void Seed(WelsaRixDbContext context)
         {
 
         }

@@ -1,4 +1,3 @@
-using FENNOLIN.Migration.AppLogger;
 
 namespace FENNOLIN.Migration.Helper
 {

@@ -1,4 +1,3 @@
-using FENNOLIN.Entity.DbEntity;
 using System.Data.SqlClient;
 
 namespace FENNOLIN.Migration.Helper

@@ -1,5 +1,4 @@
 using FENNOLIN.Entity.Data;
-using FENNOLIN.Entity.Infrastructure;
 using System.Collections.Generic;
 
 namespace FENNOLIN.Migration.Helper

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data.Entity.Validation;
 using System.Data.SqlClient;
-using FENNOLIN.Entity.Domain;
 
 namespace FENNOLIN.Migration.Helper
 {

@@ -1,5 +1,3 @@
-using FENNOLIN.Migration.Services;
-using FENNOLIN.Migration.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

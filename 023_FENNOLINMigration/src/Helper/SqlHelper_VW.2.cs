@@ -1,4 +1,3 @@
-using FENNOLIN.Entity.Models;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

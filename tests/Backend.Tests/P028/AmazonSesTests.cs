@@ -82,5 +82,11 @@ namespace Backend.Tests.P028
                 Assert.Equal("Missing final '@domain'", response.Message);
             }
         }
+
+        [Fact]
+        public void RegionListMapsDisplayNamesToTheNamesWithRegionTakes()
+        {
+            Assert.Equal("eu-west-1", AmazonRegionEndpoints.List()["Europe (Ireland)"]);
+        }
     }
 }

@@ -23,8 +23,8 @@ namespace FENNOLIN.BL.IF.Data {
 		/// </summary>
 		IEnumerable<object> GetInboundRouteList(bool allowLoopback);
 		List<IBRoute> GetInboundRouteObjList(bool allowLoopback);
-		List<IBRouteRule> GetIBRouteRuleList();
-		List<IBRouteRule> FilterIBRouteRuleList(string filter);
+		List<IBRoute> GetIBRouteRuleList();
+		List<IBRoute> FilterIBRouteRuleList(string filter);
 		IDictionary GetIBRouteTypeList();
 		IEnumerable<object> GetInboundRouteListByDomain(long domainID);
 		IEnumerable<object> FilterInboundRouteListByDomain(long domainID, string filter);

@@ -609,7 +609,10 @@ namespace FENNOLIN.DL.Lib.SP
 
     public static class SP_fxsp_Grid_get
     {
+        public static string SP_Name => "fxsp_Grid_get";
+        public static string pCulture => "@xCulture";
         public static string pDomainID => "@xDomainID";
+        public static string pGridType => "@xGridType";
         public static string pItemCount => "@xItemCount";
         public static string pOrderByField => "@xOrderByField";
         public static string pOrderByType => "@xOrderByType";
@@ -627,6 +630,34 @@ namespace FENNOLIN.DL.Lib.SP
         public static string pMsgActionID => "@xMsgActionID";
         public static string pResultID => "@xResultID";
         public static string pUserMsgID => "@xUserMsgID";
+    }
+
+    public static class SP_fxsp_Msg_Approval_Reply
+    {
+        public static string SP_Name => "fxsp_Msg_Approval_Reply";
+        public static string pMessageID => "@xMessageID";
+        public static string pReply => "@xReply";
+        public static string pReqStatus => "@xReqStatus";
+        public static string pResultID => "@xResultID";
+        public static string pUserID => "@xUserID";
+    }
+
+    public static class SP_fxsp_Msg_Approval_cr
+    {
+        public static string SP_Name => "fxsp_Msg_Approval_cr";
+        public static string pApprovalReqID => "@xApprovalReqID";
+        public static string pAssignToUserID => "@xAssignToUserID";
+        public static string pDesc => "@xDesc";
+        public static string pFromUserID => "@xFromUserID";
+        public static string pMessageID => "@xMessageID";
+        public static string pResultID => "@xResultID";
+    }
+
+    public static class SP_fxsp_Msg_Approval_upd
+    {
+        public static string SP_Name => "fxsp_Msg_Approval_upd";
+        public static string pMessageID => "@xMessageID";
+        public static string pResultID => "@xResultID";
     }
 
     public static class SP_fxsp_Msg_BarCode_cr

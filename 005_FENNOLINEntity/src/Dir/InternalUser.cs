@@ -1,0 +1,9 @@
+namespace FENNOLIN.Entity.Dir
+{
+    /// <summary>
+    /// A user profile addressed by internal (user-to-user) delivery. Its columns are mapped by DbField as the callers of each query need them.
+    /// </summary>
+    public class InternalUser
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENNOLIN.Entity.Sdk
+{
+    /// <summary>
+    /// A user's copy of a message as the SDK reports it, read by message and user or by user message ID. Its columns are mapped by DbField as the callers of each query need them.
+    /// </summary>
+    public class MessageDetails2
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENNOLIN.Entity.Sdk
+{
+    /// <summary>
+    /// One transmission of a transaction as the SDK reports it. Its columns are mapped by DbField as the callers of each query need them.
+    /// </summary>
+    public class TransmissionDetails
+    {
+    }
+}

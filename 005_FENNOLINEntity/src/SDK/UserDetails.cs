@@ -1,0 +1,9 @@
+namespace FENNOLIN.Entity.Sdk
+{
+    /// <summary>
+    /// A user's profile as the SDK reports it. Its columns are mapped by DbField as the callers of each query need them.
+    /// </summary>
+    public class UserDetails
+    {
+    }
+}
