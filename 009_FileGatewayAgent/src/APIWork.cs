@@ -1,7 +1,6 @@
 using GARTEVIO.ServiceAgent;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Entity.EmailModels;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,7 +104,7 @@ namespace FileGatewayAgent
             {
                 Email = user,
                 GatewayType = GatewayType.FileGateway
-            }, API.Get.AuthGateway);
+            }, API.Get.AuthGateway, RequestType.GET);
 
             return response.Data;
         }

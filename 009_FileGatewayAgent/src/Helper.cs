@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GARTEVIO.Entity;
 using System.IO;
 using System.Xml.Serialization;
 using System.Text.RegularExpressions;

@@ -283,11 +283,11 @@ namespace FENNOLIN.BP
                 ADProvider adProvider = (ADProvider)Enum.Parse(typeof(ADProvider), tempString);
 
                 AuthenticationTypes authenticationType = AuthenticationTypes.Secure;
-                if (directoryHeader == DirectoryHeader.OpenLDAP)
+                if (directoryHeader == DirectoryHeader.OPEN)
                 {
                     authenticationType = AuthenticationTypes.ServerBind;
                 }
-                else if (directoryHeader == DirectoryHeader.EDirectory)
+                else if (directoryHeader == DirectoryHeader.LN)
                 {
                     authenticationType = AuthenticationTypes.None;
                 }
@@ -424,13 +424,13 @@ namespace FENNOLIN.BP
             tempString = extProfile.Provider.Substring(extProfile.Provider.IndexOf(".") + 1).Trim();
             ADProvider adProvider = (ADProvider)Enum.Parse(typeof(ADProvider), tempString);
 
-            // Secure binding is the default. OpenLDAP uses ServerBind and EDirectory uses None.
+            // Secure binding is the default. Open Directory uses ServerBind and Lotus Notes uses None.
             AuthenticationTypes authenticationType = AuthenticationTypes.Secure;
-            if (directoryHeader == DirectoryHeader.OpenLDAP)
+            if (directoryHeader == DirectoryHeader.OPEN)
             {
                 authenticationType = AuthenticationTypes.ServerBind;
             }
-            else if (directoryHeader == DirectoryHeader.EDirectory)
+            else if (directoryHeader == DirectoryHeader.LN)
             {
                 authenticationType = AuthenticationTypes.None;
             }

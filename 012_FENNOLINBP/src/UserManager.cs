@@ -1064,7 +1064,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				Xporter xporter = new Xporter(_ConnStr);
-				xporter.SendAdhocEmail(app.AssignToUserID, app.FromUserID, approved ? FENNOLIN.Entity.Msg.AdhocType.APPROVED : FENNOLIN.Entity.Msg.AdhocType.UNAPPROVED, app.MessageID, true);
+				xporter.SendAdhocEmail(app.AssignToUserID, app.FromUserID, approved ? AdhocType.APPROVEDMESSAGE : AdhocType.DISAPPROVEDMESSAGE, app.MessageID, true);
 			}
 			catch (System.Exception ex)
 			{
@@ -1577,7 +1577,7 @@ namespace FENNOLIN.BP
 			IXporter xporter = new Xporter(_ConnStr);
 			try
 			{
-				xporter.SendAdhocEmail(_UserID, _UserID, FENNOLIN.Entity.Msg.AdhocType.PASSWORD, 0, false);
+				xporter.SendAdhocEmail(_UserID, _UserID, AdhocType.PASSWORD, 0, false);
 			}
 			catch (System.Exception ex)
 			{

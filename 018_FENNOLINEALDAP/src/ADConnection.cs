@@ -65,7 +65,8 @@ namespace FENNOLIN.EA.LDAP
             {
                 using (DirectoryEntry entry = CreateADConnection())
                 {
-                    object nativeObject = entry.NativeObject;
+                    // Reading the root entry's properties binds with the account.
+                    entry.RefreshCache();
                 }
                 _AuthError = string.Empty;
                 return true;

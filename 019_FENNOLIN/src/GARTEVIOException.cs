@@ -73,6 +73,12 @@ namespace FENNOLIN
 			_Description = _Description + " " + exceptionObj.Message;
 		}
 
+		public GARTEVIOException(int errorCode, string description, Exception exceptionObj, params object[] args)
+			: this(errorCode, description, exceptionObj)
+		{
+			_Args = args;
+		}
+
 		public GARTEVIOException(int errorCode, string description, bool isActionError, params object[] args)
 			: this(errorCode, description)
 		{

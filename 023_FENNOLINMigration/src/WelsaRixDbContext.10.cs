@@ -63,7 +63,7 @@ namespace FENNOLIN.Migration
         {
             try
             {
-                modelBuilder.Entity<TrackDict>().ToTable("fxtb_Msg_Track_Dictionaries");
+                modelBuilder.Entity<TrackDict>().ToTable("fxtb_Msg_Track_Dictionaries").HasKey(x => x.DictionaryID);
 
                 #region "TrackDict"
 
@@ -104,7 +104,7 @@ namespace FENNOLIN.Migration
 
             {
 
-                modelBuilder.Entity<TrackDictValue>().ToTable("fxtb_Msg_Track_Dict_Values");
+                modelBuilder.Entity<TrackDictValue>().ToTable("fxtb_Msg_Track_Dict_Values").HasKey(x => x.DictValueID);
                 #region "TrackDict"
                 modelBuilder.Entity<TrackDictValue>().Property(x => x.DictID).HasColumnName("xDictID");
                 modelBuilder.Entity<TrackDictValue>().Property(x => x.DictValueID).HasColumnName("xDictValueID");

@@ -58,7 +58,7 @@ namespace FENNOLIN.Migration
         {
             try
             {
-                modelBuilder.Entity<UserConfig>().ToTable("fxtb_Users_Cfg");
+                modelBuilder.Entity<UserConfig>().ToTable("fxtb_Users_Cfg").HasKey(x => new { x.UserID, x.ConfigID });
                 modelBuilder.Entity<UserConfig>().Property(x => x.ConfigID).HasColumnName("xConfigID");
                 modelBuilder.Entity<UserConfig>().Property(x => x.IsSet).HasColumnName("xIsSet");
                 modelBuilder.Entity<UserConfig>().Property(x => x.UserID).HasColumnName("xUserID");

@@ -149,7 +149,7 @@ namespace FENNOLIN.Migration
         {
             try
             {
-                modelBuilder.Entity<AgentCustomRule>().ToTable("fxtb_Agents_Channels_Cust");
+                modelBuilder.Entity<AgentCustomRule>().ToTable("fxtb_Agents_Channels_Cust").HasKey(x => x.CustomID);
 
                 modelBuilder.Entity<FENNOLIN.Entity.Fax.AgentCustomRule>().Property(x => x.AgentID).HasColumnName("xAgentID");
                 modelBuilder.Entity<FENNOLIN.Entity.Fax.AgentCustomRule>().Property(x => x.AppendWith).HasColumnName("xAppendWith");

@@ -191,7 +191,7 @@ namespace FENNOLIN.Migration
             {
                 // Binds DomainCustomRule to fxtb_Domains_Cust_Rules. LastChgDate keeps its own
                 // name here, unlike the UpdDate to xDomainChgDate mapping used for Domain.
-                modelBuilder.Entity<DomainCustomRule>().ToTable("fxtb_Domains_Cust_Rules");
+                modelBuilder.Entity<DomainCustomRule>().ToTable("fxtb_Domains_Cust_Rules").HasKey(x => x.CustomID);
                 modelBuilder.Entity<DomainCustomRule>().Property(x => x.AppendWith).HasColumnName("xAppendWith");
                 modelBuilder.Entity<DomainCustomRule>().Property(x => x.CrDate).HasColumnName("xCrDate");
                 modelBuilder.Entity<DomainCustomRule>().Property(x => x.CustomID).HasColumnName("xCustomID");

@@ -180,7 +180,7 @@ namespace FENNOLIN.Migration
             try
             {
                 //fxtb_System_Lic table
-                modelBuilder.Entity<License>().ToTable("fxtb_System_Lic");
+                modelBuilder.Entity<License>().ToTable("fxtb_System_Lic").HasKey(x => x.xLicID);
                 // The licence properties already carry the x prefix, so these names match the
                 // columns one to one. They are still mapped explicitly so a later rename of a
                 // property does not silently change the column it reads from the old database.

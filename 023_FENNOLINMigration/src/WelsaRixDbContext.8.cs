@@ -2,6 +2,7 @@
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Identity;
 using FENNOLIN.Entity.Job;
+using Render = FENNOLIN.Entity.Job.Render;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.Entity.Purge;
 using Microsoft.AspNet.Identity.EntityFramework;

@@ -22,7 +22,7 @@ namespace FENNOLIN.Migration
             // there.
             try
             {
-                modelBuilder.Entity<RenderDocJob>().ToTable("fxtb_WF_Render_Jobs");
+                modelBuilder.Entity<RenderDocJob>().ToTable("fxtb_WF_Render_Jobs").HasKey(x => x.RenderJobID);
                 modelBuilder.Entity<RenderDocJob>().Property(x => x.CrDate).HasColumnName("xCrDate");
                 modelBuilder.Entity<RenderDocJob>().Property(x => x.DitherMode).HasColumnName("xDitherMode");
                 modelBuilder.Entity<RenderDocJob>().Property(x => x.EndDate).HasColumnName("xEndDate");
@@ -107,7 +107,7 @@ namespace FENNOLIN.Migration
 
             try
             {
-                modelBuilder.Entity<SysSerial>().ToTable("fxtb_System_Ser");
+                modelBuilder.Entity<SysSerial>().ToTable("fxtb_System_Ser").HasKey(x => x.xUniqueID);
                 modelBuilder.Entity<SysSerial>().Property(x => x.xActivatedCode).HasColumnName("xActivatedCode");
                 modelBuilder.Entity<SysSerial>().Property(x => x.xInstallDate).HasColumnName("xInstallDate");
                 modelBuilder.Entity<SysSerial>().Property(x => x.xRequestCode).HasColumnName("xRequestCode");
@@ -182,7 +182,7 @@ namespace FENNOLIN.Migration
             {
                 // This table holds the components of a template. TemplateID is the column that
                 // links them back to fxtb_Templates, but no foreign key is declared in this file.
-                modelBuilder.Entity<RawComponent>().ToTable("fxtb_Templates_Raw_Compts");
+                modelBuilder.Entity<RawComponent>().ToTable("fxtb_Templates_Raw_Compts").HasKey(x => x.ComponentID);
                 modelBuilder.Entity<RawComponent>().Property(x => x.AddressTypeID).HasColumnName("xAddressTypeID");
                 modelBuilder.Entity<RawComponent>().Property(x => x.ComptSeq).HasColumnName("xComptSeq");
                 modelBuilder.Entity<RawComponent>().Property(x => x.Data).HasColumnName("xData");

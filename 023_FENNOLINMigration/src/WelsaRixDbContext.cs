@@ -7,6 +7,7 @@ using FENNOLIN.Entity.Msg;
 using FENNOLIN.Entity.Purge;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Job;
+using Render = FENNOLIN.Entity.Job.Render;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Log;
 using FENNOLIN.Entity.Smtp;

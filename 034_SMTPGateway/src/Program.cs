@@ -1,5 +1,5 @@
-using GARTEVIOAgentLib;
-using GARTEVIOAgentLib.ServiceAgent;
+using GARTEVIO.ServiceAgent;
+using GARTEVIO.ServiceAgent.Model;
 using System;
 using System.IO;
 using System.ServiceProcess;

@@ -30,10 +30,10 @@ namespace FENNOLIN.Entity.Cfg
         public bool IsRequired { get; set; }
 
         [DbField("xMinLenSet")]
-        public int MinLenSet { get; set; }
+        public int? MinLenSet { get; set; }
 
         [DbField("xMaxLenSet")]
-        public int MaxLenSet { get; set; }
+        public int? MaxLenSet { get; set; }
 
         [DbField("xValueMinLen")]
         public int ValueMinLen { get; set; }

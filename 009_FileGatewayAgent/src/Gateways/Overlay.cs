@@ -1,4 +1,3 @@
-using FENNOLIN.Std;
 using FENNOLIN.Entity.Api;
 
 using System;

@@ -1,4 +1,3 @@
-using FileGatewayAgent.Common;
 using FENNOLIN.Entity.Api;
 using log4net;
 using System;
@@ -529,7 +528,7 @@ namespace FileGatewayAgent.Processors
 
                         string[] fileNames = { filePath };
                         string[] fileRenames = { Path.GetFileName(filePath) };
-                        Task<List<FileResult>> result = new APIWork().UploadFile(fileNames, fileRenames);
+                        Task<IEnumerable<FileResult>> result = new APIWork().UploadFile(fileNames, fileRenames);
 
                         foreach (FileResult fres in result.Result)
                         {

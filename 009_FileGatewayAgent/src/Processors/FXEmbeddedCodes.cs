@@ -6,8 +6,6 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using GARTEVIO.ServiceAgent;
-using FENNOLIN.ServiceFunctions;
-using FENNOLIN.ServiceFunctions.Exceptions;
 using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
@@ -459,7 +457,7 @@ namespace FileGatewayAgent.Processors
             return returnStatus;
         }
 
-        private static ArrayList ProcessEmCodes(string codes, string processFilePath)
+        internal static ArrayList ProcessEmCodes(string codes, string processFilePath)
         {
             log.Info("Start rx codes...");
             ArrayList outputs = new ArrayList();

@@ -8,7 +8,6 @@ using FENNOLIN.Entity.Api;
 using System.Net;
 using System.Net.Security;
 using GARTEVIO.ServiceAgent;
-using FENNOLIN.ServiceFunctions.Exceptions;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 

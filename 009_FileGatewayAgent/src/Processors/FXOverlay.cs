@@ -1,4 +1,3 @@
-using FileGatewayAgent.Config;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
 using log4net;
@@ -138,7 +137,7 @@ namespace FileGatewayAgent.Processors
             {
                 // The source file is moved to the complete folder only when the result parses as a
                 // numeric job id; otherwise it stays in place.
-                ReturnStr = await StripCodes(ProcessEmCodes(SEMCODES, accountNo), custIdent, FileContent).ConfigureAwait(false);
+                ReturnStr = await StripCodes(FXEmbeddedCodes.ProcessEmCodes(SEMCODES, accountNo), custIdent, FileContent).ConfigureAwait(false);
                 long jobId = 0;
                 if (long.TryParse(ReturnStr, out jobId))
                 {

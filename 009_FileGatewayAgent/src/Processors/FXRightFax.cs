@@ -1,6 +1,5 @@
 using System.Drawing.Imaging;
 using log4net;
-using FileGatewayAgent.Config;
 
 namespace FileGatewayAgent.Processors
 {

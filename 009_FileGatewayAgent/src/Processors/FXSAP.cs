@@ -1,6 +1,5 @@
 using FileGatewayAgent.Gateways;
 
-using FENNOLIN.Std;
 using FENNOLIN.Entity.Api;
 
 using System;

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 
-using FENNOLIN.Std;
 using FENNOLIN.Entity.Api;
 using FileGatewayAgent.Gateways;
 

@@ -88,7 +88,7 @@ namespace FENNOLIN.BL.Cfg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, (int)ErrorGroup.Configuration, (int)ErrorLevel.Medium);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Configuration, ErrorLevel.Medium);
                 throw;
             }
             finally
@@ -155,7 +155,7 @@ namespace FENNOLIN.BL.Cfg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, (int)ErrorGroup.Configuration, (int)ErrorLevel.High);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Configuration, ErrorLevel.High);
                 throw;
             }
             finally
@@ -227,7 +227,7 @@ namespace FENNOLIN.BL.Cfg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, (int)ErrorGroup.Configuration, (int)ErrorLevel.High);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Configuration, ErrorLevel.High);
                 throw;
             }
             finally
@@ -264,7 +264,7 @@ namespace FENNOLIN.BL.Cfg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, (int)ErrorGroup.Configuration, (int)ErrorLevel.High);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Configuration, ErrorLevel.High);
                 throw;
             }
             finally
@@ -295,7 +295,7 @@ namespace FENNOLIN.BL.Cfg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, (int)ErrorGroup.Configuration, (int)ErrorLevel.Low);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Configuration, ErrorLevel.Low);
                 throw;
             }
             finally

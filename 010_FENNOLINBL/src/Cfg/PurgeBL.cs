@@ -4,7 +4,6 @@ using System.Linq;
 using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Cfg;
-using FENNOLIN.Entity.IF;
 using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.DL.Lib.SP;

@@ -1531,7 +1531,7 @@ namespace FENNOLIN.BL.Data
             NameValueCollection filters = new NameValueCollection();
             filters.Add("xUserID", userID.ToString());
             // The approval filter is passed through as its numeric text.
-            filters.Add("xFilterType", appFilter.ToString());
+            filters.Add("xFilterByType", appFilter.ToString());
             filters.Add("xSrchStr", quickSearch);
 
             return Retrieval.GetGridTable(GetGridType.Approval,

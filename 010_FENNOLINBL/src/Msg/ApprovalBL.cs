@@ -42,7 +42,7 @@ namespace FENNOLIN.BL.Msg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Approval);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.APPROVAL, ErrorLevel.CREATE);
                 throw;
             }
             finally
@@ -74,7 +74,7 @@ namespace FENNOLIN.BL.Msg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Approval);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.APPROVAL, ErrorLevel.UPDATE);
                 throw;
             }
             finally
@@ -102,7 +102,7 @@ namespace FENNOLIN.BL.Msg
             }
             catch (Exception ex)
             {
-                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Approval);
+                LoggerManager.LogError(_ConnStr, ex, ErrorGroup.APPROVAL, ErrorLevel.UPDATE);
                 throw;
             }
             return _ResultID;

@@ -1,6 +1,4 @@
 using FENNOLIN.BL.IF.Msg;
-using FENNOLIN.DL.BLToDL.Msg;
-using FENNOLIN.DL.IF.Msg;
 using FENNOLIN.DL.Lib;
 using SP = FENNOLIN.DL.Lib.SP;
 using FENNOLIN.Entity.Msg;

@@ -7,7 +7,6 @@ using FENNOLIN.DL.DC;
 using FENNOLIN.DL.Lib.SP;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Entity.Usr;
 using FENNOLIN.Log;
 
 namespace FENNOLIN.BL.Msg

@@ -142,7 +142,7 @@ namespace FENNOLIN.BL.Msg
                                 }
                                 catch (Exception ex)
                                 {
-                                    Log.LoggerManager.LogError(ex, group: ErrorGroup.JOB, level: ErrorLevel.ERROR);
+                                    Log.LoggerManager.LogError(ex, ErrorGroup.JOB, ErrorLevel.ERROR);
                                 }
                             }
                         }
@@ -153,7 +153,7 @@ namespace FENNOLIN.BL.Msg
             {
                 // The connection string is logged along with the error, and the exception is then
                 // rethrown so the caller sees the failure.
-                Log.LoggerManager.LogError(_ConnStr, ex, group: ErrorGroup.JOB, level: ErrorLevel.ERROR);
+                Log.LoggerManager.LogError(_ConnStr, ex, ErrorGroup.JOB, ErrorLevel.ERROR);
                 throw;
             }
             return fax;

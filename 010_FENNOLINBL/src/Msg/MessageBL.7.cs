@@ -1,7 +1,6 @@
 using Dapper;
 using FENNOLIN.BL.IF.Msg;
 using FENNOLIN.DL.DC;
-using FENNOLIN.DL.IF.Msg;
 using FENNOLIN.DL.Lib;
 using Query = FENNOLIN.DL.Lib.Query;
 using FENNOLIN.DL.Lib.SP;

@@ -5,15 +5,11 @@ using System.Data.SqlClient;
 using System.Linq;
 using FENNOLIN.BL.IF;
 using FENNOLIN.BL.IF.Msg;
-using FENNOLIN.DL.DALFactory.Acl;
-using FENNOLIN.DL.DALFactory.Msg;
 using FENNOLIN.DL.DC;
-using FENNOLIN.DL.DL.Msg;
 using FENNOLIN.DL.Lib.Query;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN;
 using FENNOLIN.Log;
-using FENNOLIN.Util;
 using Msg = FENNOLIN.BL.IF.Msg;
 
 namespace FENNOLIN.BL.Msg

@@ -13,7 +13,7 @@ namespace FENNOLIN.Img.Util
         public static Bitmap ConvertToRGB(Bitmap original)
         {
             Bitmap rgb = new Bitmap(original.Width, original.Height, PixelFormat.Format32bppArgb);
-            rgb.SetResolution(original.HorizontalResolution, original.VerticalResolution);
+            KeepResolution(original, rgb);
             using (Graphics g = Graphics.FromImage(rgb))
             {
                 g.Clear(Color.White);
@@ -37,7 +37,7 @@ namespace FENNOLIN.Img.Util
             source.UnlockBits(sourceData);
 
             Bitmap result = new Bitmap(width, height, PixelFormat.Format1bppIndexed);
-            result.SetResolution(original.HorizontalResolution, original.VerticalResolution);
+            KeepResolution(original, result);
             BitmapData resultData = result.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
             byte[] resultBuffer = new byte[resultData.Stride * height];
 
@@ -57,6 +57,16 @@ namespace FENNOLIN.Img.Util
             if (!ReferenceEquals(source, original)) source.Dispose();
             return result;
         }
+
+        /// <summary>
+        /// Copies the page's resolution (e.g. 204x196 dpi for a fine fax page); a page that
+        /// records none (0 under Mono's GDI+) keeps the default.
+        /// </summary>
+        internal static void KeepResolution(Image from, Bitmap to)
+        {
+            if (from.HorizontalResolution > 0 && from.VerticalResolution > 0)
+                to.SetResolution(from.HorizontalResolution, from.VerticalResolution);
+        }
     }
 
     /// <summary>
@@ -68,7 +78,7 @@ namespace FENNOLIN.Img.Util
         public static Bitmap ConvertImage(Bitmap page)
         {
             Bitmap copy = new Bitmap(page);
-            copy.SetResolution(page.HorizontalResolution, page.VerticalResolution);
+            ImgConvert.KeepResolution(page, copy);
             return copy;
         }
     }

@@ -23,7 +23,7 @@ namespace FENNOLIN.EA.ES
         {
             get
             {
-                DbConnectionString connStr = new DbConnectionString(DataProvider.OLEDB, ConnectionType.ACCESS, _FilePath);
+                DbConnectionString connStr = new FileConnectionString(DataProvider.OLEDB, ConnectionType.ACCESS, _FilePath);
                 
                 return connStr;
             }

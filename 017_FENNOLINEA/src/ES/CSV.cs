@@ -23,7 +23,7 @@ namespace FENNOLIN.EA.ES
             {
                 // The ODBC text driver connects to the folder, and the file name acts as the table
                 // in _Query.
-                DbConnectionString connStr = new DbConnectionString(DataProvider.ODBC, ConnectionType.TEXT, Path.GetDirectoryName(_FilePath));
+                FileConnectionString connStr = new FileConnectionString(DataProvider.ODBC, ConnectionType.TEXT, Path.GetDirectoryName(_FilePath));
                 connStr.ExtendedProperties = string.Format("asc,csv,tab,txt");
 
                 return connStr;

@@ -52,7 +52,7 @@ namespace FENNOLIN.Migration.Helper
         /// <summary>
         /// Moves the existing primary-key index of the inbound rule table onto the system index
         /// filegroup. Unlike the other _Alter methods, the key column here is a literal and not a
-        /// constant from clsDatabase, so renaming that column does not update this script.
+        /// constant from Constant, so renaming that column does not update this script.
         /// </summary>
         public static string RouteIBRules_Alter()
         {
@@ -60,8 +60,8 @@ namespace FENNOLIN.Migration.Helper
             {
                 // Fails if no index with the PK name exists, since DROP_EXISTING needs one to
                 // replace.
-                return $@"CREATE UNIQUE CLUSTERED INDEX {_E.clsDatabase.Table.Route_IBRules.PK.Name} ON [dbo].[{_E.clsDatabase.Table.Route_IBRules.Name}] 
-                                                        ([xIBRouteID] ASC) WITH (DROP_EXISTING = ON) ON [{_E.clsDatabase.Index.SystemIndex}]";
+                return $@"CREATE UNIQUE CLUSTERED INDEX {Constant.RouteIBRules.PKName} ON [dbo].[{Constant.RouteIBRules.TableName}] 
+                                                        ([xIBRouteID] ASC) WITH (DROP_EXISTING = ON) ON [{Constant.FilegroupSecondary.SystemIndex}]";
             }
             catch (Exception)
             {
@@ -273,14 +273,14 @@ namespace FENNOLIN.Migration.Helper
 
         /// <summary>
         /// Same rebuild for the sync map table. The table, PK and column names all come from
-        /// clsDatabase, so they follow any rename there.
+        /// Constant, so they follow any rename there.
         /// </summary>
         public static string SyncMaps_Alter()
         {
             try
             {
-                return $@"CREATE UNIQUE CLUSTERED INDEX {_E.clsDatabase.Table.Sync_Maps.PK.Name} ON [dbo].[{_E.clsDatabase.Table.Sync_Maps.Name}] 
-                                                        ([{_E.clsDatabase.Table.Sync_Maps.Column.SyncMapID}] ASC) WITH (DROP_EXISTING = ON) ON [{_E.clsDatabase.Index.SystemIndex}]";
+                return $@"CREATE UNIQUE CLUSTERED INDEX {Constant.SyncMaps.PKName} ON [dbo].[{Constant.SyncMaps.TableName}] 
+                                                        ([{Constant.SyncMaps.PKColumnName}] ASC) WITH (DROP_EXISTING = ON) ON [{Constant.FilegroupSecondary.SystemIndex}]";
             }
             catch (Exception)
             {
@@ -296,8 +296,8 @@ namespace FENNOLIN.Migration.Helper
         {
             try
             {
-                return $@"CREATE UNIQUE CLUSTERED INDEX {_E.clsDatabase.Table.Sync_Providers.PK.Name} ON [dbo].[{_E.clsDatabase.Table.Sync_Providers.Name}] 
-                                                        ([{_E.clsDatabase.Table.Sync_Providers.Column.ProviderType}] ASC) WITH (DROP_EXISTING = ON) ON [{_E.clsDatabase.Index.SystemIndex}]";
+                return $@"CREATE UNIQUE CLUSTERED INDEX {Constant.SyncProviders.PKName} ON [dbo].[{Constant.SyncProviders.TableName}] 
+                                                        ([{Constant.SyncProviders.PKColumnName}] ASC) WITH (DROP_EXISTING = ON) ON [{Constant.FilegroupSecondary.SystemIndex}]";
             }
             catch (Exception)
             {
@@ -407,8 +407,8 @@ namespace FENNOLIN.Migration.Helper
         {
             try
             {
-                return $@"CREATE UNIQUE CLUSTERED INDEX {_E.clsDatabase.Table.Templates.PK.Name} ON [dbo].[{_E.clsDatabase.Table.Templates.Name}] 
-                                                        ([{_E.clsDatabase.Table.Templates.Column.TemplateID}] ASC) WITH (DROP_EXISTING = ON) ON [{_E.clsDatabase.Index.SystemIndex}]";
+                return $@"CREATE UNIQUE CLUSTERED INDEX {Constant.Templates.PKName} ON [dbo].[{Constant.Templates.TableName}] 
+                                                        ([{Constant.Templates.PKColumnName}] ASC) WITH (DROP_EXISTING = ON) ON [{Constant.FilegroupSecondary.SystemIndex}]";
             }
             catch (Exception)
             {
@@ -426,20 +426,20 @@ namespace FENNOLIN.Migration.Helper
             try
             {
                 // Adding a NOT NULL column with no default only works while the table has no rows.
-                return $@"ALTER TABLE [dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}]
+                return $@"ALTER TABLE [dbo].[{Constant.MessagesTransacts.TableName}]
                                                         ADD xBaseAddrTypeID INT NOT NULL
 
-                                                    DBCC CHECKIDENT('[dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}]', RESEED, {3847983000001L})
-                                                    CREATE UNIQUE CLUSTERED INDEX {_E.clsDatabase.Table.Messages_Transacts.PK.Name} ON [dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}] 
-                                                        ([{_E.clsDatabase.Table.Messages_Transacts.Column.MsgTransactID}] ASC) WITH(DROP_EXISTING = ON) ON [{_E.clsDatabase.Index.UserIndex}]
-                                                    CREATE NONCLUSTERED INDEX {_E.clsDatabase.Table.Messages_Transacts.idx_01.Name} ON [dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}] 
-                                                        ([{_E.clsDatabase.Table.Messages_Transacts.Column.MessageID}] ASC) ON [{_E.clsDatabase.Index.UserIndex}]
-                                                    CREATE NONCLUSTERED INDEX {_E.clsDatabase.Table.Messages_Transacts.idx_02.Name} ON [dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}]
-                                                        ([{_E.clsDatabase.Table.Messages_Transacts.Column.TransactStatus}] ASC) ON [{_E.clsDatabase.Index.UserIndex}]
-                                                    CREATE NONCLUSTERED INDEX {_E.clsDatabase.Table.Messages_Transacts.idx_03.Name} ON [dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}]
-                                                        ([{_E.clsDatabase.Table.Messages_Transacts.Column.MessageID}] ASC, [{_E.clsDatabase.Table.Messages_Transacts.Column.IsNotifyTransaction}] ASC) ON [{_E.clsDatabase.Index.UserIndex}]
-                                                    CREATE NONCLUSTERED INDEX {_E.clsDatabase.Table.Messages_Transacts.idx_04.Name} ON [dbo].[{_E.clsDatabase.Table.Messages_Transacts.Name}]
-                                                        ([{_E.clsDatabase.Table.Messages_Transacts.Column.ParentMsgTransactID}] ASC, [{_E.clsDatabase.Table.Messages_Transacts.Column.IsNotifyTransaction}] ASC, [{_E.clsDatabase.Table.Messages_Transacts.Column.NotifyID}] ASC) ON [{_E.clsDatabase.Index.UserIndex}]";
+                                                    DBCC CHECKIDENT('[dbo].[{Constant.MessagesTransacts.TableName}]', RESEED, {3847983000001L})
+                                                    CREATE UNIQUE CLUSTERED INDEX {Constant.MessagesTransacts.PKName} ON [dbo].[{Constant.MessagesTransacts.TableName}] 
+                                                        ([{Constant.MessagesTransacts.PKColumnName}] ASC) WITH(DROP_EXISTING = ON) ON [{Constant.FilegroupSecondary.UserIndex}]
+                                                    CREATE NONCLUSTERED INDEX {Constant.MessagesTransacts.NonClusteredIndexName01} ON [dbo].[{Constant.MessagesTransacts.TableName}] 
+                                                        ([{Constant.MessagesTransacts.NonClusteredIndexColumnName01a}] ASC) ON [{Constant.FilegroupSecondary.UserIndex}]
+                                                    CREATE NONCLUSTERED INDEX {Constant.MessagesTransacts.NonClusteredIndexName02} ON [dbo].[{Constant.MessagesTransacts.TableName}]
+                                                        ([{Constant.MessagesTransacts.NonClusteredIndexColumnName02}] ASC) ON [{Constant.FilegroupSecondary.UserIndex}]
+                                                    CREATE NONCLUSTERED INDEX {Constant.MessagesTransacts.NonClusteredIndexName03} ON [dbo].[{Constant.MessagesTransacts.TableName}]
+                                                        ([{Constant.MessagesTransacts.NonClusteredIndexColumnName01a}] ASC, [{Constant.MessagesTransacts.NonClusteredIndexColumnName03b}] ASC) ON [{Constant.FilegroupSecondary.UserIndex}]
+                                                    CREATE NONCLUSTERED INDEX {Constant.MessagesTransacts.NonClusteredIndexName04} ON [dbo].[{Constant.MessagesTransacts.TableName}]
+                                                        ([{Constant.MessagesTransacts.NonClusteredIndexColumnName04a}] ASC, [{Constant.MessagesTransacts.NonClusteredIndexColumnName03b}] ASC, [{Constant.MessagesTransacts.NonClusteredIndexColumnName04c}] ASC) ON [{Constant.FilegroupSecondary.UserIndex}]";
             }
             catch (Exception)
             {

@@ -6,7 +6,8 @@ using FENNOLIN.Log;
 using log4net;
 using log4net.Appender;
 using log4net.Config;
-using log4net.Core;
+using Level = log4net.Core.Level;
+using LoggingEvent = log4net.Core.LoggingEvent;
 using Xunit;
 
 namespace Backend.Tests.P022

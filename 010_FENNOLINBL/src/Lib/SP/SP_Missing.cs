@@ -597,8 +597,8 @@ namespace FENNOLIN.DL.Lib.SP
 
     public static class SP_fxsp_FaxNumbers
     {
-        public static string SP_Assign => "fxsp_FaxNumbers_Assign";
-        public static string SP_Unassign_ByIBRouteID => "fxsp_FaxNumbers_Unassign_ByIBRouteID";
+        public static string SP_Assign => "fxsp_FaxNumbers_assign";
+        public static string SP_Unassign_ByIBRouteID => "fxsp_FaxNumbers_unassignByIBRouteID";
         public static string pAssignee => "@xAssignee";
         public static string pAssigneeType => "@xAssigneeType";
         public static string pDIDPoolID => "@xDIDPoolID";
@@ -609,10 +609,7 @@ namespace FENNOLIN.DL.Lib.SP
 
     public static class SP_fxsp_Grid_get
     {
-        public static string SP_Name => "fxsp_Grid_get";
-        public static string pCulture => "@xCulture";
         public static string pDomainID => "@xDomainID";
-        public static string pGridType => "@xGridType";
         public static string pItemCount => "@xItemCount";
         public static string pOrderByField => "@xOrderByField";
         public static string pOrderByType => "@xOrderByType";
@@ -1099,8 +1096,8 @@ namespace FENNOLIN.DL.Lib.SP
 
     public static class SP_fxsp_Purge_exe
     {
-        public static string SP_Name => "fxsp_Purge_exe";
-        public static string SP_PopulatePurgeRecord_Name => "fxsp_Purge_exe_Populate";
+        public static string SP_Name => "fxsp_Purge_Messages_exe";
+        public static string SP_PopulatePurgeRecord_Name => "fxsp_Purge_Messages_populate";
         public static string pIsDebug => "@xIsDebug";
         public static string pResultBatchNo => "@xResultBatchNo";
         public static string pResultID => "@xResultID";

@@ -8,13 +8,13 @@ namespace FENNOLIN.EA.ES
     /// path: a folder of text files read through the ODBC text driver (ExtendedProperties lists
     /// the file extensions it reads), or an Access file through OLE DB (Jet) or ODBC.
     /// </summary>
-    public class DbConnectionString : FENNOLIN.DL.DC.DbConnectionString
+    public class FileConnectionString : DbConnectionString
     {
         private readonly ConnectionType _ConnectionType;
         private readonly string _Path;
         private string _ExtendedProperties = string.Empty;
 
-        public DbConnectionString(DataProvider provider, ConnectionType connectionType, string path)
+        public FileConnectionString(DataProvider provider, ConnectionType connectionType, string path)
             : base(false)
         {
             ProviderType = provider;

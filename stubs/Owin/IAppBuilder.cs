@@ -1,0 +1,14 @@
+// Stands in for Owin.dll: the IAppBuilder interface that startup classes configure.
+using System;
+using System.Collections.Generic;
+
+namespace Owin
+{
+    public interface IAppBuilder
+    {
+        IDictionary<string, object> Properties { get; }
+        IAppBuilder Use(object middleware, params object[] args);
+        object Build(Type returnType);
+        IAppBuilder New();
+    }
+}

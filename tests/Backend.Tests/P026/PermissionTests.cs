@@ -1,0 +1,91 @@
+using System;
+using System.Reflection;
+using System.Security.Claims;
+using System.Security.Principal;
+using System.Web;
+using FENNOLIN.Permissions;
+using Xunit;
+
+namespace Backend.Tests.P026
+{
+    public class PermissionTests
+    {
+        // Items claim as PermissionManager.ProfileUserClaims writes it: "id", "cr", "cw".
+        private const string Items = "[{\"id\":\"USERS\",\"cr\":true,\"cw\":false},{\"id\":\"ROUTES\",\"cr\":false,\"cw\":true},{\"id\":\"NONE\",\"cr\":false,\"cw\":false}]";
+
+        private static ClaimsPrincipal User(string items, bool owner = false, params string[] roles)
+        {
+            var identity = new ClaimsIdentity("test");
+            identity.AddClaim(new Claim(ClaimTypes.Name, "jane"));
+            if (items != null) identity.AddClaim(new Claim("PROFILE.ACCESS.ITEMS", items));
+            if (owner) identity.AddClaim(new Claim("DOMAIN.ADMIN.OWNER", "True"));
+            foreach (string role in roles) identity.AddClaim(new Claim(ClaimTypes.Role, role));
+            return new ClaimsPrincipal(identity);
+        }
+
+        [Theory]
+        // listed item: its own read / write flags decide
+        [InlineData("USERS", true, true, false, true)]
+        [InlineData("ROUTES", true, false, true, true)]
+        [InlineData("NONE", false, false, false, true)]
+        // item not listed in the profile: open to everyone, but not a permission "for" it
+        [InlineData("REPORTS", true, true, true, false)]
+        public void ProfileItemsDecideAccess(string item, bool any, bool read, bool write, bool permissionFor)
+        {
+            var user = User(Items);
+            Assert.Equal(any, user.HasAccess(item));
+            Assert.Equal(read, user.HasReadAccess(item));
+            Assert.Equal(write, user.HasWriteAccess(item));
+            Assert.Equal(permissionFor, user.HasPermissionFor(item));
+        }
+
+        [Fact]
+        public void WithoutProfileEverythingIsOpenButNoAnyAccessOrOwnership()
+        {
+            var user = User(null);
+            Assert.True(user.HasAccess("USERS"));
+            Assert.False(user.HasAccess("*"));
+            Assert.True(user.HasPermissionFor("USERS"));
+            Assert.False(user.HasDomainOwner());
+            Assert.True(User(null, true).HasDomainOwner());
+            Assert.True(User(Items).HasAccess("*"));
+            Assert.True(User("[]", false, "SYSTEM ADMIN").HasPermissionFor("USERS"));
+            Assert.False(User("[]").HasPermissionFor("USERS"));
+        }
+
+        // System.Web.Mvc (the filter's base) is not referenced by the tests: reach the filter by reflection.
+        private static bool Check(IPrincipal user, params object[] props)
+        {
+            Type type = typeof(PrincipalExtensions).Assembly.GetType("FENNOLIN.Permissions.Filters.PermissionAuthorizeAttribute");
+            object filter = Activator.CreateInstance(type);
+            for (int i = 0; i < props.Length; i += 2)
+                type.GetProperty((string)props[i], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).SetValue(filter, props[i + 1]);
+            return (bool)type.GetMethod("AuthorizeCore", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(filter, new object[] { new Context(user) });
+        }
+
+        private class Context : HttpContextBase
+        {
+            private IPrincipal _user;
+            public Context(IPrincipal user) { _user = user; }
+            public override IPrincipal User { get { return _user; } set { _user = value; } }
+        }
+
+        [Fact]
+        public void FilterLetsAdminsInAndOthersOnlyByDeclaredAccess()
+        {
+            Assert.False(Check(new GenericPrincipal(new GenericIdentity(""), new string[0]), "AccessId", "USERS"));
+            Assert.True(Check(User(null, false, "DOMAIN ADMIN")));
+            Assert.True(Check(User(null, false, "SYSTEM ADMIN")));
+            // a plain user with nothing declared on the action is refused
+            Assert.False(Check(User(Items)));
+
+            Assert.True(Check(User(Items), "AccessId", "USERS", "CanRead", true));
+            Assert.False(Check(User(Items), "AccessId", "ROUTES", "CanRead", true));
+            Assert.True(Check(User(Items), "AccessId", "NONE, ROUTES", "CanWrite", true));
+            Assert.False(Check(User(Items), "AccessId", "NONE"));
+            Assert.True(Check(User(Items, false, "Clerk"), "AccessId", "NONE", "Roles", "Auditor, Clerk"));
+            Assert.True(Check(User(Items, true), "AccessId", "NONE"));
+            Assert.True(Check(User(Items), "AccessId", "*,USERS"));
+        }
+    }
+}
