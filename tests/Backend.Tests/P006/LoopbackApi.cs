@@ -90,8 +90,17 @@ namespace Backend.Tests.P006
             typeof(AuthenticationFactory).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
+        /// <summary>Sets an appSetting of the running test host (Mono keeps them in its cached Configuration).</summary>
         public static void SetAppSetting(string key, string value)
         {
+            var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            var configuration = system?.GetType().GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(system) as Configuration;
+            if (configuration != null)
+            {
+                configuration.AppSettings.Settings.Remove(key);
+                configuration.AppSettings.Settings.Add(key, value);
+                return;
+            }
             var settings = ConfigurationManager.AppSettings;
             typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
             settings[key] = value;

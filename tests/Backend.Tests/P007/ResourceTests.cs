@@ -13,7 +13,7 @@ namespace Backend.Tests.P007
             var classes = typeof(WelsaRix.Web.Localization.Global.Common).Assembly.GetTypes()
                 .Where(t => t.GetProperty("ResourceManager", BindingFlags.Public | BindingFlags.Static)?.PropertyType == typeof(ResourceManager))
                 .ToList();
-            Assert.Equal(71, classes.Count);
+            Assert.Equal(72, classes.Count);
             var missing = from t in classes
                           from p in t.GetProperties(BindingFlags.Public | BindingFlags.Static)
                           where p.PropertyType == typeof(string)

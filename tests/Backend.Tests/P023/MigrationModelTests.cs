@@ -43,7 +43,7 @@ namespace Backend.Tests.P023
             Assert.Contains("xTemplateName", tables["fxtb_Templates"]);
             Assert.Contains("xDictName", tables["fxtb_Msg_Track_Dictionaries"]);
             Assert.Contains("xOauthSettings", tables["fxtb_SmtpAuth"]);
-            Assert.Contains("xAddrBookConnString", tables["fxtb_AddrBooks"]);
+            Assert.Contains("xAddrBookConnString", tables["fxtb_Contact_AddrBooks"]);
             Assert.Contains("GoogleAuthSecretKey", tables["fxtb_iDUsers"]);
             foreach (string t in new[] { "fxtb_iDRoles", "fxtb_iDUserRoles", "fxtb_iDUserLogins", "fxtb_iDUserClaims", "fxtb_iDUserConns",
                                          "fxtb_Permission_Profiles", "fxtb_Permission_Items", "fxtb_Permission_UserProfiles", "fxtb_WF_Render" })

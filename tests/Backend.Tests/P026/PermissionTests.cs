@@ -1,4 +1,13 @@
 using System;
+using System.Configuration;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Threading.Tasks;
+using FENNOLIN.Entity.Permission;
+using FENNOLIN.Migration;
+using FENNOLIN.Permissions.Defaults;
 using System.Reflection;
 using System.Security.Claims;
 using System.Security.Principal;
@@ -86,6 +95,42 @@ namespace Backend.Tests.P026
             Assert.True(Check(User(Items, false, "Clerk"), "AccessId", "NONE", "Roles", "Auditor, Clerk"));
             Assert.True(Check(User(Items, true), "AccessId", "NONE"));
             Assert.True(Check(User(Items), "AccessId", "*,USERS"));
+        }
+
+        private class Db : WelsaRixDbContext
+        {
+            private Db() : base("name=FENNOLIN") { }
+
+            // The context's model built without asking the server for its version; no database initializer.
+            public static WelsaRixDbContext Open()
+            {
+                Database.SetInitializer<WelsaRixDbContext>(null);
+                var builder = new DbModelBuilder();
+                new Db().OnModelCreating(builder);
+                DbCompiledModel model = builder.Build(new DbProviderInfo("System.Data.SqlClient", "2012")).Compile();
+                return new WelsaRixDbContext(new SqlConnection(ConfigurationManager.ConnectionStrings["FENNOLIN"].ConnectionString), model, true);
+            }
+        }
+
+        [Fact]
+        public async Task CreatingAPermissionLinksItemsAndUsersToTheNewProfile()
+        {
+            using (WelsaRixDbContext db = Db.Open())
+            {
+                var manager = new PermissionManager(db);
+                var profile = new Profile { DomainId = 7, Name = "Clerks" };
+                var items = new[] { new ProfileItem { ItemId = "USERS", CanRead = true }, new ProfileItem { ItemId = "ROUTES", CanWrite = true } };
+
+                await Assert.ThrowsAsync<ArgumentNullException>(() => manager.CreatePermissionAsync(profile, null, new string[0]));
+                // No SQL Server here: the save fails and the manager answers false.
+                Assert.False(await manager.CreatePermissionAsync(profile, items, new[] { "u1", "u2" }));
+
+                Assert.Equal(32, profile.Id.Length);
+                Assert.All(items, i => Assert.Equal(profile.Id, i.ProfileId));
+                Assert.Equal(2, items.Select(i => i.Id).Distinct().Count());
+                Assert.Equal(new[] { "u1", "u2" }, db.PermissionUserProfile.Local.Where(u => u.ProfileId == profile.Id).Select(u => u.UserId).OrderBy(u => u));
+                Assert.Same(profile, db.PermissionProfile.Local.Single());
+            }
         }
     }
 }
