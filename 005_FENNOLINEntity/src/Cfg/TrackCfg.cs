@@ -11,6 +11,12 @@ namespace FENNOLIN.Entity.Cfg
         [DbField("xTrackCfgID")]
         public long TrackCfgID { get; set; }
 
+        [DbField("xCrDate")]
+        public DateTime CrDate { get; set; }
+
+        [DbField("xEditDate")]
+        public DateTime? EditDate { get; set; }
+
         [DbField("xDomainID")]
         public long DomainID { get; set; }
 

@@ -11,12 +11,31 @@ namespace FENNOLIN.Entity.Job
         [DbField("xRenderJobID")]
         public long RenderJobID { get; set; }
 
+        [DbField("xCrDate")]
+        public DateTime CrDate { get; set; }
+
+        [DbField("xStartDate")]
+        public DateTime? StartDate { get; set; }
+
+        [DbField("xEndDate")]
+        public DateTime? EndDate { get; set; }
+
+        [DbField("xIsPause")]
+        public bool IsPause { get; set; }
+
+        [DbField("xDitherMode")]
+        public int DitherMode { get; set; }
+
+        [DbField("xUniqueStamp")]
+        public string UniqueStamp { get; set; } = string.Empty;
+
         [DbField("xSourceID")]
         public long SourceID { get; set; }
 
         [DbField("xSourceTypeID")]
         public int SourceTypeID { get; set; }
 
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public long UserID { get; set; }
 
         [DbField("xStorageID")]
@@ -40,8 +59,10 @@ namespace FENNOLIN.Entity.Job
         [DbField("xPageType")]
         public string PageType { get; set; } = string.Empty;
 
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public bool IsReRender { get; set; }
 
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public bool SkipBlank { get; set; }
     }
 }

@@ -217,11 +217,9 @@ namespace FENNOLIN.BL.Data
                     recordType = 1;
                 }
 
-                using (IDbConnection deConn = new System.Data.SqlClient.SqlConnection(_ConnStr.ConnectionString))
-                {
-                    pRule = deConn.Query<IBRoute>(allowLoopback ? Sql_Route_Rule.Sql_Get_IBRouteList_DP : Sql_Route_Rule.Sql_Get_IBRouteList_2_DP, new { RecordType = recordType }, commandTimeout: _ConnStr.CommandTimeOut, commandType: CommandType.Text).ToList();
-                    deConn.Close(); deConn.Dispose();
-                }
+                // The loop-back query compares its flag with @xParam; the other takes no parameter.
+                DataParameterCollection parameters = new DataParameterCollection { new InputDataParameter(Sql_Parameter.pParam, recordType, DbType.Int32) };
+                pRule = DbUtil.Queryable<IBRoute>(allowLoopback ? Sql_Route_Rule.Sql_Get_IBRouteList_DP : Sql_Route_Rule.Sql_Get_IBRouteList_2_DP, parameters, CommandType.Text, _ConnStr).ToList();
             }
             catch (Exception ex)
             {

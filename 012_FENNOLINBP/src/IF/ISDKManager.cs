@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 
 namespace FENNOLIN.BP.IF
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+
     /// <summary>
     /// Client integration API. Calls act on behalf of AuthenticatedUID.
     /// </summary>
@@ -141,7 +143,7 @@ namespace FENNOLIN.BP.IF
         /// <summary>
         /// Applies actionID to msgID. usnList gives the user names it concerns.
         /// </summary>
-        string PerformMsgAction(int actionID, long msgID, string[] usnList, string ownername = null);
+        string PerformMsgAction(int actionID, long msgID, string[] usnList = null, string ownername = null);
 
         /// <summary>
         /// Returns the list as strings. The overload below adds pageNum and returns objects for

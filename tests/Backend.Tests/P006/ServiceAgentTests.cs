@@ -108,8 +108,10 @@ namespace Backend.Tests.P006
             }
             else
             {
+                // The JSON body is RestSharp's serialisation: CLR names, [JsonProperty] not applied.
                 var body = JsonConvert.DeserializeObject<Dictionary<string, object>>(call.Body);
-                Assert.Equal("al", body["user_name"]);
+                Assert.Equal("al", body["Name"]);
+                Assert.Equal(7L, body["Id"]);
             }
         }
 
