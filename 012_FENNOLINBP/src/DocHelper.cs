@@ -5,10 +5,8 @@ using FENNOLIN.BL.UT.Enums;
 using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.BP.Msg;
 using FENNOLIN.DL.DC;
-using FENNOLIN.Entity.BL.UT.Email;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Entity.UT;
 using FENNOLIN.Log;
 using FENNOLIN.Network.IO;
 using FENNOLIN.Secure;
@@ -293,13 +291,13 @@ namespace FENNOLIN.BP
                     string targetFilePath = GetPath(upload.FilePath, xsactID, index, upload.IsEncrypted ? $"{doc.FileExt}.enc" : doc.FileExt);
 
                     // html file
-                    if ((dataParser.FileMergerType == FileMergeType.PARSER_FORMAT) ||
+                    if ((dataParser.FileMergerType == FileMergeType.TEXT) ||
                         (dataParser.FileMergerType == FileMergeType.HTML))
                     {
                         string readContent = string.Empty;
                         if (source.ReadToEnd(doc.AttachSourcePath, out readContent))
                         {
-                            string parseContent = dataParser.Parse(readContent, FormatTextType.Html);
+                            string parseContent = dataParser.Parse(readContent, FormatTextType.Default);
 
                             int sizeFile = 0;
 
@@ -383,13 +381,13 @@ namespace FENNOLIN.BP
                 using (FileManager targetManager = new FileManager(target.LoginName, target.LoginDomain, target.LoginPwd))
                 {
                     // html
-                    if ((dataParser.FileMergerType == FileMergeType.PARSER_FORMAT) ||
+                    if ((dataParser.FileMergerType == FileMergeType.TEXT) ||
                         (dataParser.FileMergerType == FileMergeType.HTML))
                     {
                         string readContent = string.Empty;
                         if (sourceManager.ReadToEnd(source.FilePath, out readContent))
                         {
-                            string parseContent = dataParser.Parse(readContent, FormatTextType.Html);
+                            string parseContent = dataParser.Parse(readContent, FormatTextType.Default);
 
                             int sizeFile = 0;
                             if (!targetManager.WriteFile(target.FilePath, parseContent, Encoding.UTF8, out sizeFile))

@@ -1,13 +1,10 @@
 using FENNOLIN.BL;
 using FENNOLIN.BL.UT;
 using FENNOLIN.BL.UT.Doc;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.DL.DC;
-using FENNOLIN.Entity.Data.Integration;
-using FENNOLIN.EA.LDAP.UT;
 using FENNOLIN.Log;
-using FENNOLIN.Network.UT;
-using FENNOLIN.Secure.UT;
 using System;
 
 namespace FENNOLIN.BP {

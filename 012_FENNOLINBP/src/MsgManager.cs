@@ -18,7 +18,7 @@ using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.Entity.Job;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Img.Util;
 using FENNOLIN.Log;
 using FENNOLIN.Network.IO;
@@ -993,7 +993,7 @@ namespace FENNOLIN.BP
                         else if (msgDoc.FileExt.ToUpperInvariant().Equals(".PDF"))
                             parser.FileMergerType = FileMergeType.PDF;
                         else
-                            parser.FileMergerType = FileMergeType.OFFICE;
+                            parser.FileMergerType = FileMergeType.DOCX;
 
                         DocHelper.MergeCoverPage(parser, msgDoc, mergeDocIndex, xsact.TransactID, _ConnStr);
                         mergeDocIndex++;
@@ -1610,7 +1610,7 @@ namespace FENNOLIN.BP
 
                     try
                     {
-                        FormatTextType formatType = FormatTextType.NA;
+                        FormatTextType formatType = FormatTextType.Default;
 
                         //Parse raw xml without escape to avoid error
                         string[] includesXML = { "fileDocumentFileName", "fileReportFileName" };
@@ -1618,7 +1618,7 @@ namespace FENNOLIN.BP
                         // their markup is not escaped.
                         if (notifyXsact.AddressTypeID == (int)AddressType.file && includesXML.Contains(comp.UsageRef))
                         {
-                            formatType = FormatTextType.XML;
+                            formatType = FormatTextType.Default;
                         }
 
                         data = Merger.MergeInputs(comp.Data, token, FileMergeType.TEXT, _ConnStr, formatType);

@@ -1,4 +1,5 @@
 using FENNOLIN.BL.UT;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Msg;
 using FENNOLIN.BP.IF.Retr;

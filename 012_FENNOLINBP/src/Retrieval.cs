@@ -17,19 +17,12 @@ using FENNOLIN.EA.ExtSource.Exch._2010;
 using FENNOLIN.EA.LDAP;
 
 using FENNOLIN.BL.IF.Data;
-using FENNOLIN.BL.IF.Srv;
 using FENNOLIN.Entity.Doc;
-using FENNOLIN.Entity.Consts;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Entity.Ext;
-using FENNOLIN.Entity.Adm;
-using FENNOLIN.Entity.Svc;
-using FENNOLIN.Entity.Misc;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.BL.UT.Doc;
-using FENNOLIN.BL.UT.Serial;
 using FENNOLIN.Log;
 
 using System.Text;

@@ -18,7 +18,7 @@ using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.DL.DC;
 using EA = FENNOLIN.EA;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.EA.Exch;
 using FENNOLIN.Log;
 
@@ -55,15 +55,15 @@ namespace FENNOLIN.BP
          DataParser parser = new DataParser(Retrieval.GetUserByID(userID, connStr), xsact, false, connStr);
          PrintInfo pInfo = new PrintInfo()
          {
-            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT1.ToString())).Data, FormatTextType.PRINT),
-            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT2.ToString())).Data, FormatTextType.PRINT),
-            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT3.ToString())).Data, FormatTextType.PRINT),
-            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT4.ToString())).Data, FormatTextType.PRINT),
-            BannerPage = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BANNERTEXT.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT1.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT2.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT3.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT4.ToString())).Data, FormatTextType.PRINT)
+            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT1.ToString())).Data, FormatTextType.Default),
+            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT2.ToString())).Data, FormatTextType.Default),
+            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT3.ToString())).Data, FormatTextType.Default),
+            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT4.ToString())).Data, FormatTextType.Default),
+            BannerPage = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BANNERTEXT.ToString())).Data, FormatTextType.Default),
+            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT1.ToString())).Data, FormatTextType.Default),
+            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT2.ToString())).Data, FormatTextType.Default),
+            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT3.ToString())).Data, FormatTextType.Default),
+            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT4.ToString())).Data, FormatTextType.Default)
          };
 
          return pInfo;
@@ -88,14 +88,14 @@ namespace FENNOLIN.BP
          DataParser parser = new DataParser(Retrieval.GetUserByID(userID, connStr), xsact, false, connStr);
          PrintInfo pInfo = new PrintInfo()
          {
-            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT1.ToString())).Data, FormatTextType.PRINT),
-            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT2.ToString())).Data, FormatTextType.PRINT),
-            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT3.ToString())).Data, FormatTextType.PRINT),
-            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT4.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT1.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT2.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT3.ToString())).Data, FormatTextType.PRINT),
-            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT4.ToString())).Data, FormatTextType.PRINT)
+            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT1.ToString())).Data, FormatTextType.Default),
+            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT2.ToString())).Data, FormatTextType.Default),
+            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT3.ToString())).Data, FormatTextType.Default),
+            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT4.ToString())).Data, FormatTextType.Default),
+            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT1.ToString())).Data, FormatTextType.Default),
+            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT2.ToString())).Data, FormatTextType.Default),
+            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT3.ToString())).Data, FormatTextType.Default),
+            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT4.ToString())).Data, FormatTextType.Default)
          };
 
          return pInfo;

@@ -12,18 +12,15 @@ using FENNOLIN.BL;
 using FENNOLIN.BL.IF.Dir;
 using FENNOLIN.BL.IF.Doc;
 using FENNOLIN.BL.IF.Msg;
-using FENNOLIN.BL.UT.Enum;
 
 using FENNOLIN.DL.DC;
-using FENNOLIN.DL.DC.Interface;
 
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Doc;
 
-using FENNOLIN.Exception;
+using FENNOLIN;
 
-using FENNOLIN.Img.IO;
 
 using log4net;
 

@@ -288,7 +288,7 @@ namespace FileGatewayAgent.Processors
                 string sFile = sr.ReadToEnd();
                 log.Debug(sFile);
 
-                var myRegEx = new Regex(@"##(?<ParamHeader>(\w*))\s(?<ParamValue>(\d*\w*\p{S}*\.*\w*\d*.*))",
+                var myRegEx = new Regex(@"##(?<ParamHeader>([\w-]*))\s(?<ParamValue>(\d*\w*\p{S}*\.*\w*\d*.*))",
                     RegexOptions.Multiline | RegexOptions.IgnoreCase, TimeSpan.FromSeconds(5));
                 myMatches = myRegEx.Matches(sFile);
             }

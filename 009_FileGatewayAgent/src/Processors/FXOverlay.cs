@@ -302,7 +302,7 @@ namespace FileGatewayAgent.Processors
                 long usernameId = 0;
                 // The username variable is never set from the codes, so validation always takes
                 // the empty-username path.
-                usernameId = await ValidateControlFileUser(Username).ConfigureAwait(false);
+                usernameId = await ValidateControlFileUser(gwObject.Username).ConfigureAwait(false);
                 // Ids up to 2 are treated as unauthorised; validation returns -1 on error, so a
                 // failed lookup also lands here.
                 if (usernameId > 2) //user authorized.

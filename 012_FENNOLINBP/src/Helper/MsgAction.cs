@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using FENNOLIN.BL;
-using FENNOLIN.BL.UT.Xport;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using static FENNOLIN.BL.ProviderBL;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.BP.Msg;
@@ -1110,7 +1109,7 @@ namespace FENNOLIN.BP.Helper
             // AllowBannerPage is nullable; .Value throws when it is unset.
             if (printer.AllowBannerPage.Value && !string.IsNullOrWhiteSpace(printer.BannerPageValue))
             {
-                bannerText = BL.UT.Merge.Merger.MergeInputs(printer.BannerPageValue, _UserID, BL.UT.Enums.FileMergeType.PRINT, _ConnStr,
+                bannerText = BL.UT.Merge.Merger.MergeInputs(printer.BannerPageValue, _UserID, BL.UT.Enums.FileMergeType.TEXT, _ConnStr,
                     TimeZoneInfo.FindSystemTimeZoneById(Retrieval.GetConfigValue(_UserID, "CULTURE.TIME.ZONE", _ConnStr)));
             }
             return bannerText;

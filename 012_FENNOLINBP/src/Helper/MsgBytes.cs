@@ -1,7 +1,6 @@
 using FENNOLIN.BL;
 using FENNOLIN.BL.UT.Doc;
 using FENNOLIN.BP.Object;
-using FENNOLIN.BP.Render;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;

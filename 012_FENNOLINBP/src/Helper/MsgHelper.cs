@@ -9,7 +9,6 @@ using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Job;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.EnumUtil;
 using FENNOLIN.Log;
 using FENNOLIN.Network.IO;
 using log4net;

@@ -14,7 +14,6 @@ using FENNOLIN.BL.UT.Enums;
 using FENNOLIN.BL.UT.Merge;
 using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.BP.Object;
-using FENNOLIN.Common;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Fax;
@@ -147,7 +146,7 @@ namespace FENNOLIN.BP.Helper
 
             foreach (DictionaryEntry dataSource in dataSources)
             {
-                string tokenVal = Merger.MergeInputs(dataSource.Key.ToString().Trim(), token, FileMergeType.Body, _ConnStr, FormatTextType.Plaintext);
+                string tokenVal = Merger.MergeInputs(dataSource.Key.ToString().Trim(), token, FileMergeType.TEXT, _ConnStr, FormatTextType.Default);
 
                 string resultStr = tokenVal;
                 // During loopback checking only ROUTE_DIGITS sources are kept. Every other source
@@ -817,7 +816,7 @@ namespace FENNOLIN.BP.Helper
 
                 if (!isFound)
                 {
-                    tokenResults.Add(customParam, Merger.MergeInputs(customParam, token, FileMergeType.Body, _ConnStr, FormatTextType.Plaintext));
+                    tokenResults.Add(customParam, Merger.MergeInputs(customParam, token, FileMergeType.TEXT, _ConnStr, FormatTextType.Default));
                 }
             }
 

@@ -11,7 +11,7 @@ using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.EA.Exch;
 using FENNOLIN.Entity.Uti;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.Network.IO;
 using System;

@@ -1,4 +1,3 @@
-using FENNOLIN.DL.IF.Info;
 using System;
 using System.Globalization;
 using System.Collections;
@@ -7,10 +6,8 @@ using System.Text;
 using FENNOLIN.BP.Object;
 using FENNOLIN.Entity.Dir;
 using log4net;
-using FENNOLIN.EA.Report;
 using FENNOLIN.BL;
 using FENNOLIN.Entity.Uti;
-using FENNOLIN.BP.Report;
 using FENNOLIN.Log;
 using FENNOLIN.Secure;
 using FENNOLIN.DL.DC;
@@ -57,7 +54,7 @@ namespace FENNOLIN.BL.UT.Merge
         /// <param name="connStr">The connection string</param>
         /// <param name="formatTextType">The type of format text (file name or message body).</param>
         /// <returns>The value of the inputs.</returns>
-        public static string MergeInputs(string inputText, Token token, FENNOLIN.BL.UT.Enums.FileMergeType fileMergeType, DbConnectionString connStr, FormatTextType formatTextType = FormatTextType.MessageBody)
+        public static string MergeInputs(string inputText, Token token, FENNOLIN.BL.UT.Enums.FileMergeType fileMergeType, DbConnectionString connStr, FormatTextType formatTextType = FormatTextType.Default)
         {
             string mergedStr = string.Empty;
             try
@@ -524,12 +521,12 @@ namespace FENNOLIN.BL.UT.Merge
         /// <param name="type">The file type</param>
         /// <param name="data">The data to process.</param>
         /// <returns>The formatted data having \r \n filtered.</returns>
-        private static string FormatData(FENNOLIN.BL.UT.Enums.FileMergeType type, string data, FENNOLIN.BL.UT.Enums.FormatTextType formatTextType = FormatTextType.MessageBody)
+        private static string FormatData(FENNOLIN.BL.UT.Enums.FileMergeType type, string data, FENNOLIN.BL.UT.Enums.FormatTextType formatTextType = FormatTextType.Default)
         {
             string str = data;
             switch (type)
             {
-                case FENNOLIN.BL.UT.Enums.FileMergeType.None:
+                case FENNOLIN.BL.UT.Enums.FileMergeType.TEXT:
                     {
                         break;
                     }
