@@ -1,6 +1,3 @@
-using FENNOLIN.Common.String;
-using FENNOLIN.Core.Dal;
-using FENNOLIN.Core.Dto;
 using FENNOLIN.MigrationTool.Models;
 using Microsoft.AspNet.Identity;
 using System;

@@ -1,4 +1,3 @@
-using FENNOLIN.Core.Dto;
 using log4net;
 using log4net.Appender;
 using log4net.Core;

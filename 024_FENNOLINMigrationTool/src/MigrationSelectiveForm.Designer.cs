@@ -407,7 +407,7 @@ namespace FENNOLIN.MigrationTool
             this.Controls.Add(this.menuStrip1);
             this.Controls.Add(this.splitContainer);
             this.Controls.Add(this.credentialUserControl1);
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            // The form icon ($this.Icon in MigrationSelectiveForm.resx) is not in the sources; the default icon shows.
             this.MainMenuStrip = this.menuStrip1;
             this.Margin = new System.Windows.Forms.Padding(2);
             this.Name = "MigrationSelectiveForm";

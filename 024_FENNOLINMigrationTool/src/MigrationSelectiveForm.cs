@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using FENNOLIN.DL.DC;
 using FENNOLIN.MigrationTool.Services;
 using FENNOLIN.MigrationTool.Services.RightFax;
 using System.Data.SqlClient;
@@ -322,7 +323,7 @@ namespace FENNOLIN.MigrationTool
             credentialUserControl1.Connected -= CredentialConnected;
             credentialUserControl1.Connected += CredentialConnected;
 
-            credentialUserControl1.Connecting -= CredentialConnected;
+            credentialUserControl1.Connecting -= CredentialConnecting;
             credentialUserControl1.Connecting += CredentialConnecting;
 
             credentialUserControl1.Failed -= CredentialFailed;

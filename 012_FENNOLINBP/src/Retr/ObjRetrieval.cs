@@ -1606,6 +1606,24 @@ namespace FENNOLIN.BP.Retr
             return userName;
         }
 
+        /// <summary>
+        /// What the user may do with messages: everything on its own messages (profileID 0),
+        /// or what the delegation profile of delegatorID allows a delegate.
+        /// </summary>
+        public UserPreference GetUserPreference(long delegatorID, int profileID)
+        {
+            DelgProfile p = (delegatorID > 0 && profileID > 0) ? GetDelgProfile(profileID) : null;
+            if (p == null)
+                return new UserPreference() { AllowSend = true, AllowBroadcast = true, AllowPersonalFolder = true, AllowPrint = true, AllowDownload = true, AllowForward = true, AllowForwardToUser = true, AllowAssign = true, AllowApproval = true, AllowResend = true, AllowRetry = true, AllowDelete = true, AllowDeletePermanent = true, AllowMoveToTrash = true };
+            return new UserPreference()
+            {
+                AllowSend = (p.AllowSend ?? 0) > 0, AllowBroadcast = (p.AllowSend ?? 0) > 1, AllowPersonalFolder = p.AllowPersonalFolder > 0, AllowPrint = p.AllowPrint ?? false,
+                AllowDownload = p.AllowDownload ?? false, AllowForward = p.AllowForwardToFax ?? false, AllowForwardToUser = p.AllowForwardToUser ?? false, AllowAssign = p.AllowAssign ?? false,
+                AllowApproval = p.AllowApproval ?? false, AllowResend = p.AllowResendMsg ?? false, AllowRetry = p.AllowRetryFailed ?? false, AllowDelete = p.AllowDelete ?? false,
+                AllowDeletePermanent = p.AllowDelete ?? false, AllowMoveToTrash = p.AllowMoveToTrash ?? false
+            };
+        }
+
         public DelgProfile GetDelgProfile(Int32 profileID)
         {
             DelgProfile dProfile = null;

@@ -52,6 +52,10 @@ namespace FENNOLIN.DL.DC
     /// </summary>
     public class DataParameterCollection : List<DataParameter>
     {
+        public DataParameterCollection() { }
+
+        public DataParameterCollection(IEnumerable<DataParameter> items) : base(items) { }
+
         public DataParameter this[string name]
         {
             get { return this.FirstOrDefault(p => string.Equals(p.Name, name, System.StringComparison.OrdinalIgnoreCase)); }

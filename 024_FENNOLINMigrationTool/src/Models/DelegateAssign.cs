@@ -1,3 +1,4 @@
+using FENNOLIN.DL.DC;
 using FENNOLIN.MigrationTool.Services;
 using System;
 using System.Data;

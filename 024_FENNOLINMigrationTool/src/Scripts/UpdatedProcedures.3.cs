@@ -5,7 +5,7 @@ namespace FENNOLIN.MigrationTool.Scripts
     /// can recreate it. The text is passed on exactly as written, so any change here changes the
     /// procedure on the server.
     /// </summary>
-    public class UpdatedProcedures
+    public partial class UpdatedProcedures
     {
         /// <summary>
         /// Returns the CREATE PROCEDURE text for fxsp_Msg_QS_cr. It puts a transmit into the

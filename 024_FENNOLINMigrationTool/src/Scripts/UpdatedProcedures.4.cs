@@ -1,6 +1,6 @@
 namespace FENNOLIN.MigrationTool.Scripts
 {
-    public class UpdatedProcedures
+    public partial class UpdatedProcedures
     {
         public static string Msg_OB_Transmit_upd()
         {

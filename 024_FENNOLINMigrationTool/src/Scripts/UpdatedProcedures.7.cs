@@ -4,7 +4,7 @@ namespace FENNOLIN.MigrationTool.Scripts {
     /// is presumably run against the target database elsewhere. Every procedure is created WITH
     /// ENCRYPTION, so its body cannot be read back from the server.
     /// </summary>
-    public class UpdatedProcedures {
+    public partial class UpdatedProcedures {
         /// <summary>
         /// Schedule tables 1 to 7 and 11 are handled. A new address type needs its own claim,
         /// insert, status and delete blocks, using the same batch number.

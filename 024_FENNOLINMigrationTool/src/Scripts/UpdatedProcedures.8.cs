@@ -6,7 +6,7 @@ namespace FENNOLIN.MigrationTool.Scripts
     /// the scripts can be fetched in any order. Running them in the right order against the
     /// database remains the job of the code that executes them.
     /// </summary>
-    public class UpdatedProcedures
+    public partial class UpdatedProcedures
     {
         public static string Template_cr()
         {

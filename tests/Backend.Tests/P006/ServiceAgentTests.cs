@@ -64,16 +64,16 @@ namespace Backend.Tests.P006
         }
 
         [Theory]
-        [InlineData(200, "tok", 60, "Success")]
-        [InlineData(200, "", 60, "Error")]
-        [InlineData(200, "tok", 0, "Error")]
-        [InlineData(200, "tok", -5, "Error")]
-        [InlineData(500, "tok", 60, "Error")]
-        public async Task CreateSession_AcceptsOnlyATokenWithValueAndPositiveLifetime(int status, string accessToken, double minutes, string expected)
+        [InlineData(true, "tok", 60, "Success")]
+        [InlineData(true, "", 60, "Error")]
+        [InlineData(true, "tok", 0, "Error")]
+        [InlineData(true, "tok", -5, "Error")]
+        [InlineData(false, "tok", 60, "Error")]
+        public async Task CreateSession_AcceptsOnlyATokenWithValueAndPositiveLifetime(bool apiUp, string accessToken, double minutes, string expected)
         {
             _api.AccessToken = accessToken;
             _api.TokenMinutes = minutes;
-            if (status != 200)
+            if (!apiUp)
             {
                 _api.Dispose();
             }
