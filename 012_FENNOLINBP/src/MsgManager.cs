@@ -9,7 +9,6 @@ using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.BL.UT.Val;
 using FENNOLIN.BP.Helper;
 using FENNOLIN.BP.Msg;
-using FENNOLIN.BP.Object;
 using FENNOLIN.DL.DC;
 using FENNOLIN.DocumentFactory;
 using FENNOLIN.Entity.Cfg;
@@ -529,7 +528,7 @@ namespace FENNOLIN.BP
                 _IsDelegated = isDelegated;
                 _DelegatorID = delegatorID;
 
-                FENNOLIN.BP.Object.SendPermission sendPerm = new FENNOLIN.BP.Object.SendPermission(_IsDelegated ? _DelegatorID : _UserID, sendType, _ConnStr);
+                SendPermission sendPerm = new SendPermission(_IsDelegated ? _DelegatorID : _UserID, sendType, _ConnStr);
                 if (!sendPerm.On)
                     throw new GARTEVIOException(RetCode.MSG_SNDPRM_NOPERMSSTOSEND, "User has no permission to send!");
 
@@ -860,7 +859,7 @@ namespace FENNOLIN.BP
             }
         }
 
-        private void CreateOBXsact(Transact xsact, int xsactStatus, FENNOLIN.Entity.Msg.Message msg, FENNOLIN.BP.Object.SendPermission sendPerm, ref long documentID, ref List<RenderRecp> renderRecpList, List<OBNotify> notifyList, bool useSameDocID, bool mss, bool msf, bool msb, List<MessageDoc> msgDocList)
+        private void CreateOBXsact(Transact xsact, int xsactStatus, FENNOLIN.Entity.Msg.Message msg, SendPermission sendPerm, ref long documentID, ref List<RenderRecp> renderRecpList, List<OBNotify> notifyList, bool useSameDocID, bool mss, bool msf, bool msb, List<MessageDoc> msgDocList)
         {
             xsact.MessageID = msg.MessageID;
             xsact.Status = xsactStatus;

@@ -11,7 +11,6 @@ using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BL.UT.Enums;
 using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.BP.Msg;
-using FENNOLIN.BP.Object;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Doc;

@@ -42,14 +42,14 @@ namespace FENNOLIN.BP
 			: base(userID, ipAddr)
 		{
 			if (_User.IsUserActive == 0)
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.USER_INACTIVE, "User is inactive!");
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.USER_INACTIVE, "User is inactive!");
 		}
 
 		public UserManager(long userID, string ipAddr, long delegatorID)
 			: base(userID, ipAddr)
 		{
 			if (_User.IsUserActive == 0)
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.USER_INACTIVE, "User is inactive!");
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.USER_INACTIVE, "User is inactive!");
 
 			_DelegatorID = delegatorID;
 			_IsDelegated = true;
@@ -59,7 +59,7 @@ namespace FENNOLIN.BP
 			: base(userID, ipAddr, connStr)
 		{
 			if (_User.IsUserActive == 0)
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.USER_INACTIVE, "User is inactive!");
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.USER_INACTIVE, "User is inactive!");
 
 			_DelegatorID = delegatorID;
 			_IsDelegated = true;
@@ -108,7 +108,7 @@ namespace FENNOLIN.BP
 		public FENNOLIN.Entity.Msg.OBMsgCreated SendSDKMessage(FENNOLIN.Entity.Msg.OBMessage msg, List<FENNOLIN.Entity.Msg.OBDocument> docList, List<FENNOLIN.Entity.Msg.OBRecipient> recpList, List<FENNOLIN.Entity.Msg.TrackRec> trackList, bool byPassRender)
 		{
 			if (_User.IsUserActive == 0)
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.USER_INACTIVE, "User is inactive!");
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.USER_INACTIVE, "User is inactive!");
 
 			MsgManager msgMgr = new MsgManager(_UserID, _User, _Culture, _IPAddress, _ConnStr);
 
@@ -206,7 +206,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MOVE_MSG_TO_LIST_TO_FOLDER, "Failed to move list of messages to other folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MOVE_MSG_TO_LIST_TO_FOLDER, "Failed to move list of messages to other folder!", ex);
 			}
 		}
 
@@ -221,15 +221,15 @@ namespace FENNOLIN.BP
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
 				// A folder-move failure is reported under the trash error code. Other codes are
 				// rethrown unchanged.
-				if (ex.ErrorCode == (int)FENNOLIN.Exception.ExError.UserManager.MOVE_MSG_TO_LIST_TO_FOLDER)
-					throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MOVE_MSG_TO_LIST_TO_TRASH, "Failed to move list of messages to trash!", ex.ExceptionObj);
+				if (ex.ErrorCode == (int)FENNOLIN.ExError.UserManager.MOVE_MSG_TO_LIST_TO_FOLDER)
+					throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MOVE_MSG_TO_LIST_TO_TRASH, "Failed to move list of messages to trash!", ex.ExceptionObj);
 				else
 					throw;
 			}
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MOVE_MSG_TO_LIST_TO_TRASH, "Failed to move list of messages to trash!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MOVE_MSG_TO_LIST_TO_TRASH, "Failed to move list of messages to trash!", ex);
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PRINT_MSG_LIST_LOCAL, "Failed to print list of messages locally!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PRINT_MSG_LIST_LOCAL, "Failed to print list of messages locally!", ex);
 			}
 		}
 
@@ -280,7 +280,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.Normal);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PRINT_MSG_LIST_NETWORK, "Failed to print list of messages to network printer!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PRINT_MSG_LIST_NETWORK, "Failed to print list of messages to network printer!", ex);
 			}
 
 			return totalPageCount;
@@ -329,7 +329,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.APPROVE_MSG_LIST, "Failed to approve list of messages!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.APPROVE_MSG_LIST, "Failed to approve list of messages!", ex);
 			}
 		}
 
@@ -372,7 +372,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DISAPPROVE_MSG_LIST, "Failed to disapprove list of messages!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DISAPPROVE_MSG_LIST, "Failed to disapprove list of messages!", ex);
 			}
 		}
 
@@ -391,7 +391,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MARK_MSG_LIST_AS_READ, "Failed to mark list of messages as read!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MARK_MSG_LIST_AS_READ, "Failed to mark list of messages as read!", ex);
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MARK_MSG_LIST_AS_UNREAD, "Failed to mark list of messages as unread!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MARK_MSG_LIST_AS_UNREAD, "Failed to mark list of messages as unread!", ex);
 			}
 		}
 
@@ -429,7 +429,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MOVE_MSG_TO_LIST_TO_FOLDER, "Failed to move list of messages to other folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MOVE_MSG_TO_LIST_TO_FOLDER, "Failed to move list of messages to other folder!", ex);
 			}
 		}
 
@@ -439,10 +439,10 @@ namespace FENNOLIN.BP
 			{
 				// Only the exact value "0" forbids permanent deletion. Any other value allows it.
 				if (ProviderBL.CreateCfgRetrProvider(_ConnStr).GetConfigValueByID(_UserID, "USER.MSG.DELETE.PERMANENT.ALLOW") == "0")
-					throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.USER_NOT_ALLOW_TO_DELETE, "User not allow to delete permanently!");
+					throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.USER_NOT_ALLOW_TO_DELETE, "User not allow to delete permanently!");
 
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.DeletePermanent, msg, new List<long>());
+				msgAction.ExeActionMsg(ActionType.DeletePermanent, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -452,7 +452,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.Critical);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DELETE_MSG_PERMANENTLY, "Failed to delete message permanently!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DELETE_MSG_PERMANENTLY, "Failed to delete message permanently!", ex);
 			}
 		}
 
@@ -461,7 +461,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.DeleteFromTrash, msg, new List<long>());
+				msgAction.ExeActionMsg(ActionType.DeleteFromTrash, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -471,7 +471,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.Critical);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DELETE_MSG, "Failed to delete message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DELETE_MSG, "Failed to delete message!", ex);
 			}
 		}
 		
@@ -480,7 +480,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.ForwardToUser, msg, userList);
+				msgAction.ExeActionMsg(ActionType.ForwardToUser, msg, userList);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -490,7 +490,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.FWD_MSG_TO_INTERNAL_USER, "Failed to forward message to internal users!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.FWD_MSG_TO_INTERNAL_USER, "Failed to forward message to internal users!", ex);
 			}
 
 			// Notifications are sent only after a successful forward. They are outside the try
@@ -515,7 +515,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PRINT_MSG_LOCAL, "Failed to print message locally!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PRINT_MSG_LOCAL, "Failed to print message locally!", ex);
 			}
 		}
 
@@ -538,7 +538,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.SAVE_MSG_FILE, "Failed to save message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.SAVE_MSG_FILE, "Failed to save message!", ex);
 			}
 		}
 
@@ -574,7 +574,7 @@ namespace FENNOLIN.BP
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.Normal);
 				isFail = true;
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PRINT_MSG_NETWORK, "Failed to print message to network printer!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PRINT_MSG_NETWORK, "Failed to print message to network printer!", ex);
 			}
 			finally
 			{
@@ -591,7 +591,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				ccMbrList = msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.Cancel, msg, new List<long>());
+				ccMbrList = msgAction.ExeActionMsg(ActionType.Cancel, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -601,7 +601,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.CANCEL_MSG, "Failed to cancel message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.CANCEL_MSG, "Failed to cancel message!", ex);
 			}
 			return ccMbrList;
 		}
@@ -611,7 +611,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.Pause, msg, new List<long>());
+				msgAction.ExeActionMsg(ActionType.Pause, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -620,7 +620,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PAUSE_MSG, "Failed to pause message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PAUSE_MSG, "Failed to pause message!", ex);
 			}
 		}
 
@@ -629,7 +629,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.Resume, msg, new List<long>());
+				msgAction.ExeActionMsg(ActionType.Resume, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -639,7 +639,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RESUME_MSG, "Failed to resume message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RESUME_MSG, "Failed to resume message!", ex);
 			}
 		}
 
@@ -648,7 +648,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.RetryFailed, msg, new List<long>());
+				msgAction.ExeActionMsg(ActionType.RetryFailed, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -658,7 +658,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RETRY_FAILED_MSG, "Failed to retry message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RETRY_FAILED_MSG, "Failed to retry message!", ex);
 			}
 		}
 
@@ -667,7 +667,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.Assign, msg, userList);
+				msgAction.ExeActionMsg(ActionType.Assign, msg, userList);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -677,7 +677,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.ASSIGN_MSG, "Failed to assign message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.ASSIGN_MSG, "Failed to assign message!", ex);
 			}
 
 			// Same as forwarding: assignees are notified only after the assign succeeds, with
@@ -704,7 +704,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.APPROVE_MSG, "Failed to approve message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.APPROVE_MSG, "Failed to approve message!", ex);
 			}
 
 			// A null approval means there is nobody to notify.
@@ -728,7 +728,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DISAPPROVE_MSG, "Failed to disapprove message!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DISAPPROVE_MSG, "Failed to disapprove message!", ex);
 			}
 
 			if (approval != null)
@@ -760,7 +760,7 @@ namespace FENNOLIN.BP
 				catch (System.Exception ex)
 				{
 					FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Track, isSave ? FENNOLIN.Log.ErrorLevel.Unknown : FENNOLIN.Log.ErrorLevel.High);
-					throw new GARTEVIOException(isSave ? (int)FENNOLIN.Exception.ExError.UserManager.CREATE_MSG_TRK_REC : (int)FENNOLIN.Exception.ExError.UserManager.UPDATE_MSG_TRK_REC, isSave ? "Failed to create message's track record!" : "Failed to update message's track record!", ex);
+					throw new GARTEVIOException(isSave ? (int)FENNOLIN.ExError.UserManager.CREATE_MSG_TRK_REC : (int)FENNOLIN.ExError.UserManager.UPDATE_MSG_TRK_REC, isSave ? "Failed to create message's track record!" : "Failed to update message's track record!", ex);
 				}
 			}
 
@@ -787,7 +787,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MARK_MSG_AS_READ, "Failed to mark message as read!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MARK_MSG_AS_READ, "Failed to mark message as read!", ex);
 			}
 		}
 
@@ -806,7 +806,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.MARK_MSG_AS_UNREAD, "Failed to mark message as unread!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.MARK_MSG_AS_UNREAD, "Failed to mark message as unread!", ex);
 			}
 		}
 
@@ -815,7 +815,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionMsg(FENNOLIN.Entity.Msg.ActionType.RetryNotify, msg, new List<long>());
+				msgAction.ExeActionMsg(ActionType.RetryNotify, msg, new List<long>());
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -825,7 +825,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Message, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RETRY_MSG_FAILED_NOTIFY, "Failed to retry message that has failed notification!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RETRY_MSG_FAILED_NOTIFY, "Failed to retry message that has failed notification!", ex);
 			}
 		}
 
@@ -864,7 +864,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PRINT_XSACT_LOCAL, "Failed to print transaction locally!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PRINT_XSACT_LOCAL, "Failed to print transaction locally!", ex);
 			}
 		}
 
@@ -886,7 +886,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.SAVE_XSACT_FILE, "Failed to save transaction file!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.SAVE_XSACT_FILE, "Failed to save transaction file!", ex);
 			}
 		}
 
@@ -918,7 +918,7 @@ namespace FENNOLIN.BP
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Transaction, FENNOLIN.Log.ErrorLevel.High);
 				isFail = true;
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PRINT_XSACT_NETWORK, "Failed to print transaction to network printer!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PRINT_XSACT_NETWORK, "Failed to print transaction to network printer!", ex);
 			}
 			finally
 			{
@@ -933,7 +933,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				ccMbrList = msgAction.ExeActionXsact(FENNOLIN.Entity.Msg.ActionType.Cancel, xsactID);
+				ccMbrList = msgAction.ExeActionXsact(ActionType.Cancel, xsactID);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -943,7 +943,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Transaction, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.CANCEL_XSACT, "Failed to cancel transaction!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.CANCEL_XSACT, "Failed to cancel transaction!", ex);
 			}
 
 			return ccMbrList;
@@ -954,7 +954,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionXsact(FENNOLIN.Entity.Msg.ActionType.Pause, xsactID);
+				msgAction.ExeActionXsact(ActionType.Pause, xsactID);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -964,7 +964,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Transaction, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.PAUSE_XSACT, "Failed to pause transaction!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.PAUSE_XSACT, "Failed to pause transaction!", ex);
 			}
 		}
 
@@ -973,7 +973,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionXsact(FENNOLIN.Entity.Msg.ActionType.Resume, xsactID);
+				msgAction.ExeActionXsact(ActionType.Resume, xsactID);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -983,7 +983,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Transaction, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RESUME_XSACT, "Failed to resume transaction!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RESUME_XSACT, "Failed to resume transaction!", ex);
 			}
 		}
 
@@ -992,7 +992,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionXsact(FENNOLIN.Entity.Msg.ActionType.RetryFailed, xsactID);
+				msgAction.ExeActionXsact(ActionType.RetryFailed, xsactID);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -1002,7 +1002,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Transaction, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RETRY_FAILED_XSACT, "Failed to retry failed transaction!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RETRY_FAILED_XSACT, "Failed to retry failed transaction!", ex);
 			}
 		}
 
@@ -1011,7 +1011,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionXsact(FENNOLIN.Entity.Msg.ActionType.RetryNotify, xsactID);
+				msgAction.ExeActionXsact(ActionType.RetryNotify, xsactID);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -1021,7 +1021,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Xsact, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RETRY_XSACT_FAILED_NOTIFY, "Failed to retry transaction that has failed notifications!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RETRY_XSACT_FAILED_NOTIFY, "Failed to retry transaction that has failed notifications!", ex);
 			}
 		}
 
@@ -1030,7 +1030,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-				msgAction.ExeActionXsact(FENNOLIN.Entity.Msg.ActionType.RetryFailedNotify, xsactID);
+				msgAction.ExeActionXsact(ActionType.RetryFailedNotify, xsactID);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -1040,7 +1040,7 @@ namespace FENNOLIN.BP
 			catch (System.Exception ex)
 			{
 				FENNOLIN.Log.LoggerManager.LogError(_ConnStr, ex, FENNOLIN.Log.ErrorGroup.Xsact, FENNOLIN.Log.ErrorLevel.High);
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RETRY_FAILED_NOTIFICATION, "Failed to retry failed notification!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RETRY_FAILED_NOTIFICATION, "Failed to retry failed notification!", ex);
 			}
 		}
 		#endregion
@@ -1074,7 +1074,7 @@ namespace FENNOLIN.BP
 			// An unknown ID comes back as null and becomes INVALID_PRINTER.
 			Printer printer = ProviderBL.CreateCfgRetrProvider(_ConnStr).GetPrinterByID(printerID);
 			if (printer == null)
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.INVALID_PRINTER, "Invalid printer ID!");
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.INVALID_PRINTER, "Invalid printer ID!");
 
 			printer.PageSize = pageSize;
 			// A printer that disallows banners stays off. A printer that allows them takes the
@@ -1109,7 +1109,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.CREATE_PERSONAL_FOLDER, "Failed to create new personal folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.CREATE_PERSONAL_FOLDER, "Failed to create new personal folder!", ex);
 			}
 
 			return folderID;
@@ -1136,7 +1136,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RENAME_PERSONAL_FOLDER, "Failed to rename personal folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RENAME_PERSONAL_FOLDER, "Failed to rename personal folder!", ex);
 			}
 		}
 
@@ -1160,7 +1160,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DELETE_PERSONAL_FOLDER, "Failed to delete personal folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DELETE_PERSONAL_FOLDER, "Failed to delete personal folder!", ex);
 			}
 		}
 		#endregion
@@ -1174,13 +1174,13 @@ namespace FENNOLIN.BP
 		public void LogSaveAsPDF(long messageID)
 		{
 			MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-			msgAction.LogMessageAndDelegationHistory(FENNOLIN.Entity.Msg.ActionType.SaveAsPDF, messageID);
+			msgAction.LogMessageAndDelegationHistory(ActionType.SaveAsPDF, messageID);
 		}
 
 		public void LogSaveAsTIFF(long messageID)
 		{
 			MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-			msgAction.LogMessageAndDelegationHistory(FENNOLIN.Entity.Msg.ActionType.SaveAsTIF, messageID);
+			msgAction.LogMessageAndDelegationHistory(ActionType.SaveAsTIF, messageID);
 		}
 
 		#region Directory Related
@@ -1207,7 +1207,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.CREATE_ADDR_BOOK, "Failed to create new address book!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.CREATE_ADDR_BOOK, "Failed to create new address book!", ex);
 			}
 
 			return addrBookID;
@@ -1234,7 +1234,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RENAME_ADDR_BOOK, "Failed to rename address book!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RENAME_ADDR_BOOK, "Failed to rename address book!", ex);
 			}
 		}
 
@@ -1252,7 +1252,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DELETE_ADDR_BOOK, "Failed to delete address book!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DELETE_ADDR_BOOK, "Failed to delete address book!", ex);
 			}
 		}
 
@@ -1263,7 +1263,7 @@ namespace FENNOLIN.BP
 				// Only the trimmed value "0" blocks editing.
 				string isAllow = ProviderBL.CreateCfgRetrProvider(_ConnStr).GetConfigValueByID(_UserID, "USER.ADDRBOOK.EDIT").Trim();
 				if (isAllow.Equals("0"))
-					throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.USER_NOT_ALLOW_TO_EDIT_ADDRBOOK, "User not allow to edit domain address book!");
+					throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.USER_NOT_ALLOW_TO_EDIT_ADDRBOOK, "User not allow to edit domain address book!");
 
 				// DomainID is taken from the stored book, so the caller cannot move it to another
 				// domain.
@@ -1292,7 +1292,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.EDIT_DOMAIN_ADDR_BOOK, "Failed to update domain address book!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.EDIT_DOMAIN_ADDR_BOOK, "Failed to update domain address book!", ex);
 			}
 		}
 		#endregion
@@ -1366,7 +1366,7 @@ namespace FENNOLIN.BP
 			{
 				// "Signature" is reserved whatever its case. Creation does not check this name.
 				if (folderName.Equals("Signature", StringComparison.OrdinalIgnoreCase))
-					throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RENAME_DOC_FOLDER_RESERVE_NAME, "Failed to rename document folder to 'Signature' as name is reserved!");
+					throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RENAME_DOC_FOLDER_RESERVE_NAME, "Failed to rename document folder to 'Signature' as name is reserved!");
 
 				IFolderBL folderCmd = ProviderBL.CreateFolderProvider(_UserID, _IPAddress, _Culture, _ConnStr);
 				Folder folder = new Folder()
@@ -1385,7 +1385,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.RENAME_DOC_FOLDER, "Failed to rename document folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.RENAME_DOC_FOLDER, "Failed to rename document folder!", ex);
 			}
 		}
 
@@ -1403,7 +1403,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.DELETE_DOC_FOLDER, "Failed to delete document folder!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.DELETE_DOC_FOLDER, "Failed to delete document folder!", ex);
 			}
 		}
 		#endregion
@@ -1566,7 +1566,7 @@ namespace FENNOLIN.BP
 			}
 			catch (System.Exception ex)
 			{
-				throw new GARTEVIOException((int)FENNOLIN.Exception.ExError.UserManager.UPDATE_USER_PWD, "Failed to update user password!", ex);
+				throw new GARTEVIOException((int)FENNOLIN.ExError.UserManager.UPDATE_USER_PWD, "Failed to update user password!", ex);
 			}
 
 			// The notification is sent only after the password changed. A mail failure is logged

@@ -286,6 +286,10 @@ namespace FENNOLIN.Log
                 throw e;
             }
         }
+        public static void LogError(DbConnectionString connStr, System.Exception ex) { LogError(connStr, ex, ErrorGroup.LOG, ErrorLevel.EXECUTE); }
+
+        public static void LogError(DbConnectionString connStr, System.Exception ex, ErrorGroup errGroup) { LogError(connStr, ex, errGroup, ErrorLevel.EXECUTE); }
+
         /// <summary>
         /// Log System error.
         /// </summary>

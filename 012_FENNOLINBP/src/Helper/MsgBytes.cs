@@ -1,6 +1,5 @@
 using FENNOLIN.BL;
 using FENNOLIN.BL.UT.Doc;
-using FENNOLIN.BP.Object;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;

@@ -2,7 +2,6 @@ using FENNOLIN.BL;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BL.IF.Msg;
 using FENNOLIN.BL.UT.Doc;
-using FENNOLIN.BP.Object;
 using FENNOLIN.DL.DC;
 using FENNOLIN.DocumentFactory;
 using FENNOLIN.Entity.Cfg;

@@ -13,7 +13,6 @@ using FENNOLIN.BL.UT;
 using FENNOLIN.BL.UT.Enums;
 using FENNOLIN.BL.UT.Merge;
 using FENNOLIN.BL.UT.Parser;
-using FENNOLIN.BP.Object;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Fax;

@@ -4,7 +4,7 @@ using System.Collections.Specialized;
 using System.Globalization;
 using FENNOLIN.BL.UT.Enums;
 using FENNOLIN.BL.UT.Merge;
-using FENNOLIN.BP.Object;
+
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Msg;

@@ -1,4 +1,4 @@
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// Whether a notice or forward may carry the fax as attachment, and up to how many bytes.

@@ -1,6 +1,6 @@
 using System;
 
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// The outcome of one outbound transmission as an agent reports it.

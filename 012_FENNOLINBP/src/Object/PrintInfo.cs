@@ -1,4 +1,4 @@
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// The texts printed around a message's pages (border and location lines) and on its banner

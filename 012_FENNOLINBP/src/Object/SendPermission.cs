@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Lib;
 
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// What a user may send, read from the user's settings (inherited from the domain): sending

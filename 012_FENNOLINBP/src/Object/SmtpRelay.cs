@@ -1,4 +1,4 @@
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// The SMTP relay settings of a domain or user (the EMAIL.SEND.* settings).

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// What a merge needs to resolve tokens: the delimiter around token names (e.g. "$$"), the

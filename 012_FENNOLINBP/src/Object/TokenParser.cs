@@ -1,4 +1,4 @@
-namespace FENNOLIN.BP.Object
+namespace FENNOLIN.BP
 {
     /// <summary>
     /// Splits a token written as NAME[index]:format|separator (all parts after NAME optional),

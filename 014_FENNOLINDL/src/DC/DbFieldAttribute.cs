@@ -7,7 +7,7 @@ namespace FENNOLIN.DL.DC
     /// Names the column that a property is read from when DbUtil and the Dapper type map turn a
     /// row into an entity.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
     public sealed class DbFieldAttribute : Attribute
     {
         public DbFieldAttribute(string fieldName)

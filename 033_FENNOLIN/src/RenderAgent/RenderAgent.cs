@@ -43,7 +43,7 @@ namespace RenderAgent
         /// One converter instance serves every conversion. Its engine, mode and size properties
         /// persist between calls, so each RenderDoc overload sets them again first.
         /// </summary>
-        private Render docServer = new Render();
+        private FENNOLIN.DocumentFactory.Render docServer = new FENNOLIN.DocumentFactory.Render();
         private System.Timers.Timer qTimer;
         private IContainer components;
 
@@ -88,14 +88,14 @@ namespace RenderAgent
         private string _docRenderEngine = "Aspose";
         private string _xlsRenderEngine = "Aspose";
         private string _downloadURL = string.Empty;
-        private PageTypes _pageType = PageTypes.Auto;
-        private TIFEncodingModes _outputFileType = TIFEncodingModes.Group4;
+        private PageTypes _pageType = PageTypes.A4;
+        private TIFEncodingModes _outputFileType = TIFEncodingModes.CCITT4;
         private int _interval;
         private int _timeout;
-        private OutputResolutions _resolution = OutputResolutions.Fax200;
+        private OutputResolutions _resolution = OutputResolutions.Normal;
         private FENNOLIN.Entity.Job.RenderPaperSize paperSize;
         private FENNOLIN.Entity.Job.RenderOutputType renderOPT;
-        private FENNOLIN.Entity.Job.RenderResolution faxReso = FENNOLIN.Entity.Job.RenderResolution.Fine;
+        private FENNOLIN.Entity.Job.RenderResolution faxReso = FENNOLIN.Entity.Job.RenderResolution.FINE;
         private bool _skipBlank;
         internal IBlankPageRemover BlankPageRemover { get; set; } = new TiffSkipRemover();
         private readonly RequestClient _request;
@@ -346,21 +346,17 @@ namespace RenderAgent
                                               apiResp.Data.PageType);
 
                     //tiff resolution
-                    if (faxReso == RenderResolution.Fine)
+                    if (faxReso == RenderResolution.FINE)
                     {
-                        _resolution = OutputResolutions.FineFirst;
+                        _resolution = OutputResolutions.Fine;
                     }
-                    else if (faxReso == RenderResolution.Standard)
+                    else if (faxReso == RenderResolution.STANDARD)
                     {
-                        _resolution = OutputResolutions.Fax200;
+                        _resolution = OutputResolutions.Normal;
                     }
 
                     //tiff pagesize
-                    if (paperSize == FENNOLIN.Entity.Job.RenderPaperSize.Auto)
-                    {
-                        _pageType = PageTypes.Auto;
-                    }
-                    else if (paperSize == FENNOLIN.Entity.Job.RenderPaperSize.A4)
+                    if (paperSize == FENNOLIN.Entity.Job.RenderPaperSize.A4)
                     {
                         _pageType = PageTypes.A4;
                     }
@@ -370,13 +366,13 @@ namespace RenderAgent
                     }
 
                     //tiff output type
-                    if (renderOPT == FENNOLIN.Entity.Job.RenderOutputType.Grouping)
+                    if (renderOPT == FENNOLIN.Entity.Job.RenderOutputType.G4)
                     {
-                        _outputFileType = TIFEncodingModes.Group4;
+                        _outputFileType = TIFEncodingModes.CCITT4;
                     }
                     else
                     {
-                        _outputFileType = TIFEncodingModes.Uncompressed;
+                        _outputFileType = TIFEncodingModes.None;
                     }
 
                     log.Debug(logMsg.ToString());
@@ -499,7 +495,7 @@ namespace RenderAgent
                     int filesize = 0;
                     // The upload-document path always renders Group4, whatever output type the job
                     // requested.
-                    _outputFileType = TIFEncodingModes.Group4;
+                    _outputFileType = TIFEncodingModes.CCITT4;
 
                     var epp = new ExtPathParser(outputPath);
 
@@ -530,7 +526,7 @@ namespace RenderAgent
                         var inep = new ExtPathParser(sourcePath);
                         var inputPath = FilePath.GetUNCPath(inep.FilePath);
 
-                        var stream = GetInputStream(inep, inputPath, epp.FilePath, epp, tempDir, out pageCount, jobID, BlankPageRoute.UploadDoc, out var blankResult);
+                        var stream = GetInputStream(inep, inputPath, epp.FilePath, epp, tempDir, out pageCount, jobID, BlankPageRoute.UploadDocument, out var blankResult);
                         if (blankResult != null)
                         {
                             if (blankResult.IsWarning)
@@ -666,7 +662,7 @@ namespace RenderAgent
                         recpList[0] = recp.ID;
 
                         var inputs = new Stream[inputList.Count];
-                        _outputFileType = TIFEncodingModes.Group4;
+                        _outputFileType = TIFEncodingModes.CCITT4;
 
                         try
                         {
@@ -734,7 +730,7 @@ namespace RenderAgent
                                     file.OutputPath = outputTifPath;
 
                                     var pca = 0;
-                                    inputs[j] = GetInputStream(epp, inputPath, outputTifPath, null, renderTempDir, out pca, jobID, BlankPageRoute.MessageAttachment, out var attachResult);
+                                    inputs[j] = GetInputStream(epp, inputPath, outputTifPath, null, renderTempDir, out pca, jobID, BlankPageRoute.RecipientDocument, out var attachResult);
                                     if (attachResult != null)
                                     {
                                         if (attachResult.IsWarning)
@@ -1713,9 +1709,9 @@ namespace RenderAgent
                 docServer.PDFRenderEngine = _pdfRenderEngine;
                 docServer.DOCRenderEngine = _docRenderEngine;
                 docServer.XLSRenderEngine = _xlsRenderEngine;
-                docServer.TIFEncodingMode = outputFileType;
-                docServer.OutputResolution = outputResolution;
-                docServer.PageType = pageType;
+                docServer.TIFEncodingMode = outputFileType == FENNOLIN.Entity.Job.RenderOutputType.G4 ? TIFEncodingModes.CCITT4 : TIFEncodingModes.None;
+                docServer.OutputResolution = outputResolution == RenderResolution.FINE ? OutputResolutions.Fine : OutputResolutions.Normal;
+                docServer.PageType = pageType == FENNOLIN.Entity.Job.RenderPaperSize.A4 ? PageTypes.A4 : PageTypes.Letter;
                 docServer.JobTimeout = _timeout;
 
                 KillActmask();
@@ -1742,7 +1738,7 @@ namespace RenderAgent
             return renderedResult;
         }
 
-        public int RenderDoc(int ID, string[] inputs, string output, RenderDitherMode ditherMode, FENNOLIN.Entity.Job.RenderOutputType outputFileType, RenderResolution outputResolution, FENNOLIN.Entity.Job.RenderOutputType pageType)
+        public int RenderDoc(int ID, string[] inputs, string output, RenderDitherMode ditherMode, FENNOLIN.Entity.Job.RenderOutputType outputFileType, RenderResolution outputResolution, FENNOLIN.Entity.Job.RenderPaperSize pageType)
         {
             int renderedResult = 0;
 
@@ -1751,9 +1747,9 @@ namespace RenderAgent
             try
             {
                 docServer.PDFRenderEngine = _pdfRenderEngine;
-                docServer.TIFEncodingMode = outputFileType;
-                docServer.OutputResolution = outputResolution;
-                docServer.PageType = pageType;
+                docServer.TIFEncodingMode = outputFileType == FENNOLIN.Entity.Job.RenderOutputType.G4 ? TIFEncodingModes.CCITT4 : TIFEncodingModes.None;
+                docServer.OutputResolution = outputResolution == RenderResolution.FINE ? OutputResolutions.Fine : OutputResolutions.Normal;
+                docServer.PageType = pageType == FENNOLIN.Entity.Job.RenderPaperSize.A4 ? PageTypes.A4 : PageTypes.Letter;
                 docServer.JobTimeout = _timeout;
 
                 KillActmask();
@@ -1841,17 +1837,12 @@ namespace RenderAgent
             {
                 case PageTypes.Letter:
                     {
-                        this.paperSize = FENNOLIN.Entity.Job.RenderPaperSize.Letter;
+                        this.paperSize = FENNOLIN.Entity.Job.RenderPaperSize.LETTER;
                         break;
                     }
                 case PageTypes.A4:
                     {
                         this.paperSize = FENNOLIN.Entity.Job.RenderPaperSize.A4;
-                        break;
-                    }
-                case PageTypes.Auto:
-                    {
-                        this.paperSize = FENNOLIN.Entity.Job.RenderPaperSize.Auto;
                         break;
                     }
             }

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using WelsaRix.FaxServer.Imaging;
+// WelsaRix.FaxServer.Imaging.ImageConverter is FENNOLIN.Img.Util.ImageConverter (011).
 using FENNOLIN.Entity.Job;
 using FENNOLIN.Img;
 using FENNOLIN.Img.Util;
@@ -39,11 +39,11 @@ namespace FENNOLIN.RenderAgent
                 _OutputType = value;
                 // Output types other than G31D and G32D leave the current compression, which
                 // starts as RLE.
-                if (_OutputType == RenderOutputType.G31D)
+                if (_OutputType == RenderOutputType.G3)
                 {
                     _Compression = EncoderValue.CompressionCCITT3;
                 }
-                else if (_OutputType == RenderOutputType.G32D)
+                else if (_OutputType == RenderOutputType.G4)
                     _Compression = EncoderValue.CompressionCCITT4;
             }
         }
@@ -55,9 +55,9 @@ namespace FENNOLIN.RenderAgent
                 _PaperSize = value;
                 if (_PaperSize == RenderPaperSize.A4)
                     _RenderPaperSize = A4Size;
-                else if (_PaperSize == RenderPaperSize.Legal)
+                else if (_PaperSize == RenderPaperSize.LEGAL)
                     _RenderPaperSize = legalSize;
-                else if (_PaperSize == RenderPaperSize.Letter)
+                else if (_PaperSize == RenderPaperSize.LETTER)
                     _RenderPaperSize = letterSize;
             }
         }
@@ -70,7 +70,7 @@ namespace FENNOLIN.RenderAgent
                 // Only Standard changes the resolution, and there is no branch that restores 196
                 // dpi, so once Standard is set a later non-Standard value keeps 98 dpi on this
                 // instance.
-                if (_Resolution == RenderResolution.Standard)
+                if (_Resolution == RenderResolution.STANDARD)
                 {
                     _hRes = 204f;
                     _vRes = 98f;
@@ -455,7 +455,7 @@ namespace FENNOLIN.RenderAgent
                     Encoder encoder = Encoder.Compression;
                     // The RGB copy of each page is made before the header check, because later
                     // pages are also converted to bitonal from it.
-                    annotatedBmp_RGB = ImgConvert.ConvertToRGB(WelsaRix.FaxServer.Imaging.ImageConverter.ConvertImage(sourceBmp));
+                    annotatedBmp_RGB = ImgConvert.ConvertToRGB(FENNOLIN.Img.Util.ImageConverter.ConvertImage(sourceBmp));
                     if (i == 0)//Header
                     {
                         try

@@ -1,9 +1,9 @@
+using FENNOLIN.BP;
 using System;
 using System.Globalization;
 using System.Collections;
 using System.Web;
 using System.Text;
-using FENNOLIN.BP.Object;
 using FENNOLIN.Entity.Dir;
 using log4net;
 using FENNOLIN.BL;

@@ -1,0 +1,104 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using FENNOLIN.BL.Object;
+using FENNOLIN.DL.DC;
+using FENNOLIN.Entity.Cfg;
+
+namespace FENNOLIN.BL.Data
+{
+    /// <summary>
+    /// The lookups the business processes read by kind (RetrieveTypes, XmlTypes): tree nodes,
+    /// choice lists of a user or agent, the directory attribute maps. Each reads through the
+    /// retrievals of the business layer with the connection of the settings.
+    /// </summary>
+    public static class DataRetrieval
+    {
+        private static DbConnectionString ConnStr { get { return new DbConnectionString(true); } }
+
+        /// <summary>
+        /// The active attribute maps of a directory provider ("AD.LDAP" reads those of "AD").
+        /// </summary>
+        public static List<SyncMap> GetSyncMapList(string provider)
+        {
+            string providerType = (provider ?? string.Empty).Split('.')[0].Trim();
+            DataParameterCollection dpc = new DataParameterCollection { new InputDataParameter("@xProviderType", providerType, DbType.String, 50) };
+            return DbUtil.RetrieveObjectList<SyncMap>("SELECT * FROM dbo.fxtb_Sync_Maps WHERE xProviderType = @xProviderType AND xIsActive = 1", dpc, ConnStr);
+        }
+
+        /// <summary>
+        /// Tree nodes of a user (id): message and document folders, address books, or the domains
+        /// the user may see.
+        /// </summary>
+        public static List<TreeViewData> GetTvDataList(XmlTypes xmlType, long id)
+        {
+            DbConnectionString connStr = ConnStr;
+            switch (xmlType)
+            {
+                case XmlTypes.DomainList:
+                    return ProviderBL.CreateDmnRetrProvider(connStr).GetChildDomainListByUser(id)
+                        .Select(d => new TreeViewData() { ID = d.DomainID, Name = d.DomainName, ParentID = d.ParentDomainID ?? 0 }).ToList();
+                case XmlTypes.AddressBook:
+                    return GetUserDataSources(id, "AddrBookDataSource").Cast<DictionaryEntry>()
+                        .Select(e => new TreeViewData() { ID = Convert.ToInt64(e.Key), Name = Convert.ToString(e.Value) }).ToList();
+                case XmlTypes.DocumentFolders:
+                    return ProviderBL.CreateDocRetrProvider(connStr).GetDmnDocFolderListByUser(id)
+                        .Select(f => new TreeViewData() { ID = f.FolderID, Name = f.FolderName, ParentID = f.ParentFolderID }).ToList();
+                default:
+                    return ProviderBL.CreateDocRetrProvider(connStr).GetPFolderListByUser(id)
+                        .Select(f => new TreeViewData() { ID = f.FolderID, Name = f.FolderName, ParentID = f.ParentFolderID }).ToList();
+            }
+        }
+
+        /// <summary>
+        /// General lists: the route tokens a routing rule may test (key: the token, value: its
+        /// label).
+        /// </summary>
+        public static IDictionary GetGeneralDataSources(long userID, RetrieveTypes type, object filter)
+        {
+            return ProviderBL.CreateFaxRetrProvider(ConnStr).GetIBRouteTypeList();
+        }
+
+        /// <summary>
+        /// The user's own address books (key: ID, value: name).
+        /// </summary>
+        public static IDictionary GetUserDataSources(long userID, RetrieveTypes type)
+        {
+            return GetUserDataSources(userID, type.ToString());
+        }
+
+        private static IDictionary GetUserDataSources(long userID, string type)
+        {
+            IDictionary result = new Hashtable();
+            foreach (object row in ProviderBL.CreateABRetrProvider(ConnStr).GetUserAddrBookDt(userID))
+            {
+                IDictionary<string, object> r = (IDictionary<string, object>)row;
+                result[r["xAddrBookID"]] = r["xAddrBookName"];
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The licensed channels of an agent (key: channel ID, value: module:port).
+        /// </summary>
+        public static IDictionary GetAgentDataSources(long userID, RetrieveTypes type, int agentID)
+        {
+            IDictionary result = new Hashtable();
+            foreach (var chan in ProviderBL.CreateFaxRetrProvider(ConnStr).GetLicChannelList(agentID))
+                result[chan.ChannelID] = string.Format("{0}:{1}", chan.ModuleNo, chan.PortNo);
+            return result;
+        }
+
+        /// <summary>
+        /// The user's send page limit (FAX.SEND.PAGE.COUNT.LIMIT, 0 for none).
+        /// </summary>
+        public static FENNOLIN.BP.PageCount GetPageCount(long userID)
+        {
+            int limit;
+            int.TryParse(ProviderBL.CreateCfgRetrProvider(ConnStr).GetConfigValueByID(userID, "FAX.SEND.PAGE.COUNT.LIMIT"), out limit);
+            return new FENNOLIN.BP.PageCount() { PageLimit = limit };
+        }
+    }
+}
