@@ -68,7 +68,7 @@ namespace FENNOLIN.BP
                 // Returns both the directory users to add or update and, through deletedUserList,
                 // the users whose directory entries are gone; the delete pass after the main loop
                 // works only on that second list.
-                List<ADUser> adUserList = GetADUserList(extProfile, String.Empty, 0, false, ref deletedUserList).ADUserList;
+                List<ADUser> adUserList = GetADUserList(extProfile, String.Empty, 0, false, out deletedUserList).ADUserList;
                 String domainName = Retrieval.GetDomainName(extProfile.DomainID, _ConnStr);
                 Int32 totalListCount = adUserList.Count;
 
@@ -350,7 +350,7 @@ namespace FENNOLIN.BP
                 // The cover page is taken only when it is a cover-page document whose visibility
                 // is strictly between Self and Restricted; any other match is dropped without a
                 // log entry.
-                if (null != coverPage && coverPage.VisibilityID > (Int32)DocumentVisibility.Self && coverPage.VisibilityID < (Int32)DocumentVisibility.Restricted && coverPage.DocTypeID == (Int32)DocumentType.CoverPage)
+                if (null != coverPage && coverPage.VisibilityID > (Int32)DocumentVisibility.Self && coverPage.VisibilityID < (Int32)DocumentVisibility.Restricted && coverPage.DocTypeID == (Int32)FENNOLIN.Entity.SDK.DocumentType.CoverPage)
                 {
                     usrConfigList.Add(new UserConfig() { UserID = adUsr.UserID, ConfigID = "USER.DEFAULT.COVER.PAGE", ConfigValue = coverPage.DocumentID.ToString() });
                 }
@@ -438,7 +438,7 @@ namespace FENNOLIN.BP
         /// <param name="isActive">flag that indicates whether inbound route is active</param>
         private void SetUserIBRouteStatus(Int64 userID, Int32 destType, Boolean isActive)
         {
-            IRouteRuleBL routeRuleBL = ProviderBL.CreateRouteRuleProvider(_UserID, _IPAddress, _ConnStr);
+            IRouteRule routeRuleBL = ProviderBL.CreateRouteRuleProvider(_UserID, _IPAddress, _ConnStr);
             routeRuleBL.UpdateInboundStatus(userID, destType, isActive);
         }
 

@@ -11,6 +11,7 @@ using FENNOLIN.BL.IF.Msg;
 using FENNOLIN.BP.Helper;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.BP.Msg;
+using FENNOLIN.BP.Retr;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
@@ -417,6 +418,21 @@ namespace FENNOLIN.BP
         public long SaveUser(IIdentityCollaborator collaborator, User user, List<ContactAddress> addrList, List<UserConfig> configList)
         {
             AdminOnly();
+            SaveUsr(user, addrList, false, collaborator);
+            if (configList != null && configList.Count > 0)
+            {
+                configList.ForEach(c => c.UserID = user.UserID);
+                SaveUserConfigList(configList);
+            }
+            return user.UserID;
+        }
+
+        /// <summary>
+        /// Creates (ID 0, with its sign-in identity) or updates the user, then its addresses;
+        /// isSync marks an update from the directory sync.
+        /// </summary>
+        private void SaveUsr(User user, List<ContactAddress> addrList, bool isSync, IIdentityCollaborator collaborator)
+        {
             var bl = UserBL;
             if (user.UserID == 0)
             {
@@ -427,16 +443,10 @@ namespace FENNOLIN.BP
             }
             else
             {
-                bl.Update(user, false);
+                bl.Update(user, isSync);
             }
             if (addrList != null && addrList.Count > 0 && user.UserContact != null)
-                SaveContactAddress(addrList, user.UserContact.ContactID, ProviderBL.CreateAddrBookProvider(_UserID, _IPAddress, _Culture, _ConnStr), false);
-            if (configList != null && configList.Count > 0)
-            {
-                configList.ForEach(c => c.UserID = user.UserID);
-                SaveUserConfigList(configList);
-            }
-            return user.UserID;
+                SaveContactAddress(addrList, user.UserContact.ContactID, ProviderBL.CreateAddrBookProvider(_UserID, _IPAddress, _Culture, _ConnStr), isSync);
         }
 
         public long SaveUserGroup(User group, List<long> entryList)

@@ -49,5 +49,6 @@ namespace FENNOLIN.BP
     internal enum SystemFolder { FailedArea = 1004 }
     internal enum TransactAsType { To = 0, Cc = 1, Bcc = 2 }
     internal enum TransmitStatus { Partial = 18, Complete = 0, Failed = 1 }
+    internal enum UserType { USER = 1, Group = 2 }
     internal enum XsactStatus { Opened = 22, PreviewHold = 19, ReadyForApproval = 10, Scheduled = 6, FailedNoPermssion = 20, FailedBlackList = 2, Failed = 1, Aborted = 15, Completed = 0, RouteFailed = 21, Processing = 3 }
 }

@@ -902,7 +902,7 @@ namespace FENNOLIN.BP
                             if (!String.IsNullOrWhiteSpace(dr["Email"].ToString().Trim()))
                             {
                                 addrList.Add(ImportAddress(dr["Email"].ToString().Trim(),
-                                    (int)AddressType.eml,
+                                    (int)AddressType.email,
                                     importInfo, contact.ContactID,
                                     attachFormat, user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
                             }
@@ -962,7 +962,7 @@ namespace FENNOLIN.BP
                             if (!String.IsNullOrWhiteSpace(dr["FaxRaw"].ToString().Trim()))
                             {
                                 addrList.Add(ImportAddress(dr["FaxRaw"].ToString().Trim(),
-                                    (int)AddressType.rawFax, importInfo,
+                                    (int)AddressType.faxraw, importInfo,
                                     contact.ContactID, attachFormat,
                                     user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
                             }
@@ -978,7 +978,7 @@ namespace FENNOLIN.BP
                             if (!String.IsNullOrWhiteSpace(dr["CSID/CallerID"].ToString().Trim()))
                             {
                                 addrList.Add(ImportAddress(dr["CSID/CallerID"].ToString().Trim(),
-                                    (int)AddressType.csid, importInfo,
+                                    (int)AddressType.csidorcallerid, importInfo,
                                     contact.ContactID, attachFormat,
                                     user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
                             }
@@ -1146,7 +1146,7 @@ namespace FENNOLIN.BP
 
                     switch (addressType)
                     {
-                        case (int)AddressType.eml:
+                        case (int)AddressType.email:
                             addrParser = new EmailParser(address,
                                 String.IsNullOrWhiteSpace(attachFormat) ? importInfo.AttachFormat : attachFormat);
                             break;
@@ -1947,7 +1947,7 @@ namespace FENNOLIN.BP
 
             switch (addrTypeID)
             {
-                case (int)AddressType.eml:
+                case (int)AddressType.email:
                     addrTypeStr = "email";
                     break;
 
@@ -1975,7 +1975,7 @@ namespace FENNOLIN.BP
                     addrTypeStr = "mobile";
                     break;
 
-                case (int)AddressType.rawFax:
+                case (int)AddressType.faxraw:
                     addrTypeStr = "raw fax";
                     break;
 
@@ -1996,8 +1996,8 @@ namespace FENNOLIN.BP
         {
             MessageStatus _messageStatus = (MessageStatus)messageStatusID;
 
-            if (_messageStatus == MessageStatus.SendPending ||
-                _messageStatus == MessageStatus.StandBy ||
+            if (_messageStatus == MessageStatus.Sending ||
+                _messageStatus == MessageStatus.InQueue ||
                 _messageStatus == MessageStatus.InRenderQueue)
                 return true;
             else

@@ -303,7 +303,7 @@ namespace FENNOLIN.BP
                 }
                 else
                 {
-                    LoggerManager.LogActionTrail(_ConnStr, (int)ActionType.DIREDIRECTION_ERROR_FAILEDPARTIAL, destID, string.Empty, _MessageID.ToString(), _IPAddress);
+                    LoggerManager.LogActionTrail(_ConnStr, (int)FENNOLIN.Log.ActionType.DIREDIRECTION_ERROR_FAILEDPARTIAL, destID, string.Empty, _MessageID.ToString(), _IPAddress);
                 }
             }
             log.DebugFormat("[CreateMsgOwnership]End");
@@ -647,14 +647,14 @@ namespace FENNOLIN.BP
                         CreateOBXsact(xsact, xsactStatus, msg, sendPerm, ref documentID,
                             ref renderRecpList, recpList[r].NotifyList, useSameDocID, mss, msf, msb, msgDocList);
 
-                        if (recpList[r].AddressType == (int)AddressType.Host)
+                        if (recpList[r].AddressType == (int)AddressType.internaluser)
                         {
                             msgBL.UpdateMsgTransactLocalCSID(xsact.TransactID, msg.SenderName);
                         }
                     }
                     else
                     {
-                        if (recpList[r].AddressType == (int)AddressType.Host)
+                        if (recpList[r].AddressType == (int)AddressType.internaluser)
                         {
                             List<UserGroupEntry> userList = ProviderBL.CreateUsrRetrProvider(_ConnStr).GetActiveUserListByGroup(Convert.ToInt64(recpList[r].CanonicalAddr));
 
@@ -1036,7 +1036,7 @@ namespace FENNOLIN.BP
             return new Transact()
             {
                 UserID = _IsDelegated ? _DelegatorID : _UserID,
-                TransactAsTypeID = recp.RecvType == RecvType.TO ? ((int)TransactAsType.To).ToString() : recp.RecvType == RecvType.CC ? ((int)TransactAsType.Cc).ToString() : ((int)TransactAsType.Bcc).ToString(),
+                TransactAsTypeID = recp.RecvType == RecvType.To ? ((int)TransactAsType.To).ToString() : recp.RecvType == RecvType.CC ? ((int)TransactAsType.Cc).ToString() : ((int)TransactAsType.Bcc).ToString(),
                 RecpName = recp.Name,
                 RecpCompName = recp.CompanyName,
                 DisplayAddr = recp.DisplayAddr,
@@ -2049,7 +2049,7 @@ namespace FENNOLIN.BP
                 // notifications.
                 if (transmit.ContinueCrXmit)
                 {
-                    List<Transact> xsactList = MsgHelper.GetXsactListByEvoke(transmit.TransactID, EvokeType.CreateNextXmit, _ConnStr);
+                    List<Transact> xsactList = MsgHelper.GetXsactListByEvoke(transmit.TransactID, EvokeType.NormalNextXmit, _ConnStr);
 
                     // The next attempt is created only when exactly one transact comes back.
                     if (xsactList.Count == 1)
@@ -2081,12 +2081,12 @@ namespace FENNOLIN.BP
 
                 if (isMsg || msgType == MsgTypes.RetryNotify)
                 {
-                    EvokeType evoke = EvokeType.Create;
+                    EvokeType evoke = EvokeType.Normal;
 
                     switch (msgType)
                     {
                         case MsgTypes.ResendNotify:
-                            evoke = EvokeType.ResentNotify;
+                            evoke = EvokeType.ResendAllNotifyByMsg;
                             break;
                         case MsgTypes.Retry:
                             evoke = EvokeType.Retry;
@@ -2095,10 +2095,10 @@ namespace FENNOLIN.BP
                             evoke = EvokeType.Resend;
                             break;
                         case MsgTypes.Send:
-                            evoke = EvokeType.Create;
+                            evoke = EvokeType.Normal;
                             break;
                         default:
-                            evoke = isMsg ? EvokeType.MsgResent : EvokeType.RetryNotify;
+                            evoke = isMsg ? EvokeType.RetryNotifyByMsg : EvokeType.RetryNotifyByXsact;
                             break;
                     }
 
@@ -2192,7 +2192,7 @@ namespace FENNOLIN.BP
                                 // gets a failure notice.
                                 if (xsact.Status == (int)XsactStatus.FailedNoPermssion)
                                 {
-                                    SendPermission sendPerm = new SendPermission(_UserID, msgType == MsgTypes.Send ? SendType.Normal : SendType.ReSend, _ConnStr);
+                                    SendPermission sendPerm = new SendPermission(_UserID, msgType == MsgTypes.Send ? SendType.Normal : SendType.Resend, _ConnStr);
 
                                     if (!sendPerm.On)
                                     {
@@ -2401,7 +2401,7 @@ namespace FENNOLIN.BP
 
         public QJob GetInternalQueue()
         {
-            return ProviderBL.CreateMsgProvider(0, _IPAddress, _ConnStr, log).GetMsgQueue((int)AddressType.Host);
+            return ProviderBL.CreateMsgProvider(0, _IPAddress, _ConnStr, log).GetMsgQueue((int)AddressType.internaluser);
         }
 
         public List<int> GetUnprocessedQueue()

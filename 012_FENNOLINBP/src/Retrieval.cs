@@ -193,7 +193,7 @@ namespace FENNOLIN.BP
         public static List<User> GetSyncUserList(long domainID, DbConnectionString connStr)
         {
             IABRetrieval abRetr = ProviderBL.CreateABRetrProvider(connStr);
-            IUserRetrieval userRetr = ProviderBL.CreateUsrRetrProvider(connStr);
+            IUsrRetrieval userRetr = ProviderBL.CreateUsrRetrProvider(connStr);
 
             return userRetr.GetSyncUserList(domainID);
         }

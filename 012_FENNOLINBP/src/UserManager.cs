@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Web;
 using FENNOLIN.BP.Helper;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Msg;
 using FENNOLIN.BP.Msg;
@@ -1168,7 +1169,7 @@ namespace FENNOLIN.BP
 		public void LogPrintLocal(long messageID)
 		{
 			MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
-			msgAction.LogMessageAndDelegationHistory(Entity.Msg.ActionType.PrintLocal, messageID);
+			msgAction.LogMessageAndDelegationHistory(ActionType.PrintLocal, messageID);
 		}
 
 		public void LogSaveAsPDF(long messageID)
@@ -1471,7 +1472,7 @@ namespace FENNOLIN.BP
 			try
 			{
 				// The login email address (priEmailAddressID) may not be removed.
-				var subset = addrList.Where(a => a.AddressTypeID == (int)AddressType.Email && a.AddressID == priEmailAddressID && a.IsRemoved);
+				var subset = addrList.Where(a => a.AddressTypeID == (int)AddressType.email && a.AddressID == priEmailAddressID && a.IsRemoved);
 				if (subset.Any())
 				{
 					var error = string.Format("This is your login address.\n({0})", subset.FirstOrDefault().DisplayAddress);

@@ -8,8 +8,6 @@ namespace FENNOLIN.MigrationTool
         [STAThread]
         private static void Main()
         {
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new MigrationSelectiveForm());
         }
     }

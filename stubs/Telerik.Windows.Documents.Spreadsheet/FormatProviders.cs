@@ -296,6 +296,8 @@ namespace Telerik.Windows.Documents.Spreadsheet.FormatProviders.Pdf
             }
 
             var document = new PdfDocument();
+            document.Options.NoCompression = true; // Mono's deflate gives streams whose zlib check fails
+            document.Options.CompressContentStreams = false;
             var tableWidth = columns.Sum() * sx;
             var left = margins.Left + (setup.CenterHorizontally ? Math.Max(0, (page.Width - margins.Left - margins.Right - tableWidth) / 2) : 0);
             for (var p = 0; p < pages.Count; p++)

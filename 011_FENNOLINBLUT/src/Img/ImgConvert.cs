@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Runtime.InteropServices;
 
 namespace FENNOLIN.Img.Util
@@ -56,6 +57,18 @@ namespace FENNOLIN.Img.Util
             result.UnlockBits(resultData);
             if (!ReferenceEquals(source, original)) source.Dispose();
             return result;
+        }
+
+        /// <summary>
+        /// Number of pages (frames) of an image file's bytes, e.g. a multi-page fax TIFF.
+        /// </summary>
+        public static int GetFrameCount(byte[] fileBytes)
+        {
+            using (MemoryStream ms = new MemoryStream(fileBytes))
+            using (Image image = Image.FromStream(ms))
+            {
+                return image.GetFrameCount(new FrameDimension(image.FrameDimensionsList[0]));
+            }
         }
 
         /// <summary>

@@ -592,7 +592,7 @@ namespace FENNOLIN.BP.Dir
 
         public bool SetUserListActive(string[] userIDList, bool setToActive)
         {
-            List<long> list = (userIDList ?? new string[0]).Select(Convert.ToInt64).ToList();
+            List<long> list = (userIDList ?? new string[0]).Select(id => Convert.ToInt64(id)).ToList();
             if (setToActive) Adm.SetUserListToActive(list); else Adm.SetUserListToInactive(list);
             return true;
         }

@@ -118,7 +118,7 @@ namespace FENNOLIN.BP.Fax
             {
                 List<string> items = new List<string>();
                 foreach (FaxChannel chan in ProviderBL.CreateFaxRetrProvider(_ConnStr).GetChannelListByAgent(agentID))
-                    items.Add(string.Format("{0}:{1}:{2}", chan.ModuleNo, chan.PortNo, chan.IsActive ? 1 : 0));
+                    items.Add(string.Format("{0}:{1}:{2}", chan.ModuleNo, chan.PortNo, chan.IsActive == true ? 1 : 0));
                 return string.Join(";", items);
             }
             catch (Exception ex)

@@ -122,11 +122,11 @@ namespace FENNOLIN.BP.Helper
                 FENNOLIN.Entity.Msg.MsgDetails messageDetails = retrieval.GetMessageInfoByID(msg.MessageID);
 
                 //Handle Spam
-                if (msgFolderID == (int)MessageFolder.sys_FAILED && messageDetails.MessageTypeID == (int)MsgType.RECV)
+                if (msgFolderID == (int)MessageFolder.sys_FAILED && messageDetails.MessageTypeID == (int)MsgType.Inbound)
                 {
                     Transact xact = retrieval.GetXsactByID(retrieval.Get1stXsactIDByMsg(msg.MessageID));
 
-                    if (MsgHelper.IsBlackListed(_UserID, xact.CanonicalAddr, _ConnStr))
+                    if (MsgHelper.IsBlackListed(_UserID, xact.CanonicalAddr, _ConnStr, (int)MsgType.Inbound))
                     {
                         msgFolderID = (int)MessageFolder.usr_SPAM;
                         msgOwner = "USR";
@@ -171,14 +171,14 @@ namespace FENNOLIN.BP.Helper
             //Handle Spam
             if (folderID == (int)MessageFolder.sys_FAILED)
             {
-                // The literal 2 here plays the role that MsgType.RECV plays in MoveMsgList,
+                // The literal 2 here plays the role that MsgType.Inbound plays in MoveMsgList,
                 // limiting the spam check to received messages.
                 if (messageDetails.MessageTypeID == 2)
                 {
 
                     Transact xact = retrieval.GetXsactByID(retrieval.Get1stXsactIDByMsg(msg.MessageID));
 
-                    if (MsgHelper.IsBlackListed(_UserID, xact.CanonicalAddr, _ConnStr))
+                    if (MsgHelper.IsBlackListed(_UserID, xact.CanonicalAddr, _ConnStr, (int)MsgType.Inbound))
                     {
                         folderID = (int)MessageFolder.usr_SPAM;
                         owner = "USR";
@@ -225,7 +225,7 @@ namespace FENNOLIN.BP.Helper
                         // The purge returns the stored files that belong to the message. Each file
                         // is then removed with the credentials stored with it, so files on network
                         // shares can be deleted.
-                        var files = BLpurge.ExePurgeByMsg(_IsDelegated ? _DelegatorID : _UserID, msg.UserMsgID, msg.MessageID, true);
+                        var files = BLpurge.ExePurgeByMsg(_IsDelegated ? _DelegatorID : _UserID, msg.UserMsgID, msg.MessageID, true, false);
                         if (files.Any())
                         {
                             foreach (dynamic item in files)
@@ -597,17 +597,17 @@ namespace FENNOLIN.BP.Helper
             }
 
             int msgStatus = MsgHelper.GetMessageApprovalStatus(approval.MessageID, _ConnStr);
-            if (msgStatus == (int)MessageStatus.AP_APPROVED)
+            if (msgStatus == (int)MessageStatus.Approved)
             {
                 throw new System.Exception(string.Format("Message '{0}' has been approved.", approval.MessageNo));
             }
-            else if (msgStatus == (int)MessageStatus.AP_DISAPPROVED)
+            else if (msgStatus == (int)MessageStatus.Disapproved)
             {
                 throw new System.Exception(string.Format("Message '{0}' has been disapproved.", approval.MessageNo));
             }
-            else if (msgStatus == (int)MessageStatus.AP_WAITING)
+            else if (msgStatus == (int)MessageStatus.AwaitingApproval)
             {
-                approval.Status = approved ? (int)MessageStatus.AP_APPROVED : (int)MessageStatus.AP_DISAPPROVED;
+                approval.Status = approved ? (int)MessageStatus.Approved : (int)MessageStatus.Disapproved;
                 approval.Reply = reply;
                 // Reply returns the message ID, and that ID is stored back on the approval before
                 // transmission continues and before logging.
@@ -736,7 +736,7 @@ namespace FENNOLIN.BP.Helper
         public void MarkMsgList(List<FENNOLIN.Entity.Msg.Owner> msgList, bool asRead)
         {
             // This provider overload does not take the culture.
-            IMessageBL msgBL = CreateMsgProvider(_UserID, _IPAddress, _ConnStr);
+            IMessageBL msgBL = CreateMsgProvider(_UserID, _IPAddress, _Culture, _ConnStr);
 
             foreach (var msg in msgList)
             {
@@ -904,7 +904,7 @@ namespace FENNOLIN.BP.Helper
 
                 foreach (var xmitID in xmitList)
                 {
-                    if (addrTypeID == (int)AddressType.FAX)
+                    if (addrTypeID == (int)AddressType.fax)
                     {
                         string resolvedAddress = string.Empty;
                         string serverIP = string.Empty;
@@ -978,7 +978,7 @@ namespace FENNOLIN.BP.Helper
 
                 foreach (var xmitID in xmitList)
                 {
-                    if (addrTypeID == (int)AddressType.FAX)
+                    if (addrTypeID == (int)AddressType.fax)
                     {
                         if (isQueue)
                         {

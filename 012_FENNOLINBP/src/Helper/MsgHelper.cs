@@ -161,7 +161,7 @@ namespace FENNOLIN.BP.Helper
                 cfgRetr = ProviderBL.CreateCfgRetrProvider(connStr);
             log.Debug("[IsBlackListed]GetBlackList Begin");
             List<BlackListEntry> entryList;
-            if (msgType == (int)MsgType.OUTBOUND_MSG)
+            if (msgType == (int)MsgType.Outbound)
                 entryList = cfgRetr.GetUserBlackList(userID);
             else
                 entryList = cfgRetr.GetUserInboundBlackList(userID);
@@ -174,7 +174,7 @@ namespace FENNOLIN.BP.Helper
                 // An outbound entry with "*" becomes a regex anchored only at the start. For
                 // example, "1800*" becomes "^1800.*", which matches "18005551212". Any other regex
                 // characters in the entry are not escaped.
-                if (msgType == (int)MsgType.OUTBOUND_MSG && entry.DialString.Contains("*"))
+                if (msgType == (int)MsgType.Outbound && entry.DialString.Contains("*"))
                 {
                     Regex regex = new Regex(string.Format("^{0}", entry.DialString.Replace("*", ".*")));
                     // blackListed is overwritten on every wildcard entry, and the loop stops at

@@ -289,7 +289,7 @@ namespace FENNOLIN.BP.Helper
                 {
                     // Voice addresses take the parsed-number path. Every other address type is
                     // treated as a raw fax and keeps its digits as given.
-                    xsact.FaxDialString = GetDialString((xsact.AddressTypeID != ((int)AddressType.VoiceAddress)), xsact.CanonicalAddr, obRoute, xsact.DomainID);
+                    xsact.FaxDialString = GetDialString((xsact.AddressTypeID != ((int)AddressType.phone)), xsact.CanonicalAddr, obRoute, xsact.DomainID);
 
                     if (!string.IsNullOrEmpty(xsact.FaxDialString))
                     {

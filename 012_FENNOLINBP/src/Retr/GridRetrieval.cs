@@ -1469,7 +1469,7 @@ namespace FENNOLIN.BP.Retr
             try
             {
                 IMsgRetrieval msgRetr = ProviderBL.CreateMsgRetrProvider(this._ConnStr);
-                values = msgRetr.GetReplyGrid(this._UserID, pageNum, pageSize, orderByField, orderByType, ref itemCount);
+                values = msgRetr.GetReplyGrid(this._UserID, pageNum, pageSize, orderByField, orderByType, out itemCount);
             }
             catch (GARTEVIOException) { }
             catch (Exception)

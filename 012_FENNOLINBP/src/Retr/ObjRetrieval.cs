@@ -1421,7 +1421,7 @@ namespace FENNOLIN.BP.Retr
 
         public String GetGARTEVIOUtilityVersionInfo()
         {
-            return System.Reflection.Assembly.GetAssembly(typeof(FENNOLIN.BL.UT.Xport.Email)).GetName().Version.ToString();
+            return System.Reflection.Assembly.GetAssembly(typeof(FENNOLIN.BL.UT.Doc.Storage)).GetName().Version.ToString();
         }
 
         public String GetFXCDLVersionInfo()

@@ -244,7 +244,7 @@ namespace FENNOLIN.BP.Retr
             List<TvNode> nodeList = new List<TvNode>();
             try
             {
-                IAddrRetrieval addrRetr = ProviderBL.CreateABRetrProvider(_ConnStr);
+                IABRetrieval addrRetr = ProviderBL.CreateABRetrProvider(_ConnStr);
                 foreach (dynamic dr in addrRetr.GetDomainAddrBookDtByUser(_ID))
                 {
                     // Each row is read as a dictionary keyed by column name. A missing column

@@ -168,7 +168,7 @@ namespace FENNOLIN.MigrationTool.Services
                         {
                             // The whole batch for the domain is built as one SQL text by an
                             // extension on the config list.
-                            insertCommand.CommandText = configs.CreateConfigSql(domain);
+                            insertCommand.CommandText = configs.CreateConfigSql(domain, insertCommand);
                             // 600 seconds, since a single batch can carry many inserts.
                             insertCommand.CommandTimeout = 600;
                             insertCommand.ExecuteNonQuery();

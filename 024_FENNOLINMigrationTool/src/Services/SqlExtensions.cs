@@ -27,26 +27,26 @@ namespace FENNOLIN.MigrationTool.Services
 
         /// <summary>
         /// One batch that writes the source settings onto the domain's fxtb_Domains_Cfg rows: a row the
-        /// target already has (fxsp_Domain_cr seeds them) is updated, a missing one inserted.
+        /// target already has (fxsp_Domain_cr seeds them) is updated, a missing one inserted. The values
+        /// go into the command's parameters.
         /// </summary>
-        public static string CreateConfigSql(this IEnumerable<DomainConfig> configs, Domain domain)
+        public static string CreateConfigSql(this IEnumerable<DomainConfig> configs, Domain domain, SqlCommand command)
         {
             var sql = new StringBuilder();
+            command.CreateParameter("@xDomainID", domain.Id, SqlDbType.BigInt, ParameterDirection.Input, 0);
+            int i = 0;
             foreach (var config in configs)
             {
-                var id = Literal(config.Name);
-                var value = Literal(config.Value);
-                var isSet = config.IsSet ? 1 : 0;
-                var overWrite = config.IsDomainOverWrite ? 1 : 0;
-                sql.AppendLine($"UPDATE [dbo].[fxtb_Domains_Cfg] SET xValue = {value}, xIsSet = {isSet}, xConfigCatgID = {config.ConfigCatgId}, xIsDomainOverWrite = {overWrite} WHERE xDomainID = {domain.Id} AND xConfigID = {id};");
-                sql.AppendLine($"IF @@ROWCOUNT = 0 INSERT INTO [dbo].[fxtb_Domains_Cfg] (xDomainID,xConfigID,xIsSet,xValue,xConfigCatgID,xIsDomainOverWrite) VALUES ({domain.Id}, {id}, {isSet}, {value}, {config.ConfigCatgId}, {overWrite});");
+                command.CreateParameter("@xConfigID" + i, config.Name, SqlDbType.NVarChar, ParameterDirection.Input, 0);
+                command.CreateParameter("@xValue" + i, config.Value, SqlDbType.NVarChar, ParameterDirection.Input, 0);
+                command.CreateParameter("@xIsSet" + i, config.IsSet ? 1 : 0, SqlDbType.TinyInt, ParameterDirection.Input, 0);
+                command.CreateParameter("@xConfigCatgID" + i, config.ConfigCatgId, SqlDbType.Int, ParameterDirection.Input, 0);
+                command.CreateParameter("@xIsDomainOverWrite" + i, config.IsDomainOverWrite, SqlDbType.Bit, ParameterDirection.Input, 0);
+                sql.AppendLine($"UPDATE [dbo].[fxtb_Domains_Cfg] SET xValue = @xValue{i}, xIsSet = @xIsSet{i}, xConfigCatgID = @xConfigCatgID{i}, xIsDomainOverWrite = @xIsDomainOverWrite{i} WHERE xDomainID = @xDomainID AND xConfigID = @xConfigID{i};");
+                sql.AppendLine($"IF @@ROWCOUNT = 0 INSERT INTO [dbo].[fxtb_Domains_Cfg] (xDomainID,xConfigID,xIsSet,xValue,xConfigCatgID,xIsDomainOverWrite) VALUES (@xDomainID, @xConfigID{i}, @xIsSet{i}, @xValue{i}, @xConfigCatgID{i}, @xIsDomainOverWrite{i});");
+                i++;
             }
             return sql.ToString();
-        }
-
-        private static string Literal(string value)
-        {
-            return value == null ? "NULL" : "N'" + value.Replace("'", "''") + "'";
         }
     }
 }

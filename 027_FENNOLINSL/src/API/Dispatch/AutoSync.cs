@@ -1,7 +1,7 @@
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception.FX;
+using FENNOLIN;
 using FENNOLIN.Log;
 using MediatR;
 using System;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using MediatR;
 using FENNOLIN.BP.IF.Msg;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception.FX;
+using FENNOLIN;
 using System;
 using FENNOLIN.Log;
 

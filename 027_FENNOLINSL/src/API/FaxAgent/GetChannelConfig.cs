@@ -2,7 +2,7 @@ using WelsaRix.Web.Localization.Global;
 using FENNOLIN.BP.IF.Fax;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Fax;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using FENNOLIN.Log;
 using MediatR;
 using System;

@@ -1,7 +1,7 @@
 using FENNOLIN.BP.IF.Fax;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Job;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using FENNOLIN.Log;
 using log4net;
 using MediatR;

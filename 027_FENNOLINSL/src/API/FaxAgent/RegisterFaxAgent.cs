@@ -1,7 +1,7 @@
 using FENNOLIN.BP.IF.Fax;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Fax;
-using FENNOLIN.Exception.FX;
+using FENNOLIN;
 using FENNOLIN.Log;
 using MediatR;
 using System;

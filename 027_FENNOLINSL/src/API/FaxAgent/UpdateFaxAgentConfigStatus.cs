@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using MediatR;
 using FENNOLIN.Log;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception.FX;
+using FENNOLIN;
 using FENNOLIN.BP.IF.Fax;
 
 namespace FENNOLIN.SL.API.FaxAgent

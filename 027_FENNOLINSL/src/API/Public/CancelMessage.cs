@@ -1,6 +1,6 @@
 using FluentValidation;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
 using log4net;

@@ -4,7 +4,7 @@ using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Sdk;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
 using MediatR;

@@ -2,7 +2,7 @@ using WelsaRix.Web.Localization;
 using FluentValidation;
 using FluentValidation.Validators;
 using FENNOLIN.BL.UT.Parser;
-using FENNOLIN.Entity.Api.CreateContactRequestModel;
+using static FENNOLIN.Entity.Api.CreateContactRequestModel;
 using FENNOLIN.Entity.Sdk;
 
 namespace FENNOLIN.SL.API.Public

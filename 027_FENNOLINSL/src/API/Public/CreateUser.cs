@@ -6,7 +6,7 @@ using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;
 using FENNOLIN.Entity.Types;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using WelsaRix.Web.Localization.Global;
 using log4net;
@@ -253,7 +253,7 @@ namespace FENNOLIN.SL.API.Public
                 else
                     throw new System.Exception(_collaborator.Create.Errors.FirstOrDefault());
             }
-            catch (FENNOLIN.Exception.GARTEVIOException exp)
+            catch (FENNOLIN.GARTEVIOException exp)
             {
                 _log.ErrorFormat("Error: {0}", exp);
                 LoggerManager.LogError(exp, ErrorGroup.DirCore, ErrorLevel.Second);

@@ -47,7 +47,7 @@ namespace FENNOLIN.SL.API.Public
                 result.Data = "Ok";
                 result.Message = "Contact deleted.";
             }
-            catch (FENNOLIN.Exception.GARTEVIOException e)
+            catch (FENNOLIN.GARTEVIOException e)
             {
                 _log.ErrorFormat("Error: {0}", e);
                 LoggerManager.LogError(e, ErrorGroup.UI, ErrorLevel.Fatal);

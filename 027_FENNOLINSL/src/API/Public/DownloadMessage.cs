@@ -6,7 +6,7 @@ using FENNOLIN.BP.IF.Prov;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.RAF;

@@ -1,7 +1,7 @@
 using FluentValidation;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Context;
 using FENNOLIN.Log;
 using log4net;

@@ -1,5 +1,5 @@
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
 using log4net;

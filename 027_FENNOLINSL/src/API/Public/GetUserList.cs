@@ -61,33 +61,33 @@ namespace FENNOLIN.SL.API.Public
                 resp.Data = usrLst;
                 resp.Message = "Get user list successful.";
             }
-            catch (FENNOLIN.Exception.GARTEVIOException dEx)
+            catch (FENNOLIN.GARTEVIOException dEx)
             {
                 _log.ErrorFormat("Error: {0}", dEx);
                 FENNOLIN.Log.LoggerManager.LogError(dEx);
                 resp.Status = "error";
                 switch (dEx.ErrorCode)
                 {
-                    case FENNOLIN.Exception.ErrorCode.UserOutOfRange:
-                    case FENNOLIN.Exception.ErrorCode.UserNotExist:
+                    case ErrorCode.UserOutOfRange:
+                    case ErrorCode.UserNotExist:
                         resp.Message = "INVALID_USER";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.NonAdminRoleDefinition:
+                    case ErrorCode.NonAdminRoleDefinition:
                         resp.Message = "NON_ADMIN_ROLE";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.DomainNotExist:
+                    case ErrorCode.DomainNotExist:
                         resp.Message = "INVALID_DOMAIN";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.AdminNotExist:
+                    case ErrorCode.AdminNotExist:
                         resp.Message = "INVALID_ADMIN";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.AdminAndAllowNameNotMatch:
+                    case ErrorCode.AdminAndAllowNameNotMatch:
                         resp.Message = "ADMIN_NOT_ALLOW";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.InvalidDomainName:
+                    case ErrorCode.InvalidDomainName:
                         resp.Message = "INVALID_DOMAIN_NAME";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.UserNotFound:
+                    case ErrorCode.UserNotFound:
                         resp.Message = "USER_NOT_FOUND";
                         break;
                     default:

@@ -6,7 +6,7 @@ using FENNOLIN.Entity.UT.Param;
 using FENNOLIN.Entity.Sdk;
 using FENNOLIN.Entity.Types;
 using FENNOLIN.Entity.UT.ResponseData;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using System;
 using System.ComponentModel;
 using System.Linq;

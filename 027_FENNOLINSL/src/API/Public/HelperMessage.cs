@@ -3,7 +3,7 @@ using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BP;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using System;
 using System.Net.Http;
 using FENNOLIN.Entity.Api;

@@ -120,7 +120,7 @@ namespace FENNOLIN.SL.API.Public
                     response.Message = $"No {recordsLabel} in address book.";
                 }
             }
-            catch (FENNOLIN.Exception.GARTEVIOException e)
+            catch (FENNOLIN.GARTEVIOException e)
             {
                 _log.ErrorFormat("Error: {0}", e);
                 LoggerManager.LogError(e, ErrorGroup.UI, ErrorLevel.Fatal);

@@ -1,6 +1,6 @@
 #region Using
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using log4net;
 using MediatR;
@@ -66,7 +66,7 @@ namespace FENNOLIN.SL.API.Public
                 vResponse.Data = vIBRouteRules;
                 vResponse.Message = "Search inbound route rule successful.";
             }
-            catch (FENNOLIN.Exception.GARTEVIOException exp)
+            catch (FENNOLIN.GARTEVIOException exp)
             {
                 _log.ErrorFormat("Error: {0}", exp);
                 LoggerManager.LogError(exp, ErrorGroup.API, ErrorLevel.Second);

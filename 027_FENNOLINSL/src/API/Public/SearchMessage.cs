@@ -8,7 +8,7 @@ using FENNOLIN.DocumentFactory;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Services;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Abs.Ary;
 using FENNOLIN.SL.Context;

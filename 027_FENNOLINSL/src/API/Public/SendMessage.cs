@@ -2,7 +2,7 @@ using FENNOLIN.BL.Utility;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Const;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Import;
 using FENNOLIN.Log;
 using log4net;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Log;
 using GARTEVIO.ServiceAgent;

@@ -1,7 +1,7 @@
 #region Using
 using FluentValidation;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using log4net;
 using MediatR;

@@ -84,7 +84,7 @@ namespace FENNOLIN.SL.API.Public
                 result.Data = true;
                 result.Message = "Contact updated.";
             }
-            catch (FENNOLIN.Exception.GARTEVIOException e)
+            catch (FENNOLIN.GARTEVIOException e)
             {
                 _log.ErrorFormat("Error: {0}", e);
                 LoggerManager.LogError(e, ErrorGroup.UI, ErrorLevel.Fatal);

@@ -1,7 +1,7 @@
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;

@@ -103,7 +103,7 @@ namespace FENNOLIN.SL.API.Public
                 resp.Data = "OK";
                 resp.Message = "User profile update successful.";
             }
-            catch (FENNOLIN.Exception.GARTEVIOException dEx)
+            catch (FENNOLIN.GARTEVIOException dEx)
             {
                 _log.ErrorFormat("Error: {0}", dEx);
                 FENNOLIN.Log.LoggerManager.LogError(dEx);
@@ -112,26 +112,26 @@ namespace FENNOLIN.SL.API.Public
                 // them; any other code passes its Description through.
                 switch (dEx.ErrorCode)
                 {
-                    case FENNOLIN.Exception.ErrorCode.UserOutOfRange:
-                    case FENNOLIN.Exception.ErrorCode.UserNotExist:
+                    case ErrorCode.UserOutOfRange:
+                    case ErrorCode.UserNotExist:
                         resp.Message = "INVALID_USER";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.NonAdminRoleDefinition:
+                    case ErrorCode.NonAdminRoleDefinition:
                         resp.Message = "NON_ADMIN_ROLE";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.DomainNotExist:
+                    case ErrorCode.DomainNotExist:
                         resp.Message = "INVALID_DOMAIN";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.AdminNotExist:
+                    case ErrorCode.AdminNotExist:
                         resp.Message = "INVALID_ADMIN";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.AdminAndAllowNameNotMatch:
+                    case ErrorCode.AdminAndAllowNameNotMatch:
                         resp.Message = "ADMIN_NOT_ALLOW";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.InvalidDomainName:
+                    case ErrorCode.InvalidDomainName:
                         resp.Message = "INVALID_DOMAIN_NAME";
                         break;
-                    case FENNOLIN.Exception.ErrorCode.UserNotFound:
+                    case ErrorCode.UserNotFound:
                         resp.Message = "USER_NOT_FOUND";
                         break;
                     default:

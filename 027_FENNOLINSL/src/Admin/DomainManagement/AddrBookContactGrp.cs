@@ -1,12 +1,10 @@
 using WelsaRix.Web.Localization;
 using FluentValidation;
 using FENNOLIN.BL;
-using FENNOLIN.BL.RT.Data;
 using FENNOLIN.BL.UT;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.DL;
-using FENNOLIN.Entity.ApiModels;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.SL.Extension;
 using MediatR;

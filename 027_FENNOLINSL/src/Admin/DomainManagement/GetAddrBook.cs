@@ -1,7 +1,6 @@
 using FENNOLIN.BL;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.DL;
-using FENNOLIN.Entity.XmlModels;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using MediatR;

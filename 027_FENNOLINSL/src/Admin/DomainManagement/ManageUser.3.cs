@@ -1,5 +1,4 @@
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.UT.Extension;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.DL.XML;
 using FENNOLIN.Entity.Cfg;

@@ -9,8 +9,6 @@ using FENNOLIN.BL.Data;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.Object.Basic;
-using FENNOLIN.SL.Object.Transaction;
 using System.Threading.Tasks;
 using System.Threading;
 using FENNOLIN.BL.UT.Parser;

@@ -1,7 +1,7 @@
 using FluentValidation;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.Identity;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Extension;
 using MediatR;

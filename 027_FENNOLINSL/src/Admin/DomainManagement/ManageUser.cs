@@ -8,7 +8,6 @@ using FENNOLIN.DL.XML;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.Entity.Vrf;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Context;

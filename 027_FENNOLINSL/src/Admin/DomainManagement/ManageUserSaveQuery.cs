@@ -1,5 +1,3 @@
-using FENNOLIN.SL.API_BUS.Response;
-using FENNOLIN.SL.API_BUS.Shared;
 using FENNOLIN.SL.Extension;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.Settings;
 using MediatR;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.RT.Data;
 using FENNOLIN.BL.UT;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.Entity.Xml;

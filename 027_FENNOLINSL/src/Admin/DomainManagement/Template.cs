@@ -1,18 +1,12 @@
-using GARTEVIO.IService.DTO;
 using FENNOLIN.BL.Cfg;
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.V2Retr;
-using FENNOLIN.BP.IF.Cfg;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity.AD;
 using FENNOLIN.Entity.Cfg;
-using FENNOLIN.Entity.Retr;
-using FENNOLIN.SL.Admin.UserManagement;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.Retr;
 using MediatR;
 using System;
 using System.Linq;
@@ -20,16 +14,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using FENNOLIN.BP.Cfg;
-using FENNOLIN.BP.IF.LDAP;
-using FENNOLIN.BP.LDAP;
-using FENNOLIN.BP.Repo;
-using FENNOLIN.Entity.LDAP;
 using System.Net.Mail;
-using static FENNOLIN.Entity.Email.Message;
 using System.Web;
-using FENNOLIN.Exception;
-using FENNOLIN.SL.Network;
+using FENNOLIN;
 
 namespace FENNOLIN.SL.Admin.DomainManagement
 {

@@ -20,7 +20,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
 	using FENNOLIN.BP.IF.Retr;
 	using FENNOLIN.Entity.Cfg;
 	using FENNOLIN.Entity.Dir;
-	using FENNOLIN.Exception;
+	using FENNOLIN;
 
 	using GlobalResource = WelsaRix.Web.Localization.Global;
 	using AdminResource = WelsaRix.Web.Localization.Admin.DomainSettings;

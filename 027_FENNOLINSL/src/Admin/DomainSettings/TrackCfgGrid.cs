@@ -1,22 +1,16 @@
 using MediatR;
 using FENNOLIN.BL;
-using FENNOLIN.BL.Dir.Tables;
-using FENNOLIN.BL.Retr.Intf;
 using FENNOLIN.SL.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
-using FENNOLIN.Entity.Cfg.Views;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.BP.IF.Retr;
 using System.Collections;
 using System.Linq.Expressions;
-using EntryType = FENNOLIN.Entity.Track.EntryType;
-using FENNOLIN.SL.Track.Dashboard;
-using FENNOLIN.SL.Track.Entry;
 
 
 namespace FENNOLIN.SL.Admin.DomainSettings

@@ -1,12 +1,8 @@
 using FENNOLIN.BL;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.BP.IF.Mig;
-using FENNOLIN.DL.Vendors.Interfaces;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Cfg;
-using FENNOLIN.Entity.Exceptions;
-using FENNOLIN.Entity.Reports;
 using FENNOLIN.Entity.Search;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Common;
@@ -22,9 +18,7 @@ using System.Threading.Tasks;
 using FluentValidation;
 using System.ComponentModel.DataAnnotations;
 using System.Web.Mvc;
-using FENNOLIN.SL.UI.Member.Permission;
 using WelsaRix.Web.Localization;
-using FENNOLIN.Entity.Encryption;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.SL.Context;
@@ -32,15 +26,8 @@ using FENNOLIN.Entity.ViewModels;
 using System.Threading;
 
 using FENNOLIN.DL;
-using FENNOLIN.Entity.Kernel;
-using FENNOLIN.BL.Retr.Tables;
-using FENNOLIN.SL.Admin.RecordFilter;
 using FENNOLIN.SL.Common.Models.Control;
-using FENNOLIN.SL.EntryRecord;
 using FENNOLIN.DL.XML;
-using FENNOLIN.SL.Admin.Search;
-using FENNOLIN.SL.Admin.SLACalendar;
-using FENNOLIN.SL.Track.Entry;
 using ErrorMessage = WelsaRix.Web.Localization.Global.ErrorMessage;
 
 namespace FENNOLIN.SL.Admin.DomainSettings

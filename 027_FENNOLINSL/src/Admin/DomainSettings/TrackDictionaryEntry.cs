@@ -1,12 +1,8 @@
 using FENNOLIN.BL;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.BP.IF.Mig;
-using FENNOLIN.DL.Vendors.Interfaces;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Cfg;
-using FENNOLIN.Entity.Exceptions;
-using FENNOLIN.Entity.Reports;
 using FENNOLIN.Entity.Search;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Common.Models.Paginations;
@@ -21,16 +17,13 @@ using System.Threading.Tasks;
 
 using FluentValidation;
 using System.ComponentModel.DataAnnotations;
-using FENNOLIN.SL.UI.Member.Permission;
 using WelsaRix.Web.Localization;
-using FENNOLIN.Entity.Encryption;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.SL.Context;
 using FENNOLIN.Entity.ViewModels;
 
 using FENNOLIN.DL;
-using FENNOLIN.Entity.Kernel;
 using FENNOLIN.DL.XML;
 using ErrorMessage = WelsaRix.Web.Localization.Global.ErrorMessage;
 

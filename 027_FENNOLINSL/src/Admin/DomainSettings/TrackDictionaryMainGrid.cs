@@ -1,5 +1,4 @@
 using FENNOLIN.BL;
-using FENNOLIN.DL.Vendors.Interfaces;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -9,11 +8,9 @@ using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.BP.IF.Retr;
 
-using FENNOLIN.SL.Track.Entry;
 using FENNOLIN.SL.Extension;
 using System.Collections.Generic;
 using FENNOLIN.Entity.Search;
-using FENNOLIN.SL.Admin.RecordFilter;
 using System.Linq.Expressions;
 
 namespace FENNOLIN.SL.Admin.DomainSettings

@@ -5,7 +5,7 @@ using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.DL.XML;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Xml;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using System;

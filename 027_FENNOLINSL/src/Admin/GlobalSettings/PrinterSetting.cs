@@ -12,7 +12,6 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
     using FENNOLIN.BP.IF.Dir;
     using FENNOLIN.DL.XML;
     using FENNOLIN.Entity.Cfg;
-    using FENNOLIN.Entity.Sys;
     using FENNOLIN.Entity.ViewModels;
     using FENNOLIN.Entity.Xml;
     using FENNOLIN.SL.Context;

@@ -3,7 +3,6 @@ using FENNOLIN.BL;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;
-using FENNOLIN.BP.IF.Srv;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.Entity.Xml;

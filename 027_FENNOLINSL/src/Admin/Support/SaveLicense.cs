@@ -1,8 +1,7 @@
 using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.Entity.Cfg;
-using FENNOLIN.Exception.Extension;
+using FENNOLIN;
 using FENNOLIN.Licensing;
-using FENNOLIN.Licensing.Interface;
 using FENNOLIN.Migration;
 using FENNOLIN.Secure;
 using FENNOLIN.SL.Context;

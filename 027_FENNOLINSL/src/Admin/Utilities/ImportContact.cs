@@ -1,6 +1,4 @@
-using WelsaRix.Web.Localization.Core;
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.Enum;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;

@@ -1,7 +1,6 @@
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Identity;
 using FENNOLIN.BP.Identity;
-using FENNOLIN.Img.Img2PDF;
 using FENNOLIN.Network.IO;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
@@ -22,7 +21,6 @@ using Telerik.Windows.Documents.Spreadsheet.FormatProviders.Pdf;
 using Telerik.Windows.Documents.Spreadsheet.FormatProviders.TextBased.Csv;
 using Telerik.Windows.Documents.Spreadsheet.Model;
 using Telerik.Windows.Documents.Spreadsheet.Model.Printing;
-using Telerik.Windows.Documents.Spreadsheet.Model.Shapes;
 using Telerik.Windows.Documents.Spreadsheet.PropertySystem;
 using System.Windows.Media;
 using FENNOLIN.SL.Common;

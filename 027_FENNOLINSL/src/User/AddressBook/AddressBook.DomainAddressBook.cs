@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Retr;
-using FENNOLIN.BS.Config;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.Entity;

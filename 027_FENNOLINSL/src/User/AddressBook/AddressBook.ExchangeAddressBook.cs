@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Retr;
-using FENNOLIN.BS.Config;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using Exception = System.Exception;

@@ -6,7 +6,6 @@ using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.BL.Data;
 using FENNOLIN.Entity.ViewModels;
-using FENNOLIN.Entity.Cons;
 using System.Web.Mvc;
 using FENNOLIN.BP.IF.Retr;
 

@@ -1,4 +1,4 @@
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using System;

@@ -214,7 +214,7 @@ namespace FENNOLIN.SL.User.AddressBook
                 bool isUrl = false;
                 short status = Convert.ToInt16(model.AddressTypeID);
                 List<ContactAddress> genericAddress = ConversionUtils.GetContactAddrList(ref isUrl, ref status, model);
-                Contact contact = new Contact
+                Entity.Dir.Contact contact = new Entity.Dir.Contact
                 {
                     DisplayName = model.DisplayName.ConvertToString(),
                     CompName = model.CompanyName.ConvertToString(),
@@ -265,7 +265,7 @@ namespace FENNOLIN.SL.User.AddressBook
                 model.Description = model.Description ?? "";
                 model.ListDetail = model.ListDetail ?? new List<GridDetail>();
 
-                Contact oModel = new Contact();
+                Entity.Dir.Contact oModel = new Entity.Dir.Contact();
                 oModel = CreateOrGetContact(model);
 
                 long PrimoryKey = _userManager.SaveContactGrp(oModel, ConvertToCntAddr(model));
@@ -297,9 +297,9 @@ namespace FENNOLIN.SL.User.AddressBook
                 }
                 return oCntAddr;
             }
-            private Contact CreateOrGetContact(GroupDetail model)
+            private Entity.Dir.Contact CreateOrGetContact(GroupDetail model)
             {
-                Contact oModel = new Contact();
+                Entity.Dir.Contact oModel = new Entity.Dir.Contact();
                 if (model.Action == 0)
                 { oModel = CreateContact(model); }
                 else if (model.Action == 1 || model.Action == 2)
@@ -320,9 +320,9 @@ namespace FENNOLIN.SL.User.AddressBook
                 return oModel;
 
             }
-            private Contact CreateContact(GroupDetail model)
+            private Entity.Dir.Contact CreateContact(GroupDetail model)
             {
-                return new Contact
+                return new Entity.Dir.Contact
                 {
                     AddrBookID = Convert.ToInt32(model.AddressBookId),
                     DisplayName = model.GroupName.Trim(),
@@ -407,9 +407,9 @@ namespace FENNOLIN.SL.User.AddressBook
                 }
                 return oCntAddr;
             }
-            private Contact CreateOrGetContact(GroupDetail model)
+            private Entity.Dir.Contact CreateOrGetContact(GroupDetail model)
             {
-                Contact oModel = new Contact();
+                Entity.Dir.Contact oModel = new Entity.Dir.Contact();
                 if (model.Action == 0)
                 { oModel = CreateContact(model); }
                 else if (model.Action == 1 || model.Action == 2)
@@ -430,9 +430,9 @@ namespace FENNOLIN.SL.User.AddressBook
                 return oModel;
 
             }
-            private Contact CreateContact(GroupDetail model)
+            private Entity.Dir.Contact CreateContact(GroupDetail model)
             {
-                return new Contact
+                return new Entity.Dir.Contact
                 {
                     PreferAddressTypeID = Convert.ToInt32(model.AddressBookId),
                     DisplayName = model.GroupName.Trim(),

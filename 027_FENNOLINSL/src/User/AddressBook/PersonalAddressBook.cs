@@ -6,7 +6,6 @@ namespace FENNOLIN.SL.User.AddressBook
     using Common;
     using Context;
     using FENNOLIN.DL.XML;
-    using FENNOLIN.Entity.AddrBook;
     using static FENNOLIN.SL.Extension.ConversionUtils;
     using static Extension.Localize;
 

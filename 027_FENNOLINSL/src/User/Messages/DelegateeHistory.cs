@@ -11,8 +11,7 @@ using FENNOLIN.Permissions;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.User.DocPrepare.Html.Scripts;
-using FENNOLIN.Util;
+using Global = WelsaRix.Web.Localization.Global;
 using MediatR;
 using Microsoft.Owin.Security;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Configuration;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BL.UT.Val;
 using FENNOLIN.Entity.Msg;

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BP.IF.Retr;
-using FENNOLIN.Entity.Dash;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.Util;
 using MediatR;
 using FENNOLIN.SL.Context;
 

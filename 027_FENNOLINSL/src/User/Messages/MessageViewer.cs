@@ -2,10 +2,8 @@ namespace FENNOLIN.SL.User.Messages
 {
 	using Entity.AppCodes;
 	using Entity.Dir;
-	using Entity.Img;
 	using Entity.Log;
 	using Entity.Msg;
-	using Entity.Sec;
 	using Entity.Sdk;
 	using Entity.Uti;
 	using BL;
@@ -29,7 +27,6 @@ namespace FENNOLIN.SL.User.Messages
 	using System.Web;
 	using System.Xml.Serialization;
 	using System.IO;
-	using Common.Utilities;
 
 	public class MessageViewer
 	{

@@ -2,7 +2,6 @@ using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.User.MessageViewer;
 using MediatR;
 using System.Collections.Generic;
 using System.Threading;

@@ -7,7 +7,6 @@ namespace FENNOLIN.SL.User.Messages
 	using System.Threading.Tasks;
 	using MediatR;
 	using WelsaRix.Web.Localization.User.MessageResx;
-	using FENNOLIN.SL.User.Filter;
 	using FENNOLIN.BP.IF.Retr;
 	using FENNOLIN.SL.Context;
 	using FENNOLIN.BP.IF.Dir;
@@ -15,7 +14,6 @@ namespace FENNOLIN.SL.User.Messages
 	using FENNOLIN.SL.Extension;
 	using FENNOLIN.Entity.Msg;
 	using FENNOLIN.Log;
-	using FENNOLIN.Exception.Msg;
 	using FENNOLIN.Entity.AppCodes;
 	using FENNOLIN.Entity.Sdk;
 

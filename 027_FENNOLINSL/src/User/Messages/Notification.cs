@@ -8,9 +8,6 @@ using FENNOLIN.Entity.Uti;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.Interceptor;
-using FENNOLIN.SL.User.Messages.PDWorkspace.ActionOption.Faxes;
-using FENNOLIN.Util;
 using MediatR;
 
 namespace FENNOLIN.SL.User.Messages

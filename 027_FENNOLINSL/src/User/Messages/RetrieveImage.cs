@@ -14,7 +14,6 @@ namespace FENNOLIN.SL.User.Messages
     using FENNOLIN.BP.IF.Retr;
     using FENNOLIN.SL.Extension;
     using FENNOLIN.Img.Util;
-    using FENNOLIN.Entity.XDoc;
 
     /// <summary>
     /// Serves fax page previews as JPEG and page counts, for either a message image or a single

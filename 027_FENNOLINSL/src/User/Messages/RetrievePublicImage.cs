@@ -11,7 +11,6 @@ namespace FENNOLIN.SL.User.Messages
     using FENNOLIN.BP.Retr;
     using FENNOLIN.Img.Util;
     using FENNOLIN.Entity.Msg;
-    using FENNOLIN.SL.Authorization;
     using FENNOLIN.SL.Extension;
     using FENNOLIN.BL.IF.Data;
 

@@ -1,6 +1,5 @@
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Retr;
-using FENNOLIN.BP.MSG;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.SL.Extension;

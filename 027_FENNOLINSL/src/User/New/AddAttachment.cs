@@ -1,6 +1,5 @@
 namespace FENNOLIN.SL.User.New
 {
-    using FENNOLIN.Entity.Admin;
     using FENNOLIN.SL.Common;
     using FENNOLIN.Entity.Msg;
     using FENNOLIN.SL.Context;

@@ -1,4 +1,4 @@
-using FENNOLIN.BL.LB.IF.Cfg;
+using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.SL.API.Common;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;

@@ -1,6 +1,7 @@
 namespace FENNOLIN.SL.User.New
 {
     using WelsaRix.Web.Localization;
+    using Global = WelsaRix.Web.Localization.Global;
     using FluentValidation;
     using FENNOLIN.BL.UT.Parser;
     using FENNOLIN.BL.UT.Val;

@@ -1,6 +1,5 @@
 using WebRes = WelsaRix.Web.Localization.Global;
 using userWebRes = WelsaRix.Web.Localization.User.New;
-using BL = FENNOLIN.SL.BL;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;

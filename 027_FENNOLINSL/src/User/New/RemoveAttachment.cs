@@ -1,4 +1,4 @@
-using FENNOLIN.SL.Common.Annotation;
+using static FENNOLIN.SL.Common.Annotation;
 using FENNOLIN.SL.Context;
 using MediatR;
 using System.Collections.Generic;

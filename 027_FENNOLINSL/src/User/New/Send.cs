@@ -1,6 +1,5 @@
 using WebRes = WelsaRix.Web.Localization.Global;
 using userWebRes = WelsaRix.Web.Localization.User.New;
-using BL = FENNOLIN.SL.BL;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Entity.Msg;
@@ -31,7 +30,6 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.DL;
-using FENNOLIN.SL.DL;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BL.UT.Val;

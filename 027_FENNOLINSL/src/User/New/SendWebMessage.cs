@@ -1,5 +1,5 @@
 using WelsaRix.Web.Localization;
-using FENNOLIN.BL.LB.IF.Cfg;
+using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Msg;

@@ -1,4 +1,4 @@
-using FENNOLIN.BL.LB.IF.Cfg;
+using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;

@@ -13,7 +13,6 @@ namespace FENNOLIN.SL.User.Settings
     using FENNOLIN.SL.Context;
     using FENNOLIN.SL.Extension;
     using WelsaRix.Web.Localization.Global;
-    using Log4net.Wrapper;
     using MediatR;
     using System;
     using System.Collections;

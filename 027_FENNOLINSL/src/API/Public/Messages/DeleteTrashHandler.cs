@@ -9,7 +9,7 @@ using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Data;
 using FENNOLIN.Entity.EUM;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Message;

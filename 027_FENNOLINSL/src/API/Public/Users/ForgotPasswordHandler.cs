@@ -1,6 +1,6 @@
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using FENNOLIN.Log;
 using log4net;
 using MediatR;

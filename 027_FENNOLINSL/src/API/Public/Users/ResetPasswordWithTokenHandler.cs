@@ -6,7 +6,7 @@ using log4net;
 using FluentValidation;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using FENNOLIN.Log;
 using MediatR;
 

@@ -7,7 +7,7 @@ using FluentValidation;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Exceptions;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Extension;
 using MediatR;

@@ -1,5 +1,5 @@
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using MediatR;
 using System.Threading;
 using System.Threading.Tasks;

@@ -7,13 +7,8 @@ using FENNOLIN.SL.Common;
 using System.Threading;
 using System;
 using WelsaRix.Web.Localization;
-using Constant = FENNOLIN.BP.Constant;
 using Delegation = WelsaRix.Web.Localization.Admin.DomainManagement.Manage.Delegation;
 using System.Threading.Tasks;
-using FENNOLIN.SL.Storage;
-using FENNOLIN.Entity.Db.View;
-using FENNOLIN.BP.IF.Misc;
-using FENNOLIN.BP.IF.Cache;
 using System.Collections.Generic;
 using FENNOLIN.SL.Admin.DomainManagement.Manage;
 

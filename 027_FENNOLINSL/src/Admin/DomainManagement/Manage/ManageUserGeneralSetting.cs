@@ -14,12 +14,7 @@ using FENNOLIN.Entity.Dir;
 using FENNOLIN.BP.Identity;
 using System.Threading.Tasks;
 using WelsaRix.Web.Localization.Global;
-using FENNOLIN.BL.UT.Data;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.BP.Report;
-using FENNOLIN.Entity.Sts;
-using FENNOLIN.Entity.Att.SchAsg;
-using FENNOLIN.Entity.Att;
 
 namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 {

@@ -8,7 +8,6 @@ using FENNOLIN.Entity.Identity;
 using MediatR;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.BP.IF.Mess;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity.Types;

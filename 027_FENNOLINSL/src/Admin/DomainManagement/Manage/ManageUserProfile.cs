@@ -31,7 +31,6 @@ using System.Linq;
 using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
-using static FENNOLIN.SL.Extension.ValidatorConfig;
 
 using DependencyResolver = System.Web.Mvc.DependencyResolver;
 using Types = FENNOLIN.Entity.Types;

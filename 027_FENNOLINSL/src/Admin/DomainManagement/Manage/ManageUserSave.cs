@@ -1,6 +1,4 @@
 using FluentValidation;
-using FENNOLIN.BL.UT.Exceptions;
-using FENNOLIN.BL.UT.Utils;
 using FENNOLIN.BP;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity;
@@ -21,15 +19,12 @@ using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.Admin.DomainManagement.ContactList;
-using FENNOLIN.Entity.Enum;
 using WelsaRix.Web.Localization;
 using WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.BL.Dir;
 using FENNOLIN.Secure;
 using FENNOLIN.Log;
-using FENNOLIN.SL.Extension.Auth;
 using FENNOLIN.BP.IF.Dir;
 
 namespace FENNOLIN.SL.Admin.DomainManagement.Manage

@@ -7,7 +7,7 @@ using MediatR;
 using FENNOLIN.Entity.Fax;
 using FluentValidation;
 using WelsaRix.Web.Localization.Global;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Extension;
 
 namespace FENNOLIN.SL.Admin.NetworkSettings.Fax

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
-using FENNOLIN.SMTP.MailGun;
 using FENNOLIN.SMTP.OAuth.Base;
 using Newtonsoft.Json;
 

@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
-using FENNOLIN.SMTP.MailGun;
 using global::MediatR;
 using FENNOLIN.SL.Context;
 

@@ -1,0 +1,60 @@
+// Stands in for FluentValidation.Mvc (package FluentValidation.Mvc5): FluentValidationModelValidatorProvider
+// gives MVC, for each bound model, a validator that runs the model type's FluentValidation validator
+// (found through the IValidatorFactory) and hands back its errors, which MVC's binder puts into
+// ModelState under the property names. Configure() adds it to ModelValidatorProviders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Mvc;
+using FluentValidation.Attributes;
+
+namespace FluentValidation.Mvc
+{
+    public class FluentValidationModelValidatorProvider : ModelValidatorProvider
+    {
+        public FluentValidationModelValidatorProvider(IValidatorFactory validatorFactory = null)
+        {
+            ValidatorFactory = validatorFactory ?? new AttributedValidatorFactory();
+        }
+
+        public IValidatorFactory ValidatorFactory { get; set; }
+
+        /// <summary>Kept for callers that set it; value types are left to the validators.</summary>
+        public bool AddImplicitRequiredValidator { get; set; } = true;
+
+        public static void Configure(Action<FluentValidationModelValidatorProvider> configurationExpression = null)
+        {
+            var provider = new FluentValidationModelValidatorProvider();
+            if (configurationExpression != null) configurationExpression(provider);
+            DataAnnotationsModelValidatorProvider.AddImplicitRequiredAttributeForValueTypes = false;
+            ModelValidatorProviders.Providers.Add(provider);
+        }
+
+        public override IEnumerable<ModelValidator> GetValidators(ModelMetadata metadata, ControllerContext context)
+        {
+            // A property's rules run with its container's validator, so only whole models get one.
+            if (metadata.ContainerType != null && !string.IsNullOrEmpty(metadata.PropertyName)) yield break;
+            var validator = ValidatorFactory.GetValidator(metadata.ModelType);
+            if (validator != null) yield return new FluentValidationModelValidator(metadata, context, validator);
+        }
+    }
+
+    public class FluentValidationModelValidator : ModelValidator
+    {
+        private readonly IValidator _validator;
+
+        public FluentValidationModelValidator(ModelMetadata metadata, ControllerContext controllerContext, IValidator validator)
+            : base(metadata, controllerContext)
+        {
+            _validator = validator;
+        }
+
+        public override IEnumerable<ModelValidationResult> Validate(object container)
+        {
+            var model = Metadata.Model;
+            if (model == null) return Enumerable.Empty<ModelValidationResult>();
+            var result = _validator.Validate(new ValidationContext<object>(model));
+            return result.Errors.Select(e => new ModelValidationResult { MemberName = e.PropertyName, Message = e.ErrorMessage }).ToList();
+        }
+    }
+}
