@@ -2049,7 +2049,7 @@ namespace FENNOLIN.BP
                 // notifications.
                 if (transmit.ContinueCrXmit)
                 {
-                    List<Transact> xsactList = MsgHelper.GetXsactListByEvoke(transmit.TransactID, EvokeType.NormalNextXmit, _ConnStr);
+                    List<Transact> xsactList = MsgHelper.GetXsactListByEvoke(transmit.TransactID, EvokeType.CreateNextXmit, _ConnStr);
 
                     // The next attempt is created only when exactly one transact comes back.
                     if (xsactList.Count == 1)

@@ -84,6 +84,15 @@ namespace FENNOLIN.BP
             return list;
         }
 
+        /// <summary>
+        /// Masks the value after "key=" (up to ';', '&amp;' or a blank), e.g. "ftp://h;pwd=x1" gives
+        /// "ftp://h;pwd=****".
+        /// </summary>
+        public static string HidePassword(this string text, string key)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(text ?? string.Empty, System.Text.RegularExpressions.Regex.Escape(key) + @"=[^;&\s]*", key + "=****", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
+
         public static string Base64Decode(string input)
         {
             return System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(input));

@@ -23,6 +23,7 @@ using FENNOLIN.Entity.Msg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.BL.UT.Doc;
+using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.Log;
 
 using System.Text;

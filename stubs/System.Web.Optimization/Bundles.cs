@@ -11,7 +11,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using System.Web.Hosting;
 
 namespace System.Web.Optimization
 {
@@ -165,7 +164,7 @@ namespace System.Web.Optimization
                     html.AppendFormat(tagFormat, HttpUtility.HtmlAttributeEncode(bundle.CdnPath)).AppendLine();
                     if (!string.IsNullOrEmpty(bundle.CdnFallbackExpression))
                         html.Append("<script>(").Append(bundle.CdnFallbackExpression).Append(")||document.write(")
-                            .Append(HttpUtility.JavaScriptStringEncode(local.ToString(), true).Replace("</", "<\\/")).AppendLine(");</script>");
+                            .Append(HttpUtility.JavaScriptStringEncode(local.ToString(), true)).AppendLine(");</script>");
                 }
                 else html.Append(local);
             }

@@ -52,7 +52,7 @@ namespace FENNOLIN.BP.Helper
 
         public string ServerPath { get; set; }
 
-        public System.Collections.Specialized.NameValueCollection doOCR(string inputFile)
+        public System.Collections.Specialized.NameValueCollection doOCR(byte[] inputFile)
         {
             return new System.Collections.Specialized.NameValueCollection();
         }

@@ -1,7 +1,7 @@
 using WelsaRix.Web.Localization.Admin.DomainManagement;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using MediatR;
 using System;
 using System.Text;

@@ -1,7 +1,7 @@
 using FENNOLIN.BL.IF.Dir;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using MediatR;

@@ -10,7 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using WelsaRix.Web.Localization;
 using System.Linq;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.BP.Identity;
 
 namespace FENNOLIN.SL.Common

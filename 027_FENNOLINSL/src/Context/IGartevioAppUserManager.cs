@@ -1,5 +1,5 @@
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.SL.Managers;
 using Microsoft.AspNet.Identity;
 using System;

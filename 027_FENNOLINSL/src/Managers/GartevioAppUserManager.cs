@@ -7,7 +7,7 @@ using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Identity;
-using FENNOLIN.Exception;
+using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.Migration;
 using FENNOLIN.Migration.Store;

@@ -1,4 +1,4 @@
-using FENNOLIN.Exception;
+using FENNOLIN;
 using System.Threading.Tasks;
 
 namespace FENNOLIN.SL.Managers

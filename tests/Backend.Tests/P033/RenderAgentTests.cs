@@ -19,21 +19,36 @@ namespace Backend.Tests.P033
     public class RenderAgentTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "p033-" + Guid.NewGuid().ToString("N")) + "/";
-        private readonly global::RenderAgent.RenderAgent agent = new global::RenderAgent.RenderAgent();
+        // The agent is reached by reflection: its base class ServiceBase lives in System.ServiceProcess,
+        // which the test project does not reference.
+        private static readonly Type Agent = typeof(TiffMgr).Assembly.GetType("RenderAgent.RenderAgent");
+        private readonly object agent = Activator.CreateInstance(Agent);
 
         public RenderAgentTests() { Directory.CreateDirectory(dir); }
 
-        public void Dispose() { agent.Dispose(); Directory.Delete(dir, true); }
+        public void Dispose() { ((IDisposable)agent).Dispose(); Directory.Delete(dir, true); }
 
         private object Call(string method, params object[] args)
         {
-            try { return typeof(global::RenderAgent.RenderAgent).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(agent, args); }
+            try
+            {
+                return Agent.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+                    .Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(agent, args);
+            }
             catch (TargetInvocationException ex) { throw ex.InnerException; }
         }
 
-        private T Field<T>(string name)
+        private FieldInfo Field(string name)
         {
-            return (T)typeof(global::RenderAgent.RenderAgent).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(agent);
+            return Agent.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        }
+
+        /// <summary>The document render step; returns the page count and the blank-page result.</summary>
+        private (int, BlankPageStepResult) RenderDoc(string input, string output, BlankPageRoute route)
+        {
+            object[] args = { string.Empty, input, output, "J1", route, null };
+            int pages = (int)Call("RenderDoc", args);
+            return (pages, (BlankPageStepResult)args[5]);
         }
 
         private static byte[] MakePdf(int pages, double width, double height)
@@ -53,13 +68,13 @@ namespace Backend.Tests.P033
         {
             File.WriteAllLines(dir + "memo.txt", Enumerable.Range(1, 120).Select(i => "Line " + i + " of the fax memo."));
 
-            int pages = agent.RenderDoc(string.Empty, dir + "memo.txt", dir + "memo.tif", "J1", BlankPageRoute.UploadDocument, out BlankPageStepResult blank);
+            var (pages, blank) = RenderDoc(dir + "memo.txt", dir + "memo.tif", BlankPageRoute.UploadDocument);
 
             Assert.Equal(3, pages);
             Assert.Null(blank);
             var tif = TestTiffs.Read(File.ReadAllBytes(dir + "memo.tif"));
             Assert.All(tif, p => Assert.Equal((1700, 2200, (int)Compression.CCITT_T6, true), p));
-            Assert.Equal(RenderPaperSize.LETTER, Field<RenderPaperSize>("paperSize"));
+            Assert.Equal(RenderPaperSize.LETTER, Field("paperSize").GetValue(agent));
         }
 
         /// <summary>The PDF's pages are drawn blank here, so skipping blank pages keeps only the first.</summary>
@@ -69,16 +84,38 @@ namespace Backend.Tests.P033
         public void PdfDocument_RendersA4Pages_SkippingBlankOnesWhenAsked(bool skipBlank, int expected)
         {
             File.WriteAllBytes(dir + "report.pdf", MakePdf(2, 595, 842));
-            typeof(global::RenderAgent.RenderAgent).GetField("_skipBlank", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(agent, skipBlank);
+            Field("_skipBlank").SetValue(agent, skipBlank);
 
-            int pages = agent.RenderDoc(string.Empty, dir + "report.pdf", dir + "report.tif", "J2", BlankPageRoute.RecipientDocument, out BlankPageStepResult blank);
+            var (pages, blank) = RenderDoc(dir + "report.pdf", dir + "report.tif", BlankPageRoute.RecipientDocument);
 
             Assert.Equal(expected, pages);
             Assert.Equal(skipBlank, blank != null);
             var tif = TestTiffs.Read(File.ReadAllBytes(dir + "report.tif"));
             Assert.Equal(expected, tif.Length);
             Assert.All(tif, p => Assert.Equal(1728, p.Width));
-            Assert.Equal(RenderPaperSize.A4, Field<RenderPaperSize>("paperSize"));
+            Assert.Equal(RenderPaperSize.A4, Field("paperSize").GetValue(agent));
+        }
+
+        /// <summary>
+        /// An uploaded document's job: the job file names the document and the TIFF to make, each
+        /// path encrypted. No API session is open, so the progress reports are only logged.
+        /// </summary>
+        [Fact]
+        public void UploadDocumentJob_RendersTheDocumentToItsTiff()
+        {
+            File.WriteAllLines(dir + "upload.txt", Enumerable.Range(1, 50).Select(i => "Row " + i));
+            var job = new RenderJob
+            {
+                OutputFile = InfoSecure.GARTEVIOEncrypt(dir + "out/55.tif||||||0", "9"),
+                InputFiles = new System.Collections.Generic.List<FENNOLIN.Entity.Job.RenderDoc> { new FENNOLIN.Entity.Job.RenderDoc(InfoSecure.GARTEVIOEncrypt(dir + "upload.txt||||||0", "55"), 1, "", "") },
+            };
+            using (var fs = File.Create(dir + "job.xml")) new XmlSerializer(typeof(RenderJob)).Serialize(fs, job);
+
+            ((System.Threading.Tasks.Task)Call("DoRenderJob", false, "J9", InfoSecure.GARTEVIOEncrypt(dir + "job.xml||||||0", "9"), true, 9L)).Wait();
+
+            var tif = TestTiffs.Read(File.ReadAllBytes(dir + "out/55.tif"));
+            Assert.Equal(2, tif.Length);
+            Assert.All(tif, p => Assert.Equal((1700, 2200), (p.Width, p.Height)));
         }
 
         [Fact]
@@ -96,13 +133,27 @@ namespace Backend.Tests.P033
             Assert.Equal(stream.ToArray(), File.ReadAllBytes(dir + "42_cover.tif"));
         }
 
+        /// <summary>A message's input list: "name||ext||token" makes a per-recipient merge file; a non-zero extra drops page 1.</summary>
+        [Theory]
+        [InlineData("", "", false, "", "", false, false)]
+        [InlineData("cover||.docx||1", "", true, "_cover", ".docx", true, false)]
+        [InlineData("letter||.pdf||0", "2", true, "_letter", ".pdf", false, true)]
+        public void MessageInputs_ReadTheirProperties(string props, string extra, bool merge, string name, string ext, bool token, bool dropFirst)
+        {
+            var docs = new System.Collections.Generic.List<FENNOLIN.Entity.Job.RenderDoc> { new FENNOLIN.Entity.Job.RenderDoc(InfoSecure.GARTEVIOEncrypt("/share/in.pdf||||||0", "12"), 1, props, extra) };
+
+            var file = ((System.Collections.Generic.List<RenderInputFile>)Call("GetInputList", docs, 12L)).Single();
+
+            Assert.Equal(("/share/in.pdf||||||0", merge, name, ext, token, dropFirst), (file.InputPath, file.IsMerge, file.MergeFileName, file.MergeFileExt, file.HasPCToken, file.Remove1stPage));
+        }
+
         [Fact]
         public void JobFile_IsReadFromItsEncryptedStoragePath()
         {
             var job = new RenderJob { OutputFile = "out||||||0", SID = "3", InputFiles = new System.Collections.Generic.List<FENNOLIN.Entity.Job.RenderDoc> { new FENNOLIN.Entity.Job.RenderDoc("in.pdf", 1, "", "") } };
             using (var fs = File.Create(dir + "job.xml")) new XmlSerializer(typeof(RenderJob)).Serialize(fs, job);
 
-            RenderJob read = agent.GetJobWithRetry(InfoSecure.GARTEVIOEncrypt(dir + "job.xml||||||0", "77"), 77);
+            var read = (RenderJob)Call("GetJobWithRetry", InfoSecure.GARTEVIOEncrypt(dir + "job.xml||||||0", "77"), 77L);
 
             Assert.Equal("3", read.SID);
             Assert.Equal("in.pdf", read.InputFiles.Single().Path);
@@ -116,12 +167,15 @@ namespace Backend.Tests.P033
         [InlineData(5, null, false)]
         public void JobLoad_RetriesOnlyTransientNetworkFaults(int code, string message, bool retried)
         {
-            agent.GetJobRetryDelays = new[] { TimeSpan.Zero };
             var fault = new Exception("read failed", message == null ? new System.ComponentModel.Win32Exception(code) : new System.ComponentModel.Win32Exception(code, message));
-            var transient = (bool)typeof(global::RenderAgent.RenderAgent).GetMethod("IsTransientNetworkFault", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { fault });
 
-            Assert.Equal(retried, transient);
-            Assert.Equal("Xml path is empty!", Assert.Throws<Exception>(() => agent.GetJobWithRetry(string.Empty, 1)).Message);
+            Assert.Equal(retried, (bool)Call("IsTransientNetworkFault", fault));
+        }
+
+        [Fact]
+        public void JobLoad_WithoutPath_FailsAtOnce()
+        {
+            Assert.Equal("Xml path is empty!", Assert.Throws<Exception>(() => Call("GetJobWithRetry", string.Empty, 1L)).Message);
         }
     }
 }

@@ -6,6 +6,7 @@ using FENNOLIN.Entity.Api;
 using System;
 using FENNOLIN.Log;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using System.Collections.Generic;
 using FENNOLIN.Broadcast;
 using NetMQ.Sockets;

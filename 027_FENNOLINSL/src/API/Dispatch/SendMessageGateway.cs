@@ -8,6 +8,7 @@ using FENNOLIN.Entity.Msg;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Extension;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using MediatR;
 using log4net;
 using FENNOLIN.BP.Dir;

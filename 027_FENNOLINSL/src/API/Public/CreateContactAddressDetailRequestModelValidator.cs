@@ -1,4 +1,5 @@
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FluentValidation;
 using FluentValidation.Validators;
 using FENNOLIN.BL.UT.Parser;

@@ -1,4 +1,5 @@
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FluentValidation;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;

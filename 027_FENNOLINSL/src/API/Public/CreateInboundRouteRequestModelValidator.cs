@@ -1,6 +1,7 @@
 using FluentValidation;
 
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Types;

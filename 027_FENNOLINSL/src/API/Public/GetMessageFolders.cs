@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Context;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 
 namespace FENNOLIN.SL.API.Public
 {

@@ -1,4 +1,5 @@
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BP;
 using FENNOLIN.Entity;

@@ -1,4 +1,5 @@
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FluentValidation;
 using GARTEVIO.ServiceAgent;
 using FENNOLIN.BL.IF.Data;

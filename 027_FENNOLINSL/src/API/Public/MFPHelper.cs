@@ -1,5 +1,6 @@
 using FENNOLIN.Entity.Api;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using System;
 
 namespace FENNOLIN.SL.API.Public

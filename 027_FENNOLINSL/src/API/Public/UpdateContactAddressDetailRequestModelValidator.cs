@@ -3,6 +3,7 @@ using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 
 namespace FENNOLIN.SL.API.Public
 {

@@ -2,6 +2,7 @@ using FluentValidation;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using System.Collections.Generic;
 using System.Linq;
 using System;

@@ -15,7 +15,7 @@ using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.BL.Data;
 using Global = WelsaRix.Web.Localization.Global;
-using AddressType = FENNOLIN.SL.User.AddressBook.ContactAddressType;
+using AddressType = FENNOLIN.Entity.Sdk.AddressType;
 using FENNOLIN.DL.XML;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Common;
@@ -670,8 +670,8 @@ namespace FENNOLIN.SL.User.AddressBook
                     mobjAddresses.Add(temp6);
                 }
 
-                var temp7 = LookupAddrList(mobjAddresses, (int)AddressType.Sms);
-                temp7 = ParseAddress((int)AddressType.Sms, temp7, contactID, model);
+                var temp7 = LookupAddrList(mobjAddresses, (int)AddressType.Mobile);
+                temp7 = ParseAddress((int)AddressType.Mobile, temp7, contactID, model);
                 if (temp7 != null)
                 {
                     temp7 = CleanContactAddress(temp7);
@@ -686,16 +686,16 @@ namespace FENNOLIN.SL.User.AddressBook
                     mobjAddresses.Add(temp9);
                 }
 
-                var temp10 = LookupAddrList(mobjAddresses, (int)AddressType.Voice);
-                temp10 = ParseAddress((int)AddressType.Voice, temp10, contactID, model);
+                var temp10 = LookupAddrList(mobjAddresses, (int)AddressType.Phone);
+                temp10 = ParseAddress((int)AddressType.Phone, temp10, contactID, model);
                 if (temp10 != null)
                 {
                     temp10 = CleanContactAddress(temp10);
                     mobjAddresses.Add(temp10);
                 }
 
-                var temp12 = LookupAddrList(mobjAddresses, (int)AddressType.CSIDCallerID);
-                temp12 = ParseAddress((int)AddressType.CSIDCallerID, temp12, contactID, model);
+                var temp12 = LookupAddrList(mobjAddresses, (int)AddressType.CSID);
+                temp12 = ParseAddress((int)AddressType.CSID, temp12, contactID, model);
                 if (temp12 != null)
                 {
                     temp12 = CleanContactAddress(temp12);
@@ -776,7 +776,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         }
                         break;
 
-                    case (int)AddressType.Sms: //Sms
+                    case (int)AddressType.Mobile: //Sms
                         if (!string.IsNullOrWhiteSpace(model.MobileNumber.Trim()))
                         {
                             valid = true;
@@ -791,7 +791,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         }
                         break;
 
-                    case (int)AddressType.Voice: //Voice
+                    case (int)AddressType.Phone: //Voice
                         if (!string.IsNullOrWhiteSpace(model.PhoneNumber.Trim()))
                         {
                             valid = true;
@@ -799,7 +799,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         }
                         break;
 
-                    case (int)AddressType.CSIDCallerID: //CSID/CallerId
+                    case (int)AddressType.CSID: //CSID/CallerId
                         if (!string.IsNullOrWhiteSpace(model.CsidCallerId.Trim()))
                         {
                             valid = true;
@@ -892,12 +892,12 @@ namespace FENNOLIN.SL.User.AddressBook
                             result.FaxNumber = (parser as TelcoParser).DisplayAddr;
                             break;
 
-                        case (int)AddressType.Voice: //Phone
+                        case (int)AddressType.Phone: //Phone
                             parser = new TelcoParser(item.CanonicalAddress);
                             result.PhoneNumber = (parser as TelcoParser).DisplayAddr;
                             break;
 
-                        case (int)AddressType.Sms: //Mobile
+                        case (int)AddressType.Mobile: //Mobile
                             parser = new TelcoParser(item.CanonicalAddress);
                             result.MobileNumber = (parser as TelcoParser).DisplayAddr;
                             break;
@@ -938,7 +938,7 @@ namespace FENNOLIN.SL.User.AddressBook
                             result.RawFax = item.CanonicalAddress.ToString().Trim();
                             break;
 
-                        case (int)AddressType.CSIDCallerID: //CSID/Caller ID
+                        case (int)AddressType.CSID: //CSID/Caller ID
                             result.CsidCallerId = item.CanonicalAddress.ToString().Trim();
                             break;
                     }

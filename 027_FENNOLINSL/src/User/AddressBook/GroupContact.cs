@@ -34,7 +34,7 @@ namespace FENNOLIN.SL.User.AddressBook
                 RuleFor(m => m.NotifyEmail).Custom((list, context) =>
                 {
                     Detail instance = (Detail)context.ParentContext.InstanceToValidate;
-                    if (!string.IsNullOrEmpty(list) && instance.AddressTypeID.GetEnumByValue<AddressType>() != AddressType.FaxMail)
+                    if (!string.IsNullOrEmpty(list) && instance.AddressTypeID.GetEnumByValue<AddressType>() != AddressType.Fax)
                     {
                         var emailParser = new EmailParser(list.Trim());
                         if (!emailParser.IsValid)
@@ -79,7 +79,7 @@ namespace FENNOLIN.SL.User.AddressBook
                                     context.AddFailure("recipient_mobilenumber", mobileParser.ErrorInfo);
                             }
                             break;
-                        case (int)AddressType.Telex:
+                        case (int)AddressType.Phone:
                             if (string.IsNullOrWhiteSpace(instance.PhoneNumber))
                                 context.AddFailure("recipient_phonenumber", ErrorMessage.RequiredField);
                             else
@@ -89,7 +89,7 @@ namespace FENNOLIN.SL.User.AddressBook
                                     context.AddFailure("recipient_phonenumber", telexParser.ErrorInfo);
                             }
                             break;
-                        case (int)AddressType.HTTP:
+                        case (int)AddressType.Http:
                             if (string.IsNullOrWhiteSpace(instance.Url))
                                 context.AddFailure("recipient_UrlAddress", ErrorMessage.RequiredField);
                             else
@@ -99,7 +99,7 @@ namespace FENNOLIN.SL.User.AddressBook
                                     context.AddFailure("recipient_UrlAddress", httpParser.ErrorInfo);
                             }
                             break;
-                        case (int)AddressType.HTTPS:
+                        case (int)AddressType.Ftp:
                             if (string.IsNullOrWhiteSpace(instance.Url))
                                 context.AddFailure("recipient_UrlAddress", ErrorMessage.RequiredField);
                             else
@@ -109,7 +109,7 @@ namespace FENNOLIN.SL.User.AddressBook
                                     context.AddFailure("recipient_UrlAddress", httpsParser.ErrorInfo);
                             }
                             break;
-                        case (int)AddressType.Print:
+                        case (int)AddressType.File:
                             if (string.IsNullOrWhiteSpace(instance.Path))
                                 context.AddFailure("recipient_path", ErrorMessage.RequiredField);
                             else
@@ -119,11 +119,11 @@ namespace FENNOLIN.SL.User.AddressBook
                                     context.AddFailure("recipient_path", printParser.ErrorInfo);
                             }
                             break;
-                        case (int)AddressType.Fax2Print:
+                        case (int)AddressType.Printer:
                             if (string.IsNullOrWhiteSpace(instance.Printer))
                                 context.AddFailure("recipient_printer", ErrorMessage.RequiredField);
                             break;
-                        case (int)AddressType.ETP:
+                        case (int)AddressType.RawFax:
                             if (string.IsNullOrWhiteSpace(instance.Address))
                                 context.AddFailure("recipient_address", ErrorMessage.RequiredField);
                             break;

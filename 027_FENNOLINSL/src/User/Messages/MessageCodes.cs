@@ -62,4 +62,13 @@ namespace FENNOLIN.SL.User.Messages
     {
         public const int AwaitingApproval = 10;
     }
+
+    /// <summary>
+    /// Message types (xMsgTypeID) the tracking page tells apart: received messages (2, inbound)
+    /// get their tracking keys entered by hand.
+    /// </summary>
+    public static class enMessageType
+    {
+        public const int Manual = 2;
+    }
 }

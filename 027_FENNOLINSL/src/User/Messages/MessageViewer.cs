@@ -180,7 +180,7 @@ namespace FENNOLIN.SL.User.Messages
 			public Dictionary<string, List<ActionButtonModel>> SectionMap { get; set; }
 
 			public List<MessageViewer.TransactionDetailsCustom> TransactionDetailsList { get; set; }
-			public UserPreference TabVisibilityProperty { get; set; }
+			public BP.UserPreference TabVisibilityProperty { get; set; }
 			public bool ShowApprovalPanel { get; set; }
 			public bool ShowDelegateeHistory { get; set; }
 			public bool CheckFailedNotification { get; set; }
@@ -497,7 +497,7 @@ namespace FENNOLIN.SL.User.Messages
 			}
 
 
-			private ActionModel ProcessDllAccess(UserPreference userPref, int folderID)
+			private ActionModel ProcessDllAccess(BP.UserPreference userPref, int folderID)
 			{
 				ActionModel accessValue = new();
 

@@ -203,7 +203,7 @@ namespace FENNOLIN.SL.User.New {
 						}
 					}
 					return tempRCList;
-				} catch (FENNOLIN.Exception.GARTEVIOException eFX) {
+				} catch (FENNOLIN.GARTEVIOException eFX) {
 					throw;
 				} catch (System.Exception ex) {
 					throw;

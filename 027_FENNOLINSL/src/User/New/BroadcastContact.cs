@@ -24,13 +24,4 @@ namespace FENNOLIN.SL.User.New
             public List<TrackRec> TrackRecList { get; set; }
         }
     }
-
-    /// <summary>
-    /// Recipient address types Send sets itself; the numbers are the xAddressTypeID values
-    /// (9 is the raw fax type, as in the address-book queries).
-    /// </summary>
-    public enum RecipientTypes
-    {
-        RAWFAX = 9
-    }
 }

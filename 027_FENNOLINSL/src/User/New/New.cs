@@ -82,7 +82,7 @@ namespace FENNOLIN.SL.User.New
             {
                 this.RuleFor(m => m.RecepientModel.RecipientEmail).Custom((list, context) =>
                 {
-                    var model = context.ParentContext.InstanceToValidate;
+                    var model = (Model)context.ParentContext.InstanceToValidate;
                     if (!string.IsNullOrEmpty(list) && model.RecepientModel.RecipientDelivery.GetEnumByValue<AddressType>() != AddressType.Fax)
                     {
                         AddrParser addrParser = new EmailParser(list.Trim());
@@ -95,7 +95,7 @@ namespace FENNOLIN.SL.User.New
 
                 this.RuleFor(m => m.RecepientModel.RecipientDelivery).NotEmpty().Custom((list, context) =>
                 {
-                    var model = context.ParentContext.InstanceToValidate.RecepientModel;
+                    var model = ((Model)context.ParentContext.InstanceToValidate).RecepientModel;
                     var intType = model.RecipientDelivery.ConvertToInt();
                     switch (intType)
                     {
@@ -129,8 +129,8 @@ namespace FENNOLIN.SL.User.New
                             }
 
                             break;
-                        case (int)AddressType.SMS:
-                        case (int)AddressType.Telephone:
+                        case (int)AddressType.Mobile:
+                        case (int)AddressType.Phone:
                             if (string.IsNullOrEmpty(model.RecipientPhoneNumber))
                             {
                                 context.AddFailure("recipient_phonenumber", Global.Message.ValRequiredMsg);
@@ -145,7 +145,7 @@ namespace FENNOLIN.SL.User.New
                             }
 
                             break;
-                        case (int)AddressType.Https:
+                        case (int)AddressType.Http:
                             if (string.IsNullOrEmpty(model.RecipientUrl))
                             {
                                 context.AddFailure("recipient_addressUrl", "This field is required.");
@@ -160,7 +160,7 @@ namespace FENNOLIN.SL.User.New
                             }
 
                             break;
-                        case (int)AddressType.FTPS:
+                        case (int)AddressType.Ftp:
                             if (string.IsNullOrEmpty(model.RecipientUrl))
                             {
                                 context.AddFailure("recipient_addressUrl", Global.Message.ValRequiredMsg);
@@ -198,15 +198,14 @@ namespace FENNOLIN.SL.User.New
 
                             break;
 
-                        case (int)AddressType.X400:
+                        case (int)AddressType.RawFax:
                             if (string.IsNullOrEmpty(model.RecipientAddress))
                             {
                                 context.AddFailure("recipient_address", Global.Message.ValRequiredMsg);
                             }
 
                             break;
-                        case (int)AddressType.XMPP:
-                        case (int)AddressType.Custom:
+                        case (int)AddressType.CSID:
                             if (string.IsNullOrEmpty(model.RecipientAddress))
                             {
                                 context.AddFailure("recipient_address", Global.Message.ValRequiredMsg);
@@ -287,8 +286,8 @@ namespace FENNOLIN.SL.User.New
                             addrParser = new TelcoParser(recpFax);
                             break;
 
-                        case (int)AddressType.Https:
-                        case (int)AddressType.FTPS:
+                        case (int)AddressType.Http:
+                        case (int)AddressType.Ftp:
                             addrParser = new UrlParser(recpUrl, recpUserID, recpUserPassword, recpFileFormat);
                             break;
 

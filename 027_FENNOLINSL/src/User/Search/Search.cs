@@ -381,7 +381,7 @@ namespace FENNOLIN.SL.User.Search
                 msgTypeXml.Items.Insert(0, new Item() { Text = global::WelsaRix.Web.Localization.Global.Common.SelectNone, Value = "0" });
                 msgStateXml.Items.Insert(0, new Item() { Text = "-NONE-", Value = "-1" });
 
-                FENNOLIN.Entity.Uti.UserPreference accessValue = _objRetr.GetUserPreference(0, 0);
+                FENNOLIN.BP.UserPreference accessValue = _objRetr.GetUserPreference(0, 0);
                 Action action = ProcessDllAccess(accessValue, 0);
 
                 ConfigXML cfg = new ConfigXML() {

@@ -701,7 +701,7 @@ namespace FENNOLIN.SL.User.Settings
                 RuleFor(m => m.PersonalAddress.AddressTypeID).NotEmpty()
                 .Custom((list, context) =>
                 {
-                    var obj = context.ParentContext.InstanceToValidate.PersonalAddress;
+                    var obj = ((AddAddressQuery)context.ParentContext.InstanceToValidate).PersonalAddress;
                     // An AddressTypeID that cannot be parsed becomes 0 and falls to the default
                     // case, which requires TxtAddr.
                     int.TryParse(obj.AddressTypeID.ConvertToString(), out int addressType);

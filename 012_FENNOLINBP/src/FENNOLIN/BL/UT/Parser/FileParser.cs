@@ -23,15 +23,28 @@ namespace FENNOLIN.BL.UT.Parser
                 path = path.Substring(0, fmt).Trim();
             }
             _IsValid = path.Length > 0 && path.IndexOfAny(Path.GetInvalidPathChars()) < 0 && (Path.IsPathRooted(path) || path.StartsWith(@"\\"));
+            _Path = path;
             if (_IsValid)
             {
-                _DisplayAddr = path;
-                _CanonicalAddr = path.TrimEnd('\\', '/');
+                _DisplayAddr = BuildDisplayAddr();
+                _CanonicalAddr = BuildCanonicalAddr();
             }
             else
             {
                 _ErrorInfo = "Invalid folder path!";
             }
+        }
+
+        private readonly string _Path;
+
+        protected override string BuildDisplayAddr()
+        {
+            return _Path;
+        }
+
+        protected override string BuildCanonicalAddr()
+        {
+            return _Path.TrimEnd('\\', '/');
         }
     }
 }

@@ -1,0 +1,72 @@
+using System.Linq;
+using System.Threading.Tasks;
+using FENNOLIN.SL.User.AddressBook;
+using FENNOLIN.SL.User.Messages.Split;
+using FENNOLIN.SL.User.New;
+using WelsaRix.Web.Localization.Global;
+using WelsaRix.Web.Localization.User.MessageResx;
+using Xunit;
+
+namespace Backend.Tests.P027
+{
+    public class UserValidatorTests
+    {
+        [Theory]
+        [InlineData("", true)]
+        [InlineData("Jane Doe", false)]
+        public void NewFaxNeedsASenderName(string senderName, bool refused)
+        {
+            var result = new Send.ModelValidator().Validate(new Send.Model { SenderName = senderName, Subject = "Quarterly report" });
+
+            Assert.Equal(refused, !result.IsValid);
+            if (refused)
+            {
+                Assert.Equal(ErrorMessage.RequiredField, result.Errors.Single(e => e.PropertyName == "SenderName").ErrorMessage);
+            }
+        }
+
+        // Contact add: an empty name is refused; the preferred address (2 = fax) must be given and parse.
+        [Theory]
+        [InlineData("", "+1 212 555 0100", "DisplayName", null)]
+        [InlineData("Jane Doe", "", "FaxNumber", null)]
+        [InlineData("Jane Doe", "12ab34", "FaxNumber", "Invalid input format.")]
+        [InlineData("Jane Doe", "+1 212 555 0100", null, null)]
+        public void ContactNeedsANameAndItsPreferredAddress(string name, string fax, string failedProperty, string parserError)
+        {
+            var detail = new Contact.Detail { DisplayName = name, PreferAddress = 2, FaxNumber = fax };
+
+            var result = new Contact.DetailValidator(null, null).Validate(detail);
+
+            if (failedProperty == null)
+            {
+                Assert.True(result.IsValid);
+                return;
+            }
+            var error = Assert.Single(result.Errors);
+            Assert.Equal(failedProperty, error.PropertyName);
+            Assert.Equal(parserError ?? ErrorMessage.RequiredField, error.ErrorMessage);
+        }
+
+        [Theory]
+        [InlineData(1, "1", "SplitLessInputMsg")]
+        [InlineData(5, "1-2, 3,", null)]
+        [InlineData(5, "4-2", "SplitAscInputMsg")]
+        [InlineData(5, "2-9", "SplitGreaterInputMsg")]
+        [InlineData(5, "0-2", "SplitGreaterInputMsg")]
+        [InlineData(5, "1-x", "SplitValidInputMsg")]
+        public async Task SplitRangesMustBeNumbersInOrderWithinThePages(int pages, string split, string messageKey)
+        {
+            var model = new SplitRequestModel { Pages = pages, Split = split, MessageId = 7 };
+
+            var result = await new SplitRequestModelValidator().ValidateAsync(model);
+
+            if (messageKey == null)
+            {
+                Assert.True(result.IsValid);
+                return;
+            }
+            string expected = MessageResource.ResourceManager.GetString(messageKey, MessageResource.Culture);
+            Assert.Contains(result.Errors, e => e.PropertyName == "splitInput" && e.ErrorMessage == expected);
+        }
+    }
+}
