@@ -59,7 +59,7 @@ namespace FENNOLIN.SL
         /// DomainID and DefaultDomainId start equal; only DomainID is meant to differ later, so the
         /// default can be restored from the second claim.
         /// </summary>
-        public static IEnumerable<Claim> CreateClaims(this User user)
+        public static IEnumerable<Claim> CreateClaims(this Entity.Dir.User user)
         {
             return new Claim[]
             {

@@ -19,9 +19,6 @@ namespace FluentValidation.Mvc
 
         public IValidatorFactory ValidatorFactory { get; set; }
 
-        /// <summary>Kept for callers that set it; value types are left to the validators.</summary>
-        public bool AddImplicitRequiredValidator { get; set; } = true;
-
         public static void Configure(Action<FluentValidationModelValidatorProvider> configurationExpression = null)
         {
             var provider = new FluentValidationModelValidatorProvider();

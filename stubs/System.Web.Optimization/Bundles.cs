@@ -107,8 +107,6 @@ namespace System.Web.Optimization
             return _bundles.FirstOrDefault(b => string.Equals(b.Path, bundleVirtualPath, StringComparison.OrdinalIgnoreCase));
         }
 
-        public void Clear() { _bundles.Clear(); }
-
         public IEnumerator<Bundle> GetEnumerator() { return _bundles.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
@@ -128,9 +126,6 @@ namespace System.Web.Optimization
 
         public static IHtmlString Render(params string[] paths) { return BundleResolver.Render(DefaultTagFormat, paths); }
 
-        public static IHtmlString RenderFormat(string tagFormat, params string[] paths) { return BundleResolver.Render(tagFormat, paths); }
-
-        public static IHtmlString Url(string virtualPath) { return new HtmlString(BundleResolver.ToUrl(virtualPath)); }
     }
 
     public static class Styles
@@ -139,9 +134,6 @@ namespace System.Web.Optimization
 
         public static IHtmlString Render(params string[] paths) { return BundleResolver.Render(DefaultTagFormat, paths); }
 
-        public static IHtmlString RenderFormat(string tagFormat, params string[] paths) { return BundleResolver.Render(tagFormat, paths); }
-
-        public static IHtmlString Url(string virtualPath) { return new HtmlString(BundleResolver.ToUrl(virtualPath)); }
     }
 
     internal static class BundleResolver

@@ -12,6 +12,7 @@ using System.Web;
 
 namespace FENNOLIN.SL.Account
 {
+    using User = FENNOLIN.Entity.Dir.User; // FENNOLIN.SL.User (the User folder) would hide the entity here
 	/// <summary>
 	/// Registration request carrying the new user and an email address.
 	/// </summary>
@@ -46,7 +47,7 @@ namespace FENNOLIN.SL.Account
 			catch (System.Exception ex)
 			{
 				result.Message = ex.Message;
-				result.Status = Status.ERROR.ToString();
+				result.Status = Status.Error.ToString();
 			}            
 
 			return result;

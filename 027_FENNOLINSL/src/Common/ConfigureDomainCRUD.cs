@@ -9,6 +9,7 @@ using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using System.Linq;
 using FENNOLIN;
 using FENNOLIN.BP.Identity;

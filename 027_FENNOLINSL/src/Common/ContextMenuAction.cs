@@ -1,4 +1,5 @@
 using WelsaRix.Web.Localization.Global;
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;

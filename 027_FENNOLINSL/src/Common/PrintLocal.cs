@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using MediatR;
 
 using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.UT;
 using FENNOLIN.BL.UT.Rept;
 using FENNOLIN.BP;

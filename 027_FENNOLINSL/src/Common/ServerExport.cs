@@ -89,7 +89,7 @@ namespace FENNOLIN.SL.Common
             /// <returns></returns>
             public async Task<ResponseModel<ExportModel>> Handle(ExportQuery request, CancellationToken cancellationToken)
             {
-                // Status ends as Success or Failed; Data is set only when the file is returned
+                // Status ends as Success or Error; Data is set only when the file is returned
                 // directly.
                 var response = new ResponseModel<ExportModel>();
                 var username = _authUserContext["USER.NAME"];
@@ -224,7 +224,7 @@ namespace FENNOLIN.SL.Common
                 catch (System.Exception ex)
                 {
                     // Every failure, including bad Base64, bad number strings and file errors,
-                    // ends here as a Failed response.
+                    // ends here as an Error response.
                     _log.Error(request.FileName, ex);
 
                     // The failure mail goes only to callers who expected a mail, matching the
@@ -239,7 +239,7 @@ namespace FENNOLIN.SL.Common
                         await _manager.SendEmailAsync(userId, "WelsaRix File Export Failed!", message);
                     }
 
-                    response.Status = Status.Failed.ToString();
+                    response.Status = Status.Error.ToString();
                     response.Message = "Export process failed!";
                 }
 

@@ -37,6 +37,7 @@ using System.Threading.Tasks;
 
 namespace FENNOLIN.SL.Managers
 {
+    using User = FENNOLIN.Entity.Dir.User; // FENNOLIN.SL.User (the User folder) would hide the entity here
     public sealed class GartevioAppUserManager :
        UserManager<UserIdentity>, Context.IGartevioAppUserManager<UserIdentity>
     {

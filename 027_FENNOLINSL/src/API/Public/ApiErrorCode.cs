@@ -29,4 +29,38 @@ namespace FENNOLIN.SL.API.Public
         public const int UserNotExist = 2013025;
         public const int UserNotFound = 9000002;
     }
+
+    /// <summary>
+    /// Error codes of the message, track and route handlers, by the names they switch on.
+    /// </summary>
+    public static class ExceptionCode
+    {
+        public const int InvalidAccount = 1001001;
+        public const int NonAdminRole = 2000002;
+        public const int InvalidDomainName = 2012006;
+        public const int InvalidUser = 5000001;
+        public const int InvalidAdminAcc = 5000002;
+        public const int AdminAccNotAllow = 5000003;
+        public const int InvalidDomain = 5000005;
+        public const int NotMessageOwner = 5001001;
+        public const int MessageNotFound = 5001002;
+        public const int MessageInProcess = 5001003;
+        public const int MessageInvalidForCancel = 5001004;
+        public const int FolderNotFound = 5001007;
+        public const int FoundNoRouteString = 5002001;
+        public const int RouteRuleNotFound = 5002002;
+        public const int InvalidForwardToUser = 5003002;
+        public const int UserNotFound = 9000002;
+    }
+
+    /// <summary>
+    /// Error codes of the message search and subject handlers.
+    /// </summary>
+    public static class ErrorCodes
+    {
+        public const int AUTHUSER_NOT_MSG_OWNER = 5001001;
+        public const int MESSAGE_NOT_FOUND = 5001002;
+        public const int TRANSACTION_NOT_FOUND = 5004001;
+        public const int AUTHUSER_INVALID_SCHEDULE_DATE = 2016507; // rescheduling a scheduled message
+    }
 }

@@ -9,7 +9,6 @@ using MediatR;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using FENNOLIN.Const;
 
 namespace FENNOLIN.SL.API.Public
 {

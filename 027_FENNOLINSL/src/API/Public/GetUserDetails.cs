@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;
-using FENNOLIN.BL.UT.Web;
 using FENNOLIN.BP.Identity;
 
 namespace FENNOLIN.SL.API.Public
@@ -77,7 +76,7 @@ namespace FENNOLIN.SL.API.Public
             catch (FENNOLIN.GARTEVIOException dEx)
             {
                 _log.ErrorFormat("Error: {0}", dEx);
-                FENNOLIN.Log.LoggerManager.LogError(dEx);
+                FENNOLIN.Log.LoggerManager.LogError(dEx, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 switch (dEx.ErrorCode)
                 {
@@ -111,7 +110,7 @@ namespace FENNOLIN.SL.API.Public
             catch (Exception ex)
             {
                 _log.ErrorFormat("Error: {0}", ex);
-                FENNOLIN.Log.LoggerManager.LogError(ex);
+                FENNOLIN.Log.LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 // Unexpected failures return only INTERNAL_ERROR, without the exception text.
                 resp.Message = "INTERNAL_ERROR";

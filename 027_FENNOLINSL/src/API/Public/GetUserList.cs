@@ -1,7 +1,6 @@
 using FluentValidation;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.BL.UT.Web;
 using log4net;
 using MediatR;
 using System;
@@ -64,7 +63,7 @@ namespace FENNOLIN.SL.API.Public
             catch (FENNOLIN.GARTEVIOException dEx)
             {
                 _log.ErrorFormat("Error: {0}", dEx);
-                FENNOLIN.Log.LoggerManager.LogError(dEx);
+                FENNOLIN.Log.LoggerManager.LogError(dEx, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 switch (dEx.ErrorCode)
                 {
@@ -98,7 +97,7 @@ namespace FENNOLIN.SL.API.Public
             catch (Exception ex)
             {
                 _log.ErrorFormat("Error: {0}", ex);
-                FENNOLIN.Log.LoggerManager.LogError(ex);
+                FENNOLIN.Log.LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 resp.Message = "INTERNAL_ERROR";
             }

@@ -2,10 +2,8 @@ using WelsaRix.Web.Localization.Global;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.SDK;
 using FENNOLIN.BP;
-using FENNOLIN.Entity.UT.Param;
 using FENNOLIN.Entity.Sdk;
 using FENNOLIN.Entity.Types;
-using FENNOLIN.Entity.UT.ResponseData;
 using FENNOLIN;
 using System;
 using System.ComponentModel;
@@ -17,6 +15,10 @@ using Autofac;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+    using Role = FENNOLIN.Entity.Types.Role;
+
     /// <summary>
     /// Parses request text into enums; Get methods return null on bad input, Validate methods throw
     /// a GARTEVIOException with the matching code.

@@ -14,7 +14,6 @@ using FENNOLIN;
 using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.ServiceManager.IF;
 using MediatR;
 using System;
 using System.Collections.Generic;

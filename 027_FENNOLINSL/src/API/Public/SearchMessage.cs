@@ -1,19 +1,12 @@
 using FENNOLIN.BP;
-using FENNOLIN.BP.BL;
-using FENNOLIN.BP.IF.Ctx;
-using FENNOLIN.BP.IF.Mgr;
-using FENNOLIN.BP.IF.Ntf;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.DocumentFactory;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
-using FENNOLIN.Entity.Services;
 using FENNOLIN;
 using FENNOLIN.Log;
-using FENNOLIN.SL.Abs.Ary;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.IF;
 using log4net;
 using MediatR;
 using System;
@@ -80,7 +73,7 @@ namespace FENNOLIN.SL.API.Public
             var localCSID = request.LocalCSID.NullToString().Trim();
             var routInfo = request.RoutingInfo.NullToString().Trim();
 
-            var subDom = request.IncludeSubDomain == YesNoOption.ActiveOption;
+            var subDom = request.IncludeSubDomain == YesNoOption.Yes;
 
 
 
@@ -155,7 +148,7 @@ namespace FENNOLIN.SL.API.Public
             catch (GARTEVIOException ex)
             {
                 _log.ErrorFormat("Error: {0}", ex);
-                ex.LogError(FENNOLIN.Log.ErrorGroup.APIPublic); 
+                LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.APIPublic, ErrorLevel.Error);
                 var errCode = ex.ErrorCode;
 
                 switch (errCode)
@@ -184,7 +177,7 @@ namespace FENNOLIN.SL.API.Public
             catch (System.Exception ex)
             {
                 _log.ErrorFormat("Error: {0}", ex);
-                ex.LogError(FENNOLIN.Log.ErrorGroup.APIPublic);  
+                LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.APIPublic, ErrorLevel.Error); 
                 errorCode = "INTERNAL_ERROR";
                 response.Status = "error";
                 response.Message = errorCode;

@@ -25,22 +25,22 @@ namespace FENNOLIN.SL.API.Public
         public String Email { get; set; }
         public String LocalCSID { get; set; }
         public String Subject { get; set; }
-        [DefaultValue(MsgType.All)] public MsgType MsgType { get; set; }
+        [DefaultValue(MsgType.None)] public MsgType MsgType { get; set; }
         public String RoutingInfo { get; set; }
-        [DefaultValue(StatusType.AllMsgStatus)] public StatusType Status { get; set; }
+        [DefaultValue(StatusType.All)] public StatusType Status { get; set; }
         public PubPaginationRequest Pagination { get; set; }
 
         /// <summary>
         /// The property initializers set the defaults; the DefaultValue attributes alone do not
         /// assign anything, so both are kept in step.
         /// </summary>
-        [DefaultValue(YesNoOption.InactiveOption)] public YesNoOption IsFailed { get; set; } = YesNoOption.InactiveOption;
-        [DefaultValue(YesNoOption.InactiveOption)] public YesNoOption IsHeld { get; set; } = YesNoOption.InactiveOption;
-        [DefaultValue(YesNoOption.InactiveOption)] public YesNoOption IsPrinted { get; set; } = YesNoOption.InactiveOption;
-        [DefaultValue(YesNoOption.InactiveOption)] public YesNoOption IsSave { get; set; } = YesNoOption.InactiveOption;
+        [DefaultValue(YesNoOption.None)] public YesNoOption IsFailed { get; set; } = YesNoOption.None;
+        [DefaultValue(YesNoOption.None)] public YesNoOption IsHeld { get; set; } = YesNoOption.None;
+        [DefaultValue(YesNoOption.None)] public YesNoOption IsPrinted { get; set; } = YesNoOption.None;
+        [DefaultValue(YesNoOption.None)] public YesNoOption IsSave { get; set; } = YesNoOption.None;
         /// <summary>
         /// Sub-domains are searched unless the caller opts out.
         /// </summary>
-        [DefaultValue(YesNoOption.ActiveOption)] public YesNoOption IncludeSubDomain { get; set; } = YesNoOption.ActiveOption;
+        [DefaultValue(YesNoOption.Yes)] public YesNoOption IncludeSubDomain { get; set; } = YesNoOption.Yes;
     }
 }

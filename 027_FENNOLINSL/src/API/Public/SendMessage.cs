@@ -1,9 +1,7 @@
-using FENNOLIN.BL.Utility;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.Const;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN;
-using FENNOLIN.Import;
 using FENNOLIN.Log;
 using log4net;
 using MediatR;

@@ -42,7 +42,7 @@ namespace FENNOLIN.SL.API.Public
                 // Each failure is logged twice, once through log4net and once through
                 // LoggerManager.
                 _log.ErrorFormat("Error: {0}", ex);
-                LoggerManager.LogError(ex, ErrorGroup.Application);
+                LoggerManager.LogError(ex, ErrorGroup.Application, ErrorLevel.Error);
                 response.Status = "error";
                 // Known error codes map to fixed short codes; both 1001001 and 5000001 give
                 // INVALID_USER. Any other code passes the exception's Description through
@@ -83,7 +83,7 @@ namespace FENNOLIN.SL.API.Public
                 // the response. The GARTEVIOException catch must stay first, because C# rejects a
                 // specific catch placed after a general one.
                 _log.ErrorFormat("Error: {0}", ex);
-                LoggerManager.LogError(ex, ErrorGroup.Application);
+                LoggerManager.LogError(ex, ErrorGroup.Application, ErrorLevel.Error);
                 response.Status = "error";
                 response.Message = "INTERNAL_ERROR";
             }

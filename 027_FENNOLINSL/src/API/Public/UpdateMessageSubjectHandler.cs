@@ -53,7 +53,7 @@ namespace FENNOLIN.SL.API.Public
             }
             catch (GARTEVIOException ex)
             {
-                ex.LogError(FENNOLIN.Log.ErrorGroup.APIPublic); 
+                LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.APIPublic, ErrorLevel.Error);
                 var errCode = ex.ErrorCode;
 
                 // Same mapping of error codes to short text as the search handler, so both
@@ -81,7 +81,7 @@ namespace FENNOLIN.SL.API.Public
             }
             catch (System.Exception ex)
             {
-                ex.LogError(FENNOLIN.Log.ErrorGroup.APIPublic); 
+                LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.APIPublic, ErrorLevel.Error);
                 errorCode = "INTERNAL_ERROR";
                 response.Status = "error";
                 response.Message = errorCode;

@@ -2,7 +2,6 @@ using FluentValidation;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Sdk;
-using FENNOLIN.BL.UT.Web;
 using FENNOLIN.BP.IF.Retr;
 using log4net;
 using MediatR;
@@ -65,7 +64,7 @@ namespace FENNOLIN.SL.API.Public
             catch (FENNOLIN.GARTEVIOException dEx)
             {
                 _log.ErrorFormat("Error: {0}", dEx);
-                FENNOLIN.Log.LoggerManager.LogError(dEx);
+                FENNOLIN.Log.LoggerManager.LogError(dEx, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 switch (dEx.ErrorCode)
                 {
@@ -99,7 +98,7 @@ namespace FENNOLIN.SL.API.Public
             catch (Exception ex)
             {
                 _log.ErrorFormat("Error: {0}", ex);
-                FENNOLIN.Log.LoggerManager.LogError(ex);
+                FENNOLIN.Log.LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 resp.Message = ex.Message;
             }

@@ -1,6 +1,5 @@
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;
-using FENNOLIN.BL.UT.Web;
 using log4net;
 using MediatR;
 using System;
@@ -106,7 +105,7 @@ namespace FENNOLIN.SL.API.Public
             catch (FENNOLIN.GARTEVIOException dEx)
             {
                 _log.ErrorFormat("Error: {0}", dEx);
-                FENNOLIN.Log.LoggerManager.LogError(dEx);
+                FENNOLIN.Log.LoggerManager.LogError(dEx, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 // Known directory error codes become fixed message keys so clients can match on
                 // them; any other code passes its Description through.
@@ -144,7 +143,7 @@ namespace FENNOLIN.SL.API.Public
                 // Unexpected failures return only INTERNAL_ERROR; the details go to the logs
                 // alone.
                 _log.ErrorFormat("Error: {0}", ex);
-                FENNOLIN.Log.LoggerManager.LogError(ex);
+                FENNOLIN.Log.LoggerManager.LogError(ex, FENNOLIN.Log.ErrorGroup.Api, FENNOLIN.Log.ErrorLevel.Error);
                 resp.Status = "error";
                 resp.Message = "INTERNAL_ERROR";
             }

@@ -1,3 +1,4 @@
+using GARTEVIO.IService.DTO;
 using FENNOLIN.BL.Cfg;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Dir;

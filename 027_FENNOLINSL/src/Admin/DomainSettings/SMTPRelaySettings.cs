@@ -22,6 +22,7 @@ using System.Threading.Tasks;
 using static FENNOLIN.DL.XML.XMLString;
 using FENNOLIN.Secure;
 using FluentValidation.Results;
+using GARTEVIO.APP.File.IF;
 using WelsaRix.Web.Localization;
 using Newtonsoft.Json.Serialization;
 

@@ -12,6 +12,7 @@ using System.Linq;
 using System;
 using FENNOLIN.SL.Common;
 using FENNOLIN.Entity;
+using FENNOLIN.SL.User.Messages;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.SL.Context;
 using FENNOLIN.BP.IF.Dir;

@@ -24,6 +24,7 @@ using FENNOLIN.Entity.Cfg;
 
 namespace FENNOLIN.SL.Services.Identity
 {
+    using User = FENNOLIN.Entity.Dir.User; // FENNOLIN.SL.User (the User folder) would hide the entity here
     public sealed class IdentityCollaborator : BP.Identity.IIdentityCollaborator
     {
         private readonly GartevioAppUserManager _manager;

@@ -204,7 +204,7 @@ namespace FENNOLIN.SL.User.AddressBook
         {
             return new Dictionary<string, string>
             {
-                { "Id", Common.Id },
+                { "Id", WelsaRix.Web.Localization.Global.Common.Id },
                 { "DisplayName", CommonContacts.DisplayName },
                 { "ContactType", CommonContacts.ContactType },
                 { "FirstName", CommonContacts.FirstName },

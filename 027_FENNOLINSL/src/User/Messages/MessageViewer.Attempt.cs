@@ -1,3 +1,4 @@
+using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.Entity.Uti;
@@ -120,7 +121,7 @@ namespace FENNOLIN.SL.User.Messages
                         string addrType = attempt.Attributes["AddrType"];
                         string info = attempt.Attributes["Info"];
                         MessageViewer.DetailsQuery dq = new MessageViewer.DetailsQuery(attempt.Value, addrType, info);
-                        Record details = Helper.GetDetails(dq, objRetrieval, authUserContext);
+                        Record details = (Record)Helper.GetDetails(dq, objRetrieval, authUserContext);
                         mdl.Add(details);
                     }
                 }

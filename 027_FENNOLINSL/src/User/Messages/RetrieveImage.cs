@@ -102,7 +102,7 @@ namespace FENNOLIN.SL.User.Messages
                         {
                             // Decodes the image only to read its native width; a request without a
                             // width gets a preview at the image's own width.
-                            Image img = (Bitmap)new ImageConverter().ConvertFrom(imgStream);
+                            Image img = (Bitmap)new System.Drawing.ImageConverter().ConvertFrom(imgStream);
                             lrRect.Width = img.Width;
                             viewModel.ImageStream = RetrieveImageHelper.GetImageStream(imgStream, lrRect, currPageNum);
                             img.Dispose();

@@ -80,7 +80,7 @@ namespace FENNOLIN.SL.User.Messages
                         }
                         else
                         {
-                            Image img = (Bitmap)new ImageConverter().ConvertFrom(imgStream);
+                            Image img = (Bitmap)new System.Drawing.ImageConverter().ConvertFrom(imgStream);
                             lrRect.Width = img.Width;
                             viewModel.ImageStream = RetrieveImageHelper.GetImageStream(imgStream, lrRect, currPageNum);
                             img.Dispose();

@@ -151,7 +151,7 @@ namespace FENNOLIN.SL.User.New
                             
                             tosBeDelFileSessionUIDs.Add(eDoc.DocUid);
 
-                            string decryptUrl = eDoc.EncryptedFilePath.DecryptPath();
+                            string decryptUrl = FileHelper.DecryptPath(eDoc.EncryptedFilePath);
                             docItem.FileBytes = FileHelper.GetFile(decryptUrl);
 
                         }

@@ -8,12 +8,9 @@ using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Data;
-using FENNOLIN.Entity.EUM;
 using FENNOLIN;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.Message;
-using FENNOLIN.SL.Model.Api.Messages;
 using MediatR;
 
 namespace FENNOLIN.SL.API.Public.Messages

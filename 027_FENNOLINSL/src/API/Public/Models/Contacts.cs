@@ -50,7 +50,7 @@ namespace FENNOLIN.Entity.Api
 
     public class GetContactResponseModel
     {
-        public int ContactID { get; set; }
+        public long ContactID { get; set; }
         public int AddressBookID { get; set; }
         public string DisplayName { get; set; }
         public string FirstName { get; set; }

@@ -78,8 +78,8 @@ namespace FENNOLIN.Entity.Api
         public FontName FontName { get; set; }
         public int FontSize { get; set; }
         public FontWeight FontWeight { get; set; }
-        public int HMargin { get; set; }
-        public int VMargin { get; set; }
+        public decimal HMargin { get; set; }
+        public decimal VMargin { get; set; }
     }
 
     public class CreateUserRequestModel : IRequest<ResponseModel<CreateUserResponseModel>>
@@ -134,7 +134,7 @@ namespace FENNOLIN.Entity.Api
 
     public class DeletePrinterRequestModel : IRequest<ResponseModel<bool>>
     {
-        public List<string> PrinterIds { get; set; }
+        public List<int> PrinterIds { get; set; }
     }
 
     public class DeleteTrashMessageRequestModel : IRequest<ResponseModel<ResponseMessageList>>
@@ -217,7 +217,7 @@ namespace FENNOLIN.Entity.Api
     public class PubAssignMessageRequestModel : IRequest<ResponseModel<string>>
     {
         public string MessageID { get; set; }
-        public List<string> Usernames { get; set; }
+        public string[] Usernames { get; set; }
         public string Owner { get; set; }
     }
 
@@ -237,14 +237,14 @@ namespace FENNOLIN.Entity.Api
         public string DownloadType { get; set; }
         public int DeliveryNum { get; set; }
         public int StartPageIndex { get; set; }
-        public string ExcludePageList { get; set; }
-        public long MsgOwnerID { get; set; }
+        public int[] ExcludePageList { get; set; }
+        public string MsgOwnerID { get; set; }
     }
 
     public class PubForwardToUserRequestModel : IRequest<ResponseModel<string>>
     {
         public string MessageID { get; set; }
-        public List<string> Usernames { get; set; }
+        public string[] Usernames { get; set; }
     }
 
     public class PubGetMessageDetailsByUserMsgIdRequestModel : IRequest<ResponseModel<MessageDetails2>>
@@ -255,7 +255,7 @@ namespace FENNOLIN.Entity.Api
     public class PubGetMessageDetailsRequestModel : IRequest<ResponseModel<MessageDetails2>>
     {
         public string MessageID { get; set; }
-        public long MsgOwnerID { get; set; }
+        public string MsgOwnerID { get; set; }
     }
 
     public class PubGetMessageFolders : IRequest<ResponseModel<List<GetMessageFoldersResponseModel>>>
@@ -391,7 +391,7 @@ namespace FENNOLIN.Entity.Api
 
     public class UpdateUserConfigRequestModel : IRequest<ResponseModel<string>>
     {
-        public List<FENNOLIN.Entity.Sdk.UserConfig> Config { get; set; }
+        public FENNOLIN.Entity.Sdk.UserConfig[] Config { get; set; }
     }
 
     public class UpdateUserProfileRequestModel : IRequest<ResponseModel<string>>

@@ -82,7 +82,7 @@ namespace FENNOLIN.Entity.Api
 
     public class CreateContactResponseModel
     {
-        public int ContactID { get; set; }
+        public long ContactID { get; set; }
     }
 
     public class CreateUserResponseModel
@@ -94,14 +94,14 @@ namespace FENNOLIN.Entity.Api
     {
         public string MessageID { get; set; }
         public string ID { get; set; }
-        public string MessageNo { get; set; }
+        public long MessageNo { get; set; }
     }
 
     public class DelegateMessageResponseModel
     {
         public string MessageID { get; set; }
         public string ID { get; set; }
-        public string MessageNo { get; set; }
+        public long MessageNo { get; set; }
     }
 
     public class GetMessageFoldersResponseModel
@@ -132,7 +132,7 @@ namespace FENNOLIN.Entity.Api
 
     public class GetTrackRecordsResponseModel
     {
-        public int TrackID { get; set; }
+        public long TrackID { get; set; }
         public string TrackLabel { get; set; }
         public string TrackValue { get; set; }
     }
@@ -217,7 +217,7 @@ namespace FENNOLIN.Entity.Api
 
     public class ContactResponseModel
     {
-        public int ContactID { get; set; }
+        public long ContactID { get; set; }
         public int AddressBookID { get; set; }
         public string DisplayName { get; set; }
         public string FirstName { get; set; }
@@ -237,13 +237,6 @@ namespace FENNOLIN.Entity.Api
         public List<ContactResponseModel> Records { get; set; }
     }
 
-    public class MfpAddressBook
-    {
-        public int AddrBookID { get; set; }
-        public string AddrBookName { get; set; }
-        public string AddressBookType { get; set; }
-    }
-
     public class MfpContact
     {
         public string ContactID { get; set; }
@@ -257,13 +250,28 @@ namespace FENNOLIN.Entity.Api
     public class MfpAddressBookResponseModel
     {
         public PubPagination Pagination { get; set; }
-        public List<MfpAddressBook> Records { get; set; }
+        public List<FENNOLIN.Entity.SDK.MfpAddressBook> Records { get; set; }
     }
 
     public class MfpContactResponseModel
     {
         public PubPagination Pagination { get; set; }
         public List<MfpContact> Records { get; set; }
+    }
+
+    public class SearchUser
+    {
+        public string UserID { get; set; }
+        public string UserName { get; set; }
+        public string Role { get; set; }
+        public bool IsExternalAuth { get; set; }
+        public bool IsActive { get; set; }
+        public bool IsSync { get; set; }
+        public string Domain { get; set; }
+        public string PreferredAddress { get; set; }
+        public string DisplayName { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
     }
 
     public class SearchRecipient
@@ -298,6 +306,6 @@ namespace FENNOLIN.Entity.Api
     public class SearchUsersResponseModel
     {
         public PubPagination Pagination { get; set; }
-        public IEnumerable<GetUserListResponseModel> Records { get; set; }
+        public IEnumerable<SearchUser> Records { get; set; }
     }
 }

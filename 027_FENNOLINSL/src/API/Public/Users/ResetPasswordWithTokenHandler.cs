@@ -27,10 +27,10 @@ namespace FENNOLIN.SL.API.Public.Users
             RuleFor(m => m.Username).NotEmpty();
             RuleFor(m => m.Password).NotEmpty();
             RuleFor(m => m.Password)
-                .When(key => !string.IsNullOrWhiteSpace(key.Password))
                 .MustAsync(async (p, ct) => await _collaborator.IsPasswordValidAsync(p))
                 .WithMessage(
-                    "'New password' minimum 6 characters, at least 1 upper case, 1 lower case, 1 number and 1 special characters.");
+                    "'New password' minimum 6 characters, at least 1 upper case, 1 lower case, 1 number and 1 special characters.")
+                .When(key => !string.IsNullOrWhiteSpace(key.Password));
 
             RuleFor(m => m.Code).NotEmpty();
         }

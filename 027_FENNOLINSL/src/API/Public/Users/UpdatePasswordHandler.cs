@@ -28,10 +28,10 @@ namespace FENNOLIN.SL.API.Public.Users
             RuleFor(m => m.CurrentPassword).NotEmpty();
             RuleFor(m => m.NewPassword).NotEmpty();
             RuleFor(m => m.NewPassword)
-                .When(key => !string.IsNullOrWhiteSpace(key.NewPassword))
                 .MustAsync(async (p, ct) => await _collaborator.IsPasswordValidAsync(p))
                 .WithMessage(
-                    "'New password' minimum 6 characters, at least 1 upper case, 1 lower case, 1 number and 1 special characters.");
+                    "'New password' minimum 6 characters, at least 1 upper case, 1 lower case, 1 number and 1 special characters.")
+                .When(key => !string.IsNullOrWhiteSpace(key.NewPassword));
         }
     }
 

@@ -5,6 +5,7 @@ using System.Web.Mvc;
 using FENNOLIN.Entity.Smtp;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
 using FENNOLIN.SL.Context;
+using FENNOLIN.SMTP.AmazonSes;
 using MediatR;
 using Newtonsoft.Json;
 

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
+using FENNOLIN.SMTP.AmazonSes;
 using MediatR;
 
 namespace FENNOLIN.SL.Admin.DomainSettings.Smtp.Amazon;

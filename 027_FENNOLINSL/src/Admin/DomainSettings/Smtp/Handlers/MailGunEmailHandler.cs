@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
+using FENNOLIN.SMTP.MailGun;
 using FENNOLIN.SMTP.OAuth.Base;
 using Newtonsoft.Json;
 

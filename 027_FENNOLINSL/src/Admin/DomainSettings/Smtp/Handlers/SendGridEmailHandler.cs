@@ -5,6 +5,7 @@ using System.Net.Mail;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
 using FENNOLIN.SMTP.OAuth.Base;
+using FENNOLIN.SMTP.SendGrid;
 using Newtonsoft.Json;
 
 namespace FENNOLIN.SL.Admin.DomainSettings.Smtp.Handlers;

@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
+using FENNOLIN.SMTP.MailGun;
 using global::MediatR;
 using FENNOLIN.SL.Context;
 

@@ -3,6 +3,7 @@ using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
 using global::MediatR;
 using System.Threading;
 using System.Threading.Tasks;
+using FENNOLIN.SMTP.Office365;
 
 namespace FENNOLIN.SL.Admin.DomainSettings.Smtp.Office365
 {

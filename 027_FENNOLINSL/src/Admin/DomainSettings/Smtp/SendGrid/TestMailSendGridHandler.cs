@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using FENNOLIN.SL.Context;
 using global::MediatR;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
+using FENNOLIN.SMTP.SendGrid;
 
 namespace FENNOLIN.SL.Admin.DomainSettings.Smtp.SendGrid
 {
