@@ -55,7 +55,7 @@ namespace FENNOLIN.BP
             Int64 syncID = 0;
             var startTime = DateTime.UtcNow;
 
-            logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("-Sync Directory [{0}] Begins-", isSimulate ? "Simulation" : "Full Execution")));
+            logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("-Sync Directory [{0}] Begins-", isSimulate ? "Simulation" : "Full Execution")));
 
             if (!isSimulate)
             {
@@ -76,7 +76,7 @@ namespace FENNOLIN.BP
                 {
                     // loop user processing
                     ADUser adUsr = adUserList[i];
-                    logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("processing directory user: {0}[{1}]", adUsr.ADUserName, adUsr.SyncObjectID)));
+                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("processing directory user: {0}[{1}]", adUsr.ADUserName, adUsr.SyncObjectID)));
                     adUsr.DomainID = extProfile.DomainID;
 
                     // A UserID above zero means the directory user already has a matching local
@@ -88,7 +88,7 @@ namespace FENNOLIN.BP
                         if (extProfile.SyncMode == (Int32)ADSyncMode.UpdatingOnly || extProfile.SyncMode == (Int32)ADSyncMode.Full)
                         {
                             String usrName = adUsr.UserName;
-                            logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("updating welsarix user: {0}[{1}] in domain {2}", usrName, adUsr.ADUserName, domainName)));
+                            logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("updating welsarix user: {0}[{1}] in domain {2}", usrName, adUsr.ADUserName, domainName)));
                             try
                             {
                                 if (!isSimulate)
@@ -105,14 +105,14 @@ namespace FENNOLIN.BP
                                     }
                                     SaveUsr(adUsr, adUsr.UserContact.AddressList, true, collaborator);
                                     SaveADUserConfig(adUsr);
-                                    logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("welsarix user {0}[{1} - {2}]updated", usrName, adUsr.ADUserName, adUsr.UserID)));
+                                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("welsarix user {0}[{1} - {2}]updated", usrName, adUsr.ADUserName, adUsr.UserID)));
                                 }
 
                                 // The route sync runs even in simulation; SyncIBRoute itself skips
                                 // the writes and only adds log entries.
                                 if (extProfile.ExistUserInboundRouteHandle == (Int32)ADUserInboundRouteHandle.WelsaRixInboundRouting)
                                 {
-                                    logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("setting inbound fax route for user {0} in domain {1}", usrName, domainName)));
+                                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("setting inbound fax route for user {0} in domain {1}", usrName, domainName)));
                                     // Priority and MaxLength are nullable on the profile, and
                                     // .Value throws when they are empty, so every user on this
                                     // path would be aborted. The false flag lets SyncIBRoute look
@@ -124,22 +124,22 @@ namespace FENNOLIN.BP
                                 // a full run would have done.
                                 updatedCount++;
                                 processedCount++;
-                                logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("completing update of directory user {0} in domain {1}", usrName, domainName)));
+                                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("completing update of directory user {0} in domain {1}", usrName, domainName)));
                             }
                             catch (GARTEVIOException ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in updating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", usrName, adUsr.UserID), domainName, ex.Description)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in updating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", usrName, adUsr.UserID), domainName, ex.Description)));
                                 abortedCount++;
                             }
                             catch (System.Exception ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in updating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", usrName, adUsr.UserID), domainName, ex.Message)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in updating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", usrName, adUsr.UserID), domainName, ex.Message)));
                                 abortedCount++;
                             }
                         }
                         else
                         {
-                            logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("skipping update of directory user {0}[{1}]. update mode disabled.", adUsr.ADUserName, adUsr.UserName)));
+                            logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("skipping update of directory user {0}[{1}]. update mode disabled.", adUsr.ADUserName, adUsr.UserName)));
                             skippedCount++;
                         }
                     }
@@ -150,7 +150,7 @@ namespace FENNOLIN.BP
                         {
                             try
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("adding directory user: {0} in domain {1}", adUsr.ADUserName, domainName)));
+                                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("adding directory user: {0} in domain {1}", adUsr.ADUserName, domainName)));
                                 if (!isSimulate)
                                 {
                                     adUsr.IsExternalAuth = extProfile.IsExtAuthOn.Value ? 1 : 0;
@@ -161,34 +161,34 @@ namespace FENNOLIN.BP
                                     adUsr.PasswordX = extProfile.DefaultUserPassword;
                                     SaveUsr(adUsr, adUsr.UserContact.AddressList, true, collaborator);
                                     SaveADUserConfig(adUsr);
-                                    logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("welsarix user {0}[{1}] created", adUsr.UserName, adUsr.UserID)));
+                                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("welsarix user {0}[{1}] created", adUsr.UserName, adUsr.UserID)));
                                 }
 
                                 if (extProfile.NewUserInboundRouteHandle == (Int32)ADUserInboundRouteHandle.WelsaRixInboundRouting)
                                 {
-                                    logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("setting inbound fax route for user {0} in domain {1}", adUsr.UserName, domainName)));
+                                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("setting inbound fax route for user {0} in domain {1}", adUsr.UserName, domainName)));
                                     // The true flag skips the lookup of an existing route, so a
                                     // new route is always built for a newly added user.
                                     SyncIBRoute(adUsr, extProfile.Priority.Value, extProfile.PrefixAppend, extProfile.MaxLength.Value, true, isSimulate, ref logList);
                                 }
                                 addedCount++;
                                 processedCount++;
-                                logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("completing add of directory user {0} in domain {1}", adUsr.UserName, domainName)));
+                                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("completing add of directory user {0} in domain {1}", adUsr.UserName, domainName)));
                             }
                             catch (GARTEVIOException ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in adding welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", adUsr.ADUserName, adUsr.SyncObjectID), domainName, ex.Description)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in adding welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", adUsr.ADUserName, adUsr.SyncObjectID), domainName, ex.Description)));
                                 abortedCount++;
                             }
                             catch (System.Exception ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in adding welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", adUsr.ADUserName, adUsr.SyncObjectID), domainName, ex.Message)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in adding welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", adUsr.ADUserName, adUsr.SyncObjectID), domainName, ex.Message)));
                                 abortedCount++;
                             }
                         }
                         else
                         {
-                            logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("skipping add of directory user {0}[{1}]. add mode disabled.", adUsr.ADUserName, adUsr.SyncObjectID)));
+                            logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("skipping add of directory user {0}[{1}]. add mode disabled.", adUsr.ADUserName, adUsr.SyncObjectID)));
                             skippedCount++;
                         }
                     }
@@ -199,7 +199,7 @@ namespace FENNOLIN.BP
                 foreach (User deletedUsr in deletedUserList)
                 {
                     domainName = Retrieval.GetDomainName(deletedUsr.DomainID, _ConnStr);
-                    logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("deleted directory user {0} in domain {1}", deletedUsr.UserName, domainName)));
+                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("deleted directory user {0} in domain {1}", deletedUsr.UserName, domainName)));
 
                     // Handling of deleted directory users uses the same mode check as updates; in
                     // AddingOnly mode they are only counted as skipped.
@@ -207,14 +207,14 @@ namespace FENNOLIN.BP
                     {
                         if (extProfile.DeleteUserHandle == (Int32)ADUserDeleteHandle.Ignore)
                         {
-                            logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("ignore deleted directory user {0} in domain {1}", deletedUsr.UserName, domainName)));
+                            logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("ignore deleted directory user {0} in domain {1}", deletedUsr.UserName, domainName)));
                             skippedCount++;
                         }
                         else if (extProfile.DeleteUserHandle == (Int32)ADUserDeleteHandle.Inactivation)
                         {
                             try
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("inactivating welsarix user {0} in domain {1}", deletedUsr.UserName, domainName)));
+                                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("inactivating welsarix user {0} in domain {1}", deletedUsr.UserName, domainName)));
                                 if (!isSimulate)
                                 {
                                     deletedUsr.IsUserActive = 0;
@@ -226,19 +226,19 @@ namespace FENNOLIN.BP
                                     // route, so faxes stop routing to an inactive account. The
                                     // route row itself is kept.
                                     SetUserIBRouteStatus(deletedUsr.UserID, (Int32)DestinationType.UserDefinedTerminal, false);
-                                    logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("welsarix user {0}[{1}] from domain {2} inactivated", deletedUsr.UserName, deletedUsr.UserID, domainName)));
+                                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("welsarix user {0}[{1}] from domain {2} inactivated", deletedUsr.UserName, deletedUsr.UserID, domainName)));
                                 }
                                 inactivatedCount++;
                                 processedCount++;
                             }
                             catch (GARTEVIOException ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in inactivating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Description)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in inactivating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Description)));
                                 abortedCount++;
                             }
                             catch (System.Exception ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in inactivating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Message)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in inactivating welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Message)));
                                 abortedCount++;
                             }
                         }
@@ -246,7 +246,7 @@ namespace FENNOLIN.BP
                         {
                             try
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("deleting welsarix user {0} in domain {1}", deletedUsr.UserName, domainName)));
+                                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("deleting welsarix user {0} in domain {1}", deletedUsr.UserName, domainName)));
                                 if (!isSimulate)
                                 {
                                     IdentityResult<UserIdentity> identResult = collaborator.IsUserExist(deletedUsr);
@@ -260,26 +260,26 @@ namespace FENNOLIN.BP
                                     // The local user is deleted even when the identity lookup
                                     // fails or finds nothing.
                                     DeleteUserList(new List<Int64>() { deletedUsr.UserID });
-                                    logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("welsarix user {0}[{1} from domain {2} deleted", deletedUsr.UserName, deletedUsr.UserID, domainName)));
+                                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("welsarix user {0}[{1} from domain {2} deleted", deletedUsr.UserName, deletedUsr.UserID, domainName)));
                                 }
                                 deletedCount++;
                                 processedCount++;
                             }
                             catch (GARTEVIOException ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in deleting welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Description)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in deleting welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Description)));
                                 abortedCount++;
                             }
                             catch (System.Exception ex)
                             {
-                                logList.Add(new SyncLog(SyncLogLevel.ERROR, string.Format("error in deleting welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Message)));
+                                logList.Add(new SyncLog(SyncLogLevel.Error, string.Format("error in deleting welsarix user {0} in domain {1} : {2}", string.Format("{0}[{1}]", deletedUsr.UserName, deletedUsr.UserID), domainName, ex.Message)));
                                 abortedCount++;
                             }
                         }
                     }
                     else
                     {
-                        logList.Add(new SyncLog(SyncLogLevel.INFO, string.Format("skipping deleted directory user {0} in domain {1}. update mode disabled.", deletedUsr.UserName, domainName)));
+                        logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("skipping deleted directory user {0} in domain {1}. update mode disabled.", deletedUsr.UserName, domainName)));
                         skippedCount++;
                     }
                 }
@@ -301,7 +301,7 @@ namespace FENNOLIN.BP
 
             var endTime = DateTime.UtcNow;
 
-            logList.Add(new SyncLog(SyncLogLevel.INFO, "-Sync Directory Ends-"));
+            logList.Add(new SyncLog(SyncLogLevel.Info, "-Sync Directory Ends-"));
 
             // The elapsed time is counted in whole and fractional seconds of UTC time; for
             // example, a start of 10:00:00 and an end of 10:00:02.5 give 2.5.
@@ -487,7 +487,7 @@ namespace FENNOLIN.BP
                 // The rule matches the inbound transmission's route digits against the computed
                 // value.
                 string routeByString = String.Format("{0} = {1}", "$$MESSAGE.XSACT.XMIT.ROUTE_DIGITS$$", routeDigits);
-                logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("inbound route for user {0}[{1}] : {2}", adUsr.UserName, adUsr.UserID, routeDigits)));
+                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("inbound route for user {0}[{1}] : {2}", adUsr.UserName, adUsr.UserID, routeDigits)));
                 if (!isSimulate)
                 {
                     if (create)
@@ -506,7 +506,7 @@ namespace FENNOLIN.BP
                     }
 
                     SaveIBRoute(ibRoute);
-                    logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("inbound route {0} for user {1}{2}", create ? "created" : "updated", string.Format("{0}[{1}]", adUsr.UserName, adUsr.UserID), create ? string.Empty : string.Format(" with route id {0}", ibRoute.IBRouteID))));
+                    logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("inbound route {0} for user {1}{2}", create ? "created" : "updated", string.Format("{0}[{1}]", adUsr.UserName, adUsr.UserID), create ? string.Empty : string.Format(" with route id {0}", ibRoute.IBRouteID))));
                 }
             }
             else if (!create) // existing inbound route with empty route digits
@@ -516,7 +516,7 @@ namespace FENNOLIN.BP
                     ibRoute.IsActive = false;
                     SaveIBRoute(ibRoute);
                 }
-                logList.Add(new SyncLog(SyncLogLevel.COMPLETE, string.Format("inbound route for user {0}[{1}] with route ID {2} set to inactive due to route field empty", adUsr.UserName, adUsr.UserID, ibRoute.IBRouteID)));
+                logList.Add(new SyncLog(SyncLogLevel.Info, string.Format("inbound route for user {0}[{1}] with route ID {2} set to inactive due to route field empty", adUsr.UserName, adUsr.UserID, ibRoute.IBRouteID)));
             }
         }
 

@@ -174,11 +174,11 @@ namespace FENNOLIN.BP
                         case (int)ConnTypes.ExchangeOnline:
                         case (int)ConnTypes.OutlookCOM:
                             ExchWS wsBL = new ExchWS(addrBook.ServerAddress, addrBook.LoginDomain, addrBook.LoginUserID, addrBook.LoginPassword,
-                                (addrBook.ConnectionType == (int)ConnTypes.Exchange10WS) ? ExchVersion.Ex10 :
-                                (addrBook.ConnectionType == (int)ConnTypes.ExchangeOnPrem2013) ? ExchVersion.Ex2013 :
-                                (addrBook.ConnectionType == (int)ConnTypes.ExchangeOnPrem2016_2019) ? ExchVersion.Ex2016_2019 :
-                                (addrBook.ConnectionType == (int)ConnTypes.OutlookCOM) ? ExchVersion.ExOutlookCOM :
-                                ExchVersion.ExOnline,
+                                (addrBook.ConnectionType == (int)ConnTypes.Exchange10WS) ? ExchVersion._2010 :
+                                (addrBook.ConnectionType == (int)ConnTypes.ExchangeOnPrem2013) ? ExchVersion._2013 :
+                                (addrBook.ConnectionType == (int)ConnTypes.ExchangeOnPrem2016_2019) ? ExchVersion._2013 :
+                                (addrBook.ConnectionType == (int)ConnTypes.OutlookCOM) ? ExchVersion._Office365 :
+                                ExchVersion._Office365,
                                 addrBook.ClientID, addrBook.TenantID);
                             IsValid = wsBL.IsAuthenticated();
                             if (!IsValid) errorMsg = wsBL.ErrorInfo;
@@ -2016,13 +2016,13 @@ namespace FENNOLIN.BP
         {
             int typeID = 0;
             // conversion from enum to int
-            if (logType == LogType.MessageHistoryView)
+            if (logType == LogType.UserViewMsg)
             {
                 typeID = Convert.ToInt32(logType); 
             }
             LoggerManager.LogActionTrail(_ConnStr, typeID, _UserID, secUserID,
                sourceID, _IPAddress, new object[] { });
-            LoggerManager.LogMessageHistory((int)LogType.MessageHistoryView, _UserID, "0", "View from: " + _IPAddress, Convert.ToInt64(sourceID), _ConnStr);
+            LoggerManager.LogMessageHistory((int)LogType.UserViewMsg, _UserID, "0", "View from: " + _IPAddress, Convert.ToInt64(sourceID), _ConnStr);
         }
         #endregion
     }

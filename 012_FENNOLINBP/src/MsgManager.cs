@@ -1632,7 +1632,7 @@ namespace FENNOLIN.BP
                     {
                         TransactID = notifyXsact.TransactID,
                         AddressTypeID = notifyXsact.AddressTypeID,
-                        ComptSeq = comp.ComptSeq.Value,
+                        ComptSeq = comp.ComptSeq,
                         TemplateID = notifyXsact.TemplateID.Value,
                         UsageRef = comp.UsageRef,
                         FileExtension = comp.FileExtension,
@@ -1674,8 +1674,8 @@ namespace FENNOLIN.BP
                         RenderJobID = pAndDJob.RenderJobID.ToString(),
                         IsError = !string.IsNullOrWhiteSpace(pAndDJob.ErrorInfo),
                         IsReRender = pAndDJob.IsReRender,
-                        MessageID = pAndDJob.SourceID.Value,
-                        RenderDoc = pAndDJob.SourceTypeID.GetValueOrDefault() == (int)RenderSourceType.Document,
+                        MessageID = pAndDJob.SourceID,
+                        RenderDoc = pAndDJob.SourceTypeID == (int)RenderSourceType.Document,
                         UserID = pAndDJob.UserID
                     };
 
@@ -1683,12 +1683,12 @@ namespace FENNOLIN.BP
                     {
                         // Only "204x196" maps to fine resolution. Every other value is treated as
                         // standard.
-                        result.FaxReso = pAndDJob.OutputReso.Equals("204x196") ? RenderResolution.Fine : RenderResolution.Standard;
+                        result.FaxReso = pAndDJob.OutputReso.Equals("204x196") ? RenderResolution.FINE : RenderResolution.STANDARD;
                         result.PageType = (RenderPaperSize)Enum.Parse(typeof(RenderPaperSize), pAndDJob.PageType);
                         result.RenderType = (RenderOutputType)Enum.Parse(typeof(RenderOutputType), pAndDJob.OutputFileType);
                         result.SkipBlank = pAndDJob.SkipBlank;
 
-                        DocStore renderStore = Retrieval.GetDocStore(pAndDJob.StorageID.Value, _ConnStr);
+                        DocStore renderStore = Retrieval.GetDocStore(pAndDJob.StorageID, _ConnStr);
                         try
                         {
                             FENNOLIN.BL.UT.Doc.Storage opStore = new FENNOLIN.BL.UT.Doc.Storage(renderStore, pAndDJob.XmlJobFilePath, true);

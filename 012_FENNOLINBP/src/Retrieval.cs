@@ -297,11 +297,11 @@ namespace FENNOLIN.BP
                             // Any version text not listed here, including an empty one, falls
                             // through to Exch2010SP1; "O365" maps to the REST variant.
                             ExchWS exchWS = new ExchWS(profileExch.ExchangeServer, exchDomain, exchUserName, exchPassword,
-                                profileExch.ExchangeVersion.Trim().Equals("2007SP1") ? ExchVersion.Exch2007SP1
-                                : profileExch.ExchangeVersion.Trim().Equals("2010") ? ExchVersion.Exch2010
-                                : profileExch.ExchangeVersion.Trim().Equals("2013") ? ExchVersion.Exch2013 
-                                : profileExch.ExchangeVersion.Trim().Equals("O365") ? ExchVersion.Exch2016REST
-                                :ExchVersion.Exch2010SP1, "", "");
+                                profileExch.ExchangeVersion.Trim().Equals("2007SP1") ? ExchVersion._2007SP1
+                                : profileExch.ExchangeVersion.Trim().Equals("2010") ? ExchVersion._2010
+                                : profileExch.ExchangeVersion.Trim().Equals("2013") ? ExchVersion._2013 
+                                : profileExch.ExchangeVersion.Trim().Equals("O365") ? ExchVersion._Office365
+                                :ExchVersion._2010SP1, "", "");
 
                             addrBookList = exchWS.GetAddrBookList();
                         }

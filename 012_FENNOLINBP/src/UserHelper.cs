@@ -54,15 +54,15 @@ namespace FENNOLIN.BP
          DataParser parser = new DataParser(Retrieval.GetUserByID(userID, connStr), xsact, false, connStr);
          PrintInfo pInfo = new PrintInfo()
          {
-            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT1.ToString())).Data, FormatTextType.Default),
-            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT2.ToString())).Data, FormatTextType.Default),
-            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT3.ToString())).Data, FormatTextType.Default),
-            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BORDERTEXT4.ToString())).Data, FormatTextType.Default),
-            BannerPage = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_BANNERTEXT.ToString())).Data, FormatTextType.Default),
-            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT1.ToString())).Data, FormatTextType.Default),
-            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT2.ToString())).Data, FormatTextType.Default),
-            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT3.ToString())).Data, FormatTextType.Default),
-            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.PRINT_MSG_LOCTEXT4.ToString())).Data, FormatTextType.Default)
+            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderText1.ToString())).Data, FormatTextType.Default),
+            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderText2.ToString())).Data, FormatTextType.Default),
+            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderText3.ToString())).Data, FormatTextType.Default),
+            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderText4.ToString())).Data, FormatTextType.Default),
+            BannerPage = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBannerPageBody.ToString())).Data, FormatTextType.Default),
+            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderTextLoc1.ToString())).Data, FormatTextType.Default),
+            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderTextLoc2.ToString())).Data, FormatTextType.Default),
+            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderTextLoc3.ToString())).Data, FormatTextType.Default),
+            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.printBorderTextLoc4.ToString())).Data, FormatTextType.Default)
          };
 
          return pInfo;
@@ -87,14 +87,14 @@ namespace FENNOLIN.BP
          DataParser parser = new DataParser(Retrieval.GetUserByID(userID, connStr), xsact, false, connStr);
          PrintInfo pInfo = new PrintInfo()
          {
-            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT1.ToString())).Data, FormatTextType.Default),
-            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT2.ToString())).Data, FormatTextType.Default),
-            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT3.ToString())).Data, FormatTextType.Default),
-            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_BORDERTEXT4.ToString())).Data, FormatTextType.Default),
-            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT1.ToString())).Data, FormatTextType.Default),
-            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT2.ToString())).Data, FormatTextType.Default),
-            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT3.ToString())).Data, FormatTextType.Default),
-            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.DELIVERY_FAX_LOCTEXT4.ToString())).Data, FormatTextType.Default)
+            BorderText1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderText1.ToString())).Data, FormatTextType.Default),
+            BorderText2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderText2.ToString())).Data, FormatTextType.Default),
+            BorderText3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderText3.ToString())).Data, FormatTextType.Default),
+            BorderText4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderText4.ToString())).Data, FormatTextType.Default),
+            LocationBorder1 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderTextLoc1.ToString())).Data, FormatTextType.Default),
+            LocationBorder2 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderTextLoc2.ToString())).Data, FormatTextType.Default),
+            LocationBorder3 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderTextLoc3.ToString())).Data, FormatTextType.Default),
+            LocationBorder4 = parser.Parse(comptList.Find(c => c.UsageRef.Equals(ComptUsageRef.faxBorderTextLoc4.ToString())).Data, FormatTextType.Default)
          };
 
          return pInfo;
@@ -420,14 +420,14 @@ namespace FENNOLIN.BP
                         // EX10 maps to EX10 and every other type starts as EX13; O365, ACS and
                         // OAuth then override it, so only EX13 actually keeps the EX13 value.
                         EA.ExtSource.Exch._2010.ExchVersion exchVersion = addrBook.ConnectionType == (Int32)ExtSourceType.EX10 ?
-                                                                         EA.ExtSource.Exch._2010.ExchVersion.EX10 :
-                                                                         EA.ExtSource.Exch._2010.ExchVersion.EX13;
+                                                                         EA.ExtSource.Exch._2010.ExchVersion._2010 :
+                                                                         EA.ExtSource.Exch._2010.ExchVersion._2013;
                         if (addrBook.ConnectionType == (Int32)ExtSourceType.O365)
-                           exchVersion = EA.ExtSource.Exch._2010.ExchVersion.O365;
+                           exchVersion = EA.ExtSource.Exch._2010.ExchVersion._Office365;
                         else if (addrBook.ConnectionType == (Int32)ExtSourceType.ACS)
-                           exchVersion = EA.ExtSource.Exch._2010.ExchVersion.ACS;
+                           exchVersion = EA.ExtSource.Exch._2010.ExchVersion._Office365;
                         else if (addrBook.ConnectionType == (Int32)ExtSourceType.OAuth)
-                           exchVersion = EA.ExtSource.Exch._2010.ExchVersion.OAUTH;
+                           exchVersion = EA.ExtSource.Exch._2010.ExchVersion._Office365;
 
                         ecList = new EA.ExtSource.Exch._2010.ExchWS(parser.ServerAddr,
                                                                     parser.Domain,

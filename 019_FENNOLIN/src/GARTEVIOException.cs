@@ -58,6 +58,11 @@ namespace FENNOLIN
 			get { return _Args; }
 		}
 
+		public GARTEVIOException(int errorCode)
+			: this(errorCode, string.Empty)
+		{
+		}
+
 		public GARTEVIOException(int errorCode, string description)
 		{
 			_ErrorCode = errorCode;

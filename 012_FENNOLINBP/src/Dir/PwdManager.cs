@@ -6,6 +6,7 @@ using FENNOLIN.BP.IF;
 using FENNOLIN.BP.Msg;
 using FENNOLIN.DL.DC;
 using FENNOLIN.Log;
+using FENNOLIN.Secure;
 
 namespace FENNOLIN.BP.Dir
 {
@@ -24,8 +25,8 @@ namespace FENNOLIN.BP.Dir
         }
 
         /// <summary>
-        /// Mails the reset-password notice to an active, internally authenticated user; false for
-        /// any other name.
+        /// Mails a reset code to an active, internally authenticated user; false for any other
+        /// name.
         /// </summary>
         public bool RetrievePwd(string username)
         {
@@ -38,7 +39,13 @@ namespace FENNOLIN.BP.Dir
                 if (usrRetr.GetUserByID(userID).IsExternalAuth == 1)
                     return false;
 
-                new Xporter(_ConnStr).SendAdhocEmail(userID, userID, AdhocType.RESETPASSWORD, 0, false);
+                // The reset code is the one ObjRetrieval.CheckResetExpiry reads back: "userID;UTC
+                // time" encrypted with the reset key, in Base64.
+                string code = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(InfoSecure.GARTEVIOEncrypt(
+                    string.Format("{0};{1}", userID, DateTime.UtcNow.ToString("yyyyMMdd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)), UserHelper.resetPwdKey)));
+                string email = usrRetr.GetLoggedUser(username).EmailAddress;
+                new Xporter(_ConnStr).SendAdhocEmail(userID, "Password reset",
+                    string.Format("A password reset was asked for the account {0}. Your reset code is:\r\n{1}", username, code), null, email);
                 return true;
             }
             catch (Exception ex)

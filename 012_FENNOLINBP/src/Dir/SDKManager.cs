@@ -234,7 +234,7 @@ namespace FENNOLIN.BP.Dir
                 string cp = Retrieval.GetConfigValue(userID, "USER.DEFAULT.COVER.PAGE", _ConnStr);
                 Document cover = string.IsNullOrEmpty(cp) ? null : docRetr.GetDocByID(Convert.ToInt64(cp));
                 if (cover != null)
-                    docList.Add(new OBDocument() { DocType = DocTypes.NormalDoc, DocumentID = cover.DocumentID, FileName = cover.FileName, IsMerge = true, Sequence = 1 });
+                    docList.Add(new OBDocument() { DocType = DocTypes.StandardDoc, DocumentID = cover.DocumentID, FileName = cover.FileName, IsMerge = true, Sequence = 1 });
             }
             for (int i = 0; i < (documentName ?? new string[0]).Length; i++)
             {

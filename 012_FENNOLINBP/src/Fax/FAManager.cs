@@ -90,8 +90,8 @@ namespace FENNOLIN.BP.Fax
         }
 
         /// <summary>
-        /// Records the port (plk) and barcode (bc) licence keys the agent reports, then lets the
-        /// licence check of the procedure count the agent's licensed ports.
+        /// Records the port (plk) and barcode (bc) licence keys the agent reports, then runs the
+        /// licence check of the procedure on the agent's licensed port count.
         /// </summary>
         public void InvokeFA(int agentID, string licStatus, string evalInfo, string plk, string bc)
         {
@@ -100,7 +100,11 @@ namespace FENNOLIN.BP.Fax
                 SaveLicense(agentID, "PORT", plk, licStatus, evalInfo);
                 if (!string.IsNullOrWhiteSpace(bc))
                     SaveLicense(agentID, "BARCODE", bc, licStatus, evalInfo);
-                AgentBL.LicenseCheck(agentID, ProviderBL.CreateFaxRetrProvider(_ConnStr).GetLicChannelList(agentID).Count);
+                // The licensed port count is the agent's stored licence code (as ObjRetrieval reads
+                // it); a code that is no number licenses no port.
+                int licPorts;
+                int.TryParse(ProviderBL.CreateFaxRetrProvider(_ConnStr).GetLicCodeByAgent(agentID), out licPorts);
+                AgentBL.LicenseCheck(agentID, licPorts);
             }
             catch (GARTEVIOException) { throw; }
             catch (Exception ex)

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using BitMiracle.LibTiff.Classic;
 using FENNOLIN.BL.UT.Doc;
 
 using FENNOLIN.DL.DC;
@@ -16,8 +17,8 @@ namespace FENNOLIN.BP.Helper
 {
     /// <summary>
     /// Builds the file of a message or transaction as delivered: the stored TIFF without the
-    /// deselected pages (1-based), as a TIFF in the user's compression or as a PDF with one page
-    /// per image. The print texts (border, banner) are drawn by the print renderer, not here.
+    /// deselected pages (1-based), as a TIFF (pages as stored) or as a PDF with one page per
+    /// image. The print texts (border, banner) are drawn by the print renderer, not here.
     /// </summary>
     internal static class RetrieveDeliverPages
     {
@@ -53,109 +54,131 @@ namespace FENNOLIN.BP.Helper
         /// </summary>
         public static byte[] ReturnPagesInBytes(List<long> msgList, DownloadFileType fileType, bool skipBroken, EncoderValue encoder, List<PrintInfo> pinfoList, out int pagesCount, DbConnectionString connStr)
         {
-            List<Image> frames = new List<Image>();
-            try
+            List<byte[]> files = new List<byte[]>();
+            foreach (long msgID in msgList)
             {
-                foreach (long msgID in msgList)
-                {
-                    int count;
-                    frames.AddRange(LoadFrames(ReturnPagesInBytes(msgID, true, DownloadFileType.TIF, new List<int>(), skipBroken, encoder, out count, connStr), skipBroken));
-                }
-                pagesCount = frames.Count;
-                return fileType == DownloadFileType.PDF ? ToPdf(frames) : ToTiff(frames, encoder);
+                int count;
+                files.Add(ReturnPagesInBytes(msgID, true, DownloadFileType.TIF, new List<int>(), skipBroken, encoder, out count, connStr));
             }
-            finally
-            {
-                frames.ForEach(f => f.Dispose());
-            }
+            return Join(files, fileType, out pagesCount);
         }
 
         /// <summary>
-        /// Keeps the pages not in deselectPages (1-based); a page that cannot be read is skipped
-        /// when skipBroken, else the error is passed on.
+        /// Keeps the pages not in deselectPages (1-based), as stored (a TIFF page keeps its
+        /// compression); a page that cannot be read is skipped when skipBroken, else the error is
+        /// passed on.
         /// </summary>
         internal static byte[] SelectPages(byte[] tiff, DownloadFileType fileType, List<int> deselectPages, bool skipBroken, EncoderValue encoder, out int pagesCount)
         {
-            List<Image> frames = LoadFrames(tiff, skipBroken);
-            try
+            using (Tiff input = Tiff.ClientOpen("in", "r", new MemoryStream(tiff), new TiffStream()))
             {
-                List<Image> kept = frames.Where((f, i) => deselectPages == null || !deselectPages.Contains(i + 1)).ToList();
-                pagesCount = kept.Count;
-                return fileType == DownloadFileType.PDF ? ToPdf(kept) : ToTiff(kept, encoder);
-            }
-            finally
-            {
-                frames.ForEach(f => f.Dispose());
+                List<short> pages = Enumerable.Range(0, input.NumberOfDirectories()).Where(i => deselectPages == null || !deselectPages.Contains(i + 1)).Select(i => (short)i).ToList();
+                pagesCount = pages.Count;
+                return fileType == DownloadFileType.PDF ? ToPdf(input, pages, skipBroken) : ToTiff(new[] { input }, new[] { pages }, skipBroken);
             }
         }
 
-        private static List<Image> LoadFrames(byte[] tiff, bool skipBroken)
+        private static byte[] Join(List<byte[]> files, DownloadFileType fileType, out int pagesCount)
         {
-            List<Image> frames = new List<Image>();
-            using (Image img = Image.FromStream(new MemoryStream(tiff)))
+            List<Tiff> inputs = files.Where(f => f.Length > 0).Select(f => Tiff.ClientOpen("in", "r", new MemoryStream(f), new TiffStream())).ToList();
+            try
             {
-                int count = img.GetFrameCount(FrameDimension.Page);
-                for (int i = 0; i < count; i++)
+                List<List<short>> pages = inputs.Select(t => Enumerable.Range(0, t.NumberOfDirectories()).Select(i => (short)i).ToList()).ToList();
+                pagesCount = pages.Sum(p => p.Count);
+                if (fileType == DownloadFileType.TIF) return ToTiff(inputs.ToArray(), pages.ToArray(), true);
+                using (MemoryStream joined = new MemoryStream(ToTiff(inputs.ToArray(), pages.ToArray(), true)))
+                using (Tiff all = Tiff.ClientOpen("in", "r", joined, new TiffStream()))
+                    return ToPdf(all, Enumerable.Range(0, pagesCount).Select(i => (short)i).ToList(), true);
+            }
+            finally
+            {
+                inputs.ForEach(t => t.Dispose());
+            }
+        }
+
+        private static readonly TiffTag[] CopiedTags = { TiffTag.IMAGEWIDTH, TiffTag.IMAGELENGTH, TiffTag.BITSPERSAMPLE, TiffTag.SAMPLESPERPIXEL, TiffTag.COMPRESSION,
+            TiffTag.PHOTOMETRIC, TiffTag.FILLORDER, TiffTag.ROWSPERSTRIP, TiffTag.XRESOLUTION, TiffTag.YRESOLUTION, TiffTag.RESOLUTIONUNIT, TiffTag.GROUP3OPTIONS,
+            TiffTag.GROUP4OPTIONS, TiffTag.PLANARCONFIG, TiffTag.PREDICTOR, TiffTag.ORIENTATION };
+
+        /// <summary>
+        /// Copies the chosen pages of the inputs into one TIFF, strip by strip without decoding.
+        /// </summary>
+        private static byte[] ToTiff(Tiff[] inputs, List<short>[] pages, bool skipBroken)
+        {
+            MemoryStream ms = new MemoryStream();
+            using (Tiff output = Tiff.ClientOpen("out", "w", ms, new TiffStream()))
+            {
+                for (int n = 0; n < inputs.Length; n++)
+                {
+                    foreach (short page in pages[n])
+                    {
+                        try
+                        {
+                            Tiff input = inputs[n];
+                            input.SetDirectory(page);
+                            foreach (TiffTag tag in CopiedTags)
+                            {
+                                FieldValue[] v = input.GetField(tag);
+                                if (v != null) output.SetField(tag, v.Select(x => x.Value).ToArray());
+                            }
+                            for (int strip = 0; strip < input.NumberOfStrips(); strip++)
+                            {
+                                byte[] raw = new byte[input.RawStripSize(strip)];
+                                int read = input.ReadRawStrip(strip, raw, 0, raw.Length);
+                                output.WriteRawStrip(strip, raw, read);
+                            }
+                            output.WriteDirectory();
+                        }
+                        catch (Exception)
+                        {
+                            if (!skipBroken) throw;
+                        }
+                    }
+                }
+            }
+            return ms.ToArray();
+        }
+
+        /// <summary>
+        /// One PDF page per chosen TIFF page, sized by the page's resolution (fax 204x196 dpi when
+        /// none is stored).
+        /// </summary>
+        private static byte[] ToPdf(Tiff input, List<short> pages, bool skipBroken)
+        {
+            using (PdfDocument doc = new PdfDocument())
+            {
+                foreach (short n in pages)
                 {
                     try
                     {
-                        img.SelectActiveFrame(FrameDimension.Page, i);
-                        frames.Add(new Bitmap(img));
+                        input.SetDirectory(n);
+                        int w = input.GetField(TiffTag.IMAGEWIDTH)[0].ToInt(), h = input.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
+                        FieldValue[] xr = input.GetField(TiffTag.XRESOLUTION), yr = input.GetField(TiffTag.YRESOLUTION);
+                        double dpiX = xr != null && xr[0].ToFloat() > 0 ? xr[0].ToFloat() : 204, dpiY = yr != null && yr[0].ToFloat() > 0 ? yr[0].ToFloat() : 196;
+                        int[] raster = new int[w * h];
+                        if (!input.ReadRGBAImageOriented(w, h, raster, Orientation.TOPLEFT)) throw new IOException("Unreadable page " + (n + 1));
+                        using (Bitmap bmp = new Bitmap(w, h, PixelFormat.Format32bppArgb))
+                        using (MemoryStream png = new MemoryStream())
+                        {
+                            // RGBA words come as ABGR; a 32 bpp bitmap wants ARGB.
+                            for (int i = 0; i < raster.Length; i++)
+                                raster[i] = (int)((raster[i] & 0xFF00FF00) | ((raster[i] & 0xFF) << 16) | ((raster[i] >> 16) & 0xFF));
+                            BitmapData data = bmp.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                            System.Runtime.InteropServices.Marshal.Copy(raster, 0, data.Scan0, raster.Length);
+                            bmp.UnlockBits(data);
+                            bmp.Save(png, ImageFormat.Png);
+                            png.Position = 0;
+                            PdfPage page = doc.AddPage();
+                            page.Width = XUnit.FromPoint(w * 72.0 / dpiX);
+                            page.Height = XUnit.FromPoint(h * 72.0 / dpiY);
+                            using (XGraphics gfx = XGraphics.FromPdfPage(page))
+                            using (XImage image = XImage.FromStream(png))
+                                gfx.DrawImage(image, 0, 0, page.Width.Point, page.Height.Point);
+                        }
                     }
                     catch (Exception)
                     {
                         if (!skipBroken) throw;
-                    }
-                }
-            }
-            return frames;
-        }
-
-        private static byte[] ToTiff(List<Image> frames, EncoderValue encoder)
-        {
-            if (frames.Count == 0) return new byte[0];
-            ImageCodecInfo codec = ImageCodecInfo.GetImageEncoders().First(c => c.MimeType == "image/tiff");
-            bool bilevel = encoder == EncoderValue.CompressionCCITT3 || encoder == EncoderValue.CompressionCCITT4;
-            List<Image> pages = frames.Select(f => bilevel ? (Image)ToBilevel(f) : f).ToList();
-            using (MemoryStream ms = new MemoryStream())
-            using (EncoderParameters p = new EncoderParameters(2))
-            {
-                p.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Compression, (long)(bilevel ? encoder : EncoderValue.CompressionLZW));
-                p.Param[1] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                pages[0].Save(ms, codec, p);
-                p.Param[1] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-                for (int i = 1; i < pages.Count; i++)
-                    pages[0].SaveAdd(pages[i], p);
-                p.Param[1] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.Flush);
-                pages[0].SaveAdd(p);
-                if (bilevel) pages.ForEach(pg => pg.Dispose());
-                return ms.ToArray();
-            }
-        }
-
-        private static Bitmap ToBilevel(Image img)
-        {
-            Bitmap src = new Bitmap(img);
-            return src.Clone(new Rectangle(0, 0, src.Width, src.Height), PixelFormat.Format1bppIndexed);
-        }
-
-        private static byte[] ToPdf(List<Image> frames)
-        {
-            using (PdfDocument doc = new PdfDocument())
-            {
-                foreach (Image frame in frames)
-                {
-                    using (MemoryStream png = new MemoryStream())
-                    {
-                        frame.Save(png, ImageFormat.Png);
-                        png.Position = 0;
-                        PdfPage page = doc.AddPage();
-                        double dpiX = frame.HorizontalResolution > 0 ? frame.HorizontalResolution : 204, dpiY = frame.VerticalResolution > 0 ? frame.VerticalResolution : 196;
-                        page.Width = XUnit.FromPoint(frame.Width * 72.0 / dpiX);
-                        page.Height = XUnit.FromPoint(frame.Height * 72.0 / dpiY);
-                        using (XGraphics gfx = XGraphics.FromPdfPage(page))
-                        using (XImage image = XImage.FromStream(png))
-                            gfx.DrawImage(image, 0, 0, page.Width.Point, page.Height.Point);
                     }
                 }
                 using (MemoryStream ms = new MemoryStream())

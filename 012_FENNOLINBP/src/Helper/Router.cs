@@ -781,7 +781,7 @@ namespace FENNOLIN.BP.Helper
 
         private NameValueCollection GetOBTokenList(Transact xsact)
         {
-            IDictionary dataSources = FENNOLIN.BL.Data.DataRetrieval.GetGeneralDataSources(_UserID, FENNOLIN.BL.Data.RetrieveTypes.Generic, null);
+            IDictionary dataSources = FENNOLIN.BL.Data.DataRetrieval.GetGeneralDataSources(_UserID, FENNOLIN.BL.Data.RetrieveTypes.OBRouteTypes, null);
 
             IDictionary fieldNameValueMapper = new Hashtable();
             fieldNameValueMapper.Add(TokenSet.XSACT, xsact.TransactID.ToString());

@@ -168,7 +168,7 @@ namespace FENNOLIN.BP.Msg
                     // Insert on top of list...
                     documentList.Insert(0, new FENNOLIN.Entity.Msg.OBDocument()
                     {
-                        DocType = FENNOLIN.Entity.Msg.DocTypes.NormalDoc,
+                        DocType = FENNOLIN.Entity.Msg.DocTypes.StandardDoc,
                         DocumentID = dCoverPage.DocumentID,
                         FileName = dCoverPage.DocName,
                         IsMerge = true,
@@ -324,7 +324,7 @@ namespace FENNOLIN.BP.Msg
                     {
                         obDocList.Add(new FENNOLIN.Entity.Msg.OBDocument()
                         {
-                            DocType = FENNOLIN.Entity.Msg.DocTypes.NormalDoc,
+                            DocType = FENNOLIN.Entity.Msg.DocTypes.StandardDoc,
                             DocumentID = dCoverPage.DocumentID,
                             FileName = dCoverPage.DocName,
                             IsMerge = true,

@@ -1780,18 +1780,18 @@ namespace FENNOLIN.BP.Retr
                 }
                 else
                 {
-                    FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion.Exchange2010;
+                    FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion._2010;
                     if (extValue.ExchangeVersion.Trim().Equals("2007SP1"))
                     {
-                        exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion.Exchange2007SP1;
+                        exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion._2007SP1;
                     }
                     else if (extValue.ExchangeVersion.Trim().Equals("2013"))
                     {
-                        exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion.Exchange2013;
+                        exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion._2013;
                     }
                     else if (extValue.ExchangeVersion.Trim().Equals("O365"))
                     {
-                        exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion.Paloma; 
+                        exchVersion = FENNOLIN.EA.ExtSource.Exch._2010.ExchVersion._Office365; 
                     }
 
                     FENNOLIN.EA.ExtSource.Exch._2010.ExchWS extSource = new FENNOLIN.EA.ExtSource.Exch._2010.ExchWS(extValue.ExchangeServer, exchDomain, exchUserName, exchPassword, exchVersion, String.Empty, String.Empty);

@@ -1189,7 +1189,7 @@ namespace FENNOLIN.BP.Retr
                 IFaxRetrieval faxRetrPrv = ProviderBL.CreateFaxRetrProvider(_ConnStr);
 
                 String licCode = faxRetrPrv.GetLicCodeByAgent(agentID);
-                IDictionary dict = DataRetrieval.GetAgentDataSources(_UserID, RetrieveTypes.ChannelDataSource, agentID);
+                IDictionary dict = DataRetrieval.GetAgentDataSources(_UserID, RetrieveTypes.LicensedPorts, agentID);
 
                 if (Int32.TryParse(licCode, out unlicensedPortCnt))
                     unlicensedPortCnt = unlicensedPortCnt - dict.Count;
@@ -2290,7 +2290,7 @@ namespace FENNOLIN.BP.Retr
                 String importAb = HttpContext.GetGlobalResourceObject("Common", "ABImport") == null ? "Import From CSV" : HttpContext.GetGlobalResourceObject("Common", "ABImport").ToString().Trim();
 
                 //My AddressBook
-                IDictionary iDictAB = DataRetrieval.GetUserDataSources(_UserID, RetrieveTypes.AddrBookDataSource);
+                IDictionary iDictAB = DataRetrieval.GetUserDataSources(_UserID, RetrieveTypes.UserAddrBooks);
                 foreach (DictionaryEntry entry in iDictAB)
                 {
                     iDict.Add(String.Format("{0}|0", entry.Key), String.Format("{0} [{1}]", entry.Value, myAb));

@@ -21,10 +21,10 @@ namespace FENNOLIN.Network.IO
         
         public AppServer()
         {
-            // The trailing backslash is trimmed so LastIndexOf finds the parent separator.
+            // The trailing separator is trimmed so LastIndexOfAny finds the parent separator.
             // C:\App\Server\ gives OutServerPath C:\App and a temp path of C:\App\Temp.
-            _ServerPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\');
-            _OutServerPath = _ServerPath.Substring(0, _ServerPath.LastIndexOf('\\')).TrimEnd('\\');
+            _ServerPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+            _OutServerPath = _ServerPath.Substring(0, _ServerPath.LastIndexOfAny(new[] { '\\', '/' })).TrimEnd('\\', '/');
             _TempPath = string.Format("{0}\\Temp", _OutServerPath);
         }
 

@@ -3,7 +3,6 @@ using FENNOLIN.BL.Object;
 using FENNOLIN.BP;
 using FENNOLIN.Entity.Uti;
 using FENNOLIN.Network.IO;
-using FENNOLIN.SL.CustomAttribute;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using System;

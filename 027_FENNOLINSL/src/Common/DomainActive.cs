@@ -3,15 +3,10 @@ using System.Data.Entity;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using FENNOLIN.BP.Authentication;
 using FENNOLIN.BP.Identity;
-using FENNOLIN.Common.Cryptography;
-using FENNOLIN.Common.Extension;
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.Entity.Network;
 using FENNOLIN.Migration;
 using Microsoft.AspNet.Identity;
-using SelectOptionViewModel = FENNOLIN.SL.Common.MgrGridDomainsRetrieval.SelectOptionViewModel;
 
 namespace FENNOLIN.SL.Common
 {

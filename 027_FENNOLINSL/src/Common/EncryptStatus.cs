@@ -7,5 +7,8 @@ namespace FENNOLIN.SL.Common
     {
         None = 0,
         Encrypted = 1,
+        // Other names callers use for None.
+        Normal = None,
+        NoEncrypt = None,
     }
 }

@@ -31,67 +31,67 @@ namespace FENNOLIN.SL.Common
         {
             // The typed reply is awaited but dropped, so callers learn nothing of the agent's
             // answer; only exceptions from the client reach them.
-            await _client.Execute<AnswerRingsRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureAnswerRings");
+            await _client.Execute<AnswerRingsRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureAnswerRings", RequestType.POST);
         }
 
         public async Task ConfigureDialTimeout(DialTimeoutRequestModel model)
         {
-            await _client.Execute<DialTimeoutRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureDialTimeout");
+            await _client.Execute<DialTimeoutRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureDialTimeout", RequestType.POST);
         }
 
         public async Task ConfigureEnableChan(EnableChanRequestModel model)
         {
-            await _client.Execute<EnableChanRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureEnableChan");
+            await _client.Execute<EnableChanRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureEnableChan", RequestType.POST);
         }
 
         public async Task ConfigureHeaderStyle(HeaderStyleRequestModel model)
         {
-            await _client.Execute<HeaderStyleRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureHeaderStyle");
+            await _client.Execute<HeaderStyleRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureHeaderStyle", RequestType.POST);
         }
 
         public async Task ConfigureLocalID(LocalIDRequestModel model)
         {
-            await _client.Execute<LocalIDRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureLocalID");
+            await _client.Execute<LocalIDRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureLocalID", RequestType.POST);
         }
 
         public async Task ConfigureReceiveEnabled(ReceiveEnabledRequestModel model)
         {
-            await _client.Execute<ReceiveEnabledRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureReceiveEnabled");
+            await _client.Execute<ReceiveEnabledRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureReceiveEnabled", RequestType.POST);
         }
 
         public async Task ConfigureSendEnabled(SendEnabledRequestModel model)
         {
-            await _client.Execute<SendEnabledRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureSendEnabled");
+            await _client.Execute<SendEnabledRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureSendEnabled", RequestType.POST);
         }
 
         public async Task ConfigureToneDetectEnabled(ToneDetectEnabledRequestModel model)
         {
-            await _client.Execute<ToneDetectEnabledRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureToneDetectEnabled");
+            await _client.Execute<ToneDetectEnabledRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureToneDetectEnabled", RequestType.POST);
         }
 
         public async Task ConfigureToneDetectDigits(ToneDetectDigitsRequestModel model)
         {
-            await _client.Execute<ToneDetectDigitsRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureToneDetectDigits");
+            await _client.Execute<ToneDetectDigitsRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureToneDetectDigits", RequestType.POST);
         }
 
         public async Task ConfigureDTMFToneType(DTMFToneTypeRequestModel model)
         {
-            await _client.Execute<DTMFToneTypeRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureDTMFToneType");
+            await _client.Execute<DTMFToneTypeRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureDTMFToneType", RequestType.POST);
         }
 
         public async Task ConfigureDTMFToneWav(DTMFToneWavRequestModel model)
         {
-            await _client.Execute<DTMFToneWavRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureDTMFToneWav");
+            await _client.Execute<DTMFToneWavRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/ConfigureDTMFToneWav", RequestType.POST);
         }
 
         public async Task CancelFax(CancelFaxRequestModel model)
         {
-            await _client.Execute<CancelFaxRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/CancelFax");
+            await _client.Execute<CancelFaxRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/CancelFax", RequestType.POST);
         }
 
         public async Task FaxChannelSave(FaxChannelSavingRequestModel model)
         {
-            await _client.Execute<FaxChannelSavingRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/FaxChannelSave");
+            await _client.Execute<FaxChannelSavingRequestModel, HttpResponseDetail>(model, $"{_apiPrefix}/FaxChannelSave", RequestType.POST);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace FENNOLIN.SL.Common
         /// </summary>
         public async Task BulkChannelSave(IEnumerable<FaxChannelSavingRequestModel> model)
         {
-            await _client.Execute<IEnumerable<FaxChannelSavingRequestModel>, HttpResponseDetail>(model, $"{_apiPrefix}/BulkChannelSave");
+            await _client.Execute<IEnumerable<FaxChannelSavingRequestModel>, HttpResponseDetail>(model, $"{_apiPrefix}/BulkChannelSave", RequestType.POST);
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace FENNOLIN.SL.Common
         /// </summary>
         public async Task BulkFaxAgentSave(IEnumerable<FaxAgentSaveRequestModel> model)
         {
-            await _client.Execute<IEnumerable<FaxAgentSaveRequestModel>, HttpResponseDetail>(model, $"{_apiPrefix}/BulkFaxAgentSave");
+            await _client.Execute<IEnumerable<FaxAgentSaveRequestModel>, HttpResponseDetail>(model, $"{_apiPrefix}/BulkFaxAgentSave", RequestType.POST);
         }
     }
 }

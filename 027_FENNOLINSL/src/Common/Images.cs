@@ -278,7 +278,7 @@ namespace FENNOLIN.SL.Common
                     // Reference: https://stackoverflow.com/questions/2169595/how-can-i-get-the-resolution-of-an-image
                     if (imgWidth == 0)
                     {
-                        Bitmap bitmap = (Bitmap)new ImageConverter().ConvertFrom(fileBytes);
+                        Bitmap bitmap = (Bitmap)new System.Drawing.ImageConverter().ConvertFrom(fileBytes);
                         imgWidth = bitmap.Width;
                         bitmap.Dispose();
                     }

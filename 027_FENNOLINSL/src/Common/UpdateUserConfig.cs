@@ -1,5 +1,4 @@
 using FENNOLIN.BL.UT;
-using FENNOLIN.BL.UT.Rept;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity;

@@ -1,5 +1,4 @@
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.IF.MR;
 using System.Web;
 
 namespace FENNOLIN.SL.Context

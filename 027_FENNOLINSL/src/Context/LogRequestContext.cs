@@ -1,4 +1,3 @@
-using FENNOLIN.BL.Libs.User.IF;
 using FENNOLIN.Log;
 using System.Web;
 using System.Web.Mvc;

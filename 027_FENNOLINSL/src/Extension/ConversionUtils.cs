@@ -62,6 +62,17 @@ namespace FENNOLIN.SL.Extension
             => string.IsNullOrEmpty(value) ? string.Empty : char.ToUpper(value[0]) + value.Substring(1);
 
         /// <summary>
+        /// A stored UTC date shown in the user's time zone with the user's pattern (kept literal by the
+        /// invariant culture); null or DBNull gives "". A date of Kind Local throws, as in DateConversionUtils.
+        /// </summary>
+        public static string FormatDateTimeToString(this object date, string timeZoneId, string format)
+        {
+            if (date == null || date is DBNull) return string.Empty;
+            var value = date is DateTime dateTime ? dateTime : Convert.ToDateTime(date, CultureInfo.InvariantCulture);
+            return TimeZoneInfo.ConvertTimeFromUtc(value, GetTimeZoneInfo(timeZoneId)).ToString(format, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// Fills a new T from a query row: a column named prefix + name (e.g. "xUserID") sets the
         /// property of that name, matched ignoring case; lowercaseRowKey lowers the name first.
         /// Columns without the prefix, without a property, or whose value is null are skipped.

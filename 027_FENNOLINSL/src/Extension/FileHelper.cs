@@ -1,6 +1,5 @@
-using FENNOLIN.BL.Exceptions.Cmn;
 using FENNOLIN.Entity.Msg;
-using FENNOLIN.SL.Admin.Support.SaveLicense.QueryHandler;
+using static FENNOLIN.SL.Admin.Support.SaveLicense.QueryHandler;
 using FENNOLIN.SL.API.Configs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

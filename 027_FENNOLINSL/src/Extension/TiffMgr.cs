@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Web;
 using FENNOLIN.Network;
-using FENNOLIN.Entity.UserObj;
 using FENNOLIN.Entity.Job;
 using FENNOLIN.Img.Util;
 

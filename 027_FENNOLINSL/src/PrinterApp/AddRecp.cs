@@ -3,7 +3,6 @@ using FENNOLIN.BL.UT;
 using FENNOLIN.BL.UT.Parser;
 using FENNOLIN.BL.UT.Val;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Constants;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using Newtonsoft.Json;

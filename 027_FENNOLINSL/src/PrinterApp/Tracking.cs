@@ -2,16 +2,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using FluentValidation;
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.Secure;
 using FENNOLIN.BL.UT.Val;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Data;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Common.DataModel;
-using FENNOLIN.SL.Constants;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.Impl.Collaborator;
-using FENNOLIN.SL.Impl.ModelValidator;
 using FENNOLIN.SL.User.Messages;
 using MediatR;
 

@@ -6,7 +6,10 @@ using System.Web;
 using System.Web.Mvc;
 using System.Xml;
 using System.Xml.Linq;
+using FENNOLIN.Entity.Msg;
+using FENNOLIN.SL.Common;
 using FENNOLIN.SL.User.Messages;
+using Newtonsoft.Json;
 
 namespace FENNOLIN.SL.Extension
 {
@@ -25,7 +28,7 @@ namespace FENNOLIN.SL.Extension
             var html = new StringBuilder();
             foreach (var item in source ?? Enumerable.Empty<SelectListItem>())
             {
-                html.Append(Option(item.Value, item.Text, item.Value == value));
+                html.Append(UserOption(item.Value, item.Text, item.Value == value));
             }
             return html.ToString();
         }
@@ -35,10 +38,10 @@ namespace FENNOLIN.SL.Extension
         /// </summary>
         public static string CreateOption(Dictionary<string, string> items)
         {
-            return string.Concat(items.Select(i => Option(i.Key, i.Value, false)));
+            return string.Concat(items.Select(i => UserOption(i.Key, i.Value, false)));
         }
 
-        private static string Option(string value, string text, bool selected)
+        private static string UserOption(string value, string text, bool selected)
         {
             return string.Format("<option value=\"{0}\"{1}>{2}</option>", HttpUtility.HtmlAttributeEncode(value),
                 selected ? " selected=\"selected\"" : string.Empty, HttpUtility.HtmlEncode(text));
@@ -54,6 +57,131 @@ namespace FENNOLIN.SL.Extension
         }
 
         public static bool IsOdd(this int value) => value % 2 != 0;
+
+        /// <summary>
+        /// The role number (Types.Role: 1 system admin … 4 standard user) whose display text the
+        /// role claim holds, in any letter case; 0 when it names none. The claim alone decides,
+        /// so the user ID is not read.
+        /// </summary>
+        public static int GetRoleID(string roleClaim, long userID)
+        {
+            foreach (FENNOLIN.Entity.Types.Role role in System.Enum.GetValues(typeof(FENNOLIN.Entity.Types.Role)))
+            {
+                var field = typeof(FENNOLIN.Entity.Types.Role).GetField(role.ToString());
+                var description = (System.ComponentModel.DescriptionAttribute)System.Attribute.GetCustomAttribute(field, typeof(System.ComponentModel.DescriptionAttribute));
+                if (string.Equals(description?.Description, (roleClaim ?? string.Empty).Trim(), System.StringComparison.OrdinalIgnoreCase))
+                {
+                    return (int)role;
+                }
+            }
+            return 0;
+        }
+
+        // Localized names the User grids read off IDs, in the extension form their callers use.
+        public static string ContactType(this int contactTypeID) => Localize.ContactType(contactTypeID);
+
+        public static string AddressType(this int addrTypeID) => Localize.AddressType(addrTypeID);
+
+        public static string DocType(this int docTypeID) => Localize.DocType(docTypeID);
+
+        public static string MergeStatus(this string status) => Localize.MergeStatus(status);
+
+        /// <summary>
+        /// One button per entry (key as its id, value as its text) that runs the script on click.
+        /// </summary>
+        public static string ToDropDownButtonHtml(this Dictionary<string, string> items, string onClick)
+        {
+            return string.Concat(items.Select(i => string.Format("<button type=\"button\" class=\"dropdown-item\" id=\"{0}\" onclick=\"{1}\">{2}</button>",
+                HttpUtility.HtmlAttributeEncode(i.Key), HttpUtility.HtmlAttributeEncode(onClick), HttpUtility.HtmlEncode(i.Value))));
+        }
+
+        /// <summary>
+        /// Tree nodes (e.g. the domain's document folders) as menu entries with the given icon.
+        /// </summary>
+        public static List<MenuViewModel> ToMenuViewModel(this List<FENNOLIN.BP.TvNode> nodes, string icon)
+        {
+            return nodes.Select(n => new MenuViewModel
+            {
+                Value = n.Value,
+                Text = n.Name,
+                Category = n.Category,
+                DisabledField = true,
+                Icon = icon
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The chosen server documents as document rows of a new message, each read by its ID.
+        /// </summary>
+        public static List<OBDocumentVM> CreateOBDocument(this List<long> documentIds, FENNOLIN.BP.IF.Retr.IObjRetrieval objRetrieval)
+        {
+            return documentIds.Select(id =>
+            {
+                var document = objRetrieval.GetDocument(id);
+                return new OBDocumentVM
+                {
+                    DocumentIDVM = id.ToString(),
+                    DocType = DocTypes.StandardDoc,
+                    FileName = document.DocName,
+                    IsMerge = document.IsMerge ?? false,
+                    StorageID = document.StorageID ?? 0,
+                    DocUid = System.Guid.NewGuid().ToString("N")
+                };
+            }).ToList();
+        }
+
+        /// <summary>
+        /// A stored message's recipients as grid rows, their numeric IDs also in text form.
+        /// </summary>
+        public static List<OBRecipientVM> RebindOBRecipientLong(List<OBRecipient> recipients)
+        {
+            return recipients.Select(r =>
+            {
+                var vm = JsonConvert.DeserializeObject<OBRecipientVM>(JsonConvert.SerializeObject(r));
+                vm.UserIDVM = vm.UserID.ToString();
+                vm.ContactIDVM = vm.ContactID.ToString();
+                vm.TransactIDVM = vm.TransactID.ToString();
+                vm.AddressIDVM = vm.AddressID.ToString();
+                return vm;
+            }).ToList();
+        }
+
+        /// <summary>
+        /// A stored message's documents as grid rows, each with its ID in text form and a new
+        /// upload ID (DocUid) for the files copied to the temp folder.
+        /// </summary>
+        public static List<OBDocumentVM> RebindOBDocumentLong(List<OBDocument> documents)
+        {
+            return documents.Select(d =>
+            {
+                var vm = JsonConvert.DeserializeObject<OBDocumentVM>(JsonConvert.SerializeObject(d));
+                vm.DocumentIDVM = vm.DocumentID.ToString();
+                vm.DocUid = System.Guid.NewGuid().ToString("N");
+                return vm;
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The canonical address with the value after "key=" (up to ';', '&amp;' or a space)
+        /// encrypted, so the grid never holds the plain password; an empty value stays empty.
+        /// </summary>
+        public static string EncryptCanonicalAddressPassword(string canonicalAddress, string key)
+        {
+            return ReplacePassword(canonicalAddress, key, FENNOLIN.Secure.InfoSecure.GARTEVIOEncrypt);
+        }
+
+        public static string DecryptCanonicalAddressPassword(string canonicalAddress, string key)
+        {
+            return ReplacePassword(canonicalAddress, key, FENNOLIN.Secure.InfoSecure.GARTEVIODecrypt);
+        }
+
+        private static string ReplacePassword(string canonicalAddress, string key, System.Func<string, string> convert)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(canonicalAddress ?? string.Empty,
+                System.Text.RegularExpressions.Regex.Escape(key) + @"=([^;&\s]*)",
+                m => m.Groups[1].Length == 0 ? m.Value : key + "=" + convert(m.Groups[1].Value),
+                System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
 
         /// <summary>
         /// A data source (key to name) as text pairs, an empty first entry when withEmpty.
@@ -80,12 +208,12 @@ namespace FENNOLIN.SL.Extension
         /// </summary>
         public static MvcHtmlString GartevioInput(string name, string value, Dictionary<string, string> attributes, string cssClass)
         {
-            return Tag("input", name, cssClass, attributes, null, value);
+            return UserTag("input", name, cssClass, attributes, null, value);
         }
 
         public static MvcHtmlString GartevioTextArea(string name, string value, Dictionary<string, string> attributes, string cssClass)
         {
-            return Tag("textarea", name, cssClass, attributes, HttpUtility.HtmlEncode(value));
+            return UserTag("textarea", name, cssClass, attributes, HttpUtility.HtmlEncode(value) ?? string.Empty);
         }
 
         /// <summary>
@@ -93,8 +221,8 @@ namespace FENNOLIN.SL.Extension
         /// </summary>
         public static MvcHtmlString GartevioDropdown(string name, string selectedValue, Dictionary<string, string> options, Dictionary<string, string> attributes)
         {
-            string items = string.Concat((options ?? new Dictionary<string, string>()).Select(o => Option(o.Key, o.Value, o.Key == selectedValue)));
-            return Tag("select", name, "form-control", attributes, items);
+            string items = string.Concat((options ?? new Dictionary<string, string>()).Select(o => UserOption(o.Key, o.Value, o.Key == selectedValue)));
+            return UserTag("select", name, "form-control", attributes, items);
         }
 
         public static MvcHtmlString GartevioLabel(string id, string text, string forName, bool required)
@@ -124,7 +252,7 @@ namespace FENNOLIN.SL.Extension
             return string.Concat(controls.Select(c => string.Format(template, c.Label, c.ControlDisplay, c.ControlAction)));
         }
 
-        private static MvcHtmlString Tag(string tag, string name, string cssClass, Dictionary<string, string> attributes, string inner, string value = null)
+        private static MvcHtmlString UserTag(string tag, string name, string cssClass, Dictionary<string, string> attributes, string inner, string value = null)
         {
             var html = new StringBuilder("<" + tag);
             html.AppendFormat(" id=\"{0}\" name=\"{0}\" class=\"{1}\"", HttpUtility.HtmlAttributeEncode(name), HttpUtility.HtmlAttributeEncode(cssClass));

@@ -8,6 +8,9 @@ using FENNOLIN.Entity.Sdk;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Validates one entry of a contact's address list, checking the type first and then the
     /// address itself according to that type.

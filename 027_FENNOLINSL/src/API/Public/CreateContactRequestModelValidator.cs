@@ -7,6 +7,9 @@ using System.Linq;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Validates a create-contact request: it needs an address book, a display name and at least
     /// one address, limits text lengths, accepts only supported preferred address types and

@@ -19,6 +19,9 @@ using System.Threading.Tasks;
 #endregion
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     public static class HelperRouting
     {
         /// <summary>

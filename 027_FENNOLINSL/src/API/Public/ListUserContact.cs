@@ -12,6 +12,9 @@ using System.Threading.Tasks;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Pages through the contacts or contact groups of one address book, with the addresses of each
     /// contact.

@@ -14,6 +14,9 @@ using System.Threading.Tasks;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Updates a contact and replaces its address list, turning every failure into an error
     /// response instead of throwing.

@@ -7,6 +7,9 @@ using Global = WelsaRix.Web.Localization.Global;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Validates one entry of an update request's address list, first the type and then the address
     /// against the parser for that type.

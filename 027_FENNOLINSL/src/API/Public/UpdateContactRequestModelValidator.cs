@@ -9,6 +9,9 @@ using System;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Validates an update-contact request. Every failure is added to one result, so a single
     /// request can report several problems at once.

@@ -11,6 +11,9 @@ using System.Web.Http;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Applies a profile and settings update to the signed-in user only; the target is always
     /// _manager.AuthenticatedUID, never an ID taken from the request.

@@ -13,6 +13,9 @@ using System.Threading.Tasks;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     public class UpdateUserProfileRequestModelValidator : AbstractValidator<UpdateUserProfileRequestModel>
     {
 

@@ -9,6 +9,9 @@ using System.Linq;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using AddressType = FENNOLIN.Entity.Sdk.AddressType;
+    using Visibility = FENNOLIN.Entity.Sdk.Visibility;
+
     /// <summary>
     /// Validates a profile update: names, login email availability, role, preferred delivery type,
     /// and the address list.

@@ -35,6 +35,7 @@ using Contact = FENNOLIN.Entity.Dir.Contact;
 
 namespace FENNOLIN.SL.Admin.DomainManagement
 {
+    using User = FENNOLIN.Entity.Dir.User;
     public partial class ManageUser
     {
         /// <summary>

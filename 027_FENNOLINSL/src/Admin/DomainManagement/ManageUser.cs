@@ -27,6 +27,7 @@ using System.Web.WebPages;
 
 namespace FENNOLIN.SL.Admin.DomainManagement
 {
+    using User = FENNOLIN.Entity.Dir.User;
     public partial class ManageUser
     {
         /// <summary>
@@ -68,7 +69,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
         /// Builds the view model for one setting and attaches the selectable items when there are
         /// any.
         /// </summary>
-        private UserConfigModel UserConfigData(UserConfig userConfig, XmlItems items)
+        private UserConfigModel UserConfigData(UserConfig userConfig, XmlItems items = null)
         {
             UserConfigModel userConfigModel = new UserConfigModel();
 

@@ -7,13 +7,7 @@ using FENNOLIN.Entity.Fax;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SMTP.IF.Utility;
 using FENNOLIN.SMTP.OAuth.Base;
-using FENNOLIN.SMTP.OAuth.Base.Model;
-using FENNOLIN.SMTP.OAuth.RP.Base.IF;
-using FENNOLIN.SMTP.OAuth.RP.SingleSignOn.IF;
-using FENNOLIN.SMTP.OAuth.Token.IF;
-using FENNOLIN.SMTP.Utility;
 using MediatR;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -30,9 +24,8 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 {
     public partial class ManageUser
     {
-        public class PermissionHandler : IRequestHandler<PermissionQuery, PermissionModel>
+        public partial class PermissionHandler : IRequestHandler<PermissionQuery, PermissionModel>
         {
-            private readonly IObjRetrieval _objRetrieval;
             public PermissionHandler(IObjRetrieval objRetrieval)
             {
                 _objRetrieval = objRetrieval;

@@ -1,4 +1,3 @@
-using GARTEVIO.IService.DTO;
 using FENNOLIN.BL.Cfg;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP.IF.Dir;

@@ -4,6 +4,7 @@ using FENNOLIN.BP;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp.Configs;
 using FENNOLIN.BP.IF.Retr;
+using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Log;
@@ -22,7 +23,6 @@ using System.Threading.Tasks;
 using static FENNOLIN.DL.XML.XMLString;
 using FENNOLIN.Secure;
 using FluentValidation.Results;
-using GARTEVIO.APP.File.IF;
 using WelsaRix.Web.Localization;
 using Newtonsoft.Json.Serialization;
 

@@ -9,7 +9,6 @@ using FENNOLIN.Entity.Search;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Common.Models.Paginations;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FluentValidation;

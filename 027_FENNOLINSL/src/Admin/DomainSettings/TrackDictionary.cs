@@ -6,7 +6,6 @@ using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Search;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Common.Models.Paginations;
 using FENNOLIN.SL.Extension;
 
 using MediatR;
@@ -26,7 +25,6 @@ using FENNOLIN.Entity.ViewModels;
 using System.Threading;
 
 using FENNOLIN.DL;
-using FENNOLIN.SL.Common.Models.Control;
 using FENNOLIN.DL.XML;
 using ErrorMessage = WelsaRix.Web.Localization.Global.ErrorMessage;
 

@@ -5,7 +5,6 @@ using FENNOLIN.Entity;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Search;
 using FENNOLIN.Entity.Xml;
-using FENNOLIN.SL.Common.Models.Paginations;
 using FENNOLIN.SL.Extension;
 
 using MediatR;

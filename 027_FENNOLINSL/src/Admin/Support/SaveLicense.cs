@@ -2,6 +2,7 @@ using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN;
 using FENNOLIN.Licensing;
+using FENNOLIN.Licensing.Interface;
 using FENNOLIN.Migration;
 using FENNOLIN.Secure;
 using FENNOLIN.SL.Context;

@@ -1,3 +1,4 @@
+using WelsaRix.Web.Localization;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;

@@ -33,6 +33,7 @@ using static FENNOLIN.SL.Extension.Localize;
 
 namespace FENNOLIN.SL.Admin.Utilities
 {
+    using Common = WelsaRix.Web.Localization.Global.Common;
     public class ImportUsers
     {
           #region Load

@@ -1,6 +1,7 @@
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Identity;
 using FENNOLIN.BP.Identity;
+using FENNOLIN.Img.Img2PDF;
 using FENNOLIN.Network.IO;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;

@@ -28,6 +28,7 @@ using FENNOLIN.BP;
 
 namespace FENNOLIN.SL.Admin.Utilities
 {
+    using User = FENNOLIN.Entity.Dir.User;
     public class SearchMessages
     {
         public SearchMessages()

@@ -105,7 +105,7 @@ namespace FENNOLIN.SL.User.New
                 }
 
                 long id = delegatorID > 0 ? delegatorID : fxUserID;
-                FENNOLIN.Entity.Uti.RFMessage rfMessage = null;
+                FENNOLIN.BP.RFMessage rfMessage = null;
                 IObjRetrieval objRetrieval = BP.ProviderBP.CreateObjRetrieval(id);
                 List<RetrieveTypes> retrieveList = new List<RetrieveTypes>();
 
@@ -183,10 +183,10 @@ namespace FENNOLIN.SL.User.New
                             List<OBDocumentVM> list_Doc_VM = ConversionUtils.RebindOBDocumentLong(rfMessage.DocumentList);
                             List<OBDocumentVM> item_temp = new List<OBDocumentVM>();
 
-                            List<OBDocumentVM> list_Type_Cover = list_Doc_VM.Where((x) => x.DocType == DocTypes.Cover).OrderBy((x) => x.Sequence).ToList();
+                            List<OBDocumentVM> list_Type_Cover = list_Doc_VM.Where((x) => x.DocType == DocTypes.CoverPage).OrderBy((x) => x.Sequence).ToList();
                             item_temp.AddRange(list_Type_Cover);
 
-                            List<OBDocumentVM> list_Type_Others = list_Doc_VM.Where((x) => x.DocType != DocTypes.Cover)
+                            List<OBDocumentVM> list_Type_Others = list_Doc_VM.Where((x) => x.DocType != DocTypes.CoverPage)
                                 .OrderBy((x) => x.Sequence).ToList();
                             item_temp.AddRange(list_Type_Others);
                             newMessageModel.DocList = item_temp;

@@ -209,20 +209,20 @@ namespace FENNOLIN.SL.User.Search
                 bool bFixLocalCSID = false;
                 string sSubject = "";
                 bool bFixSubject = false;
-                MsgType nMsgType = MsgType.eAny;
-                YesNoOption nIsFailed = YesNoOption.kRuleNone;
-                YesNoOption nIsHeld = YesNoOption.kRuleNone;
+                MsgType nMsgType = MsgType.None;
+                YesNoOption nIsFailed = YesNoOption.None;
+                YesNoOption nIsHeld = YesNoOption.None;
                 string sRoutingInfo = "";
                 bool bFixRoutingInfo = false;
-                YesNoOption nIsPrinted = YesNoOption.kRuleNone;
-                YesNoOption nIsSave = YesNoOption.kRuleNone;
+                YesNoOption nIsPrinted = YesNoOption.None;
+                YesNoOption nIsSave = YesNoOption.None;
                 string sColCaption = string.Empty;
                 string sVal = string.Empty;
                 OrderBy nOrderBy = (OrderBy)Enum.Parse(typeof(OrderBy), request.Direction.ToUpper().Trim());
 
                 // To reverse the sort order in Message Type. 
                 if (request.SortBy == "msgtypelabel")
-                    nOrderBy = nOrderBy == OrderBy.kOrderASC ? OrderBy.kOrderDESC : OrderBy.kOrderASC;
+                    nOrderBy = nOrderBy == OrderBy.ASC ? OrderBy.DESC : OrderBy.ASC;
                 request.SortBy = FormatSort(request.SortBy);
                 // To split the search params from standard/advanced criteria.
                 bFilterDomain = request.DomainID.ToBoolean();

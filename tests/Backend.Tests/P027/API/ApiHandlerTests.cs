@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
@@ -24,19 +25,27 @@ namespace Backend.Tests.P027
     public class ApiHandlerTests
     {
         // Records each call (method name and arguments) and answers from a table by method name.
-        class Fake<T> : RealProxy
+        class Fake : RealProxy
         {
             public readonly List<Tuple<string, object[]>> Calls = new List<Tuple<string, object[]>>();
             public readonly Dictionary<string, object> Returns = new Dictionary<string, object>();
-            public Fake() : base(typeof(T)) { }
-            public T Object => (T)GetTransparentProxy();
+            public readonly Type Type;
+            public Fake(Type type) : base(type) { Type = type; }
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
                 Calls.Add(Tuple.Create(call.MethodName, call.Args));
-                Returns.TryGetValue(call.MethodName, out var ret);
+                var returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+                if (!Returns.TryGetValue(call.MethodName, out var ret) && returnType.IsValueType && returnType != typeof(void))
+                    ret = Activator.CreateInstance(returnType);
                 return new ReturnMessage(ret, null, 0, call.LogicalCallContext, call);
             }
+        }
+
+        class Fake<T> : Fake
+        {
+            public Fake() : base(typeof(T)) { }
+            public T Object => (T)GetTransparentProxy();
         }
 
         class AutofacProvider : IServiceProvider
@@ -49,12 +58,14 @@ namespace Backend.Tests.P027
         readonly Fake<IFAManager> _fa = new Fake<IFAManager>();
         readonly Fake<IMsgManager> _msg = new Fake<IMsgManager>();
 
-        IMediator Mediator()
+        IMediator Mediator(params Fake[] more)
         {
             var builder = new ContainerBuilder();
             builder.RegisterAssemblyTypes(typeof(FENNOLIN.SL.API.FaxAgent.GetMessageQueue).Assembly).AsImplementedInterfaces();
             builder.RegisterInstance(_fa.Object).As<IFAManager>();
             builder.RegisterInstance(_msg.Object).As<IMsgManager>();
+            foreach (var fake in more)
+                builder.RegisterInstance(fake.GetTransparentProxy()).As(fake.Type);
             return new Mediator(new AutofacProvider(builder.Build()));
         }
 
@@ -100,6 +111,60 @@ namespace Backend.Tests.P027
             Assert.Equal(new object[] { 4, 3, 50 }, new object[] { agent.AgentID, agent.ActiveChannels, agent.Utilization });
             Assert.Equal(new object[] { "M1", 2, "Sending", "CSID" }, new object[] { channel.ModuleNo, channel.PortNo, channel.PortStatus, channel.RemoteCSID });
             Assert.True((bool)call.Item2[2]);
+        }
+
+        [Fact]
+        public async Task Public_MoveMessage_MovesTheMessageTheIdStandsFor()
+        {
+            // The SDK manager is the handler's first constructor parameter (the business process
+            // layer's ISDKManager); the public message id goes through the id transformer.
+            var manager = new Fake(typeof(FENNOLIN.SL.API.Public.MoveMessage).GetConstructors()[0].GetParameters()[0].ParameterType);
+            var transformer = new Fake(typeof(FENNOLIN.SL.Context.IMessageIdTransformer));
+            transformer.Returns["Transform"] = Task.FromResult(42L);
+
+            var response = await Mediator(manager, transformer).Send(new MoveMessageRequestModel { MessageID = "m-42", FolderName = "Archive" });
+
+            Assert.Equal("success", response.Status);
+            Assert.Equal(new object[] { 42L, "Archive" }, Assert.Single(manager.Calls, c => c.Item1 == "MoveMessage").Item2);
+        }
+
+        [Theory]
+        [InlineData(false, "", true)]
+        [InlineData(false, "upload/a.pdf", true)]
+        [InlineData(true, "", true)]
+        [InlineData(true, "upload/a.pdf", false)]   // a cover page (merged document) cannot carry a file
+        public void Public_SendMessageValidator_CoverPageTakesNoUpload(bool isMerge, string path, bool valid)
+        {
+            var message = new PubMessage
+            {
+                Recipients = new List<PubMessageRecipient> { new PubMessageRecipient { Address = "+6561234567" } },
+                Agents = new List<PubMessageAgent>(),
+                Trackings = new List<PubMessageTracking>(),
+                Documents = new List<PubMessageDocument> { new PubMessageDocument { Name = "a.pdf", Path = path, IsMerge = isMerge } }
+            };
+
+            var result = new FENNOLIN.SL.API.Public.SendMessageValidator().Validate(new PubSendMessageRequestModel { Message = message });
+
+            Assert.Equal(valid, result.IsValid);
+        }
+
+        [Fact]
+        public void Public_SendMessageValidator_RefusesRecipientsWithoutAddress()
+        {
+            var message = new PubMessage
+            {
+                Recipients = new List<PubMessageRecipient> { new PubMessageRecipient { Name = "no address" } },
+                Agents = new List<PubMessageAgent>(),
+                Trackings = new List<PubMessageTracking>()
+            };
+            var empty = new PubMessage { Recipients = new List<PubMessageRecipient>() };
+
+            var noAddress = new FENNOLIN.SL.API.Public.SendMessageValidator().Validate(new PubSendMessageRequestModel { Message = message });
+            var none = new FENNOLIN.SL.API.Public.SendMessageValidator().Validate(new PubSendMessageRequestModel { Message = empty });
+
+            Assert.Contains(noAddress.Errors, e => e.ErrorMessage == "Recipients Address must not be empty or Null");
+            Assert.Equal(new[] { "Message.Agents", "Message.Recipients", "Message.Trackings" },
+                none.Errors.Select(e => e.PropertyName).OrderBy(n => n).ToArray());
         }
 
         [Fact]

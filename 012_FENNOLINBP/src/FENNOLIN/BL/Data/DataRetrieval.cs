@@ -29,23 +29,29 @@ namespace FENNOLIN.BL.Data
         }
 
         /// <summary>
-        /// Tree nodes of a user (id): message and document folders, address books, or the domains
-        /// the user may see.
+        /// Tree nodes for id: the domains a user may see, a user's address books, document folders
+        /// or message folders, or the recipient transactions of a message (with their columns as
+        /// attributes). The kind is read by name, since callers name it in several ways.
         /// </summary>
         public static List<TreeViewData> GetTvDataList(XmlTypes xmlType, long id)
         {
             DbConnectionString connStr = ConnStr;
-            switch (xmlType)
+            switch (xmlType.ToString().ToUpperInvariant())
             {
-                case XmlTypes.DomainList:
+                case "DOMAINLIST":
+                case "DOMAIN":
                     return ProviderBL.CreateDmnRetrProvider(connStr).GetChildDomainListByUser(id)
                         .Select(d => new TreeViewData() { ID = d.DomainID, Name = d.DomainName, ParentID = d.ParentDomainID ?? 0 }).ToList();
-                case XmlTypes.AddressBook:
-                    return GetUserDataSources(id, "AddrBookDataSource").Cast<DictionaryEntry>()
+                case "ADDRESSBOOK":
+                    return GetUserDataSources(id, "UserAddrBooks").Cast<DictionaryEntry>()
                         .Select(e => new TreeViewData() { ID = Convert.ToInt64(e.Key), Name = Convert.ToString(e.Value) }).ToList();
-                case XmlTypes.DocumentFolders:
+                case "DOCUMENTFOLDERS":
+                case "DOCUMENT":
                     return ProviderBL.CreateDocRetrProvider(connStr).GetDmnDocFolderListByUser(id)
                         .Select(f => new TreeViewData() { ID = f.FolderID, Name = f.FolderName, ParentID = f.ParentFolderID }).ToList();
+                case "TRANSACTION":
+                    DataParameterCollection dpc = new DataParameterCollection { new InputDataParameter(FENNOLIN.DL.Lib.Query.Sql_Parameter.pParam, id, DbType.Int64) };
+                    return DbUtil.RetrieveObjectList<TreeViewData>(FENNOLIN.DL.Lib.Query.Sql_Message.Sql_Get_XsactList_ByMsg, dpc, true, connStr);
                 default:
                     return ProviderBL.CreateDocRetrProvider(connStr).GetPFolderListByUser(id)
                         .Select(f => new TreeViewData() { ID = f.FolderID, Name = f.FolderName, ParentID = f.ParentFolderID }).ToList();

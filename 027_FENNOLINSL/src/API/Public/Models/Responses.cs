@@ -283,8 +283,8 @@ namespace FENNOLIN.Entity.Api
     public class SearchMessageResponseModel
     {
         public string MID { get; set; }
-        public string MsgId { get; set; }
-        public string MsgNo { get; set; }
+        public long MsgId { get; set; }
+        public long MsgNo { get; set; }
         public string MsgType { get; set; }
         public string Subject { get; set; }
         public string CreateDate { get; set; }

@@ -14,6 +14,7 @@ using static FENNOLIN.SL.Extension.ConversionUtils;
 
 namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 {
+    using User = FENNOLIN.Entity.Dir.User;
     /// <summary>
     /// Saves a user's profile, contact addresses, password and general settings in one call to the
     /// admin manager.

@@ -37,6 +37,7 @@ using Types = FENNOLIN.Entity.Types;
 
 namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 {
+    using User = FENNOLIN.Entity.Dir.User;
     /// <summary>
     /// Provides query, command, validation, and data model services for managing user profile in the web UI.
     /// </summary>

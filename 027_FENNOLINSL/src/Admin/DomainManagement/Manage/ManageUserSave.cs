@@ -29,6 +29,7 @@ using FENNOLIN.BP.IF.Dir;
 
 namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 {
+    using User = FENNOLIN.Entity.Dir.User;
     /// <summary>
     /// MediatR request, validators and handler for saving a domain user. The same handler covers
     /// both creating and updating a user.

@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 
 namespace FENNOLIN.SL.Admin.DomainSettings.Smtp.Amazon;
 
-public class AmazonRequest : IRequest<AmazonViewModel>;
+public class AmazonRequest : IRequest<AmazonViewModel> { }
 
 /// <summary>
 /// Loads the domain's Amazon SES settings for display, returning null when none are stored.

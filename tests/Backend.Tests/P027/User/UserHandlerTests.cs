@@ -1,15 +1,17 @@
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.SL.User.AddressBook;
 using FENNOLIN.SL.User.Messages.Split;
 using FENNOLIN.SL.User.New;
+using FENNOLIN.SL.User.Search;
 using WelsaRix.Web.Localization.Global;
 using WelsaRix.Web.Localization.User.MessageResx;
 using Xunit;
 
 namespace Backend.Tests.P027
 {
-    public class UserValidatorTests
+    public class UserHandlerTests
     {
         [Theory]
         [InlineData("", true)]
@@ -67,6 +69,16 @@ namespace Backend.Tests.P027
             }
             string expected = MessageResource.ResourceManager.GetString(messageKey, MessageResource.Culture);
             Assert.Contains(result.Errors, e => e.PropertyName == "splitInput" && e.ErrorMessage == expected);
+        }
+
+        // Message search: a page size of 0 asks for nothing, so no query runs (no grid retrieval given).
+        [Fact]
+        public async Task SearchWithAPageSizeOfZeroReturnsNothing()
+        {
+            var result = await new Search.QueryHandler(null, null).Handle(new Search.Query { Take = 0 }, CancellationToken.None);
+
+            Assert.Equal(0, result.Total);
+            Assert.Empty(result.Records);
         }
     }
 }
