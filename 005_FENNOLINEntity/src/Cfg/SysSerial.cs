@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using FENNOLIN.DL.DC;
 
 namespace FENNOLIN.Entity.Cfg
@@ -28,5 +29,10 @@ namespace FENNOLIN.Entity.Cfg
 
         [DbField("xInstallDate")]
         public DateTime? xInstallDate { get; set; }
+
+        /// <summary>
+        /// The licensed modules, read separately from the serial row.
+        /// </summary>
+        public List<License> ModuleList { get; set; }
     }
 }

@@ -19,5 +19,20 @@ namespace FENNOLIN.Entity.Fax
 
         [DbField("xPortNo")]
         public int PortNo { get; set; }
+
+        /// <summary>
+        /// Transmits made so far for the transaction, and its preset agent routing (type and value).
+        /// </summary>
+        [DbField("xCurrAttemptCount")]
+        public int CurrAttemptCount { get; set; }
+
+        [DbField("xPresetType")]
+        public int PresetType { get; set; }
+
+        [DbField("xPresetValue")]
+        public int PresetValue { get; set; }
+
+        [DbField("xIsFaxPoolingOn")]
+        public bool IsPoolingOn { get; set; }
     }
 }

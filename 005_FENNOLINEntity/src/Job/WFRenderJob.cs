@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using FENNOLIN.DL.DC;
 
 namespace FENNOLIN.Entity.Job
@@ -34,5 +35,18 @@ namespace FENNOLIN.Entity.Job
 
         [DbField("xErrorInfo")]
         public string ErrorInfo { get; set; } = string.Empty;
+
+        public bool IsReRender { get; set; }
+
+        /// <summary>
+        /// Set when the job rendered an uploaded document rather than a message; then no
+        /// transmission follows.
+        /// </summary>
+        public bool RenderDoc { get; set; }
+
+        /// <summary>
+        /// The transactions to transmit once rendering closes.
+        /// </summary>
+        public List<long> XsactList { get; set; } = new List<long>();
     }
 }

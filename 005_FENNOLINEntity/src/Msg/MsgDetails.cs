@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using FENNOLIN.DL.DC;
+
 namespace FENNOLIN.Entity.Msg
 {
     /// <summary>
@@ -5,5 +8,29 @@ namespace FENNOLIN.Entity.Msg
     /// </summary>
     public class MsgDetails
     {
+        [DbField("xMessageID")]
+        public long MessageID { get; set; }
+
+        [DbField("xMsgNo")]
+        public long MessageNo { get; set; }
+
+        [DbField("xMsgTypeID")]
+        public int MessageTypeID { get; set; }
+
+        [DbField("xMsgStatusID")]
+        public int StatusID { get; set; }
+
+        [DbField("xStorageID")]
+        public int StorageID { get; set; }
+
+        [DbField("xImagePath")]
+        public string ImagePath { get; set; } = string.Empty;
+
+        /// <summary>
+        /// ImagePath under its store, encrypted for the viewer; not stored.
+        /// </summary>
+        public string ExtImagePath { get; set; } = string.Empty;
+
+        public List<BarCode> BarCodeList { get; set; } = new List<BarCode>();
     }
 }

@@ -87,5 +87,8 @@ namespace FENNOLIN.Entity.Msg
 
         [DbField("xPortNo")]
         public int PortNo { get; set; }
+
+        [DbField("xAttemptNo")]
+        public int AttemptNo { get; set; }
     }
 }

@@ -63,7 +63,10 @@ namespace FENNOLIN.BL.Data
         MessageFolders,
         AddressBook,
         DocumentFolders,
-        Message
+        Message,
+        Document,
+        Domain,
+        Transaction
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using Global = WelsaRix.Web.Localization.Global;
 using FluentValidation;
 using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.BP.IF.Dir;

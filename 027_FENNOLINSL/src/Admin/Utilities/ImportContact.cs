@@ -1,4 +1,4 @@
-using WelsaRix.Web.Localization;
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.Data;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;

@@ -70,7 +70,7 @@ namespace Backend.Tests.P027
             Assert.Equal("Success", exported.Status);
             var csv = Convert.FromBase64String(exported.Data.DataUri.Substring(exported.Data.DataUri.IndexOf(",") + 1));
 
-            // ImportUsers reads the upload from the application's temp folder by file name.
+            // ImportUsers reads the upload back from the application's temp folder by its file name.
             var path = new AppServer().MapTempPath("p027-users.csv");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, csv);
@@ -81,7 +81,7 @@ namespace Backend.Tests.P027
             var result = new ImportUsers.ImportUserHandler(null, Context(), null, admin, Fake<IIdentityCollaborator>.Of((m, a) => null)).Handle(new ImportUsers.ImportUserQuery
             {
                 UserID = "1", DomainID = "1", FormColumnHeaderData = JsonConvert.SerializeObject(header), FileType = "1", HeaderFormat = "1",
-                FileSelected = new ImportUsers.FileModel { name = "users.csv", Path = path, FileData = "", FullFile = "[]" },
+                FileSelected = new ImportUsers.FileModel { name = "users.csv", Path = "p027-users.csv", FileData = "", FullFile = "[]" },
                 DelimiterFormat = "CSVDelimited", HasHeader = "true", UserRole = "3", UserPassword = "P@ssw0rd!", ReceiveNotification = "true",
                 SendNotification = "false", FileAttachmentFormat = "true", AddressType = "1", RoutePriority = "0", Authentication = "0", RouteLength = "0",
             }, CancellationToken.None).Result;
@@ -92,7 +92,7 @@ namespace Backend.Tests.P027
             Assert.Equal(3, imported.DefaultRole);
             Assert.True(imported.NOR);
             Assert.False(imported.NOS);
-            Assert.Contains("2", result.result);
+            Assert.Equal(string.Format(WelsaRix.Web.Localization.Global.Common.ImportSuccess, 2), result.result);
         }
 
         static ImportContact.QueryModel ContactImport(string csv, params string[] columns) => new ImportContact.QueryModel

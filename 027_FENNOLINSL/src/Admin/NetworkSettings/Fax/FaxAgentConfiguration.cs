@@ -1,3 +1,4 @@
+using Global = WelsaRix.Web.Localization.Global;
 using WelsaRix.Web.Localization;
 using FluentValidation;
 using MediatR;

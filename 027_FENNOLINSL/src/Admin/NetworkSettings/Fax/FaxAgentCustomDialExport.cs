@@ -1,3 +1,4 @@
+using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Fax;
 using FENNOLIN.SL.Extension;

@@ -1,3 +1,4 @@
+using Global = WelsaRix.Web.Localization.Global;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using System.Threading;

@@ -33,8 +33,8 @@ namespace FENNOLIN.SL.Admin.NetworkSettings.Fax
         {
             public ModelValidator()
             {
-                OverridePropertyName<Model, string>(
-                    RuleFor(m => m.ChannelGrpName).NotEmpty().WithLocalizedMessage(typeof(ErrorMessage), "RequiredField"), "txtGrpName");
+                RuleFor(m => m.ChannelGrpName).NotEmpty().WithLocalizedMessage(typeof(ErrorMessage), "RequiredField")
+                    .OverridePropertyName("txtGrpName");
             }
         }
 
