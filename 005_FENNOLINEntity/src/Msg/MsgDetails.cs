@@ -32,5 +32,27 @@ namespace FENNOLIN.Entity.Msg
         public string ExtImagePath { get; set; } = string.Empty;
 
         public List<BarCode> BarCodeList { get; set; } = new List<BarCode>();
+
+        /// <summary>
+        /// The owner, when and by whom (a delegate) it was sent, its approval state and approvers
+        /// (comma-separated), and its number of documents.
+        /// </summary>
+        [DbField("xUserID")]
+        public long UserID { get; set; }
+
+        [DbField("xCreateDate")]
+        public System.DateTime CreateDate { get; set; }
+
+        [DbField("xSentBy")]
+        public string SentBy { get; set; } = string.Empty;
+
+        [DbField("xApprovalStatusID")]
+        public int ApprovalStatusID { get; set; }
+
+        [DbField("xApprovalReqList")]
+        public string ApprovalReqList { get; set; } = string.Empty;
+
+        [DbField("xDocCount")]
+        public int DocumentCount { get; set; }
     }
 }

@@ -99,6 +99,15 @@ namespace FENNOLIN.Entity.Msg
         /// When not empty, used instead of the message's tracking list for this recipient.
         /// </summary>
         public List<TrackRec> TrackRecList { get; set; } = new List<TrackRec>();
+        /// <summary>
+        /// The recipient as the new-message page lists it: the internal user, its place in the list,
+        /// and the address book (and, for an external book, the entry's book ID and number) it came from.
+        /// </summary>
+        public long UserID { get; set; }
+        public int Seq { get; set; }
+        public int AddrBookID { get; set; }
+        public string ExtAddrBookID { get; set; } = string.Empty;
+        public int ExtAddrBookSeq { get; set; }
     }
 
     /// <summary>

@@ -22,5 +22,11 @@ namespace FENNOLIN.Entity.Msg
 
         [DbField("xTrackValue")]
         public string TrackValue { get; set; } = string.Empty;
+
+        /// <summary>
+        /// For a dictionary configuration: the chosen entry of the dictionary.
+        /// </summary>
+        [DbField("xDictValueID")]
+        public long DictValueID { get; set; }
     }
 }

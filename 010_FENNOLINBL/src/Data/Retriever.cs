@@ -52,6 +52,38 @@ namespace FENNOLIN.BL.Data
         ActionTitlesByGrp,
         LicensedPorts,
         DomainDocFolders,
+        // Lists the service layer (027) asks for.
+        AddrBook,
+        AddrType,
+        AddrTypeList,
+        AllFolder,
+        CodingRegistry,
+        ContactPreferAddrType,
+        Contact_AddrType,
+        Contact_Addrbooks,
+        Contact_Visibility,
+        ExternalConnType,
+        Folder,
+        MailMergeFields,
+        Materials_Image_Category,
+        MyTokenGroup,
+        Network_Printers,
+        OUTGOING_ADDRESS,
+        OUTGOING_ADDRESS_TEXTMSG,
+        OrganizationTrackConfiguration,
+        PersonalFolderList,
+        PrintNetworkList,
+        Printer,
+        PrinterDefinition1,
+        Queue,
+        Show,
+        TokenList,
+        UMessage,
+        UMessageRec,
+        User,
+        UserOther,
+        UserVisibility,
+        VisibilityList,
     }
 
     /// <summary>
@@ -66,7 +98,8 @@ namespace FENNOLIN.BL.Data
         Message,
         Document,
         Domain,
-        Transaction
+        Transaction,
+        Access
     }
 
     /// <summary>

@@ -80,6 +80,57 @@ namespace FENNOLIN.Img.Util
             if (from.HorizontalResolution > 0 && from.VerticalResolution > 0)
                 to.SetResolution(from.HorizontalResolution, from.VerticalResolution);
         }
+
+        /// <summary>
+        /// How CreateBitmapFromFile sizes a page: as it is; to the width asked, the height in
+        /// proportion; likewise with the height kept within the page's own; or as UserDefined, in gray.
+        /// </summary>
+        public enum ImageScale
+        {
+            MaximumQualityImage,
+            UserDefined,
+            FixedWithMaxHigthDefault,
+            kScaleToGray
+        }
+
+        /// <summary>
+        /// Page pageNumber (0 for the first; a number past the end gives the last) of
+        /// an image file's bytes, e.g. a multi-page fax TIFF, drawn on white as a 32-bit bitmap;
+        /// with a width in scaleArea and a scale other than MaximumQualityImage it is resized to it.
+        /// </summary>
+        public static Bitmap CreateBitmapFromFile(byte[] fileBytes, int pageNumber, Rectangle scaleArea, ImageScale scale = ImageScale.MaximumQualityImage)
+        {
+            using (MemoryStream ms = new MemoryStream(fileBytes))
+            using (Image image = Image.FromStream(ms))
+            {
+                FrameDimension dim = new FrameDimension(image.FrameDimensionsList[0]);
+                image.SelectActiveFrame(dim, System.Math.Max(0, System.Math.Min(pageNumber, image.GetFrameCount(dim) - 1)));
+                int width = image.Width, height = image.Height;
+                if (scale != ImageScale.MaximumQualityImage && scaleArea.Width > 0)
+                {
+                    width = scaleArea.Width;
+                    height = (int)System.Math.Round((double)image.Height * width / image.Width);
+                    if (scale == ImageScale.FixedWithMaxHigthDefault)
+                        height = System.Math.Min(height, image.Height);
+                }
+                Bitmap result = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+                using (Graphics g = Graphics.FromImage(result))
+                {
+                    g.Clear(Color.White);
+                    if (scale == ImageScale.kScaleToGray)
+                    {
+                        ImageAttributes gray = new ImageAttributes();
+                        gray.SetColorMatrix(new ColorMatrix(new[] {
+                            new float[] { .3f, .3f, .3f, 0, 0 }, new float[] { .59f, .59f, .59f, 0, 0 },
+                            new float[] { .11f, .11f, .11f, 0, 0 }, new float[] { 0, 0, 0, 1, 0 }, new float[] { 0, 0, 0, 0, 1 } }));
+                        g.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, gray);
+                    }
+                    else
+                        g.DrawImage(image, 0, 0, width, height);
+                }
+                return result;
+            }
+        }
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ namespace FENNOLIN.SL.Account
                 // role gets an empty list.
                 if (request.Role.ToLower().Contains("admin"))
                 {
-                    var list = xmlR.GetTreeViewDataList(XmlTypes.DOMAIN);
+                    var list = xmlR.GetTreeViewDataList(XmlTypes.Domain);
                     // The requested current domain is used only if it appears in the visible
                     // domain list. Otherwise the user's own domain is used.
                     var currentDomainId = list.Where(x => x.ID == request.CurrentDomainId).Count() > 0 ? request.CurrentDomainId : request.DomainId;

@@ -1,5 +1,4 @@
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.Common.Extension;
 using FENNOLIN.DocumentFactory;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.SL.Context;

@@ -1,7 +1,6 @@
 using FENNOLIN.BL.Object;
 using FENNOLIN.BP;
 using FENNOLIN.Entity.Dir;
-using FENNOLIN.SL.CustomAttribute;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using System;

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using FENNOLIN.BL.Admin.Models.NetworkSettings.Fax;
 using FENNOLIN.BL.Data;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Fax;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPorts;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPorts;
 
 namespace FENNOLIN.SL.Common
 {

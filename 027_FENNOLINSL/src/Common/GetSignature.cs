@@ -1,7 +1,5 @@
-using FENNOLIN.Common.Extension;
-using FENNOLIN.Entity.Annotation;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.User.Messages.RetrieveImage;
+using static FENNOLIN.SL.User.Messages.RetrieveImage;
 using MediatR;
 using System.Collections.Generic;
 using System.Linq;
@@ -228,7 +226,7 @@ namespace FENNOLIN.SL.Common
 					FolderID = request.FolderID.ConvertToInt(),
 					Desc = string.Empty,
 					VisibilityID = 1,
-					DocTypeID = (long)DocTypes.Image,
+					DocTypeID = (int)Entity.Msg.DocTypes.Image,
 					DocFileExt = extStr,
 					FileName = request.FileName,
 					FileBytes = Convert.FromBase64String(img_data),

@@ -71,7 +71,7 @@ namespace FENNOLIN.SL.Common
 
             private string GetTokenByTokenGroup(long userId, string tokenGroupId)
             {
-                var dict = DataRetrieval.GetGeneralDataSources(userId, RetrieveTypes.MailMergeFIelds, tokenGroupId);
+                var dict = DataRetrieval.GetGeneralDataSources(userId, RetrieveTypes.MailMergeFields, tokenGroupId);
                 string tokenHtml = dict.ToDropDownHtml(false);
                 return tokenHtml;
             }

@@ -5,10 +5,8 @@ using MediatR;
 
 using WelsaRix.Web.Localization;
 using FENNOLIN.BL.UT;
-using FENNOLIN.BL.UT.Rept;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.Entity.Stat;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.DL.DC;

@@ -6,10 +6,8 @@ using MediatR;
 using WelsaRix.Web.Localization;
 using Global = WelsaRix.Web.Localization.Global;
 using FENNOLIN.BL.UT;
-using FENNOLIN.BL.UT.Rept;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.Entity.Stat;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.DL.DC;
@@ -67,15 +65,15 @@ namespace FENNOLIN.SL.Common
                 var model = new Model();
 
                 #region parameter
-                DownloadFileType downloadType = DownloadFileType.TIFF;
+                DownloadFileType downloadType = DownloadFileType.TIF;
 
                 if (request.Type == null)
                 {
-                    downloadType = _objRetrieval.GetConfigValue(_authUserId, "USER.PREFER.PRINT.SAVE.FORMAT").Trim().ToUpperInvariant().Equals("PDF") ? DownloadFileType.PDF : DownloadFileType.TIFF;
+                    downloadType = _objRetrieval.GetConfigValue(_authUserId, "USER.PREFER.PRINT.SAVE.FORMAT").Trim().ToUpperInvariant().Equals("PDF") ? DownloadFileType.PDF : DownloadFileType.TIF;
                 }
                 else
                 {
-                    downloadType = request.Type.ToUpperInvariant().Equals("PDF") ? DownloadFileType.PDF : DownloadFileType.TIFF;
+                    downloadType = request.Type.ToUpperInvariant().Equals("PDF") ? DownloadFileType.PDF : DownloadFileType.TIF;
                 }
                 if (!string.IsNullOrEmpty(request.Delg))
                 {
@@ -84,7 +82,7 @@ namespace FENNOLIN.SL.Common
                 }
                 #endregion parameter
 
-                string contentType = (downloadType == DownloadFileType.TIFF) ? "image/tiff" : "application/pdf";
+                string contentType = (downloadType == DownloadFileType.TIF) ? "image/tiff" : "application/pdf";
 
                 try
                 {

@@ -2,7 +2,7 @@ using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Msg;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.User.Messages.RetrieveImage;
+using static FENNOLIN.SL.User.Messages.RetrieveImage;
 using MediatR;
 using System;
 using System.Collections.Generic;
@@ -194,11 +194,11 @@ namespace FENNOLIN.SL.Common
                             }
 
                             //Reset original doc from tif/pdf to tif
-                            if (doc.DocType != Entity.Msg.DocTypes.Tiff)
+                            if (doc.DocType != Entity.Msg.DocTypes.Image)
                             {
                                 doc = new OBDocumentVM
                                 {
-                                    DocType = Entity.Msg.DocTypes.Tiff,
+                                    DocType = Entity.Msg.DocTypes.Image,
                                     DocUid = a.DocUid,
                                     FileName = a.FileName
                                     , Sequence = a.Sequence

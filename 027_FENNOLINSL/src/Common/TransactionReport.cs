@@ -1,8 +1,6 @@
 using FENNOLIN.BL.UT;
-using FENNOLIN.BL.UT.Rept;
 using FENNOLIN.BP;
 using FENNOLIN.BP.IF.Dir;
-using FENNOLIN.BP.IF.Rept.Rept;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;

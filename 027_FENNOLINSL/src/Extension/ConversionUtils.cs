@@ -112,7 +112,7 @@ namespace FENNOLIN.SL.Extension
         /// One option tag per entry (key as value, value as text), in the dictionary's order;
         /// withEmpty puts an empty option first.
         /// </summary>
-        public static string ToDropDownHtml(IDictionary items, bool withEmpty)
+        public static string ToDropDownHtml(this IDictionary items, bool withEmpty = false)
         {
             var html = new StringBuilder(withEmpty ? "<option value=\"\"></option>" : string.Empty);
             foreach (DictionaryEntry item in items)

@@ -57,11 +57,11 @@ namespace FENNOLIN.SL.Extension
             {
                 this._OutputType = value;
                 // Any other output type keeps the compression that was set last.
-                if (_OutputType == RenderOutputType.BW)
+                if (_OutputType == RenderOutputType.G3)
                 {
                     this._Compression = System.Drawing.Imaging.EncoderValue.CompressionCCITT3;
                 }
-                else if (_OutputType == RenderOutputType.GrayScale)
+                else if (_OutputType == RenderOutputType.G4)
                 {
                     this._Compression = System.Drawing.Imaging.EncoderValue.CompressionCCITT4;
                 }
@@ -79,11 +79,11 @@ namespace FENNOLIN.SL.Extension
                 {
                     _RenderPaperSize = A4Size;
                 }
-                else if (_PaperSize == RenderPaperSize.Legal)
+                else if (_PaperSize == RenderPaperSize.LEGAL)
                 {
                     _RenderPaperSize = legalSize;
                 }
-                else if (_PaperSize == RenderPaperSize.Letter)
+                else if (_PaperSize == RenderPaperSize.LETTER)
                 {
                     _RenderPaperSize = letterSize;
                 }
@@ -95,10 +95,10 @@ namespace FENNOLIN.SL.Extension
             set
             {
                 this._Resolution = value;
-                // Only Low changes anything. It halves the vertical resolution to 98 dpi. Any
-                // other value leaves the current resolution as it is, so once Low has been set,
+                // Only STANDARD (low) changes anything. It halves the vertical resolution to 98 dpi. Any
+                // other value leaves the current resolution as it is, so once STANDARD has been set,
                 // this setter cannot return to 196 dpi.
-                if (_Resolution == RenderResolution.Low)
+                if (_Resolution == RenderResolution.STANDARD)
                 {
                     _hRes = 204;
                     _vRes = 98;

@@ -1,11 +1,8 @@
 namespace FENNOLIN.SL.Managers
 {
     using FENNOLIN.Entity.Dir;
-    using FENNOLIN.PM.Security;
     using FENNOLIN.SL.Context;
     using FENNOLIN.SL.Extension;
-    using FENNOLIN.SL.IF.Service;
-    using FENNOLIN.SL.Service;
     using Microsoft.AspNet.Identity;
     using Microsoft.Owin;
     using Microsoft.Owin.Security;

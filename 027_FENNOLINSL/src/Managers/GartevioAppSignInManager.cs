@@ -3,7 +3,6 @@ namespace FENNOLIN.SL.Managers
     using FENNOLIN.BP.Dir;
     using FENNOLIN.DL.DC;
     using FENNOLIN.Entity.Identity;
-    using FENNOLIN.PM.Security;
     using FENNOLIN.SL.Extension;
     using Microsoft.AspNet.Identity;
     using Microsoft.AspNet.Identity.Owin;

@@ -1,22 +1,16 @@
 using FluentValidation;
 using FluentValidation.Validators;
 using FENNOLIN.BL.Data;
-using FENNOLIN.BL.Secure;
 using FENNOLIN.BL.UT;
 using FENNOLIN.BL.UT.Val;
 using FENNOLIN.DL.XML;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Data;
-using FENNOLIN.Entity.Resources.Img;
 using FENNOLIN.Entity.Types;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.Entity.Xml;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Common.DataModel;
-using FENNOLIN.SL.Constants;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.Impl.Collaborator;
-using FENNOLIN.SL.Impl.ModelValidator;
 using MediatR;
 using Newtonsoft.Json.Linq;
 using System;
@@ -96,7 +90,7 @@ namespace FENNOLIN.SL.PrinterApp
                     DeliveryType = defaultDeliveryXml.BuildConfigType()
                 };
 
-                model.AddressType = request.IsRawFax ? AddressType.RawFax : AddressType.Fax;
+                model.AddressType = request.IsRawFax ? AddressType.FaxRaw : AddressType.Fax;
 
                 string approvalUserID = GetUserSettingValue(userconfig, "AUTH.APPROVAL.USER.ID").Trim();
                 model.ApprovalVisible = string.IsNullOrEmpty(approvalUserID) || approvalUserID == "-1" ? false : true;

@@ -2,10 +2,8 @@ namespace FENNOLIN.SL.PrinterApp
 {
     using FENNOLIN.BP.IF.Dir;
     using FENNOLIN.BP.IF.Retr;
-    using FENNOLIN.BP.WB;
     using FENNOLIN.Entity.Cfg;
     using FENNOLIN.Entity.Msg;
-    using FENNOLIN.Entity.WB;    
     using FENNOLIN.SL.Common;
     using FENNOLIN.SL.Extension;
     using FENNOLIN.SL.User.Messages;
@@ -117,7 +115,7 @@ namespace FENNOLIN.SL.PrinterApp
                         Sequence = 0,
                         DocumentID = coverPage.DocumentID,
                         FileName = coverPage.DocName,
-                        DocType = DocTypes.Cover,
+                        DocType = DocTypes.CoverPage,
                         IsMerge = true
                     };
                     documents.Add(coverDoc);

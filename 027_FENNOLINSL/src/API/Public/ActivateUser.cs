@@ -27,11 +27,11 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class ActivateUser : IRequestHandler<ActivateUserRequestModel, ResponseModel<string>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _identity;
         private static readonly ILog _log = LogManager.GetLogger(typeof(ActivateUser));
 
-        public ActivateUser(FENNOLIN.BP.IF.Dir.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator identity)
+        public ActivateUser(FENNOLIN.BP.IF.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator identity)
         {
             this._manager = manager;
             this._identity = identity;

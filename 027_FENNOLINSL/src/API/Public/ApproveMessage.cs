@@ -1,5 +1,5 @@
 using FluentValidation;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN;
 using FENNOLIN.SL.Context;

@@ -25,10 +25,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class CancelMessage : IRequestHandler<CancelMessageRequestModel, ResponseModel<string>>
     {
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
         private readonly IMessageIdTransformer _transformer;
 
-        public CancelMessage(BP.IF.Dir.ISDKManager manager, IMessageIdTransformer transformer)
+        public CancelMessage(BP.IF.ISDKManager manager, IMessageIdTransformer transformer)
         {
             _manager = manager;
             _transformer = transformer;

@@ -1,5 +1,5 @@
 using FENNOLIN.BP;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Cfg;

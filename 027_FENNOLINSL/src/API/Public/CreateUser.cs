@@ -1,7 +1,7 @@
 #region Using
 using FluentValidation;
 using FENNOLIN.BL.Dir;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;

@@ -1,5 +1,5 @@
 using FluentValidation;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;

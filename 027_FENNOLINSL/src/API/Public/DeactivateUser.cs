@@ -28,10 +28,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class DeactivateUser : IRequestHandler<DeactivateUserRequestModel, ResponseModel<string>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _identity;
 
-        public DeactivateUser(FENNOLIN.BP.IF.Dir.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator identity)
+        public DeactivateUser(FENNOLIN.BP.IF.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator identity)
         {
             this._manager = manager;
             this._identity = identity;

@@ -1,6 +1,6 @@
 using FluentValidation;
 using FENNOLIN.BP;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Log;
 using MediatR;

@@ -27,10 +27,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class DeleteMessage : IRequestHandler<PubDeleteMessageRequestModel, ResponseModel<ResponseMessageList>>
     {
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
         private readonly IMessageIdTransformer _transformer;
 
-        public DeleteMessage(BP.IF.Dir.ISDKManager manager, IMessageIdTransformer transformer)
+        public DeleteMessage(BP.IF.ISDKManager manager, IMessageIdTransformer transformer)
         {
             _manager = manager;
             _transformer = transformer;

@@ -1,7 +1,7 @@
 using FluentValidation;
 using FluentValidation.Results;
 using FENNOLIN.BP;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;
@@ -52,12 +52,12 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class DownloadMessage : IRequestHandler<PubDownloadMessageRequestModel, ResponseModel<byte[]>>
     {
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
         private readonly IMessageIdTransformer _transformer;
         public readonly IObjRetrieval _objRetrieval;
 
         public DownloadMessage(
-            BP.IF.Dir.ISDKManager manager,
+            BP.IF.ISDKManager manager,
             IMessageIdTransformer transformer, 
             IObjRetrieval objRetrieval)
         {

@@ -1,6 +1,6 @@
 using FluentValidation;
 using FENNOLIN.BL.IF.Data;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Doc;
 using FENNOLIN.Log;

@@ -18,10 +18,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class GetTrackRecords : IRequestHandler<GetTrackRecordsRequestModel, ResponseModel<List<GetTrackRecordsResponseModel>>>
     {
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
         private readonly IMessageIdTransformer _transformer;
 
-        public GetTrackRecords(BP.IF.Dir.ISDKManager manager, IMessageIdTransformer transformer)
+        public GetTrackRecords(BP.IF.ISDKManager manager, IMessageIdTransformer transformer)
         {
             _manager = manager;
             _transformer = transformer;

@@ -16,11 +16,11 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class GetUserDetails : IRequestHandler<GetUserDetailsRequestModel, ResponseModel<GetUserDetailsResponseModel>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _identity;
         private static readonly ILog _log = LogManager.GetLogger(typeof(GetUserDetails));
 
-        public GetUserDetails(FENNOLIN.BP.IF.Dir.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator identity)
+        public GetUserDetails(FENNOLIN.BP.IF.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator identity)
         {
             this._manager = manager;
             this._identity = identity;

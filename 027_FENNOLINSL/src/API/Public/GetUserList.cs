@@ -27,10 +27,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class GetUserList : IRequestHandler<GetUserListRequestModel, ResponseModel<List<GetUserListResponseModel>>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private static readonly ILog _log = LogManager.GetLogger(typeof(GetUserList));
 
-        public GetUserList(FENNOLIN.BP.IF.Dir.ISDKManager manager)
+        public GetUserList(FENNOLIN.BP.IF.ISDKManager manager)
         {
             this._manager = manager;
         }

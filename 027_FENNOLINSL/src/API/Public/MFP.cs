@@ -5,7 +5,7 @@ using GARTEVIO.ServiceAgent;
 using FENNOLIN.BL.IF.Data;
 using FENNOLIN.BL.UT;
 using FENNOLIN.BP;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.DL;
 using FENNOLIN.DL.Lib;

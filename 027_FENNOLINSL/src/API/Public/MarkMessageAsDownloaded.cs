@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using FluentValidation;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;

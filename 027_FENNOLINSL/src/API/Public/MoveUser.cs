@@ -29,10 +29,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class MoveUser : IRequestHandler<MoveUserRequestModel, ResponseModel<string>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private static readonly ILog _log = LogManager.GetLogger(typeof(MoveUser));
 
-        public MoveUser(FENNOLIN.BP.IF.Dir.ISDKManager manager)
+        public MoveUser(FENNOLIN.BP.IF.ISDKManager manager)
         {
             this._manager = manager;
         }

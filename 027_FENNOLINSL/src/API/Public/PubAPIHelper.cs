@@ -22,7 +22,7 @@ namespace FENNOLIN.SL.API.Public
         /// Reads the caller's IP from HttpContext.Current, so this only works on a thread that is
         /// serving a web request.
         /// </summary>
-        public static ISDKManager NewSDKManager(long UserID)
+        public static BP.IF.ISDKManager NewSDKManager(long UserID)
         {
             return ProviderBP.CreateSDKMgr(UserID, HttpContext.Current.Request.UserHostAddress, AppExtensions.DbConnection);
         }

@@ -27,11 +27,11 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class RemoveUser : IRequestHandler<RemoveUserRequestModel, ResponseModel<string>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _collaborator;
         private static readonly ILog _log = LogManager.GetLogger(typeof(RemoveUser));
 
-        public RemoveUser(FENNOLIN.BP.IF.Dir.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator collaborator)
+        public RemoveUser(FENNOLIN.BP.IF.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator collaborator)
         {
             this._manager = manager;
             this._collaborator = collaborator;

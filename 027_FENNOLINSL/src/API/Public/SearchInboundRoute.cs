@@ -19,11 +19,11 @@ namespace FENNOLIN.SL.API.Public
     {
         #region Private Member Declaration
         private static readonly ILog _log = LogManager.GetLogger(typeof(SearchInboundRoute));
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
         #endregion
 
         #region Constructor
-        public SearchInboundRoute(BP.IF.Dir.ISDKManager manager)
+        public SearchInboundRoute(BP.IF.ISDKManager manager)
         {
             _manager = manager;
         }

@@ -19,9 +19,9 @@ namespace FENNOLIN.SL.API.Public
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(SearchUsers));
 
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
 
-        public SearchUsers(BP.IF.Dir.ISDKManager manager)
+        public SearchUsers(BP.IF.ISDKManager manager)
         {
             _manager = manager;
         }

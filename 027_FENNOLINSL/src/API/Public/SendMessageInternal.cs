@@ -1,5 +1,5 @@
 using FENNOLIN.BP;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BL.IF.Data;
 using MediatR;
 using System;

@@ -1,5 +1,5 @@
 using System;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Log;
 using log4net;

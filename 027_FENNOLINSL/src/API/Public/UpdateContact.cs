@@ -2,7 +2,7 @@ using FENNOLIN.BP;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Sdk;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Log;
 using FENNOLIN.SL.Context;

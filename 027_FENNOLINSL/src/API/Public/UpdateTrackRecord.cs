@@ -1,5 +1,5 @@
 using FluentValidation;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN;
 using FENNOLIN.Log;
@@ -33,10 +33,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class UpdateTrackRecord : IRequestHandler<UpdateTrackRecordRequestModel, ResponseModel<string>>
     {
-        private readonly BP.IF.Dir.ISDKManager _manager;
+        private readonly BP.IF.ISDKManager _manager;
         private readonly IMessageIdTransformer _transformer;
 
-        public UpdateTrackRecord(BP.IF.Dir.ISDKManager manager, IMessageIdTransformer transformer)
+        public UpdateTrackRecord(BP.IF.ISDKManager manager, IMessageIdTransformer transformer)
         {
             _manager = manager;
             _transformer = transformer;

@@ -29,10 +29,10 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class UpdateUserConfig : IRequestHandler<UpdateUserConfigRequestModel, ResponseModel<string>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly IObjRetrieval _retrieval;
 
-        public UpdateUserConfig(FENNOLIN.BP.IF.Dir.ISDKManager manager, IObjRetrieval retrieval)
+        public UpdateUserConfig(FENNOLIN.BP.IF.ISDKManager manager, IObjRetrieval retrieval)
         {
             _retrieval = retrieval;
             this._manager = manager;

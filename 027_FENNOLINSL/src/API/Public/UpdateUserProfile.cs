@@ -20,11 +20,11 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public sealed class UpdateUserProfile : IRequestHandler<UpdateUserProfileRequestModel, ResponseModel<string>>
     {
-        private readonly FENNOLIN.BP.IF.Dir.ISDKManager _manager;
+        private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _collaborator;
         private static readonly ILog _log = LogManager.GetLogger(typeof(UpdateUserProfile));
 
-        public UpdateUserProfile(FENNOLIN.BP.IF.Dir.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator collaborator)
+        public UpdateUserProfile(FENNOLIN.BP.IF.ISDKManager manager, FENNOLIN.BP.Identity.IIdentityCollaborator collaborator)
         {
             this._manager = manager;
             this._collaborator = collaborator;

@@ -1,7 +1,7 @@
 using WelsaRix.Web.Localization.Global;
 using FluentValidation;
 using FluentValidation.Results;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.Entity;
 using FENNOLIN.Entity.Api;

@@ -1,6 +1,6 @@
 using WelsaRix.Web.Localization.Global;
 using FluentValidation;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Sdk;
 using FENNOLIN.Entity.Types;

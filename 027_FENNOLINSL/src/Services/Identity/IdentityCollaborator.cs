@@ -75,7 +75,7 @@ namespace FENNOLIN.SL.Services.Identity
 
         public async Task<FENNOLIN.BP.Identity.IdentityResult<FENNOLIN.Entity.Identity.UserIdentity>> GetUserByFxID(string fxcid)
         {
-            FENNOLIN.BP.Identity.IdentityResult<FENNOLIN.Entity.Identity.UserIdentity> result = new FENNOLIN.BP.Identity.IdentityResult<FENNOLIN.Entity.Identity.UserIdentity>(null);
+            FENNOLIN.BP.Identity.IdentityResult<FENNOLIN.Entity.Identity.UserIdentity> result = new FENNOLIN.BP.Identity.IdentityResult<FENNOLIN.Entity.Identity.UserIdentity>((FENNOLIN.Entity.Identity.UserIdentity)null);
 
             FENNOLIN.Entity.Dir.User dirUser = _manager.DbContext.FxUsers.Find(Convert.ToInt64(fxcid));
             if (dirUser != null)
@@ -111,7 +111,7 @@ namespace FENNOLIN.SL.Services.Identity
 
         public BP.Identity.IdentityResult<UserIdentity> IsUserExist(User user)
         {
-            BP.Identity.IdentityResult<UserIdentity> result = new BP.Identity.IdentityResult<UserIdentity>(null);
+            BP.Identity.IdentityResult<UserIdentity> result = new BP.Identity.IdentityResult<UserIdentity>((UserIdentity)null);
 
             string userEmail = GetPrimaryUserEmail(user);
             // Without a usable e-mail the result holds no user, the same as when nobody is found.
@@ -132,7 +132,7 @@ namespace FENNOLIN.SL.Services.Identity
 
         public BP.Identity.IdentityResult<UserIdentity> GetUserIdentity(string username)
         {
-            BP.Identity.IdentityResult<UserIdentity> result = new BP.Identity.IdentityResult<UserIdentity>(null);
+            BP.Identity.IdentityResult<UserIdentity> result = new BP.Identity.IdentityResult<UserIdentity>((UserIdentity)null);
 
             //---- check by username
             UserIdentity userIdentity = _manager.FindByName(username);
@@ -453,7 +453,7 @@ namespace FENNOLIN.SL.Services.Identity
             string message = string.Empty;
             string subject = string.Empty;
 
-            if (templateEmail == TemplateEmail.Welcome)
+            if (templateEmail == TemplateEmail.WelcomeEmail)
             {
                 subject = string.Format("Hello {0}, your account is ready.", username);
                 message = await resourceHandler.Read(urlHelper.RequestContext.HttpContext.Server.MapPath("~/Common/Templates/EmailWelcome.txt"));

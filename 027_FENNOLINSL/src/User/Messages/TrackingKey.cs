@@ -203,10 +203,10 @@ namespace FENNOLIN.SL.User.Messages
                         //ensure valid input data format
                         if (_rec.DataFormat > 0)
                         {
-                            var dataFormat = (TCDataFormat)_rec.DataFormat.Value;
+                            var dataFormat = (TCDataFormat)_rec.DataFormat;
                             var _dfvalue = string.Empty;
                             _errMessage = "Invalid {0} data format ({1})";
-                            _errMessage = string.Format(_errMessage, _lblname, DataFormatParse(_rec.DataFormat.Value, _rec.CustomFormat));
+                            _errMessage = string.Format(_errMessage, _lblname, DataFormatParse(_rec.DataFormat, _rec.CustomFormat));
                             _attributes.Add("data-errmessage", _errMessage);
 
                             // Formats 1 to 6 use the fixed patterns from DataFormatParseValue; 8
@@ -299,7 +299,7 @@ namespace FENNOLIN.SL.User.Messages
                     }
 
                     //required
-                    if (_rec.IsRequired.Value)
+                    if (_rec.IsRequired)
                     {
                         // A null value makes this a bare boolean attribute.
                         _attributes.Add("required", null);

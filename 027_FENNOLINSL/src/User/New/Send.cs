@@ -84,7 +84,7 @@ namespace FENNOLIN.SL.User.New
         {
             public ModelValidator()
             {
-                DefaultValidatorOptions.WithLocalizedMessage<Model, string>(
+                LocalizedMessageExtensions.WithLocalizedMessage<Model, string>(
                     RuleFor(m => m.SenderName).NotEmpty(),
                     typeof(WebRes.ErrorMessage),
                     "RequiredField");

@@ -29,7 +29,6 @@ using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using static FENNOLIN.SL.Extension.Localize;
 using WelsaRix.Web.Localization;
-using static FENNOLIN.SL.Extension.ConfigTypeExtensions;
 
 namespace FENNOLIN.SL.User.Search
 {

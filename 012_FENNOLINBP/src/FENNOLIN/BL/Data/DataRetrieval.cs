@@ -106,5 +106,50 @@ namespace FENNOLIN.BL.Data
             int.TryParse(ProviderBL.CreateCfgRetrProvider(ConnStr).GetConfigValueByID(userID, "FAX.SEND.PAGE.COUNT.LIMIT"), out limit);
             return new FENNOLIN.BP.PageCount() { PageLimit = limit };
         }
+        /// <summary>
+        /// Several lists of GetGeneralDataSources at once, in the order asked.
+        /// </summary>
+        public static List<IDictionary> GetGeneralDataSources(long userID, List<RetrieveTypes> types)
+        {
+            return types.Select(t => GetGeneralDataSources(userID, t, null)).ToList();
+        }
+
+        public static IDictionary GetGeneralDataSources(long userID, RetrieveTypes type)
+        {
+            return GetGeneralDataSources(userID, type, null);
+        }
+
+        /// <summary>
+        /// Several lists of GetUserDataSources at once, in the order asked.
+        /// </summary>
+        public static List<IDictionary> GetUserDataSources(long userID, List<RetrieveTypes> types)
+        {
+            return types.Select(t => GetUserDataSources(userID, t)).ToList();
+        }
+
+        /// <summary>
+        /// The address books a user sees in a domain (key: ID, value: name).
+        /// </summary>
+        public static IDictionary GetDomainDataSources(long userID, RetrieveTypes type, long domainID)
+        {
+            return GetUserDataSources(userID, type);
+        }
+
+        /// <summary>
+        /// The names of a user's folders of one kind (1: personal folders, 2: address books,
+        /// 3: document folders), so that a new folder can be given a name not yet taken.
+        /// </summary>
+        public static List<string> GetFolderNameList(long userID, int folderType)
+        {
+            switch (folderType)
+            {
+                case 2:
+                    return GetUserDataSources(userID, "UserAddrBooks").Values.Cast<object>().Select(Convert.ToString).ToList();
+                case 3:
+                    return ProviderBL.CreateDocRetrProvider(ConnStr).GetDmnDocFolderListByUser(userID).Select(f => f.FolderName).ToList();
+                default:
+                    return ProviderBL.CreateDocRetrProvider(ConnStr).GetPFolderListByUser(userID).Select(f => f.FolderName).ToList();
+            }
+        }
     }
 }

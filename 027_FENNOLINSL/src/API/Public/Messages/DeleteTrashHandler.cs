@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using log4net;
 using FluentValidation;
 using FENNOLIN.BL.IF.Data;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Data;
 using FENNOLIN;

@@ -5,7 +5,7 @@ using WelsaRix.Web.Localization.User.Settings;
 using log4net;
 using FluentValidation;
 using FENNOLIN.BP.Identity;
-using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF;
 using FENNOLIN.Entity.Api;
 using FENNOLIN;
 using FENNOLIN.Log;

@@ -10,19 +10,10 @@ using System.Threading;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Network.IO;
-using FENNOLIN.SL.Admin.DomainManagement;
-using FENNOLIN.SL.Admin.DomainSettings.Smtp;
-using FENNOLIN.SL.Admin.DomainSettings.Smtp.Amazon;
-using FENNOLIN.SL.Admin.DomainSettings.Smtp.MailGun;
-using FENNOLIN.SL.Admin.DomainSettings.Smtp.SendGrid;
-using FENNOLIN.SL.Admin.DomainSettings.Smtp.ViewModels;
-using FENNOLIN.SL.Admin.GlobalSettings;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax;
 using FENNOLIN.SL.Admin.Utilities;
 using ImportContact = FENNOLIN.SL.Admin.Utilities.ImportContact;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
-using FluentValidation;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -30,10 +21,10 @@ namespace Backend.Tests.P027
 {
     /// <summary>
     /// The Admin handlers that work on input alone: the user grid exported by Report and read back by
-    /// ImportUsers, the contact CSV import, and one validator group per Admin folder. The business
-    /// process managers (database) are recording fakes.
+    /// ImportUsers, the contact CSV import, and the import's password rule. The business process
+    /// managers (database) are recording fakes.
     /// </summary>
-    public class AdminTests
+    public class AdminImportTests
     {
         // Answers each call through a function of (method name, arguments); unset value types get defaults.
         class Fake<T> : RealProxy
@@ -135,30 +126,6 @@ namespace Backend.Tests.P027
             var ex = Assert.ThrowsAny<Exception>(() => new ImportContact.ImportHandler(admin, Context())
                 .Handle(ContactImport("a,b\r\n", "1_DisplayName=1", "2_Fax=1"), CancellationToken.None).Wait());
             Assert.Contains("Column 1_DisplayName duplicated with field 2_Fax.", ex.GetBaseException().Message);
-        }
-
-        public static IEnumerable<object[]> EmptyFields() => new[]
-        {
-            // DomainManagement
-            new object[] { new Onboarding.RecordValidator(), new Onboarding.Record { Name = "", TTL = "24" }, "Name" },
-            new object[] { new Onboarding.RecordValidator(), new Onboarding.Record { Name = "link", TTL = "" }, "TTL" },
-            // DomainSettings
-            new object[] { new SendGridValidator(), new SendGridViewModel { ApiKey = "" }, "ApiKey" },
-            new object[] { new MailGunValidator(), new MailGunViewModel { Url = "https://api.example.test", ApiKey = "k", Domain = null }, "Domain" },
-            new object[] { new AmazonValidator(), new AmazonViewModel { AccessKey = "a", RegionEndpoint = "", Secret = "s" }, "RegionEndpoint" },
-            new object[] { new Office365Validator(), new Office365ViewModel { ClientId = "c", ClientSecret = "s", TenantId = "t", ServiceAccountEmail = "not-an-address" }, "ServiceAccountEmail" },
-            // GlobalSettings
-            new object[] { new EmailMappingSetting.RecordValidator(), new EmailMappingSetting.Model { ExtDomain = "", DomainIDX = "1", IsAllowAnonymousUser = false }, "ExtDomain" },
-            // NetworkSettings: the name's error is reported under the form field txtGrpName
-            new object[] { new FaxAgentPortsGroupSave.ModelValidator(), new FaxAgentPortsGroupSave.Model { ChannelGrpName = "" }, "txtGrpName" },
-        };
-
-        [Theory, MemberData(nameof(EmptyFields))]
-        public void ValidatorsRefuseAnEmptyField(IValidator validator, object model, string property)
-        {
-            var result = validator.Validate(new ValidationContext<object>(model));
-            Assert.False(result.IsValid);
-            Assert.Equal(new[] { property }, result.Errors.Select(e => e.PropertyName).Distinct());
         }
 
         [Theory]
