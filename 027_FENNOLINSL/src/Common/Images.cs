@@ -111,7 +111,7 @@ namespace FENNOLIN.SL.Common
                                 }
 
                                 // Get Uploaded/Fetched File
-                                if (request.DocTypes == DocTypes.i)
+                                if (request.DocTypes == DocTypes.ExtDoc)
                                 {
                                     fileName = request.Name;
                                     fileExt = Path.GetExtension(fileName);
@@ -196,7 +196,7 @@ namespace FENNOLIN.SL.Common
                                     RenderAdhoc rc = new RenderAdhoc();
                                     rc.Render(serverURL, out fileBytes);
 
-                                    if (request.DocTypes != DocTypes.i)
+                                    if (request.DocTypes != DocTypes.ExtDoc)
                                     {
                                         Helpers.DeleteFile(renderServerFilePath, "Annotation Images Load");
                                     }
@@ -488,7 +488,7 @@ namespace FENNOLIN.SL.Common
                     model.TransactId = request.TransactId;
                     model.DelegatorId = request.DelegatorId;
 
-                    if (msgDetails.StatusID == (int)MsgStatusEnum.msg_status_approval && msgDetails.DocumentCount > 0)
+                    if (msgDetails.StatusID == (int)MessageStatus.AwaitingApproval && msgDetails.DocumentCount > 0)
                     {
                         model.IsMessageForApproval = true;
                     }

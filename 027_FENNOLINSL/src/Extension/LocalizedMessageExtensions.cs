@@ -1,8 +1,7 @@
 using System;
 using System.Reflection;
-using FluentValidation;
 
-namespace FENNOLIN.SL.Extension
+namespace FluentValidation
 {
     /// <summary>
     /// A rule's message taken from a resource class (e.g. Global.ErrorMessage, "RequiredField"),

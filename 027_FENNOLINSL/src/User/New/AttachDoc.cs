@@ -80,7 +80,7 @@ namespace FENNOLIN.SL.User.New
                             {
                                 Sequence = docList.Count + 1,
                                 FileName = file.Filename,
-                                DocType = FENNOLIN.Entity.Msg.DocTypes.Fax,
+                                DocType = FENNOLIN.Entity.Msg.DocTypes.ExtDoc,
                                 DocUid = currId
                             });
 
@@ -121,7 +121,7 @@ namespace FENNOLIN.SL.User.New
                         {
                             Sequence = docList.Count + 1,
                             FileName = file.FileName,
-                            DocType = FENNOLIN.Entity.Msg.DocTypes.Fax,
+                            DocType = FENNOLIN.Entity.Msg.DocTypes.ExtDoc,
                             DriveAccessType = DriveAccessType.GoogleDrive,
                             DocUid = currId
                         });

@@ -69,7 +69,7 @@ namespace FENNOLIN.SL.User.New
                         {
                             Sequence = docList.Count + 1,
                             FileName = file.Filename,
-                            DocType = FENNOLIN.Entity.Msg.DocTypes.Fax,
+                            DocType = FENNOLIN.Entity.Msg.DocTypes.ExtDoc,
                             DriveAccessType = DriveAccessType.DropBox,
                             DocUid = currId
                         });

@@ -191,7 +191,7 @@ namespace FENNOLIN.SL.User.New
                             item_temp.AddRange(list_Type_Others);
                             newMessageModel.DocList = item_temp;
 
-                            List<OBDocumentVM> docList = newMessageModel.DocList.FindAll(x => x.DocType == DocTypes.ClientAttachment);
+                            List<OBDocumentVM> docList = newMessageModel.DocList.FindAll(x => x.DocType == DocTypes.Attachment);
                             foreach (OBDocumentVM doc in docList)
                             {
                                 string fileext = Path.GetExtension(doc.FileName);
@@ -225,7 +225,7 @@ namespace FENNOLIN.SL.User.New
                         {
                             DeselectedPages = deselectPage,
                             IsMerge = false,
-                            DocType = DocTypes.ClientAttachment,
+                            DocType = DocTypes.Attachment,
                             FileName = string.Format("{0}.tif", rfMessage.MessageID),
                             Sequence = 1
                         });
@@ -320,7 +320,7 @@ namespace FENNOLIN.SL.User.New
 
                     if (isFound)
                     {
-                        DocTypes docType = DocTypes.ServerDocument;
+                        DocTypes docType = DocTypes.StandardDoc;
                         string docTypeString = list[2].Trim();
                         if (Enum.IsDefined(typeof(DocTypes),int.Parse(docTypeString)))
                         {

@@ -53,7 +53,7 @@ namespace FENNOLIN.SL.User.New
                         {
                             Sequence = docList.Count + 1,
                             FileName = file.FileName,
-                            DocType = FENNOLIN.Entity.Msg.DocTypes.Fax,
+                            DocType = FENNOLIN.Entity.Msg.DocTypes.ExtDoc,
                             DriveAccessType = DriveAccessType.OneDrive,
                             DocUid = currId
                         });

@@ -173,7 +173,7 @@ namespace FENNOLIN.SL.User.New
                     {
                         OBDocument objDoc = item;
                         objDoc.DocumentID = ConversionUtils.ConvertToLong(item.DocumentIDVM);
-                        if (item.DocType == DocTypes.ClientAttachment)
+                        if (item.DocType == DocTypes.Attachment)
                         {
                             list_AddUids.Add(item.DocUid);
                             string encPath = FileHelper.DecryptPath(item.EncryptedFilePath);

@@ -146,7 +146,7 @@ namespace FENNOLIN.SL.User.New
 
                         docItem.DocumentID = eDoc.DocumentIDVM.ConvertToLong();
 
-                        if (eDoc.DocType == FENNOLIN.Entity.Msg.DocTypes.Fax)
+                        if (eDoc.DocType == FENNOLIN.Entity.Msg.DocTypes.ExtDoc)
                         {
                             
                             tosBeDelFileSessionUIDs.Add(eDoc.DocUid);
