@@ -54,5 +54,27 @@ namespace FENNOLIN.Entity.Msg
 
         [DbField("xDocCount")]
         public int DocumentCount { get; set; }
+
+        [DbField("xTrackRecCount")]
+        public int TrackRecCount { get; set; }
+
+        /// <summary>
+        /// The approval asked for (its description), who answered it (name and ID), the answer, and
+        /// the name of the user the message is from.
+        /// </summary>
+        [DbField("xApprovalDesc")]
+        public string ApprovalDesc { get; set; } = string.Empty;
+
+        [DbField("xApprovalBy")]
+        public string ApprovalBy { get; set; } = string.Empty;
+
+        [DbField("xApprovalByUserID")]
+        public long ApprovalByUserID { get; set; }
+
+        [DbField("xApprovalReply")]
+        public string ApprovalReply { get; set; } = string.Empty;
+
+        [DbField("xFromUser")]
+        public string FromUser { get; set; } = string.Empty;
     }
 }

@@ -5,5 +5,10 @@ namespace FENNOLIN.Entity.Sdk
     /// </summary>
     public class MessageDetails2
     {
+        /// <summary>
+        /// The user who owns this copy of the message.
+        /// </summary>
+        [FENNOLIN.DL.DC.DbField("xUserID")]
+        public long UserID_MsgOwners { get; set; }
     }
 }

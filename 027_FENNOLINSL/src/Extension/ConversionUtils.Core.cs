@@ -94,6 +94,79 @@ namespace FENNOLIN.SL.Extension
         public static IEnumerable<SelectListItem> ConvertDataSourcesToSelectListItem(this IDictionary dataSource)
             => dataSource.Cast<DictionaryEntry>().Select(e => new SelectListItem { Value = ConvertToString(e.Key), Text = ConvertToString(e.Value) }).ToList();
 
+        /// <summary>
+        /// A data source (key to name) as an option list, item first when given. attrib names the
+        /// kind of list (e.g. "AddressType"); the items carry text and value only.
+        /// </summary>
+        public static XmlItems ConvertDataSourcesToXml(this IDictionary dataSource, Item item = null, string attrib = "")
+        {
+            var xml = new XmlItems();
+            if (item != null) xml.Items.Add(item);
+            if (dataSource != null)
+                foreach (DictionaryEntry e in dataSource)
+                    xml.Items.Add(new Item(ConvertToString(e.Value), ConvertToString(e.Key)));
+            return xml;
+        }
+
+        /// <summary>
+        /// An option list as drop-down choices.
+        /// </summary>
+        public static IEnumerable<SelectListItem> ConvertXmlToSelectListItem(this XmlItems xml)
+            => (xml?.Items ?? new List<Item>()).Select(i => new SelectListItem { Text = i.Text, Value = i.Value }).ToList();
+
+        /// <summary>
+        /// A stored UTC date shown in the user's time zone in the current culture's short date and
+        /// time; null, DBNull or empty text gives "".
+        /// </summary>
+        public static string DateTimeToString(this object date, string userTimeZone)
+        {
+            if (IsEmptyDate(date)) return string.Empty;
+            var value = date is DateTime dateTime ? dateTime : Convert.ToDateTime(date, CultureInfo.InvariantCulture);
+            return TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(value, DateTimeKind.Unspecified), GetTimeZoneInfo(userTimeZone)).ToString("g", CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// A date the user entered (text read in culture) in the user's time zone, as UTC text for
+        /// the queries ("yyyy-MM-dd HH:mm:ss"); null, DBNull or empty text gives "".
+        /// </summary>
+        public static string DateTimeToString(this object date, string timeZoneId, CultureInfo culture)
+        {
+            if (IsEmptyDate(date)) return string.Empty;
+            var value = date is DateTime dateTime ? dateTime : Convert.ToDateTime(date, culture ?? CultureInfo.InvariantCulture);
+            return TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(value, DateTimeKind.Unspecified), GetTimeZoneInfo(timeZoneId)).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// A stored date written with format as it is (no time zone change); null or DBNull gives "".
+        /// </summary>
+        public static string FormatDateTimeToString(this object date, string format)
+        {
+            if (IsEmptyDate(date)) return string.Empty;
+            var value = date is DateTime dateTime ? dateTime : Convert.ToDateTime(date, CultureInfo.InvariantCulture);
+            return value.ToString(format, CultureInfo.InvariantCulture);
+        }
+
+        private static bool IsEmptyDate(object date) => date == null || date is DBNull || (date is string text && string.IsNullOrWhiteSpace(text));
+
+        /// <summary>
+        /// A flag column or setting as bool: true, "true", "1" or a non-zero number; anything else false.
+        /// </summary>
+        public static bool ToBool(this object value)
+        {
+            if (value == null || value is DBNull) return false;
+            if (value is bool flag) return flag;
+            string text = value.ToString().Trim();
+            return text.Equals("true", StringComparison.OrdinalIgnoreCase) || (decimal.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal number) && number != 0);
+        }
+
+        public static string ToJsonString(this object value) => Newtonsoft.Json.JsonConvert.SerializeObject(value);
+
+        /// <summary>
+        /// The member of enum T whose number is value (given as number or text), e.g. 2 gives AddressType.Fax.
+        /// </summary>
+        public static T GetEnumByValue<T>(this object value) where T : struct
+            => (T)Enum.ToObject(typeof(T), ConvertToInt(value));
+
         // Localize's lists, called on a data source.
         public static IDictionary AddrTypeList(this IDictionary dataSource) => Localize.AddrTypeList(dataSource);
 

@@ -35,7 +35,7 @@ namespace FENNOLIN.SL.API.Dispatch
                 System.Threading.Tasks.Parallel.Invoke(() =>
                 {
                     // On success, the number from Authenticate is returned unchanged.
-                    model.Data = _gateway.Authenticate(request.GatewayType, request.Email);
+                    model.Data = _gateway.Authenticate((BP.GatewayType)request.GatewayType, request.Email);
                 });
             }
             catch (System.Exception e)

@@ -35,7 +35,7 @@ namespace FENNOLIN.SL.API.Dispatch
                 {
                     // The filter result is returned through ToString, so the caller must parse the
                     // string.
-                    model.Data = _gateway.Filter(request.GatewayType, request.Email).ToString();
+                    model.Data = _gateway.Filter((BP.GatewayType)request.GatewayType, request.Email).ToString();
                 });
             }
             catch (System.Exception e)

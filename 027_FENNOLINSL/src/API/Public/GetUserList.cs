@@ -11,6 +11,8 @@ using System.Web.Http;
 
 namespace FENNOLIN.SL.API.Public
 {
+    using User = FENNOLIN.Entity.Dir.User;
+
     /// <summary>
     /// Only null is rejected; an empty domain string still reaches GetUserList.
     /// </summary>

@@ -83,7 +83,7 @@ namespace FENNOLIN.SL.API.Public
                 // Results are always ordered by xMsgNo, newest first; the false flags after each
                 // filter value are passed through unchanged.
                 var data = _gridRetrieval.SearchUsrMsgDt(pageNum, pageSize, 
-                    "xMsgNo", OrderBy.Descending, subDom, 
+                    "xMsgNo", OrderBy.DESC, subDom, 
                     userName, false, fromDate, toDate, msgNo, false, 
                     trkVlu, false, recpNam, false, faxAddr, false, 
                     emailID, false, localCSID, false, subject, false,

@@ -72,7 +72,7 @@ namespace FENNOLIN.SL.API.Public
                 {
                     // Each row is read as a keyed dictionary; a missing column key throws
                     // KeyNotFoundException when the records are enumerated.
-                    IDictionary<string, object> user = x;
+                    IDictionary<string, object> user = (IDictionary<string, object>)x;
                     return new Entity.Api.SearchUser()
                     {
                         UserID = user["xUserID"].ToString(),

@@ -59,7 +59,7 @@ namespace FENNOLIN.SL.API.Public.Messages
                     {
                         // The string the manager returns is not sent back; a successful call
                         // always reports "Message deleted.".
-                        errorResponse = _manager.PerformMsgAction(MsgAction.Delete, id, null, null);
+                        errorResponse = _manager.PerformMsgAction(1, id, null, null);
 
                         responseMessageList.Messages.Add(new ResponseMessage
                             {

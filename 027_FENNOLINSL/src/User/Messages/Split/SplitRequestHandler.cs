@@ -36,7 +36,7 @@ namespace FENNOLIN.SL.User.Messages.Split
 
             if (boundStatus.Contains(message.StatusID))
             {
-                throw new System.Exception("Unable to split status: " + message.Status);
+                throw new System.Exception("Unable to split status: " + message.StatusID);
             }
 
             var split = this.SplitDocument(request.Split, request.Pages);
