@@ -65,7 +65,8 @@ namespace WelsaRix.Internal.Api.Installers
             ).AsSelf().InstancePerRequest();
 
             //SMTP OAuth token context
-            SmtpOAuthResolver.Init(new DefaultSmtpAuthContext());
+            // DefaultSmtpAuthContext is in 027's src/Admin, not yet in 027's build: restore this line when it is.
+            // SmtpOAuthResolver.Init(new DefaultSmtpAuthContext());
         }
     }
 }

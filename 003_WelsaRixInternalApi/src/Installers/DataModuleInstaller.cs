@@ -14,7 +14,7 @@ namespace WelsaRix.Internal.Api.Installers
             builder.Register(ctx => new WelsaRixDbContext(AppExtensions.DbConnection.ConnectionString))
                 .OwnedByLifetimeScope();
 
-            builder.Register(ctx => new GartevioUserStore<UserIdentity>(ctx.Resolve<WelsaRixDbContext>())).As<IUserStore<UserIdentity>>().OwnedByLifetimeScope();
+            builder.Register(ctx => new InternalUserStore(ctx.Resolve<WelsaRixDbContext>())).As<IUserStore<UserIdentity>>().OwnedByLifetimeScope();
         }
     }
 }

@@ -9,7 +9,7 @@ using DL = FENNOLIN.DL.DC;
 
 namespace WelsaRix.Internal.Api.Installers
 {
-    public class EntityTypeMapperInstaller : Module
+    public class EntityTypeMapperInstaller : Autofac.Module
     {
         protected override void Load(ContainerBuilder builder)
         {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Autofac;
-using FENNOLIN.SL.Admin.GlobalSettings;
 using MediatR;
 using Module = Autofac.Module;
 
@@ -10,7 +9,7 @@ namespace WelsaRix.Internal.Api.Installers
 {
 	/// <summary>
 	/// Autofac module that registers MediatR, its request and handler types, and everything in the
-	/// assembly that holds ServerSettings.
+	/// FENNOLIN.SL assembly.
 	/// </summary>
 	public class MediatorInstaller : Module
 	{
@@ -26,26 +25,13 @@ namespace WelsaRix.Internal.Api.Installers
 			       .Where(type => type.IsClosedTypeOf(typeof(IRequestHandler<>)))
 			       .AsImplementedInterfaces();
 
-			// MediatR resolves single handlers through this factory; a type the container cannot
-			// resolve yields null instead of an exception.
-			builder.Register<SingleInstanceFactory>(ctx =>
-			{
-				var context = ctx.Resolve<IComponentContext>();
-				return t => (context.TryResolve(t, out var o) ? o : null);
-			}).InstancePerLifetimeScope();
-
-			// Resolving IEnumerable<T> returns every registration of T, or an empty sequence when
-			// there is none.
-			builder.Register<MultiInstanceFactory>(ctx =>
-			{
-				var context = ctx.Resolve<IComponentContext>();
-				return t => (IEnumerable<object>)context.Resolve(
-					typeof(IEnumerable<>).MakeGenericType(t));
-			}).InstancePerLifetimeScope();
+			// MediatR resolves handlers through an IServiceProvider: the Autofac scope itself, whose
+			// GetService yields null for a type the container cannot resolve and every registration for IEnumerable<T>.
+			builder.Register<System.IServiceProvider>(ctx => (System.IServiceProvider)ctx.Resolve<ILifetimeScope>()).InstancePerLifetimeScope();
 
 			// Every type in this assembly is registered under all its interfaces, so an added
 			// class there becomes resolvable with no other change.
-			var assembly = typeof(ServerSettings).Assembly;
+			var assembly = typeof(FENNOLIN.SL.Extension.AppExtensions).Assembly;
 			builder.RegisterAssemblyTypes(assembly)
 			       .AsImplementedInterfaces();
 		}

@@ -11,7 +11,7 @@ namespace WelsaRix.Report.Api.Attributes
         {
             var response = new ResponseModel<object>()
             {
-                Status = Status.Fail.ToString(),
+                Status = Status.Error.ToString(),
                 Data = null,
                 Message = context.Exception.ToString()
             };

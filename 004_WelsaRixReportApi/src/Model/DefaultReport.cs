@@ -27,13 +27,13 @@ namespace WelsaRix.Report.Api.Model {
             Request.StartDate = Helper.ConvertToUTC(Request.StartDate, Request.TimeZone);
             Request.EndDate = Helper.ConvertToUTC(Request.EndDate, Request.TimeZone);
 
-            Params = new DataParameterCollection(
+            Params = new DataParameterCollection(new DataParameter[] {
                 new InputDataParameter("@xStartDate", Request.StartDate, DbType.DateTime),
                 new InputDataParameter("@xEndDate", Request.EndDate, DbType.DateTime),
                 new InputDataParameter("@xOffsetInMin", offset, DbType.Int32),
                 new InputDataParameter("@xDateFormat", Request.DateFormat + " " + Request.TimeFormat, DbType.String, 255),
                 new InputDataParameter("@xMyID", myID, DbType.Int64)
-            );
+            });
 
             // With sub-groups, owners are matched against every child listed under this group in
             // the joints table instead of the group itself.

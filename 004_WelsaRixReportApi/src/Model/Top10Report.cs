@@ -24,10 +24,10 @@ namespace WelsaRix.Report.Api.Model {
             Request.StartDate = Helper.ConvertToUTC(Request.StartDate, Request.TimeZone);
             Request.EndDate = Helper.ConvertToUTC(Request.EndDate, Request.TimeZone);
 
-            Params = new DataParameterCollection(
+            Params = new DataParameterCollection(new DataParameter[] {
                 new InputDataParameter("@xStartDate", Request.StartDate, DbType.DateTime),
                 new InputDataParameter("@xEndDate", Request.EndDate, DbType.DateTime)
-            );
+            });
 
             // @xDomainID is added inside each branch, after the base parameters, because every
             // query text refers to it.

@@ -1,7 +1,6 @@
 using WelsaRix.Report.Api.Model.Entity;
 using FENNOLIN.DL.DC;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Extentions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -30,8 +29,8 @@ namespace WelsaRix.Report.Api.Services
             this.Request.StartDate = Helper.ConvertToUTC(this.Request.StartDate, this.Request.TimeZone);
             this.Request.EndDate = Helper.ConvertToUTC(this.Request.EndDate, this.Request.TimeZone);
 
-            this.Params = new DataParameterCollection(new InputDataParameter("@xStartDate", this.Request.StartDate, DbType.DateTime),
-                new InputDataParameter("@xEndDate", this.Request.EndDate, DbType.DateTime));
+            this.Params = new DataParameterCollection(new DataParameter[] {new InputDataParameter("@xStartDate", this.Request.StartDate, DbType.DateTime),
+                new InputDataParameter("@xEndDate", this.Request.EndDate, DbType.DateTime)});
 
             if (this.Request.IncludeSubDomain)
             {

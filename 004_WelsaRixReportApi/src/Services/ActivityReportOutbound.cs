@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using WelsaRix.Report.Api.Model.Entity;
 using FENNOLIN.DL.DC;
-using FENNOLIN.DL.Dao;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Interface;
 
 namespace WelsaRix.Report.Api.Services
 {

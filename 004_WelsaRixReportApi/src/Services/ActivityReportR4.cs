@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using WelsaRix.Report.Api.Model.Entity;
 using FENNOLIN.DL.DC;
-using FENNOLIN.Network.ServiceModel;
 using FENNOLIN.SL.Common;
 using System.Collections.Generic;
 

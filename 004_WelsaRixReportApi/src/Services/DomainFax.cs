@@ -1,7 +1,6 @@
 using WelsaRix.Report.Api.Model.Entity;
 using FENNOLIN.DL.DC;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Extentions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -38,14 +37,14 @@ namespace WelsaRix.Report.Api.Services
 
             // The display format joins DateFormat and TimeFormat with one space, for example
             // "dd/MM/yyyy HH:mm", and is passed to SQL FORMAT.
-            this.Params = new DataParameterCollection(new InputDataParameter("@xStartDate", this.Request.StartDate, DbType.DateTime),
+            this.Params = new DataParameterCollection(new DataParameter[] {new InputDataParameter("@xStartDate", this.Request.StartDate, DbType.DateTime),
                 new InputDataParameter("@xEndDate", this.Request.EndDate, DbType.DateTime),
                 new InputDataParameter("@xDomainID", domainID, DbType.Int64),
                 new InputDataParameter("@xUserID", userID, DbType.Int64),
                 new InputDataParameter("@xDirection", this.Request.MsgDirection, DbType.Int32),
                 new InputDataParameter("@xOffsetInMin", offsetInMin, DbType.Int32),
                 new InputDataParameter("@xDateFormat", $"{this.Request.DateFormat} {this.Request.TimeFormat}", DbType.String, 255)
-             );
+             });
             
             // The temp table columns must match the procedure's result set in order and type, or
             // the INSERT ... EXEC fails.
@@ -95,7 +94,7 @@ namespace WelsaRix.Report.Api.Services
             this.SqlQuery += " DROP TABLE #TempReport";
         }
 
-        public class RequestModel : ReqestBaseModel
+        public class RequestModel : RequestBaseModel
         {
             public string DomainID { get; set; }
 

@@ -1,7 +1,6 @@
 using WelsaRix.Report.Api.Model.Entity;
 using FENNOLIN.DL.DC;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Extentions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -30,14 +29,14 @@ namespace WelsaRix.Report.Api.Services
 
             // The domain parameter is typed Int64 but comes from the string DmnID, so its text has
             // to be numeric for the call to succeed.
-            this.Params = new DataParameterCollection(new InputDataParameter("@xStartDate", this.Request.StartDate, DbType.DateTime),
+            this.Params = new DataParameterCollection(new DataParameter[] {new InputDataParameter("@xStartDate", this.Request.StartDate, DbType.DateTime),
                 new InputDataParameter("@xEndDate", this.Request.EndDate, DbType.DateTime),
-                new InputDataParameter("@xDomainID", this.Request.DmnID, DbType.Int64));
+                new InputDataParameter("@xDomainID", this.Request.DmnID, DbType.Int64)});
 
             this.SqlQuery = @"EXEC dbo.fxsp_Report_DomainFaxUsage @xStartDate = @xStartDate, @xEndDate = @xEndDate, @xDomainID = @xDomainID";
         }
 
-        public class RequestModel : ReqestBaseModel
+        public class RequestModel : RequestBaseModel
         {
             public string DmnID { get; set; }
         }

@@ -1,3 +1,4 @@
+using DataConnector = WelsaRix.Report.Api.Model.Context.DataConnector;
 using WelsaRix.Report.Api.Model.Context;
 using WelsaRix.Report.Api.Model.Entity;
 using WelsaRix.Report.Api.Model.SQL;

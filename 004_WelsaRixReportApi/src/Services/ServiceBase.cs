@@ -1,3 +1,4 @@
+using DataConnector = WelsaRix.Report.Api.Model.Context.DataConnector;
 using System;
 using System.Collections.Generic;
 using System.Linq;

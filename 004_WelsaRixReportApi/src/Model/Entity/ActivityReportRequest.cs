@@ -1,6 +1,6 @@
 namespace WelsaRix.Report.Api.Model.Entity
 {
-    public class ActivityReportRequest : ReqestBaseModel
+    public class ActivityReportRequest : RequestBaseModel
     {
         public long Id { get; set; }
         public string UsrID { get; set; }

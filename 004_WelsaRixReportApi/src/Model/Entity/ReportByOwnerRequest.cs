@@ -1,6 +1,6 @@
 namespace WelsaRix.Report.Api.Model.Entity
 {
-    public class ReportByOwnerRequest : ReqestBaseModel
+    public class ReportByOwnerRequest : RequestBaseModel
     {
         public string Status { get; set; }
         public string MsgDirection { get; set; }

@@ -95,7 +95,7 @@ namespace WelsaRix.Reporting.Api.Controllers
             {
                 reportGroups = JsonConvert.DeserializeObject<IEnumerable<SelectOption>>(sr.ReadToEnd());
             }
-            return reportGroups.First().Value.CreateOption(reportGroups.ToDictionary(a => a.Value, a => a.Text));
+            return ConversionUtils.CreateOption(reportGroups.ToDictionary(a => a.Value, a => a.Text));
         }
 
         #region  Fax Report

@@ -1,0 +1,13 @@
+using FENNOLIN.Entity.Api;
+using FENNOLIN.Entity.Job;
+using MediatR;
+
+namespace WelsaRix.Internal.Api.Controllers
+{
+    /// <summary>
+    /// Asks for the next render job from the queue; it carries nothing, the handler picks the job.
+    /// </summary>
+    public class RenderJobQueueRequestModel : IRequest<ResponseModel<PickAndDropJob>>
+    {
+    }
+}
