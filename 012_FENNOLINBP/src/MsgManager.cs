@@ -721,7 +721,7 @@ namespace FENNOLIN.BP
                                     IsRRFOn = contact.IsRRFOn.Value
                                 };
 
-                                List<OBNotify> notifyList = String.IsNullOrWhiteSpace(conctAddr.NotifyAddress.Trim()) ? new List<OBNotify>() : DataManipulate.GetNotifyAddrList(conctAddr.NotifyAddress.Trim());
+                                List<OBNotify> notifyList = String.IsNullOrWhiteSpace(conctAddr.NotifyAddress.Trim()) ? new List<OBNotify>() : BL.UT.Val.DataManipulate.GetNotifyAddrList(conctAddr.NotifyAddress.Trim());
 
                                 xsact = GetOBTransactObj(recp);
                                 CreateOBXsact(xsact, xsactStatus, msg, sendPerm, ref documentID,

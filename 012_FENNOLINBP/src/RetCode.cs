@@ -70,29 +70,6 @@ namespace FENNOLIN.BP
             return string.IsNullOrWhiteSpace(date) ? System.DateTime.MinValue : System.DateTime.Parse(date.Trim(), culture);
         }
 
-        /// <summary>
-        /// The notice addresses of a contact (e-mails separated by ';' or ','), as e-mail notices.
-        /// </summary>
-        public static System.Collections.Generic.List<FENNOLIN.Entity.Msg.OBNotify> GetNotifyAddrList(string addresses)
-        {
-            var list = new System.Collections.Generic.List<FENNOLIN.Entity.Msg.OBNotify>();
-            foreach (string addr in addresses.Split(new[] { ';', ',' }, System.StringSplitOptions.RemoveEmptyEntries))
-            {
-                var parser = new FENNOLIN.BL.UT.Parser.EmailParser(addr.Trim());
-                list.Add(new FENNOLIN.Entity.Msg.OBNotify() { AddressTypeID = (int)AddressType.email, DisplayAddress = parser.DisplayAddr, CanonicalAddress = parser.CanonicalAddr });
-            }
-            return list;
-        }
-
-        /// <summary>
-        /// Masks the value after "key=" (up to ';', '&amp;' or a blank), e.g. "ftp://h;pwd=x1" gives
-        /// "ftp://h;pwd=****".
-        /// </summary>
-        public static string HidePassword(this string text, string key)
-        {
-            return System.Text.RegularExpressions.Regex.Replace(text ?? string.Empty, System.Text.RegularExpressions.Regex.Escape(key) + @"=[^;&\s]*", key + "=****", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-        }
-
         public static string Base64Decode(string input)
         {
             return System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(input));

@@ -14,7 +14,7 @@ namespace FENNOLIN.BL.UT.Val
         /// Masks the value after "key=" (up to ';', '&amp;' or a blank), e.g. "ftp://h;pwd=x1" with
         /// "pwd" gives "ftp://h;pwd=****".
         /// </summary>
-        public static string HidePassword(string text, string key)
+        public static string HidePassword(this string text, string key)
         {
             return Regex.Replace(text ?? string.Empty, Regex.Escape(key) + @"=[^;&\s]*", key + "=****", RegexOptions.IgnoreCase);
         }
