@@ -564,6 +564,9 @@ namespace FENNOLIN.BP
         {
             AdminOnly();
             var bl = ProviderBL.CreateTemplateProvider(_UserID, _IPAddress, _Culture, _ConnStr);
+            // The template screens name the components by their form fields; the business layer
+            // finds them by their stored names.
+            template.ComponentList.ForEach(c => c.UsageRef = Template.StoredUsageRef(c.UsageRef));
             if (template.TemplateID == 0) template.TemplateID = bl.Create(template); else bl.Update(template);
             foreach (TemplateHTTPHeader header in httpHeaders ?? new List<TemplateHTTPHeader>())
             {

@@ -8,6 +8,13 @@ namespace FENNOLIN.BP {
         Awaiting,
         Approved,
         Disapproved,
-        Cancelled
+        Cancelled,
+        // The service layer's (027) approval view filters: All is every state; the others name
+        // views the stored procedure does not filter on.
+        All = Everything,
+        History,
+        Today,
+        Week,
+        Month
     }
 }

@@ -7,6 +7,9 @@ namespace FENNOLIN.BP {
     public enum LogPosition {
         Previous,
         Current,
-        Next  
+        Next,
+        // The service layer (027) probes the previous entry as First and the next as Last.
+        First = Previous,
+        Last = Next
     }
 }

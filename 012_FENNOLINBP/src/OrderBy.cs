@@ -6,6 +6,12 @@ namespace FENNOLIN.BP {
     public enum OrderBy {
         ASC,
         DESC,
-        NONE
+        NONE,
+        // The names the service layer (027) uses for the same three.
+        Asc = ASC,
+        Desc = DESC,
+        None = NONE,
+        OrderByAsc = ASC,
+        OrderByDesc = DESC
     }
 }

@@ -7,6 +7,10 @@ namespace FENNOLIN.BP {
         Normal,
         Resend,
         Forward,
-        ForwardReceive
+        ForwardReceive,
+        // The web composer's (027) names: Send is a first send; Perview and Draft send nothing yet.
+        Send = Normal,
+        Perview,
+        Draft
     }
 }

@@ -1,3 +1,5 @@
+using FENNOLIN.DL.DC;
+
 namespace FENNOLIN.Entity.Dir
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace FENNOLIN.Entity.Dir
     /// </summary>
     public class InternalUser
     {
+        [DbField("xUserID")]
+        public long UserID { get; set; }
+
+        [DbField("xDisplayName")]
+        public string DisplayName { get; set; } = string.Empty;
     }
 }

@@ -13,5 +13,8 @@ namespace FENNOLIN.Entity.Fax
 
         [DbField("xChannelLic")]
         public bool IsLicensed { get; set; }
+
+        [DbField("xAgentID")]
+        public int AgentID { get; set; }
     }
 }

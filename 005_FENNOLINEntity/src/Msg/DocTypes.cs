@@ -29,6 +29,8 @@ namespace FENNOLIN.Entity.Msg
         [EnumMember(Value = "8")]
         OUTBOUND_MSG = 8,
         [EnumMember(Value = "9")]
-        OUTBOUND_NOTI = 9
+        OUTBOUND_NOTI = 9,
+        // An attachment the web composer (027) took from an e-mail template; not stored as such.
+        TemplateEmailAttachment = 10
     }
 }

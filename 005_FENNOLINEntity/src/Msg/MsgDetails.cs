@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using FENNOLIN.DL.DC;
 
@@ -76,5 +77,60 @@ namespace FENNOLIN.Entity.Msg
 
         [DbField("xFromUser")]
         public string FromUser { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Read by the message viewers (027): the folder, texts, status (text of the info query
+        /// and of the details query), dates, owner names and transaction counts.
+        /// </summary>
+        [DbField("xFolderID")]
+        public int FolderID { get; set; }
+
+        [DbField("xSubject")]
+        public string Subject { get; set; } = string.Empty;
+
+        [DbField("xNote")]
+        public string Note { get; set; } = string.Empty;
+
+        [DbField("xOverflowNote")]
+        public string OverflowNote { get; set; } = string.Empty;
+
+        [DbField("xTagName")]
+        public string SourceTag { get; set; } = string.Empty;
+
+        [DbField("xBillingCode")]
+        public string BillingCode { get; set; } = string.Empty;
+
+        [DbField("xTrackValue")]
+        public string TrackValue { get; set; } = string.Empty;
+
+        [DbField("xMsgStatus")]
+        public string StatusText { get; set; } = string.Empty;
+
+        [DbField("xStatus")]
+        public string Status { get; set; } = string.Empty;
+
+        [DbField("xScheduleDate")]
+        public DateTime ScheduleDate { get; set; }
+
+        [DbField("xCompleteDate")]
+        public DateTime CompleteDate { get; set; }
+
+        [DbField("xOwnerUserName")]
+        public string OwnerUserName { get; set; } = string.Empty;
+
+        [DbField("xOwnerDomainName")]
+        public string OwnerDomainName { get; set; } = string.Empty;
+
+        [DbField("xTransactCount")]
+        public int TransactCount { get; set; }
+
+        [DbField("xComplCount")]
+        public int CompleteCount { get; set; }
+
+        [DbField("xProcessCount")]
+        public int ProcessCount { get; set; }
+
+        [DbField("xFailCount")]
+        public int FailedCount { get; set; }
     }
 }

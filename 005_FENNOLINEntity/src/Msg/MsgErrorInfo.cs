@@ -1,3 +1,5 @@
+using FENNOLIN.DL.DC;
+
 namespace FENNOLIN.Entity.Msg
 {
     /// <summary>
@@ -7,5 +9,16 @@ namespace FENNOLIN.Entity.Msg
     /// </summary>
     public class MsgErrorInfo
     {
+        [DbField("xResultName")]
+        public string ResultName { get; set; } = string.Empty;
+
+        [DbField("xDesc")]
+        public string Desc { get; set; } = string.Empty;
+
+        [DbField("xResultType")]
+        public string ResultType { get; set; } = string.Empty;
+
+        [DbField("xResultContext")]
+        public string ResultContext { get; set; } = string.Empty;
     }
 }

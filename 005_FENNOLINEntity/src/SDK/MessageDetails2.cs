@@ -8,7 +8,11 @@ namespace FENNOLIN.Entity.Sdk
         /// <summary>
         /// The user who owns this copy of the message.
         /// </summary>
-        [FENNOLIN.DL.DC.DbField("xUserID")]
+        [FENNOLIN.DL.DC.DbField("xUserID_MsgOwners")]
         public long UserID_MsgOwners { get; set; }
+
+        /// <summary>Whether that owner has opened it.</summary>
+        [FENNOLIN.DL.DC.DbField("xIsRead")]
+        public bool IsRead { get; set; }
     }
 }

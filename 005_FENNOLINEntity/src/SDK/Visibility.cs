@@ -18,6 +18,9 @@ namespace FENNOLIN.Entity.Sdk
         Global = 3,
 
         [EnumMember(Value = "4")]
-        Disabled = 4
+        Disabled = 4,
+
+        // Visibilities the service layer's (027) API requests may name and refuses.
+        ReadOnly = 5, Hidden, Domain, Workgroup
     }
 }

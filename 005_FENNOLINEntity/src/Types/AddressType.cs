@@ -32,7 +32,17 @@ namespace FENNOLIN.Entity.Types
         /// 11 is used only here, not in the SDK enum.
         /// </summary>
         [Description("InternalUser")]
-        InternalUser = 11
+        InternalUser = 11,
+        // The service layer's (027) names: Voice is the phone, Web and ActiveWeb the HTTP and FTP
+        // addresses; OperatorAlerts (a notification address) is no stored type.
+        [Description("Phone")]
+        Voice = Phone,
+        [Description("HTTP")]
+        Web = HTTP,
+        [Description("FTP")]
+        ActiveWeb = FTP,
+        [Description("OperatorAlerts")]
+        OperatorAlerts = 13
     }
 
 }

@@ -22,6 +22,8 @@ namespace FENNOLIN.Entity.ViewModels
     {
         public TValue Value { get; set; }
         public TSource Source { get; set; }
+        /// <summary>Whether the setting is set at this level (not inherited).</summary>
+        public bool IsSet { get; set; }
     }
 
     /// <summary>

@@ -33,6 +33,8 @@ namespace ObdaTra.Controllers
     using System.IO.Compression;
     using T = WelsaRix.Web.Localization.Global;
     using OnboardingResource = WelsaRix.Web.Localization.Admin.DomainManagement.OnboardingResource;
+    using AddressType = FENNOLIN.Entity.Api.AddressType;
+    using Role = FENNOLIN.Entity.Types.Role;
         /// <summary>
         /// The account controller.
         /// </summary>

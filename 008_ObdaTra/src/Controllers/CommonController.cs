@@ -3,10 +3,9 @@ using System.Web.Mvc;
 using MediatR;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Common.KendoEditor;
+using static FENNOLIN.SL.Common.KendoEditor;
 using FENNOLIN.SL.Extension;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Common.SiteConfig;
 
 namespace ObdaTra.Controllers
 {
@@ -104,7 +103,7 @@ namespace ObdaTra.Controllers
 
         [HttpGet]
         [RequestPropertyActionFilter(Domains = "DomainId")]
-        public async Task<JsonResult> UserSelection(FENNOLIN.SL.Common.UserSelection.Query query)
+        public async Task<JsonResult> UserSelection(FENNOLIN.SL.User.New.UserSelection.Query query)
         {
             var result = await _mediator.Send(query);
             return Json(result, JsonRequestBehavior.AllowGet);
@@ -113,7 +112,7 @@ namespace ObdaTra.Controllers
         [HttpGet]
         [Boilerplate.Web.Mvc.Filters.NoLowercaseQueryString]
         [RequestPropertyActionFilter(Domains = "DomainId")]
-        public async Task<JsonResult> GetUser(FENNOLIN.SL.Common.UserSelection.Query query)
+        public async Task<JsonResult> GetUser(FENNOLIN.SL.User.New.UserSelection.Query query)
         {
             var result = await _mediator.Send(query);
 
@@ -138,7 +137,7 @@ namespace ObdaTra.Controllers
 
         [HttpPost]
         [RequestPropertyActionFilter(Domains = "DomainID")]
-        public async Task<JsonResult> PopulateActiveUser(FENNOLIN.SL.Common.UserSelection.ForwardUserQuery querymodel)
+        public async Task<JsonResult> PopulateActiveUser(FENNOLIN.SL.User.New.UserSelection.ForwardUserQuery querymodel)
         {
             var result = await _mediator.Send(querymodel);
             return Json(result, JsonRequestBehavior.AllowGet);

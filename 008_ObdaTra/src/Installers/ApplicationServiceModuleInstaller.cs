@@ -1,6 +1,5 @@
 namespace ObdaTra.Installers
 {
-    using FENNOLIN.SL.Admin.GlobalSettings;
     using Autofac.Features.Variance;
     using FENNOLIN.Broadcast;
     using FENNOLIN.Permissions;
@@ -54,27 +53,11 @@ namespace ObdaTra.Installers
                 .Where(type => type.IsClosedTypeOf(typeof(IRequestHandler<>)))
                 .AsImplementedInterfaces();
 
-            // MediatR's single-instance factory must return null, not throw, when no handler is
-            // registered, so TryResolve is used.
-            builder.Register<SingleInstanceFactory>(ctx =>
-            {
-                var context = ctx.Resolve<IComponentContext>();
-                return t =>
-                {
-                    object instance;
-                    return !context.TryResolve(t, out instance) ? null : instance;
-                };
-            }).InstancePerLifetimeScope();
+            // MediatR resolves handlers through an IServiceProvider: the Autofac scope itself, whose
+            // GetService yields null for a type the container cannot resolve and every registration for IEnumerable<T>.
+            builder.Register<IServiceProvider>(ctx => (IServiceProvider)ctx.Resolve<ILifetimeScope>()).InstancePerLifetimeScope();
 
-            // Resolving IEnumerable<T> yields every registered implementation, or an empty
-            // sequence when there are none.
-            builder.Register<MultiInstanceFactory>(ctx =>
-            {
-                var context = ctx.Resolve<IComponentContext>();
-                return t => (IEnumerable<object>)context.Resolve(typeof(IEnumerable<>).MakeGenericType(t));
-            }).InstancePerLifetimeScope();
-
-            var assembly = typeof(ServerSettings).Assembly;
+            var assembly = typeof(FENNOLIN.SL.Extension.AppExtensions).Assembly;
             // Every type in this assembly is registered under all its interfaces; the Validator
             // pass below then re-registers validators so they are scoped per lifetime scope.
             builder.RegisterAssemblyTypes(assembly).AsImplementedInterfaces();

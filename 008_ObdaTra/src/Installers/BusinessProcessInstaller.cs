@@ -2,6 +2,7 @@ namespace ObdaTra.Installers
 {
     using Autofac;
     using FENNOLIN.BP;
+    using FENNOLIN.BP.IF;
     using FENNOLIN.BP.IF.Dir;
     using FENNOLIN.BP.IF.Fax;
     using FENNOLIN.BP.IF.Msg;

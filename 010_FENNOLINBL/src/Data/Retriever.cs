@@ -84,6 +84,9 @@ namespace FENNOLIN.BL.Data
         UserOther,
         UserVisibility,
         VisibilityList,
+        // More of the service layer's lists: new ones, then its names for the lists above.
+        AddrListTypes, DatabaseSourceIDUsed, FilterByAddrBook, IBRoute_PartialDestType, LocalAndGlobalAndDomain, Locale_Culture_Language, Locale_Date_Format, Locale_TimeZone, Migrations_Database, NetworkPrinterUnAssignedData, PrinterSettingListByUser, RecipientAddressType, Service_User_Domain, TemplateUserAssigmentEdit,
+        Country = Countries, Data_Source_Country_List = Countries, Data_Source_Company_Country = Countries, DocumentType = DocumentTypes, FaxAgent = FaxAgents, AgentList = FaxAgents, SyncInterval = SyncIntervals, SyncProvider = SyncProviderTypes, UserCoverPage = UserCoverPages, UserRole = UserRoles, User_Role = UserRoles, RoleDataSources = UserRoles, DomainRoleList = UserRoles, ContactAddressType = ContactAddrTypes, User_Contact_Address_Type = ContactAddrTypes, EntryDictionaries = TrackDictionaries, LicChannelPorts = LicensedPorts, FaxExtLicensed = LicensedPorts, UnlicChannelPorts = UnlicensedPorts, FaxExtUnLicensed = UnlicensedPorts, ChannelGrps = AssignedPorts, ChannelList = UnassignedPorts, ConnectivityType = ExtConnectionTypes, AddressBookList = UserAddrBooks, DomainAddressBookList = IntDomainAddrBooks, Data_Source_Template_List = Templates, SendPriority = MsgPriority, ReportPriNotLocalize = Priority, OutboundRoutePlanID = OBRouteTypes, IBRoute_DestTypeList = DestinationTypes, CoverPageContain = DomainCoverPages, ContactGroupListByAdderssBook = ContactGroups, BasicVisibilities = Visibility, ContactVisibility = Visibility, ContactVisibilityData = Visibility, AddrTypeData = UserAddrTypes, DeliveryAddrTypeData = OBAddrTypes, AddrBookAddrTypeData = ContactAddrTypes, PortByPortGrpIDDT = AssignedPorts, PortsByUser = UnassignedPorts
     }
 
     /// <summary>
@@ -99,7 +102,9 @@ namespace FENNOLIN.BL.Data
         Document,
         Domain,
         Transaction,
-        Access
+        Access,
+        // The service layer's name for the user's personal (message) folders.
+        User = MessageFolders
     }
 
     /// <summary>

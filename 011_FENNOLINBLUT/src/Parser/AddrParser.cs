@@ -24,6 +24,11 @@ namespace FENNOLIN.BL.UT.Parser
         public string ErrorInfo { get { return _ErrorInfo; } }
 
         /// <summary>
+        /// The file format (PDF, TIF, …) the address asks for; empty when it names none.
+        /// </summary>
+        public string FileFormat { get { return _FileFormat; } }
+
+        /// <summary>
         /// Parsers without their own rule accept the address as given.
         /// </summary>
         protected virtual void ValidateAddr()
@@ -37,6 +42,14 @@ namespace FENNOLIN.BL.UT.Parser
         protected string Encrypt(string text)
         {
             return InfoSecure.GARTEVIOEncrypt(text);
+        }
+
+        /// <summary>
+        /// A password a parser gave out encrypted (e.g. UrlParser.AuthPwdEncrypted), in clear.
+        /// </summary>
+        public static string Decrypt(string text)
+        {
+            return InfoSecure.GARTEVIODecrypt(text);
         }
     }
 }

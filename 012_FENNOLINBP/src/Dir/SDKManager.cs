@@ -604,7 +604,16 @@ namespace FENNOLIN.BP.Dir
 
         public UserDetails GetUserDetails(string user, IIdentityCollaborator identity)
         {
-            return UsrRetr.GetUserDetailsByID(UserIDOf(user));
+            long userID = UserIDOf(user);
+            UserDetails details = UsrRetr.GetUserDetailsByID(userID);
+            // The user's own addresses, from the self contact.
+            if (details != null)
+                details.Addresses = ProviderBL.CreateABRetrProvider(_ConnStr).GetSelfAddrListByUser(userID).Select(a => new AddressDetail()
+                {
+                    AddressID = a.AddressID, Address = a.DisplayAddress, AddrType = (FENNOLIN.Entity.Sdk.AddressType)a.AddressTypeID,
+                    IsPrimary = a.IsPrimary ?? false, NotifyOnReceive = a.NOR ?? false, NotifyOnSend = a.NOS ?? false
+                }).ToList();
+            return details;
         }
 
         public Task<bool> UpdatePasswordAsync(string userId, string oldPassword, string newPassword, IIdentityCollaborator collaborator)

@@ -1613,11 +1613,13 @@ namespace FENNOLIN.BP.Retr
         public UserPreference GetUserPreference(long delegatorID, int profileID)
         {
             DelgProfile p = (delegatorID > 0 && profileID > 0) ? GetDelgProfile(profileID) : null;
+            string format = ProviderBL.CreateCfgRetrProvider(_ConnStr).GetConfigValueByID(_UserID, "USER.PREFER.PRINT.SAVE.FORMAT") ?? string.Empty;
             if (p == null)
-                return new UserPreference() { AllowSend = true, AllowBroadcast = true, AllowPersonalFolder = true, AllowPrint = true, AllowDownload = true, AllowForward = true, AllowForwardToUser = true, AllowAssign = true, AllowApproval = true, AllowResend = true, AllowRetry = true, AllowDelete = true, AllowDeletePermanent = true, AllowMoveToTrash = true };
+                return new UserPreference() { AllowSend = true, AllowBroadcast = true, AllowPersonalFolder = 2, AllowPrint = true, AllowDownload = true, AllowForward = true, AllowForwardToUser = true, AllowAssign = true, AllowApproval = true, AllowResend = true, AllowRetry = true, AllowDelete = true, AllowDeletePermanent = true, AllowMoveToTrash = true, AllowViewImage = true, PrintSaveFormat = format };
             return new UserPreference()
             {
-                AllowSend = (p.AllowSend ?? 0) > 0, AllowBroadcast = (p.AllowSend ?? 0) > 1, AllowPersonalFolder = p.AllowPersonalFolder > 0, AllowPrint = p.AllowPrint ?? false,
+                AllowViewImage = p.AllowViewImage ?? false, PrintSaveFormat = format,
+                AllowSend = (p.AllowSend ?? 0) > 0, AllowBroadcast = (p.AllowSend ?? 0) > 1, AllowPersonalFolder = p.AllowPersonalFolder, AllowPrint = p.AllowPrint ?? false,
                 AllowDownload = p.AllowDownload ?? false, AllowForward = p.AllowForwardToFax ?? false, AllowForwardToUser = p.AllowForwardToUser ?? false, AllowAssign = p.AllowAssign ?? false,
                 AllowApproval = p.AllowApproval ?? false, AllowResend = p.AllowResendMsg ?? false, AllowRetry = p.AllowRetryFailed ?? false, AllowDelete = p.AllowDelete ?? false,
                 AllowDeletePermanent = p.AllowDelete ?? false, AllowMoveToTrash = p.AllowMoveToTrash ?? false

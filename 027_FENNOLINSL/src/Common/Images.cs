@@ -33,7 +33,10 @@ namespace FENNOLIN.SL.Common
         public enum AnnotationImageSrc
         {
             NewMessage = 1, // Upload View From Message/NewMsg
-            MessageViewer // Message View
+            MessageViewer, // Message View
+            // The web site's names: a document (upload or stored) and a message's transaction image.
+            MessageDocument = NewMessage,
+            XdocMessage = MessageViewer
         }
 
         public class Images

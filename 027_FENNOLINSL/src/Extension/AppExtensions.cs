@@ -26,5 +26,20 @@ namespace FENNOLIN.SL.Extension
         /// The caller's address for the current web request; empty outside a request.
         /// </summary>
         public static string GetRequestIp() => HttpContext.Current?.Request.UserHostAddress ?? string.Empty;
+
+        /// <summary>
+        /// True when the file can be opened for this process alone (no one else is writing it).
+        /// </summary>
+        public static bool IsFileReady(this string path)
+        {
+            try
+            {
+                using (new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None)) return true;
+            }
+            catch (System.IO.IOException)
+            {
+                return false;
+            }
+        }
     }
 }

@@ -58,7 +58,7 @@ namespace FENNOLIN.SL.Extension
         public static TimeZoneInfo GetTimeZoneInfo(this string timeZoneId)
             => string.IsNullOrWhiteSpace(timeZoneId) ? TimeZoneInfo.Local : TimeZoneInfo.FindSystemTimeZoneById(timeZoneId);
 
-        public static string UppercaseFirst(string value)
+        public static string UppercaseFirst(this string value)
             => string.IsNullOrEmpty(value) ? string.Empty : char.ToUpper(value[0]) + value.Substring(1);
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace FENNOLIN.SL.Extension
         /// The option list stored as defaultPath\name.xml, e.g. "C:\cfg" and "MaxAttempt" give
         /// "C:\cfg\MaxAttempt.xml".
         /// </summary>
-        public static XmlItems GetXmlByName(string defaultPath, string name) => XmlFile.Load<XmlItems>(defaultPath + "\\" + name + ".xml");
+        public static XmlItems GetXmlByName(this string defaultPath, string name) => XmlFile.Load<XmlItems>(defaultPath + "\\" + name + ".xml");
 
         /// <summary>
         /// The items of the option file defaultPath\name.xml as option tags.

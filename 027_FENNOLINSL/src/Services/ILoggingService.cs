@@ -12,6 +12,7 @@ namespace FENNOLIN.SL.Services
     public enum LogType
     {
         Info = 0,
-        Warning = 1
+        Warning = 1,
+        Trace = 2
     }
 }

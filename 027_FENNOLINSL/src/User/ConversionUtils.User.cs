@@ -86,6 +86,25 @@ namespace FENNOLIN.SL.Extension
 
         public static string MergeStatus(this string status) => Localize.MergeStatus(status);
 
+        public static System.Collections.IDictionary TokenGrpList(this System.Collections.IDictionary dataSource) => Localize.TokenGrpList(dataSource);
+
+        public static System.Collections.IDictionary DocTypeList(this System.Collections.IDictionary dataSource) => Localize.DocTypeList(dataSource);
+
+        /// <summary>
+        /// An address book list read as "id||name" entries (IObjRetrieval.GetAddressBookList) as an
+        /// option list, item first when given; null gives an empty list.
+        /// </summary>
+        public static FENNOLIN.Entity.Xml.XmlItems ConvertDataSourcesToXml(this string[] dataSource, FENNOLIN.Entity.Xml.Item item = null, string attrib = "")
+        {
+            var entries = new System.Collections.Specialized.OrderedDictionary();
+            foreach (var entry in dataSource ?? new string[0])
+            {
+                var parts = entry.Split(new[] { "||" }, System.StringSplitOptions.None);
+                entries[parts[0]] = parts.Length > 1 ? parts[1] : string.Empty;
+            }
+            return entries.ConvertDataSourcesToXml(item, attrib);
+        }
+
         /// <summary>
         /// One button per entry (key as its id, value as its text) that runs the script on click.
         /// </summary>
@@ -128,6 +147,63 @@ namespace FENNOLIN.SL.Extension
                     DocUid = System.Guid.NewGuid().ToString("N")
                 };
             }).ToList();
+        }
+
+        /// <summary>
+        /// The chosen users of the system as recipient rows: each a plain address (ContactTypeID 0)
+        /// of the internal-user type (11) whose canonical address is the user ID, as the business
+        /// process reads it when it creates the user's transaction.
+        /// </summary>
+        public static List<OBRecipientVM> CreateOBRecipient(List<FENNOLIN.Entity.Dir.InternalUser> users)
+        {
+            return (users ?? new List<FENNOLIN.Entity.Dir.InternalUser>()).Select(u => new OBRecipientVM
+            {
+                UserIDVM = u.UserID.ToString(),
+                ContactIDVM = "0",
+                TransactIDVM = "0",
+                AddressIDVM = "0",
+                ContactTypeID = (int)FENNOLIN.SL.User.New.ContactTypes.Internal,
+                AddressType = (int)FENNOLIN.Entity.Types.AddressType.InternalUser,
+                Name = u.DisplayName,
+                CanonicalAddr = u.UserID.ToString(),
+                DisplayAddr = u.DisplayName
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The canonical address of the contact's address of the given type (Sdk.AddressType), as
+        /// its parser forms it; printer and other types keep the text given. It is also set on the model.
+        /// </summary>
+        public static string GetCanonicalAddr(int addressTypeID, AddrGenericQuery model)
+        {
+            FENNOLIN.BL.UT.Parser.AddrParser parser = null;
+            switch ((FENNOLIN.Entity.Sdk.AddressType)addressTypeID)
+            {
+                case FENNOLIN.Entity.Sdk.AddressType.Email:
+                    parser = new FENNOLIN.BL.UT.Parser.EmailParser(model.Email.ConvertToString().Trim());
+                    break;
+                case FENNOLIN.Entity.Sdk.AddressType.Fax:
+                    parser = new FENNOLIN.BL.UT.Parser.TelcoParser(model.FaxNumber.ConvertToString().Trim());
+                    break;
+                case FENNOLIN.Entity.Sdk.AddressType.Mobile:
+                    parser = new FENNOLIN.BL.UT.Parser.TelcoParser(model.MobileNumber.ConvertToString().Trim());
+                    break;
+                case FENNOLIN.Entity.Sdk.AddressType.Phone:
+                    parser = new FENNOLIN.BL.UT.Parser.TelcoParser(model.PhoneNumber.ConvertToString().Trim());
+                    break;
+                case FENNOLIN.Entity.Sdk.AddressType.Http:
+                case FENNOLIN.Entity.Sdk.AddressType.Ftp:
+                    parser = new FENNOLIN.BL.UT.Parser.UrlParser(model.Url.ConvertToString().Trim(), model.Username.ConvertToString().Trim(),
+                        model.Password.ConvertToString().Trim(), model.Format.ConvertToString().Trim());
+                    break;
+                case FENNOLIN.Entity.Sdk.AddressType.File:
+                    parser = new FENNOLIN.BL.UT.Parser.FileParser(model.Server.ConvertToString().Trim(), model.Path.ConvertToString().Trim(),
+                        model.Username.ConvertToString().Trim(), model.Password.ConvertToString().Trim(), model.Format.ConvertToString().Trim());
+                    break;
+            }
+            model.CanonicalAddress = parser != null ? parser.CanonicalAddr
+                : addressTypeID == (int)FENNOLIN.Entity.Sdk.AddressType.Printer ? model.Printer : model.Address;
+            return model.CanonicalAddress;
         }
 
         /// <summary>

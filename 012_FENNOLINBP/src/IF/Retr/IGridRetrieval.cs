@@ -62,9 +62,9 @@ namespace FENNOLIN.BP.IF.Retr
         /// Returns a typed query, unlike most of the object-row methods here.
         /// </summary>
         IQueryable<Entity.Dir.Onboarding> GetOnboardingDt(long domainID);
-        IEnumerable<object> GetChannelDt(int agentID); 
-        IEnumerable<object> GetAgentCustomDialRuleDt(int agentID); 
-        IEnumerable<object> GetChannelGroupDt(int agentID); 
+        IEnumerable<dynamic> GetChannelDt(int agentID); 
+        IEnumerable<dynamic> GetAgentCustomDialRuleDt(int agentID); 
+        IEnumerable<dynamic> GetChannelGroupDt(int agentID); 
 
         /// <summary>
         /// addrTypeID chooses the delivery type of the queue to list.
@@ -85,7 +85,7 @@ namespace FENNOLIN.BP.IF.Retr
         /// <summary>
         /// The YesNoOption arguments filter users by active, sync and external-auth state.
         /// </summary>
-        IEnumerable<object> SearchUserDt(int pageNum, int pageSize, string orderByField, OrderBy orderByType, 
+        IEnumerable<dynamic> SearchUserDt(int pageNum, int pageSize, string orderByField, OrderBy orderByType, 
             long domainID, bool inclSubDomain, string userName, string displayName, string firstName, string lastName, string preferAddr, 
             string compName, YesNoOption isActive, YesNoOption isSync, YesNoOption isExtAuth);
         /// <summary>

@@ -25,7 +25,7 @@ namespace FENNOLIN.SL.API.Public
     /// </summary>
     public static class Helper
     {
-        public static AddressType? GetAddressType(string addrType)
+        public static AddressType? GetAddressType(this string addrType)
         {
             var success = Enum.TryParse(addrType, true, out AddressType eAddressType);
             // TryParse also accepts numeric text such as "99", so IsDefined is needed to reject
@@ -78,7 +78,7 @@ namespace FENNOLIN.SL.API.Public
             return _option;
         }
 
-        public static Role? GetRole(string role)
+        public static Role? GetRole(this string role)
         {
             // Attribute text such as an EnumMember or Description value is tried first, then the
             // member name or number.

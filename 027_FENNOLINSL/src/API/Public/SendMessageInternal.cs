@@ -87,7 +87,7 @@ namespace FENNOLIN.SL.API.Public
                                 CompName = string.Empty,
                                 IsRRFOn = false,
                                 IsRRSOn = false,
-                                NotifyAddress = string.Empty,
+                                NotifyAddr = string.Empty,
                                 Name = userData.UserName
                             }
                         );

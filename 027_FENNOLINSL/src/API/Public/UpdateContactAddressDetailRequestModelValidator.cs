@@ -21,7 +21,7 @@ namespace FENNOLIN.SL.API.Public
             // Both type checks live in one rule so a contact yields one type failure at most:
             // empty type, then unknown type, then empty address.
             RuleFor(x => x.AddrType).Custom((list, context) => {
-                UpdateContactRequestModel.UpdateAddressDetail address = context.ParentContext.InstanceToValidate;
+                UpdateContactRequestModel.UpdateAddressDetail address = (UpdateContactRequestModel.UpdateAddressDetail)context.ParentContext.InstanceToValidate;
                 AddressType? addressTypes = Helper.GetAddressType(address.AddrType);
                 if (string.IsNullOrWhiteSpace(address.AddrType))
                 {
@@ -38,7 +38,7 @@ namespace FENNOLIN.SL.API.Public
             // Runs only when the type parses and the address is not blank; the AddrType rule
             // already reports the other cases, so nothing is reported twice.
             RuleFor(x => x.Address).Custom((list, context) => {
-                UpdateContactRequestModel.UpdateAddressDetail address = context.ParentContext.InstanceToValidate;
+                UpdateContactRequestModel.UpdateAddressDetail address = (UpdateContactRequestModel.UpdateAddressDetail)context.ParentContext.InstanceToValidate;
             AddressType? addressTypes = Helper.GetAddressType(address.AddrType);
             if (addressTypes.HasValue && !string.IsNullOrWhiteSpace(address.Address)) {
                 switch (addressTypes)

@@ -47,7 +47,7 @@ namespace FENNOLIN.SL.API.Public
             //Prefer address and role validation
             RuleFor(x => x.Profile.PreferAddressType).Custom((list, context) =>
             {
-                var request = context.ParentContext.InstanceToValidate;
+                var request = (UpdateUserProfileRequest)context.ParentContext.InstanceToValidate;
                 // Parsed before the blank check, so GetAddressType must accept null or whitespace
                 // input without throwing.
                 var parsedType = request.Profile.PreferAddressType.GetAddressType();
@@ -71,7 +71,7 @@ namespace FENNOLIN.SL.API.Public
             });
             RuleFor(x => x.Profile.Role).Custom((list, context) =>
             {
-                var request = context.ParentContext.InstanceToValidate;
+                var request = (UpdateUserProfileRequest)context.ParentContext.InstanceToValidate;
                 // GetRole is called before the blank check, so it must tolerate null or
                 // whitespace.
                 var parsedRole = request.Profile.Role.GetRole();
@@ -89,7 +89,7 @@ namespace FENNOLIN.SL.API.Public
             // Profile address list validation
             RuleFor(x => x.Profile.Addresses).Custom((list, context) =>
             {
-                var model = context.ParentContext.InstanceToValidate;
+                var model = (UpdateUserProfileRequest)context.ParentContext.InstanceToValidate;
                 var parsedType = model.Profile.PreferAddressType.GetAddressType();
                 // The whole list check is skipped when the preferred type does not parse or the
                 // list is null or empty. So an empty list passes here even if the preferred type

@@ -123,7 +123,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.Email).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(context.ParentContext.InstanceToValidate.PreferAddressTypeID) == (int)AddressType.Email)
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.Email)
                     {
                         if (string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                         {
@@ -143,7 +143,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.FaxNumber).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(context.ParentContext.InstanceToValidate.PreferAddressTypeID) == (int)AddressType.Fax && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.Fax && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -160,7 +160,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.RawFax).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(context.ParentContext.InstanceToValidate.PreferAddressTypeID) == (int)AddressType.RawFax && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.RawFax && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -168,7 +168,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.MobileNumber).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(context.ParentContext.InstanceToValidate.PreferAddressTypeID) == (int)AddressType.MobileNumber && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.MobileNumber && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -185,7 +185,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.PhoneNumber).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(context.ParentContext.InstanceToValidate.PreferAddressTypeID) == (int)AddressType.Telephone && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.Telephone && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -202,7 +202,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.UrlHTTP).Custom((list, context) =>
                 {
-                    var instance = context.ParentContext.InstanceToValidate;
+                    var instance = ((SaveQuery)context.ParentContext.InstanceToValidate);
                     if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.HTTP && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
@@ -220,7 +220,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.UrlFTP).Custom((list, context) =>
                 {
-                    var instance = context.ParentContext.InstanceToValidate;
+                    var instance = ((SaveQuery)context.ParentContext.InstanceToValidate);
                     if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.FTP && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
@@ -238,7 +238,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.FolderFile).Custom((list, context) =>
                 {
-                    var instance = context.ParentContext.InstanceToValidate;
+                    var instance = ((SaveQuery)context.ParentContext.InstanceToValidate);
                     if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.File && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
@@ -265,7 +265,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             {
                 RuleFor(m => m.NotifyEmail).Custom((list, context) =>
                 {
-                    var instance = context.ParentContext.InstanceToValidate;
+                    var instance = ((GenericQuery)context.ParentContext.InstanceToValidate);
                     if (!string.IsNullOrEmpty(list) && ConversionUtils.GetEnumByValue<AddressType>(instance.AddressTypeID) != AddressType.Email)
                     {
                         AddrParser parser = new EmailParser(list.Trim());
@@ -276,7 +276,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.AddressTypeID).NotEmpty().Custom((list, context) =>
                 {
-                    var instance = context.ParentContext.InstanceToValidate;
+                    var instance = ((GenericQuery)context.ParentContext.InstanceToValidate);
                     var format = instance.Format.FileFormat();
                     var addressType = ConversionUtils.ConvertToInt(instance.AddressTypeID);
                     switch ((AddressType)addressType)

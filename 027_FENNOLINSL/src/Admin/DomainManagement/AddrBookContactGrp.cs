@@ -21,6 +21,16 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 {
     public sealed class AddrBookContactGrp
     {
+        /// <summary>
+        /// What the group form was opened for (Query.Action): a new group, or an existing one.
+        /// </summary>
+        public enum Action
+        {
+            Add = 1,
+            Edit = 2,
+            View = 3
+        }
+
         #region Model
 
         public class Record

@@ -274,7 +274,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 try
                 {
-                    var isDomainAdmin = _objRetrieval.GetUser(userId).RoleID == (int?)UserRole.DomainAdmin;
+                    var isDomainAdmin = _objRetrieval.GetUser(userId).RoleID == (int?)FENNOLIN.Entity.Types.Role.DomainAdmin;
 
                     int connType = model.IsAddrBookExt ? int.Parse(model.ConnectionType) : 0;
 
@@ -291,7 +291,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                         entity.Desc = model.Desc.ConvertToString();
                         if (model.VisibilityID.ConvertToInt() != 0)
                         {  
-                            if (entity.VisibilityID.Value != (int) eAddrBookVisibility.Global || isDomainAdmin){
+                            if (entity.VisibilityID.Value != (int) FENNOLIN.Entity.Api.Visibility.Global || isDomainAdmin){
                                 entity.VisibilityID = model.VisibilityID.ConvertToInt();
                             }
                             
@@ -316,7 +316,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                     if (entity.IsAddrBookExt.Value)
                     {
-                        if (entity.ConnectionType < (int)eConnType.Exchange)
+                        if (entity.ConnectionType < (int)ConnectionTypeEnum.Exchange)
                         {
                             entity.ConnectionStringX = model.ConnectionString.ConvertToString().Trim(new char[] { '\n', '\r' });
                             entity.QueryExpression = model.QueryExpression.ConvertToString().Trim(new char[] { '\n', '\r' });

@@ -12,6 +12,15 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 {
     public sealed class GetContact
     {
+        /// <summary>
+        /// xAddressTypeID of a contact's addresses (numbers of FENNOLIN.Entity.Types.AddressType).
+        /// </summary>
+        private static class AddressType
+        {
+            public const int cEmail = 1, cFax = 2, cWebHTTP = 3, cWebFTP = 4, cFile = 5, cPrinter = 6,
+                cMobile = 7, cRawFax = 9, cPhone = 10, cCoverSheetID = 12;
+        }
+
         public GetContact()
         {
 

@@ -83,10 +83,10 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 // VisibilityID become numbers here.
                 FENNOLIN.Entity.Cfg.Template templ = new FENNOLIN.Entity.Cfg.Template()
                 {
-                    Name = ConvertToString(model.TemplateName),
-                    Desc = ConvertToString(model.Desc),
-                    DomainID = ConvertToInt64(model.DomainID),
-                    VisibilityID = ConvertToInt(model.VisibilityID)
+                    Name = model.TemplateName.ConvertToString(),
+                    Desc = model.Desc.ConvertToString(),
+                    DomainID = model.DomainID.ConvertToInt64(),
+                    VisibilityID = model.VisibilityID.ConvertToInt()
                 };
 
                 // A blank or whitespace TemplateID means a new template; anything else is parsed
@@ -111,7 +111,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 templ.ComponentList = GetCompList(model);
                 // HTTP headers are passed beside the template rather than inside the component
                 // list. The id SaveTemplate returns is converted to a string for the response.
-                response.TemplateID = ConvertToString(_adminManager.SaveTemplate(templ, model.HttpTab.HttpHeaders));
+                response.TemplateID = _adminManager.SaveTemplate(templ, model.HttpTab.HttpHeaders).ConvertToString();
 
                 // All work above is synchronous; Task.FromResult only wraps the finished response
                 // to meet the async handler signature.
@@ -135,9 +135,9 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     IDictionary<string, object> dict = (IDictionary<string, object>)x;
                     return new Template.Detail
                     {
-                        TemplateID = ConvertToString(dict["xTemplateID"]),
-                        TemplateName = ConvertToString(dict["xTemplateName"]),
-                        DomainID = ConvertToString(dict["xDomainID"])
+                        TemplateID = dict["xTemplateID"].ConvertToString(),
+                        TemplateName = dict["xTemplateName"].ConvertToString(),
+                        DomainID = dict["xDomainID"].ConvertToString()
                     };
                 }).AsQueryable();
                 // The query is in-memory LINQ over the rows already read, so each recursive check
@@ -218,57 +218,57 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxBorderTxt.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxBorderTxt)
+                        Data = model.FaxTab.TxtFaxBorderTxt.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxBorderTxt2.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxBorderTxt2)
+                        Data = model.FaxTab.TxtFaxBorderTxt2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxBorderTxt3.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxBorderTxt3)
+                        Data = model.FaxTab.TxtFaxBorderTxt3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxBorderTxt4.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxBorderTxt4)
+                        Data = model.FaxTab.TxtFaxBorderTxt4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxLocation.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxLocation)
+                        Data = model.FaxTab.DdlFaxLocation.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxLocation2.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxLocation2)
+                        Data = model.FaxTab.DdlFaxLocation2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxLocation3.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxLocation3)
+                        Data = model.FaxTab.DdlFaxLocation3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxLocation4.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxLocation4)
+                        Data = model.FaxTab.DdlFaxLocation4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxSubject.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxSubject)
+                        Data = model.FaxTab.TxtFaxSubject.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxNotes.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxNotes)
+                        Data = model.FaxTab.TxtFaxNotes.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxCP.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxCP)
+                        Data = model.FaxTab.DdlFaxCP.NullToString()
                     },
                     new RawComponent()
                     {
@@ -278,147 +278,147 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxPriority.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxPriority)
+                        Data = model.FaxTab.DdlFaxPriority.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxSendUsrPro.ToString(),
-                        Data = BoolToString(model.FaxTab.DdlFaxSendUsrPro)
+                        Data = model.FaxTab.DdlFaxSendUsrPro.BoolToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFaxAddr.ToString(),
-                        Data = NullToString(model.FaxTab.TxtFaxAddr)
+                        Data = model.FaxTab.TxtFaxAddr.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFaxSendRaw.ToString(),
-                        Data = NullToString(model.FaxTab.DdlFaxSendRaw)
+                        Data = model.FaxTab.DdlFaxSendRaw.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlBorderTxt.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlBorderTxt)
+                        Data = model.EmailTab.TxtEmlBorderTxt.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlBorderTxt2.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlBorderTxt2)
+                        Data = model.EmailTab.TxtEmlBorderTxt2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlBorderTxt3.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlBorderTxt3)
+                        Data = model.EmailTab.TxtEmlBorderTxt3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlBorderTxt4.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlBorderTxt4)
+                        Data = model.EmailTab.TxtEmlBorderTxt4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlEmlLocation.ToString(),
-                        Data = NullToString(model.EmailTab.DdlEmlLocation)
+                        Data = model.EmailTab.DdlEmlLocation.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlEmlLocation2.ToString(),
-                        Data = NullToString(model.EmailTab.DdlEmlLocation2)
+                        Data = model.EmailTab.DdlEmlLocation2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlEmlLocation3.ToString(),
-                        Data = NullToString(model.EmailTab.DdlEmlLocation3)
+                        Data = model.EmailTab.DdlEmlLocation3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlEmlLocation4.ToString(),
-                        Data = NullToString(model.EmailTab.DdlEmlLocation4)
+                        Data = model.EmailTab.DdlEmlLocation4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlFrom.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlFrom)
+                        Data = model.EmailTab.TxtEmlFrom.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlSubject.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlSubject)
+                        Data = model.EmailTab.TxtEmlSubject.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtEmlImgFN.ToString(),
-                        Data = NullToString(model.EmailTab.TxtEmlImgFN)
+                        Data = model.EmailTab.TxtEmlImgFN.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.edEmlBody.ToString(),
-                        Data = NullToString(model.EmailTab.EdEmlBody)
+                        Data = model.EmailTab.EdEmlBody.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlEmlBodyFormat.ToString(),
-                        Data = NullToString(model.EmailTab.DdlEmlBodyFormat)
+                        Data = model.EmailTab.DdlEmlBodyFormat.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpBorderTxt.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpBorderTxt)
+                        Data = model.HttpTab.TxtHttpBorderTxt.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpBorderTxt2.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpBorderTxt2)
+                        Data = model.HttpTab.TxtHttpBorderTxt2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpBorderTxt3.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpBorderTxt3)
+                        Data = model.HttpTab.TxtHttpBorderTxt3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpBorderTxt4.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpBorderTxt4)
+                        Data = model.HttpTab.TxtHttpBorderTxt4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlHttpLocation.ToString(),
-                        Data = NullToString(model.HttpTab.DdlHttpLocation)
+                        Data = model.HttpTab.DdlHttpLocation.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlHttpLocation2.ToString(),
-                        Data = NullToString(model.HttpTab.DdlHttpLocation2)
+                        Data = model.HttpTab.DdlHttpLocation2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlHttpLocation3.ToString(),
-                        Data = NullToString(model.HttpTab.DdlHttpLocation3)
+                        Data = model.HttpTab.DdlHttpLocation3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlHttpLocation4.ToString(),
-                        Data = NullToString(model.HttpTab.DdlHttpLocation4)
+                        Data = model.HttpTab.DdlHttpLocation4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlHttpMethod.ToString(),
-                        Data = NullToString(model.HttpTab.DdlHttpMethod)
+                        Data = model.HttpTab.DdlHttpMethod.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpImgFN.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpImgFN)
+                        Data = model.HttpTab.TxtHttpImgFN.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpReportQS.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpReportQS)
+                        Data = model.HttpTab.TxtHttpReportQS.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtHttpReportBody.ToString(),
-                        Data = NullToString(model.HttpTab.TxtHttpReportBody)
+                        Data = model.HttpTab.TxtHttpReportBody.NullToString()
                     },
                     new RawComponent()
                     {
@@ -428,162 +428,162 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpBorderTxt.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpBorderTxt)
+                        Data = model.FtpTab.TxtFtpBorderTxt.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpBorderTxt2.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpBorderTxt2)
+                        Data = model.FtpTab.TxtFtpBorderTxt2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpBorderTxt3.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpBorderTxt3)
+                        Data = model.FtpTab.TxtFtpBorderTxt3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpBorderTxt4.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpBorderTxt4)
+                        Data = model.FtpTab.TxtFtpBorderTxt4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFtpLocation.ToString(),
-                        Data = NullToString(model.FtpTab.DdlFtpLocation)
+                        Data = model.FtpTab.DdlFtpLocation.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFtpLocation2.ToString(),
-                        Data = NullToString(model.FtpTab.DdlFtpLocation2)
+                        Data = model.FtpTab.DdlFtpLocation2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFtpLocation3.ToString(),
-                        Data = NullToString(model.FtpTab.DdlFtpLocation3)
+                        Data = model.FtpTab.DdlFtpLocation3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFtpLocation4.ToString(),
-                        Data = NullToString(model.FtpTab.DdlFtpLocation4)
+                        Data = model.FtpTab.DdlFtpLocation4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpImgFN.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpImgFN)
+                        Data = model.FtpTab.TxtFtpImgFN.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpReportFN.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpReportFN)
+                        Data = model.FtpTab.TxtFtpReportFN.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFtpReportBody.ToString(),
-                        Data = NullToString(model.FtpTab.TxtFtpReportBody)
+                        Data = model.FtpTab.TxtFtpReportBody.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileBorderTxt.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileBorderTxt)
+                        Data = model.FileTab.TxtFileBorderTxt.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileBorderTxt2.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileBorderTxt2)
+                        Data = model.FileTab.TxtFileBorderTxt2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileBorderTxt3.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileBorderTxt3)
+                        Data = model.FileTab.TxtFileBorderTxt3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileBorderTxt4.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileBorderTxt4)
+                        Data = model.FileTab.TxtFileBorderTxt4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFileLocation.ToString(),
-                        Data = NullToString(model.FileTab.DdlFileLocation)
+                        Data = model.FileTab.DdlFileLocation.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFileLocation2.ToString(),
-                        Data = NullToString(model.FileTab.DdlFileLocation2)
+                        Data = model.FileTab.DdlFileLocation2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFileLocation3.ToString(),
-                        Data = NullToString(model.FileTab.DdlFileLocation3)
+                        Data = model.FileTab.DdlFileLocation3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlFileLocation4.ToString(),
-                        Data = NullToString(model.FileTab.DdlFileLocation4)
+                        Data = model.FileTab.DdlFileLocation4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileImgFN.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileImgFN)
+                        Data = model.FileTab.TxtFileImgFN.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileReportFN.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileReportFN)
+                        Data = model.FileTab.TxtFileReportFN.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtFileReportBody.ToString(),
-                        Data = NullToString(model.FileTab.TxtFileReportBody)
+                        Data = model.FileTab.TxtFileReportBody.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtPrintBorderTxt.ToString(),
-                        Data = NullToString(model.PrintTab.TxtPrintBorderTxt)
+                        Data = model.PrintTab.TxtPrintBorderTxt.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtPrintBorderTxt2.ToString(),
-                        Data = NullToString(model.PrintTab.TxtPrintBorderTxt2)
+                        Data = model.PrintTab.TxtPrintBorderTxt2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtPrintBorderTxt3.ToString(),
-                        Data = NullToString(model.PrintTab.TxtPrintBorderTxt3)
+                        Data = model.PrintTab.TxtPrintBorderTxt3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtPrintBorderTxt4.ToString(),
-                        Data = NullToString(model.PrintTab.TxtPrintBorderTxt4)
+                        Data = model.PrintTab.TxtPrintBorderTxt4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlPrintLocation.ToString(),
-                        Data = NullToString(model.PrintTab.DdlPrintLocation)
+                        Data = model.PrintTab.DdlPrintLocation.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlPrintLocation2.ToString(),
-                        Data = NullToString(model.PrintTab.DdlPrintLocation2)
+                        Data = model.PrintTab.DdlPrintLocation2.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlPrintLocation3.ToString(),
-                        Data = NullToString(model.PrintTab.DdlPrintLocation3)
+                        Data = model.PrintTab.DdlPrintLocation3.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlPrintLocation4.ToString(),
-                        Data = NullToString(model.PrintTab.DdlPrintLocation4)
+                        Data = model.PrintTab.DdlPrintLocation4.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.ddlPrintWith.ToString(),
-                        Data = NullToString(model.PrintTab.DdlPrintWith)
+                        Data = model.PrintTab.DdlPrintWith.NullToString()
                     },
                     new RawComponent()
                     {
                         UsageRef = ComptUsageRef.txtPrintBPBody.ToString(),
-                        Data = NullToString(model.PrintTab.TxtPrintBPBody)
+                        Data = model.PrintTab.TxtPrintBPBody.NullToString()
                     }
                 };
 

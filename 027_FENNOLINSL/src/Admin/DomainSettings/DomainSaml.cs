@@ -42,16 +42,16 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 // Every rule reads .Value on a ConfigType; a null ConfigType property throws
                 // instead of producing a validation message. SAMLSigningCertificate and its
                 // password have no rule, so both may be empty.
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLIssuer.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLCertificateValidationMode.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLRevocationMode.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLAllowedIssuer.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLSingleSignOnDestination.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLSingleLogoutDestination.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.SAMLSignatureValidationCertificates.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLIssuer.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLCertificateValidationMode.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLRevocationMode.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLAllowedIssuer.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLSingleSignOnDestination.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLSingleLogoutDestination.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.SAMLSignatureValidationCertificates.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
                 // The host name is required here because the command handler compares it against
                 // other domains before saving.
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.DomainFQDN.Value).NotEmpty(), typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
+                RuleFor(m => m.DomainFQDN.Value).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), nameof(Global.ErrorMessage.RequiredField));
             }
         }
 

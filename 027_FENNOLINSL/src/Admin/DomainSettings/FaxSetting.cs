@@ -75,7 +75,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
             {
                 // Validates TelcoDialRulesCountryCode.Value, so a model whose
                 // TelcoDialRulesCountryCode is null fails when this rule reads it.
-                DefaultValidatorOptions.WithLocalizedMessage(RuleFor(m => m.TelcoDialRulesCountryCode.Value).NotEmpty(), typeof(ErrorMessage), "RequiredField");
+                RuleFor(m => m.TelcoDialRulesCountryCode.Value).NotEmpty().WithLocalizedMessage(typeof(ErrorMessage), "RequiredField");
             }
         }
 

@@ -131,7 +131,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 // configuration.
                 XmlItems xmlFolderLevelList = request.XmlDefaultFilePath.GetXmlByName("FolderLevel");
                 // Size choices are shared by both attachment size limits and the upload quota.
-                XmlItems xmlSizeList = Localize.SizeXml().Load<XmlItems>();
+                XmlItems xmlSizeList = XMLString.Load<XmlItems>(Localize.SizeXml());
                 // Role choices depend on the data sources visible to the requesting user, so two
                 // admins may see different role lists for the same domain.
                 XmlItems xmlRoleList = Localize.UserRoleList(DataRetrieval.GetUserDataSources(_iUsrId, RetrieveTypes.RoleDataSources)).ConvertDataSourcesToXml();

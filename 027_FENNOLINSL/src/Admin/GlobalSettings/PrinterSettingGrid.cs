@@ -95,7 +95,7 @@ public class PrinterSettingGrid
                 var pwd = item[nPwd];
                 // The stored password is never passed to the grid as read; it is converted to a
                 // string and encrypted first, so each row carries only the encrypted form.
-                record.NetUserPwdX = ConvertToString(pwd).EncryptPassword();
+                record.NetUserPwdX = pwd.ConvertToString().EncryptPassword();
             }
 
             const string v = "xVisibilityID";
@@ -104,7 +104,7 @@ public class PrinterSettingGrid
             {
                 // The visibility code is converted to an int and then mapped to a readable,
                 // localized label.
-                int i = ConvertToInt(item[v]);
+                int i = item[v].ConvertToInt();
                 record.VisibilityLabel = i.Visibility();
             }
 

@@ -16,6 +16,7 @@ using FENNOLIN.SL.User.Messages;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.SL.Context;
 using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.SL.Extension;
 
 namespace FENNOLIN.SL.Admin.NetworkSettings
 {

@@ -125,13 +125,13 @@ namespace FENNOLIN.SL.Admin.Support
             private string LoadSLVersion()
             {
                 // SL reports this assembly's own version; DOCFact reports the assembly that
-                // defines Render.
+                // defines RenderAdhoc.
                 return Assembly.GetExecutingAssembly().GetName().Version.ToString();
             }
 
             private string LoadGARTEVIODocFactoryVersion()
             {
-                return Assembly.GetAssembly(typeof(Render)).GetName().Version.ToString();
+                return Assembly.GetAssembly(typeof(RenderAdhoc)).GetName().Version.ToString();
             }
 
             private string CopyToClipboard()

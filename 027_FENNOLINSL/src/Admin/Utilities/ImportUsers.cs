@@ -65,7 +65,7 @@ namespace FENNOLIN.SL.Admin.Utilities
 
                 LoadModel model = new LoadModel
                 {
-                    DomainPreferFileFormat = EnumFileFormat(domConfig.ConfigValue)
+                    DomainPreferFileFormat = domConfig.ConfigValue.EnumFileFormat()
                 };
 
                 return model;
@@ -148,8 +148,8 @@ namespace FENNOLIN.SL.Admin.Utilities
                 var ds = DataRetrieval.GetUserDataSources(userId, new List<RetrieveTypes> { RetrieveTypes.UserRole, RetrieveTypes.AddrType });
 
                 var objClass = new Utilities.ImportUsers();
-                var userRoleSource = ConvertDataSourcesToXml(UserRoleList(ds[0]));
-                var addrTypeSource = ConvertDataSourcesToXml(AddrTypeList(ds[1]));
+                var userRoleSource = UserRoleList(ds[0]).ConvertDataSourcesToXml();
+                var addrTypeSource = AddrTypeList(ds[1]).ConvertDataSourcesToXml();
 
                 UserConfig userRoleCnfg = new UserConfig();
                 userRoleCnfg.ConfigValue = _objRetrieval.GetDefaultUserRole(domainId);

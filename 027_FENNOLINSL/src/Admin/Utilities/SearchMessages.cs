@@ -422,7 +422,7 @@ namespace FENNOLIN.SL.Admin.Utilities
                 msgTypeList.Items.Insert(0, new Item() { Text = WelsaRix.Web.Localization.Global.Common.SelectNone, Value = "0" });
                 msgStateList.Items.Insert(0, new Item() { Text = WelsaRix.Web.Localization.Global.Common.SelectNone, Value = "-1" });
 
-                var userPref = _objRetr.GetUserPreference();
+                var userPref = _objRetr.GetUserPreference(0, 0);
                 // The delegator id passed here is not read by ProcessDllAccess.
                 var access = ProcessDllAccess(userPref, 0);
 
@@ -434,7 +434,8 @@ namespace FENNOLIN.SL.Admin.Utilities
                 };
 
 
-                var dictData = _objRetr.GetActiveUsrListByDomain().ToDictionary(a => a.UserID.ToString(), a => a.Name);
+                // The users of the signed-in administrator's domain.
+                var dictData = _objRetr.GetActiveUsrListByDomain(_objRetr.GetUser(_authUserContext["FxUserID"].ConvertToLong()).DomainID).ToDictionary(a => a.UserID.ToString(), a => a.Name);
                 XmlItems source = new List<IDictionary>() { dictData }[0].ConvertDataSourcesToXml();
 
                 // there's no form user selected, so create a blank xml.

@@ -386,7 +386,7 @@ namespace FENNOLIN.SL.User.Messages
 				// log action
 				if (!request.ViewDetailOnly)
 				{
-					_usrMgr.LogAction(LogType.ViewMessage, request.ID, _userMsgID == 0 ? string.Empty : _userMsgID.ToString());
+					_usrMgr.LogAction(LogType.UserViewMsg, request.ID, _userMsgID == 0 ? string.Empty : _userMsgID.ToString());
 				}
 
 				List<TransactionDetails> transDetailsList = this._msgRetrieval.GetXsactDetailsListByMsgPage(messageDetails.MessageID, 0, 10);

@@ -113,6 +113,23 @@ namespace Backend.Tests.P027
             Assert.True((bool)call.Item2[2]);
         }
 
+        // The render agent polls GET api/renderer/jobq and jobq_failed?jobId=: both reach the message manager.
+        [Fact]
+        public async Task Renderer_JobQueueAndFailedRenders_ComeFromTheMessageManager()
+        {
+            var job = new PickAndDropJob { RenderJobID = "9", MessageID = 42 };
+            _msg.Returns["PickJob"] = job;
+            _msg.Returns["GetFailedRender"] = "R1&&42.tif";
+            var mediator = Mediator();
+
+            var picked = await mediator.Send(new RenderJobQueueRequestModel());
+            var failed = await mediator.Send(new GetFailedRenderRequestModel { JobId = "9" });
+
+            Assert.Same(job, picked.Data);
+            Assert.Equal("R1&&42.tif", failed.Data);
+            Assert.Equal(new object[] { 9L }, _msg.Calls.Single(c => c.Item1 == "GetFailedRender").Item2);
+        }
+
         [Fact]
         public async Task Public_MoveMessage_MovesTheMessageTheIdStandsFor()
         {

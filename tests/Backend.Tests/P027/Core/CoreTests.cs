@@ -8,6 +8,7 @@ using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.SL.Providers;
 using Xunit;
+using OX = DocumentFormat.OpenXml.Spreadsheet;
 
 namespace Backend.Tests.P027
 {
@@ -95,6 +96,79 @@ namespace Backend.Tests.P027
         public void PreferredFileFormatFallsBackToPdf(string stored, ConversionUtils.FormatFile expected)
         {
             Assert.Equal(expected, stored.EnumFileFormat());
+        }
+
+        private sealed class ExportUser : FENNOLIN.SL.Context.IAuthUserContext
+        {
+            public string UserId => "7";
+            public string Username => "ann";
+            public string this[string index] => index == "USER.NAME" ? "ann" : "7";
+            public System.Globalization.CultureInfo CurrentCulture => System.Globalization.CultureInfo.InvariantCulture;
+            public void AddClaim(System.Security.Claims.Claim claim) { }
+            public void AddClaims(IEnumerable<System.Security.Claims.Claim> claims) { }
+            public bool HasPermission(IEnumerable<object> domainId) => true;
+            public bool IsDomainOwner() => false;
+        }
+
+        // Server export of a grid: the chosen columns of the rows, under a header row, written as
+        // the asked format and handed back as a data URI.
+        [Theory]
+        [InlineData(".xlsx")]
+        [InlineData(".csv")]
+        [InlineData(".pdf")]
+        public async Task ServerExportWritesTheGridRows(string ext)
+        {
+            ExcelColumnModel Cell(string field, string value, string column) => new ExcelColumnModel { Field = field, Value = value, Hidden = column };
+            var query = new ServerExport.ExportQuery
+            {
+                FileName = "faxes", FileExt = ext, IsReturnFile = true, DateRange = "2026-12-01|2026-12-13",
+                Column = new[] { new ExcelColumnModel { Title = "Name", Field = "Name" }, new ExcelColumnModel { Title = "Fax", Field = "Fax", Width = "90" } },
+                Data = new[]
+                {
+                    new[] { Cell("name", "Ann", "0"), Cell("fax", "+4420 7946 0000", "1"), Cell("secret", "x", "2") },
+                    new[] { Cell("name", "Bob, Jr", "0"), Cell("fax", "555-0100", "1"), Cell("secret", "y", "2") }
+                }
+            };
+
+            var result = await new ServerExport.ExportHandler(new ExportUser(), null, null).Handle(query, default);
+
+            Assert.Equal("Success", result.Status);
+            var bytes = Convert.FromBase64String(result.Data.DataUri.Substring(result.Data.DataUri.IndexOf(',') + 1));
+            var expected = new[] { new[] { "Name", "Fax" }, new[] { "Ann", "+4420 7946 0000" }, new[] { "Bob, Jr", "555-0100" } };
+            if (ext == ".csv")
+                Assert.Equal("Name,Fax\r\nAnn,+4420 7946 0000\r\n\"Bob, Jr\",555-0100\r\n", new System.Text.UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'));
+            else if (ext == ".xlsx")
+                using (var doc = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(new System.IO.MemoryStream(bytes), false))
+                {
+                    var shared = doc.WorkbookPart.SharedStringTablePart?.SharedStringTable.Elements<OX.SharedStringItem>().Select(i => i.InnerText).ToList();
+                    string Text(OX.Cell c) => c.DataType?.Value == OX.CellValues.SharedString ? shared[int.Parse(c.CellValue.Text)] : c.InnerText;
+                    var rows = doc.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<OX.Row>()
+                        .Select(r => r.Elements<OX.Cell>().Select(Text).ToArray()).ToArray();
+                    Assert.Equal(expected, rows);
+                }
+            else
+                using (var pdf = PdfSharp.Pdf.IO.PdfReader.Open(new System.IO.MemoryStream(bytes), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+                    Assert.Equal(1, pdf.PageCount);
+        }
+
+        // A checkbox or format posted by a page, as a parser's file format and as a stored flag.
+        [Theory]
+        [InlineData("true", "PDF", "1")]
+        [InlineData("False", "TIF", "0")]
+        [InlineData("tif", "TIF", "0")]
+        [InlineData("", "PDF", "0")]
+        public void PostedFormatsAndFlagsAsStored(string value, string format, string flag)
+        {
+            Assert.Equal(format, value.FileFormat());
+            Assert.Equal(flag, value.StringToBoolInt());
+        }
+
+        // Addresses are shown with their passwords masked; notices ","-separated.
+        [Fact]
+        public void ShownAddressesHidePasswords()
+        {
+            Assert.Equal("ftp://h/usr=ann;pwd=****", "ftp://h/usr=ann;pwd=s3cret".FormatDisplayAddr());
+            Assert.Equal("a@b.test,c@d.test", "a@b.test; c@d.test".FormatNotiAddr());
         }
     }
 }

@@ -1,9 +1,9 @@
 using ObdaTra.Attributes;
 using FENNOLIN.SL.Admin.GlobalSettings.DIDPool;
-using FENNOLIN.SL.Admin.GlobalSettings.DomainPermission;
-using FENNOLIN.SL.Admin.GlobalSettings.InboundRouting;
+using static FENNOLIN.SL.Admin.GlobalSettings.DomainPermission;
+using static FENNOLIN.SL.Admin.GlobalSettings.InboundRouting;
 using FENNOLIN.SL.Admin.GlobalSettings.OutboundRoutingForm;
-using FENNOLIN.SL.Admin.GlobalSettings.PrinterSetting;
+using static FENNOLIN.SL.Admin.GlobalSettings.PrinterSetting;
 using FENNOLIN.SL.Admin.GlobalSettings.SecurityPolicy;
 using FENNOLIN.SL.Admin.GlobalSettings.ServerSettings;
 using FENNOLIN.SL.Context;

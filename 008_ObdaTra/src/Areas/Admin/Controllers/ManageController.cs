@@ -1,10 +1,10 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.DomainInfo;
-using FENNOLIN.SL.Admin.DomainManagement.Document;
-using FENNOLIN.SL.Admin.DomainManagement.InitAddrBook;
-using FENNOLIN.SL.Admin.DomainManagement.ManageUser;
-using FENNOLIN.SL.Admin.DomainManagement.Template;
+using static FENNOLIN.SL.Admin.DomainManagement.DomainInfo;
+using static FENNOLIN.SL.Admin.DomainManagement.Document;
+using static FENNOLIN.SL.Admin.DomainManagement.InitAddrBook;
+using static FENNOLIN.SL.Admin.DomainManagement.ManageUser;
+using static FENNOLIN.SL.Admin.DomainManagement.Template;
 using FENNOLIN.SL.Context;
 using MediatR;
 using System;

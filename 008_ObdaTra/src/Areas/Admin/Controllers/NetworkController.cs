@@ -1,5 +1,5 @@
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentIndex;
-using FENNOLIN.SL.Admin.NetworkSettings.MessageQueue;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentIndex;
+using static FENNOLIN.SL.Admin.NetworkSettings.MessageQueue;
 using FENNOLIN.SL.Context;
 using MediatR;
 using System;

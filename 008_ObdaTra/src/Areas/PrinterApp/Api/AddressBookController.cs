@@ -1,5 +1,5 @@
-using FENNOLIN.SL.PrinterApp.AddRecp;
-using FENNOLIN.SL.PrinterApp.AddRecpFromAddrBook;
+using static FENNOLIN.SL.PrinterApp.AddRecp;
+using static FENNOLIN.SL.PrinterApp.AddRecpFromAddrBook;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;

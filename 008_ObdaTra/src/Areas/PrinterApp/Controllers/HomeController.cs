@@ -1,6 +1,6 @@
 using Boilerplate.Web.Mvc.Filters;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.PrinterApp.PrinterApp;
+using static FENNOLIN.SL.PrinterApp.PrinterApp;
 using FENNOLIN.SL.Context;
 using MediatR;
 using System.Web.Mvc;

@@ -3,12 +3,10 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using WelsaRix.Web.Localization.User.New;
 using ObdaTra.Controllers;
-using FENNOLIN.Common.BP;
 using FENNOLIN.SL.Context;
 using ObdaTra.Areas.User.Models;
-using FENNOLIN.SL.Licensing.Admin.StarterPack;
 using MediatR;
-using FENNOLIN.SL.User.AddressBook.Contact;
+using static FENNOLIN.SL.User.AddressBook.Contact;
 using AB = FENNOLIN.SL.User.AddressBook;
 
 namespace ObdaTra.Areas.User.Controllers

@@ -112,9 +112,9 @@ namespace ObdaTra.Areas.User.Controllers
         private Task<IDictionary<string, object>> FindUserExtendedAsync(string customerId) 
         {
             var sqlCommand = @"Select * from sftb_Users_Extended where CustomerId = @CustomerId";
-            var dbParameters = new DataParameterCollection(
+            var dbParameters = new DataParameterCollection {
                 new InputDataParameter("@CustomerId", customerId, DbType.String)
-            );
+            };
 
             IEnumerable<dynamic> queryResultSet = DbUtil.Query(sqlCommand, dbParameters, CommandType.Text, _connectionString);
             // Returns the first matching row only, or null when none matches; rows are read as

@@ -1,6 +1,6 @@
 using System.Web.Mvc;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.User.Documents.UDoc;
+using static FENNOLIN.SL.User.Documents.UDoc;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using MediatR;

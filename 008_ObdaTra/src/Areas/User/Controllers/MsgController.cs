@@ -2,7 +2,7 @@ using ObdaTra.Attributes;
 using MediatR;
 using System.Web.Mvc;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.User.Messages.Messages;
+using static FENNOLIN.SL.User.Messages.Messages;
 using FENNOLIN.SL.Context;
 using SL = FENNOLIN.SL;
 using FENNOLIN.SL.Common;

@@ -2,13 +2,8 @@ using MediatR;
 using System.Web.Mvc;
 using System.Threading.Tasks;
 using FENNOLIN.SL;
-using FENNOLIN.SL.Common.TransactionReport;
-using FENNOLIN.SL.DocumentDictionary.UploadDictionary;
+using static FENNOLIN.SL.Common.TransactionReport;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.User.FaxReport;
-using FENNOLIN.SL.User.FaxReport.ActionList;
-using FENNOLIN.SL.User.FaxReport.Header;
-using FENNOLIN.SL.User.OutboundReport;
 using System;
 
 namespace ObdaTra.Areas.User.Controllers

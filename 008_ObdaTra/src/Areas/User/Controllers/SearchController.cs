@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using FENNOLIN.SL.User.Search.Search;
+using static FENNOLIN.SL.User.Search.Search;
 
 namespace ObdaTra.Areas.User.Controllers
 {

@@ -3,7 +3,6 @@ using ObdaTra.Controllers;
 using System.Threading.Tasks;
 using MediatR;
 using System.Web.Mvc;
-using WelsaRix.Web.Localization.User.ApprovalScreen;
 using ObdaTra.Areas.User.Models;
 using FENNOLIN.SL.Context;
 

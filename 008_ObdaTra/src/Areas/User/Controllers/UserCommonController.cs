@@ -1,9 +1,9 @@
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.User.AddressBook.DomainAddressBook;
-using FENNOLIN.SL.User.AddressBook.PersonalAddressBook;
+using static FENNOLIN.SL.User.AddressBook.DomainAddressBook;
+using static FENNOLIN.SL.User.AddressBook.PersonalAddressBook;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.User.Messages.MessageApproval;
-using FENNOLIN.SL.User.Messages.Messages;
+using static FENNOLIN.SL.User.Messages.Messages;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using System.Collections.Generic;

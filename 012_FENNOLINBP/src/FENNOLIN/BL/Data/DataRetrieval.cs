@@ -59,11 +59,14 @@ namespace FENNOLIN.BL.Data
         }
 
         /// <summary>
-        /// General lists: the route tokens a routing rule may test (key: the token, value: its
-        /// label).
+        /// General lists: the licensed ports of the channel group filter (AssignedPorts; key:
+        /// channel ID, value: port), else the route tokens a routing rule may test (key: the
+        /// token, value: its label).
         /// </summary>
         public static IDictionary GetGeneralDataSources(long userID, RetrieveTypes type, object filter)
         {
+            if (type == RetrieveTypes.AssignedPorts)
+                return ChannelList(FENNOLIN.DL.Lib.Query.Sql_Fax_Agent.Sql_Get_Assigned_LicChannelList_ByGroup, Convert.ToInt32(filter));
             return ProviderBL.CreateFaxRetrProvider(ConnStr).GetIBRouteTypeList();
         }
 
@@ -87,14 +90,66 @@ namespace FENNOLIN.BL.Data
         }
 
         /// <summary>
-        /// The licensed channels of an agent (key: channel ID, value: module:port).
+        /// The channels of an agent (key: channel ID, value: module:port, or the port alone):
+        /// its unlicensed ones (UnlicensedPorts), its licensed ones in no channel group
+        /// (UnassignedPorts), else its licensed ones.
         /// </summary>
         public static IDictionary GetAgentDataSources(long userID, RetrieveTypes type, int agentID)
         {
+            switch (type)
+            {
+                case RetrieveTypes.UnlicensedPorts:
+                    return ChannelList(FENNOLIN.DL.Lib.Query.Sql_Fax_Agent.Sql_Get_UnlicChannelList_ByAgent, agentID);
+                case RetrieveTypes.UnassignedPorts:
+                    return ChannelList(FENNOLIN.DL.Lib.Query.Sql_Fax_Agent.Sql_Get_Unassigned_LicChannelList_ByAgent, agentID);
+                default:
+                    return ChannelList(FENNOLIN.DL.Lib.Query.Sql_Fax_Agent.Sql_Get_LicChannelList_ByAgent, agentID);
+            }
+        }
+
+        /// <summary>
+        /// Several lists of GetAgentDataSources at once, in the order asked.
+        /// </summary>
+        public static List<IDictionary> GetAgentDataSources(long userID, List<RetrieveTypes> types, int agentID)
+        {
+            return types.Select(t => GetAgentDataSources(userID, t, agentID)).ToList();
+        }
+
+        private static IDictionary ChannelList(string sql, int id)
+        {
+            DataParameterCollection dpc = new DataParameterCollection { new InputDataParameter(FENNOLIN.DL.Lib.Query.Sql_Parameter.pParam, id, DbType.Int32) };
             IDictionary result = new Hashtable();
-            foreach (var chan in ProviderBL.CreateFaxRetrProvider(ConnStr).GetLicChannelList(agentID))
-                result[chan.ChannelID] = string.Format("{0}:{1}", chan.ModuleNo, chan.PortNo);
+            foreach (var chan in DbUtil.RetrieveObjectList<FENNOLIN.Entity.Fax.FaxChannel>(sql, dpc, ConnStr))
+                result[chan.ChannelID] = string.IsNullOrEmpty(chan.ModuleNo) ? chan.PortNo.ToString() : string.Format("{0}:{1}", chan.ModuleNo, chan.PortNo);
             return result;
+        }
+
+        /// <summary>
+        /// The server, port, configuration path and EFDR flag of a fax agent (keys xServerIP,
+        /// xServerPort, xConfigurationPath, xEFDR); null when there is no such agent.
+        /// </summary>
+        public static IDictionary<string, object> GetFaxAgentInfo(string agentID)
+        {
+            int id;
+            FENNOLIN.Entity.Fax.FaxAgent agent = int.TryParse(agentID, out id) ? ProviderBL.CreateFaxRetrProvider(ConnStr).GetAgentByID(id) : null;
+            if (agent == null)
+                return null;
+            return new Dictionary<string, object>
+            {
+                { "xServerIP", agent.ServerIP }, { "xServerPort", agent.ServerPort }, { "xConfigurationPath", agent.ConfigurationPath }, { "xEFDR", agent.EFDR }
+            };
+        }
+
+        /// <summary>
+        /// The agent result a transmission ended with, found by its name: the error ID ("504") or
+        /// the result text; null when none matches.
+        /// </summary>
+        public static FENNOLIN.Entity.Msg.MsgErrorInfo GetMsgErrorInfo(string errName)
+        {
+            if (string.IsNullOrWhiteSpace(errName))
+                return null;
+            DataParameterCollection dpc = new DataParameterCollection { new InputDataParameter(FENNOLIN.DL.Lib.Query.Sql_Parameter.pParam, errName.Trim(), DbType.String) };
+            return DbUtil.RetrieveObject<FENNOLIN.Entity.Msg.MsgErrorInfo>(FENNOLIN.DL.Lib.Query.Sql_Data_Retrieval.Sql_Get_AgentResult_ByName, dpc, ConnStr);
         }
 
         /// <summary>
@@ -111,7 +166,12 @@ namespace FENNOLIN.BL.Data
         /// </summary>
         public static List<IDictionary> GetGeneralDataSources(long userID, List<RetrieveTypes> types)
         {
-            return types.Select(t => GetGeneralDataSources(userID, t, null)).ToList();
+            return GetGeneralDataSources(userID, types, null);
+        }
+
+        public static List<IDictionary> GetGeneralDataSources(long userID, List<RetrieveTypes> types, object filter)
+        {
+            return types.Select(t => GetGeneralDataSources(userID, t, filter)).ToList();
         }
 
         public static IDictionary GetGeneralDataSources(long userID, RetrieveTypes type)

@@ -94,7 +94,7 @@ namespace FENNOLIN.Entity.Api
         public string Desc { get; set; }
         public string Email { get; set; }
         public string Fax { get; set; }
-        public bool RawFax { get; set; }
+        public string RawFax { get; set; }
         public bool NOR { get; set; }
         public bool NOS { get; set; }
         public string CallerID { get; set; }
@@ -104,7 +104,7 @@ namespace FENNOLIN.Entity.Api
         public bool IsActive { get; set; }
         public bool IsExternalAuth { get; set; }
         public bool SentEmailConfirmation { get; set; }
-        public string UserLoginInfo { get; set; }
+        public Microsoft.AspNet.Identity.UserLoginInfo UserLoginInfo { get; set; }
     }
 
     public class DeleteAddressBookRequestModel : IRequest<ResponseModel<string>>

@@ -109,7 +109,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                             IsExternalAuth = m["xIsExternalAuth"].ToBoolean(),
                             ExternalAuth = Localize.ParseExternalAuth(m["xIsExternalAuth"].ToBoolean()),
                             InboundRoute = m["xInboundRoute"].ToString(),
-                            Role = ((Role)nRole).GetDescription(),
+                            Role = ((FENNOLIN.Entity.Types.Role)nRole).GetDescription(),
                             IsUserActive = m["xIsUserActive"].ToBoolean(),
                             Status = Localize.UserStatus(m["xIsUserActive"].ToBoolean()),
                             UserName = m["xUserName"].ToString(),

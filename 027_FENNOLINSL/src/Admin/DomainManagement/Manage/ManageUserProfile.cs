@@ -796,7 +796,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                                 }
                                 break;
 
-                            case (int)Types.PrimaryAddressType.Fax:
+                            case (int)Types.AddressType.Fax:
 
                                 if (string.IsNullOrEmpty(entity.Number))
                                 {
@@ -830,7 +830,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                                 }
                                 break;
 
-                            case (int)Types.PrimaryAddressType.Voice:
+                            case (int)Types.AddressType.Phone:
 
                                 if (string.IsNullOrEmpty(entity.Number))
                                 {

@@ -74,11 +74,11 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Permissions
             if (!string.IsNullOrEmpty(request.ProfileId))
             {
                 entity.Id = request.ProfileId;
-                response.Success = await _manager.UpdatePermissionAsync(entity: entity, profileItems: items, userIds: users);
+                response.Success = await _manager.UpdatePermissionAsync(updatedProfile: entity, items: items, userIds: users);
             }
             else
             {
-                response.Success = await _manager.CreatePermissionAsync(entity: entity, profileItems: items, userIds: users);
+                response.Success = await _manager.CreatePermissionAsync(profile: entity, items: items, userIds: users);
             }
             
             return response;

@@ -79,7 +79,7 @@ namespace FENNOLIN.SL.Admin.NetworkSettings.Fax
                 var srvIpRetrieval = ProviderBL.CreateFaxRetrProvider(AppExtensions.DbConnection);
                 // int.Parse throws on a missing or non-numeric AgentID, unlike the ConvertToInt
                 // used in Handle.
-                FaxAgent FxSrv = srvIpRetrieval.GetAgentByID(int.Parse(request.AgentID));
+                FENNOLIN.Entity.Fax.FaxAgent FxSrv = srvIpRetrieval.GetAgentByID(int.Parse(request.AgentID));
 
                 SelfHostClient client = new SelfHostClient($"http://{FxSrv.ServerIP}:{FxSrv.ServerPort}/", FxSrv.ConfigurationPath);
 

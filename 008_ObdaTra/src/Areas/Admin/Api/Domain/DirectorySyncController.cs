@@ -1,10 +1,10 @@
 using System.Threading.Tasks;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainSettings.DirectorySync;
-using FENNOLIN.SL.Admin.DomainSettings.DirectorySyncReadDirectory;
+using static FENNOLIN.SL.Admin.DomainSettings.DirectorySync;
+using static FENNOLIN.SL.Admin.DomainSettings.DirectorySyncReadDirectory;
 using FENNOLIN.SL.Admin.DomainSettings.DirectorySyncSynchronization;
-using FENNOLIN.SL.Admin.DomainSettings.DirectorySyncTestConnection;
+using static FENNOLIN.SL.Admin.DomainSettings.DirectorySyncTestConnection;
 using MediatR;
 using System.Web.Mvc;
 using DeleteQuery = FENNOLIN.SL.Admin.DomainSettings.DirectorySync.DeleteQuery;

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainSettings.DomainSettings;
+using static FENNOLIN.SL.Admin.DomainSettings.DomainSettings;
 using MediatR;
 using System.Web.Mvc;
 using System.Web.Routing;

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainSettings.FaxNumbers;
+using static FENNOLIN.SL.Admin.DomainSettings.FaxNumbers;
 using MediatR;
 using FENNOLIN.SL.Context;
 

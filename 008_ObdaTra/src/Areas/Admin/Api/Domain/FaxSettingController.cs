@@ -2,14 +2,14 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules;
+using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules;
 using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Delete;
 using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Import;
 using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Move;
 using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_New;
 using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_UpdateCheckBox;
 using MediatR;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialExport;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialExport;
 
 
 namespace ObdaTra.Areas.Admin.Api.Domain

@@ -3,15 +3,15 @@ using FluentValidation;
 using FluentValidation.Attributes;
 using FluentValidation.WebApi;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainSettings.TrackDictionaryEntry;
+using static FENNOLIN.SL.Admin.DomainSettings.TrackDictionaryEntry;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using System.Web.Routing;
-using FENNOLIN.SL.Admin.DomainSettings.TrackDictionaryMainGrid;
+using static FENNOLIN.SL.Admin.DomainSettings.TrackDictionaryMainGrid;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.Admin.DomainSettings.TrackDictionary;
-using FENNOLIN.SL.Admin.DomainSettings.TrackDictionaryTDGrid;
+using static FENNOLIN.SL.Admin.DomainSettings.TrackDictionary;
+using static FENNOLIN.SL.Admin.DomainSettings.TrackDictionaryTDGrid;
 
 
 namespace ObdaTra.Areas.Admin.Api.Domain

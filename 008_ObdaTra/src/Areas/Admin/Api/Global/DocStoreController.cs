@@ -2,7 +2,7 @@ using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.GlobalSettings.DocStore;
+using static FENNOLIN.SL.Admin.GlobalSettings.DocStore;
 
 namespace ObdaTra.Areas.Admin.Api.Global
 {    

@@ -1,5 +1,5 @@
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.GlobalSettings.EmailIntegration;
+using static FENNOLIN.SL.Admin.GlobalSettings.EmailIntegration;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using MediatR;
-using FENNOLIN.SL.Admin.GlobalSettings.InboundRouting;
+using static FENNOLIN.SL.Admin.GlobalSettings.InboundRouting;
 using FENNOLIN.SL.Context;
 
 namespace ObdaTra.Areas.Admin.Api.Global

@@ -2,7 +2,7 @@ using ObdaTra.Attributes;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using FENNOLIN.SL.Admin.GlobalSettings.OutboundRouting;
+using static FENNOLIN.SL.Admin.GlobalSettings.OutboundRouting;
 using FENNOLIN.SL.Context;
 
 namespace ObdaTra.Areas.Admin.Api.Global

@@ -2,7 +2,7 @@ using ObdaTra.Attributes;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using FENNOLIN.SL.Admin.GlobalSettings.PrinterSetting;
+using static FENNOLIN.SL.Admin.GlobalSettings.PrinterSetting;
 using FENNOLIN.SL.Context;
 
 namespace ObdaTra.Areas.Admin.Api.Global

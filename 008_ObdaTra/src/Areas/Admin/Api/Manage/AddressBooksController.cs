@@ -3,7 +3,7 @@ using FENNOLIN.Permissions.Filters;
 using System;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using FENNOLIN.SL.Admin.DomainManagement.AddressBooks;
+using static FENNOLIN.SL.Admin.DomainManagement.AddressBooks;
 using FENNOLIN.SL.API.Common;
 using FENNOLIN.SL.Context;
 using MediatR;

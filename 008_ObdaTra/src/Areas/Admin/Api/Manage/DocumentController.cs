@@ -6,7 +6,7 @@ using FENNOLIN.Permissions.Filters;
 using MediatR;
 using FENNOLIN.SL.API.Common;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.Admin.DomainManagement.Document;
+using static FENNOLIN.SL.Admin.DomainManagement.Document;
 using ObdaTra.Attributes;
 
 namespace ObdaTra.Areas.Admin.Api.Manage 

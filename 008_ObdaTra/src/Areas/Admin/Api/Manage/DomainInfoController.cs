@@ -4,7 +4,7 @@ using FENNOLIN.Permissions.Filters;
 using MediatR;
 using FENNOLIN.SL.API.Common;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.Admin.DomainManagement.DomainInfo;
+using static FENNOLIN.SL.Admin.DomainManagement.DomainInfo;
 using ObdaTra.Attributes;
 
 

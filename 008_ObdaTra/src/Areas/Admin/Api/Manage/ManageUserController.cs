@@ -2,14 +2,14 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserIndex;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserIndex;
 using FENNOLIN.SL.Context;
 using MediatR;
 using FENNOLIN.SL.Admin.DomainManagement.Manage;
 using FENNOLIN.SL.Managers;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.SL.Common;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserSave;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserSave;
 
 namespace ObdaTra.Areas.Admin.Api.Manage
 {

@@ -1,6 +1,6 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserExchangeSetting;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserExchangeSetting;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;

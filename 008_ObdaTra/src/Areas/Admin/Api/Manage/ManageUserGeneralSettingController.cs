@@ -1,6 +1,6 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserGeneralSetting;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserGeneralSetting;
 using FENNOLIN.SL.Extension;
 using MediatR;
 using System.Threading.Tasks;

@@ -1,11 +1,11 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserProfile;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserProfile;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.Locking;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.MFPSync;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.Locking;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.MFPSync;
 
 namespace ObdaTra.Areas.Admin.Api.Manage
 {

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserSmtpRelay;
+using static FENNOLIN.SL.Admin.DomainManagement.Manage.ManageUserSmtpRelay;
 using MediatR;
 
 namespace ObdaTra.Areas.Admin.Api.Manage

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Onboarding;
+using static FENNOLIN.SL.Admin.DomainManagement.Onboarding;
 using FENNOLIN.SL.Context;
 using MediatR;
 

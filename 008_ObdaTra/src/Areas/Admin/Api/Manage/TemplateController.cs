@@ -3,7 +3,7 @@ using System.Web.Mvc;
 using MediatR;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainManagement.Template;
+using static FENNOLIN.SL.Admin.DomainManagement.Template;
 using FENNOLIN.SL.Context;
 
 namespace ObdaTra.Areas.Admin.Api.Manage

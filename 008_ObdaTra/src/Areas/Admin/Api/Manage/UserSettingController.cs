@@ -10,7 +10,7 @@ using FENNOLIN.SL.Admin.Security;
 using FENNOLIN.SL.Security;
 using FENNOLIN.Framework.Security;
 using System.Resources;
-using FENNOLIN.SL.Admin.DomainManagement.ManageUser;
+using static FENNOLIN.SL.Admin.DomainManagement.ManageUser;
 using Microsoft.AspNet.Identity;
 using FENNOLIN.SL.Admin;
 using FENNOLIN.SL.Managers;

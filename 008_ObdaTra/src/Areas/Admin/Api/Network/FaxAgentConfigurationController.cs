@@ -1,6 +1,6 @@
 using FENNOLIN.Entity.Api;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentConfiguration;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentConfiguration;
 using MediatR;
 using System;
 using System.Threading.Tasks;

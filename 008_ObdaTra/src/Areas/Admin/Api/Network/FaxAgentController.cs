@@ -1,11 +1,11 @@
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentIndex;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentIndex;
 using MediatR;
-using FENNOLIN.SL.Admin.NetworkSettings.FaxAgent;
+using static FENNOLIN.SL.Admin.NetworkSettings.FaxAgent;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentDelete;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentDelete;
 
 namespace ObdaTra.Areas.Admin.Api.Network {
     /// <summary>

@@ -1,14 +1,14 @@
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentDialingRules;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialRule;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialSave;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialUpdateCheckbox;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialImport;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialExport;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialMove;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialDelete;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentDialingRules;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialRule;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialSave;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialUpdateCheckbox;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialImport;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialExport;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialMove;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialDelete;
 using MediatR;
 
 namespace ObdaTra.Areas.Admin.Api.Network {

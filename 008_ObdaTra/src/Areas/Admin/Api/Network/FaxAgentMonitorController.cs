@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentMonitor;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentMonitor;
 using MediatR;
 
 namespace ObdaTra.Areas.Admin.Api.Network {

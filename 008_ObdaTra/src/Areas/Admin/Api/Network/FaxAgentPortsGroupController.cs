@@ -2,10 +2,10 @@ using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPortsGroupGrid;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPortsGroupSave;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentListPortsGroup;
-using FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPortsGroupDelete;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPortsGroupGrid;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPortsGroupSave;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentListPortsGroup;
+using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentPortsGroupDelete;
 
 namespace ObdaTra.Areas.Admin.Api.Network {
     /// <summary>

@@ -2,8 +2,8 @@ using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.NetworkSettings.MessageQueueGrid;
-using FENNOLIN.SL.Admin.NetworkSettings.MessageQueue;
+using static FENNOLIN.SL.Admin.NetworkSettings.MessageQueueGrid;
+using static FENNOLIN.SL.Admin.NetworkSettings.MessageQueue;
 using FENNOLIN.SL.Context;
 
 namespace ObdaTra.Areas.Admin.Api.Network {

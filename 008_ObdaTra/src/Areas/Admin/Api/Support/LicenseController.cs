@@ -1,7 +1,7 @@
 using FENNOLIN.Entity.Api;
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.Support.LicenseGrid;
-using FENNOLIN.SL.Admin.Support.SaveLicense;
+using static FENNOLIN.SL.Admin.Support.LicenseGrid;
+using static FENNOLIN.SL.Admin.Support.SaveLicense;
 using FENNOLIN.SL.Context;
 using Newtonsoft.Json;
 using MediatR;

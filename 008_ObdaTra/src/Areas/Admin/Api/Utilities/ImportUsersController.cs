@@ -1,4 +1,4 @@
-using FENNOLIN.SL.Admin.Utilities.ImportUsers;
+using static FENNOLIN.SL.Admin.Utilities.ImportUsers;
 using FENNOLIN.SL.Context;
 using MediatR;
 

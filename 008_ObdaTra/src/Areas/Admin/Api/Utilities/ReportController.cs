@@ -2,7 +2,7 @@ using FENNOLIN.Entity.Api;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
 using FENNOLIN.SL;
-using FENNOLIN.SL.Admin.Utilities.Report;
+using static FENNOLIN.SL.Admin.Utilities.Report;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
 
-using FENNOLIN.SL.Admin.Utilities.SearchMessages;
+using static FENNOLIN.SL.Admin.Utilities.SearchMessages;
 using FENNOLIN.SL.Context;
 using MediatR;
 

@@ -1,6 +1,6 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.Utilities.SearchUser;
+using static FENNOLIN.SL.Admin.Utilities.SearchUser;
 using FENNOLIN.SL.Context;
 using MediatR;
 

@@ -3,12 +3,12 @@ using System.Threading.Tasks;
 using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.User.AddressBook.PersonalAddressBook;
+using static FENNOLIN.SL.User.AddressBook.PersonalAddressBook;
 using MediatR;
 using ObdaTra.Areas.User.Models;
 using System.Runtime.Caching;
-using FENNOLIN.SL.User.AddressBook.DomainAddressBook;
-using FENNOLIN.SL.User.AddressBook.ExchangeAddressBook;
+using static FENNOLIN.SL.User.AddressBook.DomainAddressBook;
+using static FENNOLIN.SL.User.AddressBook.ExchangeAddressBook;
 
 namespace ObdaTra.Areas.User.Api.AddressBook
 {

@@ -4,7 +4,7 @@ using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
 using FENNOLIN.SL.User.AddressBook;
-using FENNOLIN.SL.User.AddressBook.Contact;
+using static FENNOLIN.SL.User.AddressBook.Contact;
 using MediatR;
 using System;
 using System.Collections.Generic;

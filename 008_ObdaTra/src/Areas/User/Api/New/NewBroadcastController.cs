@@ -1,11 +1,11 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.User.New.AddServerDoc;
-using FENNOLIN.SL.User.New.BroadcastContact;
+using static FENNOLIN.SL.User.New.AddServerDoc;
+using static FENNOLIN.SL.User.New.BroadcastContact;
 using FENNOLIN.SL.User.New.BroadcastImportContact;
 using FENNOLIN.SL.User.New.NewBroadcast;
-using FENNOLIN.SL.User.New.Send;
+using static FENNOLIN.SL.User.New.Send;
 using MediatR;
 using System.Web.Mvc;
 using QueryTracking = FENNOLIN.SL.User.New.NewBroadcast.QueryTracking;

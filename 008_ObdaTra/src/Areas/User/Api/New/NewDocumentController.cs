@@ -1,7 +1,7 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.SL.Context;
-using FENNOLIN.SL.User.Documents.UDoc;
+using static FENNOLIN.SL.User.Documents.UDoc;
 using MediatR;
 using System.Threading.Tasks;
 using System.Web.Mvc;

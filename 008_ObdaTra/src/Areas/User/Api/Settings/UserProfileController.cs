@@ -6,7 +6,7 @@ namespace ObdaTra.Areas.User.Api.Settings
     using FENNOLIN.SL.Context;
     using FENNOLIN.SL.Extension;
     using FENNOLIN.SL.Managers;
-    using FENNOLIN.SL.User.Settings.UserProfile;
+    using static FENNOLIN.SL.User.Settings.UserProfile;
     using MediatR;
     using Microsoft.AspNet.Identity;
     using OtpSharp;

@@ -1,8 +1,7 @@
-using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Job;
 using MediatR;
 
-namespace WelsaRix.Internal.Api.Controllers
+namespace FENNOLIN.Entity.Api
 {
     /// <summary>
     /// Asks for the next render job from the queue; it carries nothing, the handler picks the job.
