@@ -142,6 +142,11 @@ namespace FENNOLIN.Log
                 log.Debug("[LogActionTrail]End");
             }
         }
+        public static void LogActionSessionTrail(DbConnectionString connStr, ActionSessionTrailType action, Int64 userID, string secUserID, string sourceID, string ipAddr)
+        {
+            LogActionSessionTrail(connStr, (int)action, userID, secUserID, sourceID, ipAddr);
+        }
+
         /// <summary>
         /// Create action trail log
         /// </summary>

@@ -23,9 +23,9 @@ namespace WelsaRix.Internal.Api.Controllers
 
 		/// <summary>
 		/// Status updates return 200 OK once the handler completes; the handler's result is not
-		/// sent back.
+		/// sent back. The render agent sends them as POST.
 		/// </summary>
-		[HttpPut]
+		[HttpPut, HttpPost]
 		[Route("wf")]
 		public async Task<IHttpActionResult> UpdateWfRendering(UpdateWfRequestModel model)
 		{
@@ -33,7 +33,7 @@ namespace WelsaRix.Internal.Api.Controllers
 			return Ok();
 		}
 
-		[HttpPut]
+		[HttpPut, HttpPost]
 		[Route("job_status")]
 		public async Task<IHttpActionResult> UpdateRenderJobStatus(UpdateJobStatusRequestModel model)
 		{

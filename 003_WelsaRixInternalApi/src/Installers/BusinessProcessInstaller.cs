@@ -65,8 +65,7 @@ namespace WelsaRix.Internal.Api.Installers
             ).AsSelf().InstancePerRequest();
 
             //SMTP OAuth token context
-            // DefaultSmtpAuthContext is in 027's src/Admin, not yet in 027's build: restore this line when it is.
-            // SmtpOAuthResolver.Init(new DefaultSmtpAuthContext());
+            SmtpOAuthResolver.Init(new DefaultSmtpAuthContext());
         }
     }
 }

@@ -6,6 +6,8 @@ namespace FENNOLIN.Entity.Api
     public enum Status
     {
         Success = 0,
-        Error = 1
+        Error = 1,
+        // The web site's (008) answer when the report service did not succeed.
+        Failed = 2
     }
 }

@@ -41,7 +41,7 @@ namespace FENNOLIN.Entity.Msg
         [DbField("xUserID")]
         public long UserID { get; set; }
 
-        [DbField("xCreateDate")]
+        [DbField("xCrDate")]
         public System.DateTime CreateDate { get; set; }
 
         [DbField("xSentBy")]

@@ -137,7 +137,7 @@ namespace ObdaTra.Controllers
                 DocumentId = model.DocumentId,
                 DocTypes = model.DocTypes,
                 Page = null,
-                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.NewMessage,
+                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.MessageDocument,
                 MessageId = model.MessageId,
                 DeselectedPageList = string.IsNullOrEmpty(model.DeselectedPages) ? new List<int>() : JsonConvert.DeserializeObject<List<int>>(model.DeselectedPages)
             };
@@ -158,7 +158,7 @@ namespace ObdaTra.Controllers
                 DocumentId = model.DocumentId,
                 DocTypes = model.DocTypes,
                 Page = model.Page,
-                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.NewMessage,
+                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.MessageDocument,
                 MessageId = model.MessageId,
                 DeselectedPageList = string.IsNullOrEmpty(model.DeselectedPages) ? new List<int>() : JsonConvert.DeserializeObject<List<int>>(model.DeselectedPages)
             };
@@ -177,7 +177,7 @@ namespace ObdaTra.Controllers
                 Name = model.Name,
                 DocUid = model.MessageId,
                 Page = null,
-                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.MessageViewer
+                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.XdocMessage
             };
             Annotation.Images.Model _viewModel = await _mediator.Send(query);
 
@@ -193,7 +193,7 @@ namespace ObdaTra.Controllers
                 Name = model.Name,
                 DocUid = model.MessageId,
                 Page = model.Page,
-                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.MessageViewer
+                AnnotationImageSrc = FENNOLIN.SL.Common.Annotation.AnnotationImageSrc.XdocMessage
             };
             Annotation.Images.Model _viewModel = await _mediator.Send(query);
 

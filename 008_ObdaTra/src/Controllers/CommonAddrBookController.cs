@@ -1,5 +1,5 @@
 using ObdaTra.Attributes;
-using FENNOLIN.SL.Admin.DomainManagement.AddressBooksUser;
+using static FENNOLIN.SL.Admin.DomainManagement.AddressBooksUser;
 using FENNOLIN.SL.Context;
 using MediatR;
 using System.Threading.Tasks;

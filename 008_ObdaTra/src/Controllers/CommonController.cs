@@ -175,7 +175,7 @@ namespace ObdaTra.Controllers
             var result = await _mediator.Send(new FENNOLIN.SL.Common.KendoEditor.Query
             {
                 XmlDefaultFilePath = Server.MapPath("~/Common/Xml"),
-                Command = Command.Editor
+                Command = Command.Init
             });
             return Json(result, JsonRequestBehavior.AllowGet);
         }
@@ -186,7 +186,7 @@ namespace ObdaTra.Controllers
             // The path and command are set after binding, so values the client sends for them are
             // overwritten.
             querymodel.XmlDefaultFilePath = Server.MapPath("~/Common/Xml");
-            querymodel.Command = Command.EditorToken;
+            querymodel.Command = Command.GetDdlToken;
             var result = await _mediator.Send(querymodel);
             return Json(result, JsonRequestBehavior.AllowGet);
         }

@@ -21,7 +21,7 @@ namespace ObdaTra.Controllers
         [HttpGet, Route("index/{Name}/{DocUid}/{DocumentId}/{DocTypes}"), Route("index/{Name}/{DocUid}/{DocumentId}/{DocTypes}/{MessageId}"), Route("index/{Name}/{DocUid}/{DocumentId}/{DocTypes}/{MessageId}/{DeselectedPages}"), RequestPropertyActionFilter(Messages = "MessageId", Documents = "DocumentId")]
         public async Task<ActionResult> AnnotationDocument(Annotation.Index.Model model)
         {
-            model.AnnotationImageSrc = Annotation.AnnotationImageSrc.NewMessage;
+            model.AnnotationImageSrc = Annotation.AnnotationImageSrc.MessageDocument;
             model.DateFormat = User.Get("CULTURE.DATE.FORMAT");
             model.FontSize = Extension.ConversionUtils.ConvertXmlToSelectItemByName(Server.MapPath("~/Common/Xml"), "FontSizeAnnotation");
             return View("Annotation", model);

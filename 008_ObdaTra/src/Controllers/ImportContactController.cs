@@ -1,6 +1,6 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.Utilities.ImportContact;
+using static FENNOLIN.SL.Admin.Utilities.ImportContact;
 using FENNOLIN.SL.API.Common;
 using FENNOLIN.SL.Context;
 using MediatR;

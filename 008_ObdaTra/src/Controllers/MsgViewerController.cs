@@ -1,6 +1,6 @@
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.User.Messages.MessageViewer;
+using static FENNOLIN.SL.User.Messages.MessageViewer;
 using MediatR;
 using System;
 using System.Threading.Tasks;

@@ -22,7 +22,6 @@ using FENNOLIN.SL.Extension;
 using FENNOLIN.SL.Managers;
 using FENNOLIN.SL.Services;
 using System.Data.Entity;
-using DbContext = FENNOLIN.Entity.Db.DbContext;
 
 namespace ObdaTra.Controllers
 {
@@ -60,8 +59,8 @@ namespace ObdaTra.Controllers
                     Session.Add("SamlReturnUrl", returnUrl);
                 }
 
-                var binding = new Saml2RedirectBinding()
-                    .SetRelayStateQuery(new Dictionary<string, string> { { "", Url.Content("~/") } });
+                var binding = new Saml2RedirectBinding();
+                binding.SetRelayStateQuery(new Dictionary<string, string> { { "", Url.Content("~/") } });
 
                 return binding.Bind(new Saml2AuthnRequest(config)).ToActionResult();
             }

@@ -105,13 +105,14 @@ namespace FENNOLIN.SL.Extension
         public static IDictionary SyncProviderList(this IDictionary dataSource) => Localize.SyncProviderList(dataSource);
 
         /// <summary>
-        /// A stored file-format setting (PDF or TIF) with whether the domain sets it itself.
+        /// A stored file-format setting (PDF or TIF; anything else PDF), IsSet carried to the page
+        /// and back as BuildConfigType and BuildDomainConfig do.
         /// </summary>
         public static ConfigType<string, bool> BuildConfigTypeFormat(this DomainConfig config)
-            => new ConfigType<string, bool> { Value = EnumFileFormat(config?.ConfigValue).ToString(), Source = config?.IsSet == 1 };
+            => new ConfigType<string, bool> { Value = EnumFileFormat(config?.ConfigValue).ToString(), IsSet = config?.IsSet == 1 };
 
         public static DomainConfig BuildDomainConfigFormat(this ConfigType<string, bool> setting, long domainID, string configID)
-            => new DomainConfig { DomainID = domainID, ConfigID = configID, ConfigValue = EnumFileFormat(setting?.Value).ToString(), IsSet = (byte)(setting?.Source == true ? 1 : 0) };
+            => new DomainConfig { DomainID = domainID, ConfigID = configID, ConfigValue = EnumFileFormat(setting?.Value).ToString(), IsSet = (byte)(setting?.IsSet == true ? 1 : 0) };
 
         /// <summary>
         /// Adds the choice lists of sources (property name to XmlItems) to the entries of map of the
@@ -130,7 +131,8 @@ namespace FENNOLIN.SL.Extension
         /// <summary>
         /// A settings page model from a map of its property names to stored settings: each property
         /// named in the map takes the stored value of the entry's ConfigId (from configs), else the
-        /// entry's own Value; a ConfigType property gets the value with the entry's choices.
+        /// entry's own Value; a ConfigType property gets the value with the entry's choices and the
+        /// stored IsSet.
         /// </summary>
         public static T MapConfigType<T>(this Dictionary<string, ConfigAttributeModel> map, List<UserConfig> configs = null) where T : new()
         {
@@ -151,7 +153,8 @@ namespace FENNOLIN.SL.Extension
                     if (args[1] == typeof(IEnumerable<SelectListItem>) && entry.XmlItems != null)
                         type.GetProperty("Source").SetValue(setting, entry.XmlItems.BuildConfigType(ConvertToString(value)).Source);
                     else if (args[1] == typeof(bool))
-                        type.GetProperty("Source").SetValue(setting, stored?.IsSet ?? false);
+                        type.GetProperty("Source").SetValue(setting, ToBool(value));
+                    type.GetProperty("IsSet").SetValue(setting, stored?.IsSet ?? false);
                     property.SetValue(model, setting);
                 }
                 else
@@ -162,7 +165,7 @@ namespace FENNOLIN.SL.Extension
 
         /// <summary>
         /// The user's settings to store from a settings page model: one entry per map entry with a
-        /// ConfigId, the value of the property of the same name (a ConfigType's Value).
+        /// ConfigId, the value of the property of the same name (a ConfigType's Value and IsSet).
         /// </summary>
         public static List<UserConfig> ModelToUserConfig<T>(this Dictionary<string, ConfigAttributeModel> map, T model, long userID)
         {
@@ -172,9 +175,13 @@ namespace FENNOLIN.SL.Extension
                 var property = typeof(T).GetProperty(entry.Key);
                 if (property == null) continue;
                 object value = property.GetValue(model);
+                bool isSet = value != null;
                 if (value != null && property.PropertyType.IsGenericType && property.PropertyType.GetGenericTypeDefinition() == typeof(ConfigType<,>))
+                {
+                    isSet = (bool)property.PropertyType.GetProperty("IsSet").GetValue(value);
                     value = property.PropertyType.GetProperty("Value").GetValue(value);
-                configs.Add(new UserConfig { UserID = userID, ConfigID = entry.Value.ConfigId, ConfigValue = value is bool flag ? BoolToString(flag) : ConvertToString(value), IsSet = value != null });
+                }
+                configs.Add(new UserConfig { UserID = userID, ConfigID = entry.Value.ConfigId, ConfigValue = value is bool flag ? BoolToString(flag) : ConvertToString(value), IsSet = isSet });
             }
             return configs;
         }

@@ -31,25 +31,32 @@ namespace FENNOLIN.SL.Extension
 
         /// <summary>
         /// An on/off setting: the stored text, and as a flag ("1", "true", a non-zero number is on).
-        /// A missing setting is off.
+        /// A missing setting is off. IsSet carries the row's own IsSet over to the page and back.
         /// </summary>
         public static ConfigType<string, bool> BuildConfigType(this DomainConfig config)
-            => new ConfigType<string, bool> { Value = config?.ConfigValue ?? string.Empty, Source = ToBool(config?.ConfigValue) };
+            => new ConfigType<string, bool> { Value = config?.ConfigValue ?? string.Empty, Source = ToBool(config?.ConfigValue), IsSet = config?.IsSet == 1 };
 
         /// <summary>
         /// A drop-down setting: the stored value among the choices of xml (none stored: the first).
         /// </summary>
         public static ConfigType<string, IEnumerable<SelectListItem>> BuildConfigType(this XmlItems xml, DomainConfig config)
-            => xml.BuildConfigType(config?.ConfigValue);
+        {
+            var setting = xml.BuildConfigType(config?.ConfigValue);
+            setting.IsSet = config?.IsSet == 1;
+            return setting;
+        }
 
-        public static ConfigType<string, IEnumerable<SelectListItem>> BuildConfigType(this DomainConfig config, XmlItems xml)
-            => xml.BuildConfigType(config?.ConfigValue);
+        public static ConfigType<string, IEnumerable<SelectListItem>> BuildConfigType(this DomainConfig config, XmlItems xml) => xml.BuildConfigType(config);
 
         /// <summary>
         /// A text setting; a missing one is empty.
         /// </summary>
         public static ConfigType<string, string> BuildConfigTypeString(this DomainConfig config)
-            => BuildConfigTypeString(config?.ConfigValue);
+        {
+            var setting = BuildConfigTypeString(config?.ConfigValue);
+            setting.IsSet = config?.IsSet == 1;
+            return setting;
+        }
 
         public static ConfigType<string, string> BuildConfigTypeString(this string value)
             => new ConfigType<string, string> { Value = value ?? string.Empty, Source = string.Empty };
@@ -58,7 +65,7 @@ namespace FENNOLIN.SL.Extension
         /// A flag shown as a checkbox (e.g. an agent's pooling): the checkbox state is IsSet.
         /// </summary>
         public static ConfigType<bool, string> BuildConfigType(this bool value)
-            => new ConfigType<bool, string> { Value = value, Source = string.Empty };
+            => new ConfigType<bool, string> { Value = value, Source = string.Empty, IsSet = value };
 
         public static ConfigType<int, string> BuildConfigType(this int? value)
             => new ConfigType<int, string> { Value = value ?? 0, Source = string.Empty };
@@ -84,13 +91,13 @@ namespace FENNOLIN.SL.Extension
         /// The row to store for a domain setting from its page value (text or chosen item).
         /// </summary>
         public static DomainConfig BuildDomainConfig<TSource>(this ConfigType<string, TSource> setting, long domainID, string configID)
-            => new DomainConfig { DomainID = domainID, ConfigID = configID, ConfigValue = setting.Value };
+            => new DomainConfig { DomainID = domainID, ConfigID = configID, ConfigValue = setting.Value, IsSet = (byte)(setting.IsSet ? 1 : 0) };
 
         /// <summary>
         /// The row to store for an on/off domain setting: the flag as "1" or "0".
         /// </summary>
         public static DomainConfig BuildDomainConfig(this ConfigType<string, bool> setting, long domainID, string configID)
-            => new DomainConfig { DomainID = domainID, ConfigID = configID, ConfigValue = setting.Source ? "1" : "0" };
+            => new DomainConfig { DomainID = domainID, ConfigID = configID, ConfigValue = setting.Source ? "1" : "0", IsSet = (byte)(setting.IsSet ? 1 : 0) };
 
         /// <summary>
         /// A checkbox value posted as text ("true"/"false") in its stored form: "1" or "0".

@@ -161,6 +161,8 @@ namespace FENNOLIN.SL.Extension
 
         public static string ToJsonString(this object value) => Newtonsoft.Json.JsonConvert.SerializeObject(value);
 
+        public static T DeserializeJsonString<T>(string json) => Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json);
+
         /// <summary>
         /// The member of enum T whose number is value (given as number or text), e.g. 2 gives AddressType.Fax.
         /// </summary>

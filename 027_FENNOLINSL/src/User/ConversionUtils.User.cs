@@ -92,12 +92,12 @@ namespace FENNOLIN.SL.Extension
 
         /// <summary>
         /// An address book list read as "id||name" entries (IObjRetrieval.GetAddressBookList) as an
-        /// option list, item first when given; null gives an empty list.
+        /// option list, item first when given.
         /// </summary>
         public static FENNOLIN.Entity.Xml.XmlItems ConvertDataSourcesToXml(this string[] dataSource, FENNOLIN.Entity.Xml.Item item = null, string attrib = "")
         {
             var entries = new System.Collections.Specialized.OrderedDictionary();
-            foreach (var entry in dataSource ?? new string[0])
+            foreach (var entry in dataSource)
             {
                 var parts = entry.Split(new[] { "||" }, System.StringSplitOptions.None);
                 entries[parts[0]] = parts.Length > 1 ? parts[1] : string.Empty;
@@ -156,12 +156,9 @@ namespace FENNOLIN.SL.Extension
         /// </summary>
         public static List<OBRecipientVM> CreateOBRecipient(List<FENNOLIN.Entity.Dir.InternalUser> users)
         {
-            return (users ?? new List<FENNOLIN.Entity.Dir.InternalUser>()).Select(u => new OBRecipientVM
+            return users.Select(u => new OBRecipientVM
             {
                 UserIDVM = u.UserID.ToString(),
-                ContactIDVM = "0",
-                TransactIDVM = "0",
-                AddressIDVM = "0",
                 ContactTypeID = (int)FENNOLIN.SL.User.New.ContactTypes.Internal,
                 AddressType = (int)FENNOLIN.Entity.Types.AddressType.InternalUser,
                 Name = u.DisplayName,
@@ -171,38 +168,14 @@ namespace FENNOLIN.SL.Extension
         }
 
         /// <summary>
-        /// The canonical address of the contact's address of the given type (Sdk.AddressType), as
-        /// its parser forms it; printer and other types keep the text given. It is also set on the model.
+        /// The canonical address of the contact's address of the given type, as GetContactAddrList
+        /// forms it for the save; it is also set on the model.
         /// </summary>
         public static string GetCanonicalAddr(int addressTypeID, AddrGenericQuery model)
         {
-            FENNOLIN.BL.UT.Parser.AddrParser parser = null;
-            switch ((FENNOLIN.Entity.Sdk.AddressType)addressTypeID)
-            {
-                case FENNOLIN.Entity.Sdk.AddressType.Email:
-                    parser = new FENNOLIN.BL.UT.Parser.EmailParser(model.Email.ConvertToString().Trim());
-                    break;
-                case FENNOLIN.Entity.Sdk.AddressType.Fax:
-                    parser = new FENNOLIN.BL.UT.Parser.TelcoParser(model.FaxNumber.ConvertToString().Trim());
-                    break;
-                case FENNOLIN.Entity.Sdk.AddressType.Mobile:
-                    parser = new FENNOLIN.BL.UT.Parser.TelcoParser(model.MobileNumber.ConvertToString().Trim());
-                    break;
-                case FENNOLIN.Entity.Sdk.AddressType.Phone:
-                    parser = new FENNOLIN.BL.UT.Parser.TelcoParser(model.PhoneNumber.ConvertToString().Trim());
-                    break;
-                case FENNOLIN.Entity.Sdk.AddressType.Http:
-                case FENNOLIN.Entity.Sdk.AddressType.Ftp:
-                    parser = new FENNOLIN.BL.UT.Parser.UrlParser(model.Url.ConvertToString().Trim(), model.Username.ConvertToString().Trim(),
-                        model.Password.ConvertToString().Trim(), model.Format.ConvertToString().Trim());
-                    break;
-                case FENNOLIN.Entity.Sdk.AddressType.File:
-                    parser = new FENNOLIN.BL.UT.Parser.FileParser(model.Server.ConvertToString().Trim(), model.Path.ConvertToString().Trim(),
-                        model.Username.ConvertToString().Trim(), model.Password.ConvertToString().Trim(), model.Format.ConvertToString().Trim());
-                    break;
-            }
-            model.CanonicalAddress = parser != null ? parser.CanonicalAddr
-                : addressTypeID == (int)FENNOLIN.Entity.Sdk.AddressType.Printer ? model.Printer : model.Address;
+            bool isUrl = false;
+            short addrTypeID = (short)addressTypeID;
+            model.CanonicalAddress = GetContactAddrList(ref isUrl, ref addrTypeID, model)[0].CanonicalAddress;
             return model.CanonicalAddress;
         }
 

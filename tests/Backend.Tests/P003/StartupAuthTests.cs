@@ -15,20 +15,29 @@ using Xunit;
 
 namespace Backend.Tests.P003
 {
-    public class StartupAuthTests
+    public class StartupAuthTests : IClassFixture<StartupAuthTests.Server>
     {
-        // Runs the real Startup in a domain that reads the program's own WelsaRix.Internal.Api.exe.config.
+        // Runs the real Startup on a loopback port in a domain that reads the program's own WelsaRix.Internal.Api.exe.config.
         public class Host : MarshalByRefObject
         {
+            IDisposable _app;
+            int _port;
+
+            public void Start()
+            {
+                var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
+                _port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
+                _app = WebApp.Start($"http://localhost:{_port}/", new Startup().Configure);
+            }
+
+            public void Stop() => _app.Dispose();
+
             // role: null sends no token; otherwise a bearer token made by the program's token format, as /OAuth/Token issues it.
             public string Send(string method, string path, string body, string role)
             {
-                var l = new TcpListener(IPAddress.Loopback, 0); l.Start();
-                var port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop();
-                using (WebApp.Start($"http://localhost:{port}/", new Startup().Configure))
                 using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) })
                 {
-                    var request = new HttpRequestMessage(new HttpMethod(method), $"http://localhost:{port}{path}");
+                    var request = new HttpRequestMessage(new HttpMethod(method), $"http://localhost:{_port}{path}");
                     if (body != null)
                         request.Content = new StringContent(body, System.Text.Encoding.UTF8, body.StartsWith("{") ? "application/json" : "application/x-www-form-urlencoded");
                     if (role != null)
@@ -47,21 +56,34 @@ namespace Backend.Tests.P003
             }
         }
 
-        static string Send(string method, string path, string body = null, string role = null)
+        public class Server : IDisposable
         {
-            var dir = Path.GetDirectoryName(new Uri(typeof(Host).Assembly.CodeBase).LocalPath);
-            var domain = AppDomain.CreateDomain("p003", null, new AppDomainSetup
+            readonly AppDomain _domain;
+            public readonly Host Host;
+
+            public Server()
             {
-                ApplicationBase = dir,
-                ConfigurationFile = Path.Combine(dir, "WelsaRix.Internal.Api.exe.config")
-            });
-            try
-            {
-                var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
-                return host.Send(method, path, body, role);
+                var dir = Path.GetDirectoryName(new Uri(typeof(Host).Assembly.CodeBase).LocalPath);
+                _domain = AppDomain.CreateDomain("p003", null, new AppDomainSetup
+                {
+                    ApplicationBase = dir,
+                    ConfigurationFile = Path.Combine(dir, "WelsaRix.Internal.Api.exe.config")
+                });
+                Host = (Host)_domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
+                Host.Start();
             }
-            finally { AppDomain.Unload(domain); }
+
+            public void Dispose()
+            {
+                Host.Stop();
+                AppDomain.Unload(_domain);
+            }
         }
+
+        readonly Server _server;
+        public StartupAuthTests(Server server) { _server = server; }
+
+        string Send(string method, string path, string body = null, string role = null) => _server.Host.Send(method, path, body, role);
 
         // Routes behind the dispatch, fax agent and renderer authorizations answer 401 to a caller without a bearer token.
         [Theory]

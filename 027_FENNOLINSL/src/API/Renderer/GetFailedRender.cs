@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using FENNOLIN.BP.IF.Msg;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Log;
+using FENNOLIN.SL.Extension;
 using MediatR;
 
 namespace FENNOLIN.SL.API.Renderer
@@ -24,7 +25,7 @@ namespace FENNOLIN.SL.API.Renderer
             var response = new ResponseModel<string>();
             try
             {
-                response.Data = _msgManager.GetFailedRender(long.Parse(request.JobId));
+                response.Data = _msgManager.GetFailedRender(request.JobId.ConvertToLong());
             }
             catch (Exception e)
             {

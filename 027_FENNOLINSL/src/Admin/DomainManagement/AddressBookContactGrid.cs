@@ -117,7 +117,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 if (item.ContainsKey(PreferAddressKeyName))
                 {
                     var preferAddressName = item[PreferAddressKeyName];
-                    record.PreferAddress = preferAddressName.FormatPrefAddr();
+                    record.PreferAddress = ConversionUtils.FormatPrefAddr(preferAddressName);
                 }
 
                 return record;

@@ -102,21 +102,21 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 const string AddrBookIDKeyName = "xAddrBookID";
                 if (item.ContainsKey(AddrBookIDKeyName))
                 {
-                    var aIdName = item[AddrBookIDKeyName];
+                    object aIdName = item[AddrBookIDKeyName];
                     record.Id = aIdName.ConvertToString();
                 }
 
                 const string IsExternalKeyName = "xIsExternal";
                 if (item.ContainsKey(IsExternalKeyName))
                 {
-                    var aIdName = item[IsExternalKeyName];
+                    object aIdName = item[IsExternalKeyName];
                     record.AddrBookConnTypeLabel = aIdName.ConvertToString();
                 }
 
                 const string VisibilityKeyName = "xVisibility";
                 if (item.ContainsKey(VisibilityKeyName))
                 {
-                    var aIdName = item[VisibilityKeyName];
+                    object aIdName = item[VisibilityKeyName];
                     record.VisibilityLabel = aIdName.ConvertToString();
                 }
 

@@ -137,11 +137,11 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
                     TelcoDialRulesCountryCode = TelcoDialRulesCountryCode,
                     TelcoDialRulesAreaCode = TelcoDialRulesAreaCode,
                     FaxSendDialPrefix = FaxSendDialPrefix,
-                    FaxSendDialPrefixRule = dialRuleItemsPrefix.BuildConfigType<XmlItems>(),
+                    FaxSendDialPrefixRule = dialRuleItemsPrefix.BuildConfigType(),
                     FaxSendDialPrefixRule_selected = FaxSendDialPrefixRule,
                     
                     FaxSendDialSuffix = FaxSendDialSuffix,
-                    FaxSendDialSuffixRule = dialRuleItemsSuffix.BuildConfigType<XmlItems>(),
+                    FaxSendDialSuffixRule = dialRuleItemsSuffix.BuildConfigType(),
                     FaxSendDialSuffixRule_selected = FaxSendDialSuffixRule,
                     
                     FaxSendLocalCSID = FaxSendLocalCSID,
@@ -150,10 +150,10 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
                     FaxSendDefaultAddrType = UsrMsgAutoResumeOn,
                     
                     FaxSendNotifyAttachEmail = FaxSendNotifyAttachEmail,
-                    FaxSendNotifyAttachSizeEmail = sendNotifyAttachSize.BuildConfigType<XmlItems>(),
+                    FaxSendNotifyAttachSizeEmail = sendNotifyAttachSize.BuildConfigType(),
                     FaxSendNotifyAttachSizeEmail_Selected = FaxSendNotifyAttachSizeEmail_Selected,
                     
-                    FaxSendXmitReso = xmitReso.BuildConfigType<XmlItems>(),
+                    FaxSendXmitReso = xmitReso.BuildConfigType(),
                     FaxSendXmitReso_selected = FaxSendXmitReso_selected,
                     FaxSendXmitHeader = FaxSendXmitHeader,
                     FaxSendPageCountLimit = FaxSendPageCountLimit,
@@ -162,7 +162,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
                     FaxRecvAllowPartial = FaxRecvAllowPartial,
                     FaxRecvFwdAttachEmail = FaxRecvFwdAttachEmail,
                     FaxRecvFwdAttachSizeEmail_Selected = FaxRecvFwdAttachSizeEmail_Selected,
-                    FaxRecvFwdAttachSizeEmail = sendNotifyAttachSize.BuildConfigType<XmlItems>(),
+                    FaxRecvFwdAttachSizeEmail = sendNotifyAttachSize.BuildConfigType(),
                     FaxRecvUnassignedUser = FaxRecvUnassignedUser
                 };
 
@@ -196,7 +196,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
 
                 // Cover-page choices come from the user's own document data sources, not from a
                 // default XML file, so they vary per user.
-                faxSettingModel.UsrDefaultCP = dsItm.BuildConfigType<XmlItems>();
+                faxSettingModel.UsrDefaultCP = dsItm.BuildConfigType();
                 faxSettingModel.UsrDefaultCP_Selected = UsrDefaultCP_Selected;
 
                 return faxSettingModel;

@@ -636,7 +636,7 @@ namespace FENNOLIN.SL.Admin.NetworkSettings
 
                 var dialList = _gridRetrieval.GetAgentCustomDialRuleDt(currentAgentID).Select(x =>
                 {
-                    IDictionary<string, dynamic> recordDic = x;
+                    IDictionary<string, object> recordDic = x;
                     var record = new Record
                     {
                         Id = long.Parse(recordDic["xCustomID"].ToString()),

@@ -42,6 +42,29 @@ namespace FENNOLIN.SL.User.New
             public string SearchText { get; set; }
         }
 
+        /// <summary>
+        /// The active users of a domain, to forward a message to.
+        /// </summary>
+        public class ForwardUserQuery : IRequest<Model>
+        {
+            public string DomainID { get; set; }
+        }
+
+        public sealed class ForwardUserQueryHandler : IRequestHandler<ForwardUserQuery, Model>
+        {
+            private readonly IObjRetrieval _objRetrieval;
+
+            public ForwardUserQueryHandler(IObjRetrieval objRetrieval)
+            {
+                _objRetrieval = objRetrieval;
+            }
+
+            public Task<Model> Handle(ForwardUserQuery request, CancellationToken cancellationToken)
+            {
+                return new QueryHandler(_objRetrieval).Handle(new Query { DomainId = request.DomainID }, cancellationToken);
+            }
+        }
+
         public sealed class QueryHandler : IRequestHandler<Query, Model>
         {
             private readonly IObjRetrieval _objRetrieval;

@@ -770,10 +770,7 @@ namespace FENNOLIN.SL.User.Settings
                                 return;
                             }
 
-                            // Here DdlFormat is trimmed without ConvertToString, so an HTTPS
-                            // address with no format throws. The HTTP case above guards against
-                            // this.
-                            var parser4 = new UrlParser(obj.TxtUrl.Trim(), obj.TxtUid.ConvertToString().Trim(), obj.TxtPwd.ConvertToString().Trim(), obj.DdlFormat.Trim());
+                            var parser4 = new UrlParser(obj.TxtUrl.Trim(), obj.TxtUid.ConvertToString().Trim(), obj.TxtPwd.ConvertToString().Trim(), obj.DdlFormat.ConvertToString().Trim());
                             if (!parser4.IsValid)
                             {
                                 context.AddFailure("AddressDialog_AddressUrl", parser4.ErrorInfo);

@@ -113,9 +113,10 @@ namespace Backend.Tests.P027
             Assert.True((bool)call.Item2[2]);
         }
 
-        // The render agent polls GET api/renderer/jobq and jobq_failed?jobId=: both reach the message manager.
+        // The render agent polls GET api/renderer/jobq and jobq_failed?jobId=, and reports to job_status and wf:
+        // each reaches the message manager.
         [Fact]
-        public async Task Renderer_JobQueueAndFailedRenders_ComeFromTheMessageManager()
+        public async Task Renderer_RoutesReachTheMessageManager()
         {
             var job = new PickAndDropJob { RenderJobID = "9", MessageID = 42 };
             _msg.Returns["PickJob"] = job;
@@ -124,10 +125,40 @@ namespace Backend.Tests.P027
 
             var picked = await mediator.Send(new RenderJobQueueRequestModel());
             var failed = await mediator.Send(new GetFailedRenderRequestModel { JobId = "9" });
+            await mediator.Send(new UpdateJobStatusRequestModel { JobId = "9", Status = 1, Error = "no pages" });
+            await mediator.Send(new UpdateWfRequestModel { JobId = "9", SourceId = "42", RenderingId = "", StorageId = "3", Xsacts = new List<string> { "5", "6" }, RenderStatus = 2 });
 
             Assert.Same(job, picked.Data);
             Assert.Equal("R1&&42.tif", failed.Data);
             Assert.Equal(new object[] { 9L }, _msg.Calls.Single(c => c.Item1 == "GetFailedRender").Item2);
+            var status = (RenderDocJob)_msg.Calls.Single(c => c.Item1 == "UpdateRenderingStatus").Item2[0];
+            Assert.Equal(new object[] { 9L, 1, "no pages" }, new object[] { status.RenderJobID, status.RenderStatus, status.ErrorInfo });
+            var wf = (WFRenderJob)_msg.Calls.Single(c => c.Item1 == "UpdateWFRendering").Item2[0];
+            Assert.Equal(new object[] { 9L, 42L, 0L, 3, 2 }, new object[] { wf.JobID, wf.SourceID, wf.RenderingID, wf.StorageID, wf.Status });
+            Assert.Equal(new[] { 5L, 6L }, wf.XsactList);
+        }
+
+        // Every request of the API reaches a handler of the handlers' assembly, registered as the program's installers do.
+        [Fact]
+        public void EveryApiRequest_HasItsHandlerRegistered()
+        {
+            var builder = new ContainerBuilder();
+            builder.RegisterAssemblyTypes(typeof(FENNOLIN.SL.API.FaxAgent.GetMessageQueue).Assembly).AsImplementedInterfaces();
+            var container = builder.Build();
+
+            var missing = new[] { typeof(FENNOLIN.SL.API.FaxAgent.GetMessageQueue).Assembly, typeof(EmailQueueRequestModel).Assembly }
+                .SelectMany(a => a.GetTypes())
+                .Where(t => t.Namespace == "FENNOLIN.Entity.Api" && !t.IsAbstract && typeof(IBaseRequest).IsAssignableFrom(t))
+                .Where(t =>
+                {
+                    var response = t.GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IRequest<>));
+                    var handler = response == null ? typeof(IRequestHandler<>).MakeGenericType(t)
+                                                   : typeof(IRequestHandler<,>).MakeGenericType(t, response.GetGenericArguments()[0]);
+                    return !container.IsRegistered(handler);
+                })
+                .Select(t => t.Name).ToArray();
+
+            Assert.Empty(missing);
         }
 
         [Fact]
@@ -182,6 +213,81 @@ namespace Backend.Tests.P027
             Assert.Contains(noAddress.Errors, e => e.ErrorMessage == "Recipients Address must not be empty or Null");
             Assert.Equal(new[] { "Message.Agents", "Message.Recipients", "Message.Trackings" },
                 none.Errors.Select(e => e.PropertyName).OrderBy(n => n).ToArray());
+        }
+
+        [Fact]
+        public async Task Public_GetUserDetails_RenamesTheNotifyFlagsOnTheWayOut()
+        {
+            var manager = new Fake(typeof(FENNOLIN.BP.IF.ISDKManager));
+            var identity = new Fake(typeof(FENNOLIN.BP.Identity.IIdentityCollaborator));
+            manager.Returns["GetUserDetails"] = new FENNOLIN.Entity.Sdk.UserDetails
+            {
+                UserID = 7, UserName = "alice", Role = "STANDARD USER", IsActive = true,
+                Addresses = { new FENNOLIN.Entity.Sdk.AddressDetail { AddressID = 3, Address = "alice@example.test", AddrType = FENNOLIN.Entity.Sdk.AddressType.Email, IsPrimary = true, NotifyOnReceive = true } }
+            };
+
+            var response = await Mediator(manager, identity).Send(new GetUserDetailsRequestModel { User = "alice" });
+
+            Assert.Equal("success", response.Status);
+            Assert.Equal(new object[] { 7L, "alice", "STANDARD USER", true }, new object[] { response.Data.UserID, response.Data.UserName, response.Data.Role, response.Data.IsActive });
+            var address = Assert.Single(response.Data.Addresses);
+            Assert.Equal(new object[] { 3L, "Email", true, true, false }, new object[] { address.AddressID, address.AddressType, address.IsPrimary, address.NOR, address.NOS });
+        }
+
+        // One address of a contact: its type first (missing, unknown, not supported), then the address by its type's parser.
+        [Theory]
+        [InlineData("", "x", "AddressList.AddrType")]
+        [InlineData("Bogus", "x", "AddressList.Bogus")]
+        [InlineData("Email", "nobody", "AddressList.")]
+        [InlineData("Email", "alice@example.test", null)]
+        [InlineData("DevID", "12345678901234567890123456789012345678901234567890", null)]
+        [InlineData("DevID", "123456789012345678901234567890123456789012345678901", "AddressList.")]
+        [InlineData("IP", "10.0.0.1", "AddressList.")]
+        public void Public_ContactAddressValidator_ChecksTypeThenAddress(string type, string address, string failure)
+        {
+            var result = new FENNOLIN.SL.API.Public.CreateContactAddressDetailRequestModelValidator()
+                .Validate(new CreateContactRequestModel.CreateAddressDetail { AddrType = type, Address = address });
+
+            // An unknown type is reported under the name it was sent as, a known one under its enum name.
+            if (failure == null)
+                Assert.True(result.IsValid);
+            else
+                Assert.StartsWith(failure, Assert.Single(result.Errors.Select(e => e.PropertyName).Distinct()));
+        }
+
+        [Fact]
+        public void Public_CreateContactValidator_RefusesAnEmptyRequestAndUnsupportedValues()
+        {
+            var validator = new FENNOLIN.SL.API.Public.CreateContactRequestModelValidator();
+
+            var empty = validator.Validate(new CreateContactRequestModel());
+            var unsupported = validator.Validate(new CreateContactRequestModel
+            {
+                DisplayName = "Bob", PreferAddressType = "Fax", Visibility = "ReadOnly",
+                AddressList = new List<CreateContactRequestModel.CreateAddressDetail> { new CreateContactRequestModel.CreateAddressDetail { AddrType = "Email", Address = "bob@example.test" } }
+            });
+
+            Assert.Equal(new[] { "AddressList", "DisplayName", "PreferAddressType", "Visibility" }, empty.Errors.Select(e => e.PropertyName).Distinct().OrderBy(n => n).ToArray());
+            Assert.Equal(new[] { "AddressList", "Visibility" }, unsupported.Errors.Select(e => e.PropertyName).OrderBy(n => n).ToArray());
+        }
+
+        // A profile update: a preferred type the API refuses, an unknown role, and a preferred email without a primary one.
+        [Theory]
+        [InlineData("LOG", "STANDARD USER", "Profile.PreferAddressType")]
+        [InlineData("EML", "bogus", "Profile.Addresses,Profile.Role")]
+        [InlineData("EML", "STANDARD USER", "Profile.Addresses")]
+        public async Task Public_UpdateUserProfileValidator_ChecksTypeRoleAndAddresses(string preferred, string role, string failures)
+        {
+            var profile = new UpdateUserProfileRequestModel
+            {
+                DisplayName = "Alice", FirstName = "Alice", LastName = "Ames", PreferAddressType = preferred, Role = role,
+                Addresses = new List<UserAddressResponseModel> { new UserAddressResponseModel { AddressType = "EML", Address = "alice@example.test" } }
+            };
+
+            var result = await new FENNOLIN.SL.API.Public.UpdateUserProfileValidator(null, null)
+                .ValidateAsync(new UpdateUserProfileRequest { Id = "7", Profile = profile });
+
+            Assert.Equal(failures, string.Join(",", result.Errors.Select(e => e.PropertyName).OrderBy(n => n)));
         }
 
         [Fact]

@@ -1,5 +1,19 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Threading;
+using System.Threading.Tasks;
+using FENNOLIN.BP.IF.Retr;
+using FENNOLIN.Entity.Doc;
+using FENNOLIN.Entity.Msg;
+using FENNOLIN.SL.Common;
+using FENNOLIN.SL.Extension;
 using FENNOLIN.SL.User.AddressBook;
+using FENNOLIN.SL.User.New;
+using FENNOLIN.SL.User.Settings;
+using Newtonsoft.Json;
 using WelsaRix.Web.Localization.Global;
 using Xunit;
 
@@ -27,6 +41,103 @@ namespace Backend.Tests.P027
             var error = Assert.Single(result.Errors);
             Assert.Equal(failedProperty, error.PropertyName);
             Assert.Equal(parserError ?? ErrorMessage.RequiredField, error.ErrorMessage);
+        }
+    }
+
+    // Needs User/New/New.cs and User/Settings/UserProfile.cs, which come into the build with Contact.cs.
+    public class NewFaxTests
+    {
+        // An IObjRetrieval that answers GetDocument from a table (the documents on the server).
+        class Documents : RealProxy
+        {
+            readonly Dictionary<long, Document> _docs;
+            public Documents(Dictionary<long, Document> docs) : base(typeof(IObjRetrieval)) { _docs = docs; }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(call.MethodName == "GetDocument" ? _docs[(long)call.Args[0]] : null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // The new-fax page: two recipients typed in, the user's cover page and a document from the
+        // server, as the grids SendWebMessage receives and turns into what 012 stores.
+        [Fact]
+        public async Task NewFaxWithTwoRecipientsACoverPageAndADocument()
+        {
+            var adHoc = new AdHocUser.AdHocUserCommandHandler(null, null, null);
+            string recpGrid = "[]";
+            foreach (var recipient in new[] { Tuple.Create("Jane Doe", "+1 212 555 0100"), Tuple.Create("Ken Ito", "+81 3 5555 0199") })
+            {
+                var added = await adHoc.Handle(new AdHocUser.Model
+                {
+                    RecpGridData = recpGrid,
+                    RecepientModel = new AdHocUser.RecepientModel { RecipientName = recipient.Item1, RecipientDelivery = "2", RecipientFaxNumber = recipient.Item2 }
+                }, CancellationToken.None);
+                recpGrid = JsonConvert.SerializeObject(added.RecpList);
+            }
+
+            var server = (IObjRetrieval)new Documents(new Dictionary<long, Document> { [42] = new Document { DocumentID = 42, DocName = "Quote.pdf", StorageID = 3 } }).GetTransparentProxy();
+            var cover = new OBDocumentVM { DocumentIDVM = "11", DocType = DocTypes.CoverPage, FileName = "Cover", Sequence = 1, DocUid = "c1" };
+            var docs = await new AddServerDoc.AddServerDocCommandHandler(server).Handle(
+                new AddServerDoc.Model { SelectedDocId = "42", DocGridData = JsonConvert.SerializeObject(new[] { cover }) }, CancellationToken.None);
+            string docGrid = JsonConvert.SerializeObject(docs.DocList);
+
+            List<OBRecipient> recipients = JsonConvert.DeserializeObject<List<OBRecipientVM>>(recpGrid).RebindOBRecipientLongForSave().Cast<OBRecipient>().ToList();
+            List<OBDocument> documents = JsonConvert.DeserializeObject<List<OBDocumentVM>>(docGrid).Cast<OBDocument>().ToList();
+
+            Assert.Equal(new[] { "Jane Doe", "Ken Ito" }, recipients.Select(r => r.Name));
+            Assert.Equal(new[] { 1, 2 }, recipients.Select(r => r.Seq));
+            Assert.All(recipients, r => Assert.Equal(2, r.AddressType));
+            Assert.All(recipients, r => Assert.Equal(0, r.ContactTypeID));
+            Assert.Equal(new FENNOLIN.BL.UT.Parser.TelcoParser("+1 212 555 0100").CanonicalAddr, recipients[0].CanonicalAddr);
+            Assert.StartsWith("+81", recipients[1].CanonicalAddr);
+            Assert.Equal(2, documents.Count);
+            Assert.Contains(documents, d => d.DocType == DocTypes.CoverPage && d.DocumentID == 11);
+            Assert.Contains(documents, d => d.DocType == DocTypes.StandardDoc && d.DocumentID == 42 && d.FileName == "Quote.pdf" && d.StorageID == 3);
+        }
+
+        // Recipient typed into a new message: the field of the chosen delivery type is required and parsed.
+        [Theory]
+        [InlineData("2", null, null, "recipient_faxNumber", true)]
+        [InlineData("2", "+1 212 555 0100", null, null, false)]
+        [InlineData("1", null, "not-an-address", "recipient_addressEmail", false)]
+        [InlineData("1", null, "jane@example.com", null, false)]
+        public void AdHocRecipientNeedsTheAddressOfItsDeliveryType(string delivery, string fax, string email, string failedProperty, bool required)
+        {
+            var model = new AdHocUser.Model { RecepientModel = new AdHocUser.RecepientModel { RecipientDelivery = delivery, RecipientFaxNumber = fax, RecipientAddressEmail = email } };
+
+            var result = new AdHocUser.RecepientModelValidator(null).Validate(model);
+
+            if (failedProperty == null)
+            {
+                Assert.True(result.IsValid);
+                return;
+            }
+            var error = Assert.Single(result.Errors);
+            Assert.Equal(failedProperty, error.PropertyName);
+            if (required)
+                Assert.Equal(WelsaRix.Web.Localization.Global.Message.ValRequiredMsg, error.ErrorMessage);
+        }
+
+        // Own address added on the profile page: required per type, then parsed (an FTP address
+        // may come without a file format).
+        [Theory]
+        [InlineData(1, null, null, null, "AddressDialog_Email")]
+        [InlineData(1, "bad", null, null, "AddressDialog_Email")]
+        [InlineData(1, "jane@example.com", null, null, null)]
+        [InlineData(2, null, "", null, "AddressDialog_Number")]
+        [InlineData(2, null, "+1 212 555 0100", null, null)]
+        [InlineData(4, null, null, "ftp://files.example.com/in", null)]
+        public void ProfileAddressIsCheckedByItsType(int type, string email, string telco, string url, string failedProperty)
+        {
+            var query = new UserProfile.AddAddressQuery { PersonalAddress = new UserProfile.PersonalAddress { AddressTypeID = type, TxtEmail = email, TxtTelco = telco, TxtUrl = url } };
+
+            var result = new UserProfile.AddAddressValidator(null).Validate(query);
+
+            if (failedProperty == null)
+                Assert.True(result.IsValid);
+            else
+                Assert.Equal(failedProperty, Assert.Single(result.Errors).PropertyName);
         }
     }
 }

@@ -1,6 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
+using FENNOLIN.BP;
+using FENNOLIN.BP.IF.Retr;
+using FENNOLIN.SL.Context;
 using FENNOLIN.SL.User.AddressBook;
 using FENNOLIN.SL.User.Messages.Split;
 using FENNOLIN.SL.User.New;
@@ -57,6 +65,51 @@ namespace Backend.Tests.P027
 
             Assert.Equal(0, result.Total);
             Assert.Empty(result.Records);
+        }
+
+        // Answers each call from a table by method name (the indexer is get_Item) and records the arguments.
+        class Fake<T> : RealProxy
+        {
+            public readonly Dictionary<string, object> Returns = new Dictionary<string, object>();
+            public readonly Dictionary<string, object[]> Calls = new Dictionary<string, object[]>();
+            public Fake() : base(typeof(T)) { }
+            public T Object => (T)GetTransparentProxy();
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                Calls[call.MethodName] = call.Args;
+                Returns.TryGetValue(call.MethodName, out var ret);
+                return new ReturnMessage(ret, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // Message search: the page asked for goes to the grid query (the message type column sorts
+        // the other way round), the rows come back as records and the total is the query's count.
+        [Fact]
+        public async Task SearchAsksForThePageAndMapsTheRows()
+        {
+            var grid = new Fake<IGridRetrieval>();
+            dynamic row = new ExpandoObject();
+            row.xMessageID = 7L; row.xUserMsgID = 70L; row.xMsgNo = 1007L; row.xMID = "M7"; row.xMsgTypeID = 1; row.xSubject = "Invoice";
+            row.xCrDate = null; row.xUserName = "jane"; row.xDomainName = "acme"; row.xSenderName = "Jane";
+            row.xRecipientList = "Ken&#124Ann"; row.xMsgStatusID = 1; row.xMsgCurrStatus = "Sent"; row.xMsgPageCount = 3;
+            row.xMsgTrackingValue = null; row.xAddress = "+1 212 555 0100";
+            grid.Returns["SearchUsrMsgDt"] = new List<object> { row };
+            grid.Returns["get_ItemCount"] = 41;
+            var user = new Fake<IAuthUserContext>();
+            user.Returns["get_Item"] = string.Empty;
+
+            var result = await new Search.QueryHandler(grid.Object, user.Object).Handle(
+                new Search.Query { Page = 2, Take = 20, SortBy = "msgtypelabel", Direction = "asc", IsBasicSearch = true, Subject = " Invoice " }, CancellationToken.None);
+
+            var args = grid.Calls["SearchUsrMsgDt"];
+            Assert.Equal(new object[] { 2, 20, "xMsgTypeID", OrderBy.DESC }, args.Take(4));
+            Assert.Equal("Invoice", args[21]);
+            Assert.Equal(41, result.Total);
+            var record = Assert.Single(result.Records);
+            Assert.Equal("1007", record.MsgNo);
+            Assert.Equal("Ken, Ann", record.RecipientList);
+            Assert.Equal(3, record.MsgPageCount);
         }
     }
 }

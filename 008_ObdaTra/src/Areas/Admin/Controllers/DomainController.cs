@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using MediatR;
-using ObdaTra.ActionFilters;
 using ObdaTra.Attributes;
 using FENNOLIN.SL.Context;
 using FENNOLIN.Permissions.Filters;

@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
 using FENNOLIN.BL.Object;
 using FENNOLIN.DL.DC;
+using FENNOLIN.DL.Lib.Query;
 using FENNOLIN.Entity.Cfg;
 
 namespace FENNOLIN.BL.Data
@@ -59,23 +61,73 @@ namespace FENNOLIN.BL.Data
         }
 
         /// <summary>
-        /// General lists: the licensed ports of the channel group filter (AssignedPorts; key:
-        /// channel ID, value: port), else the route tokens a routing rule may test (key: the
-        /// token, value: its label).
+        /// General lists: a lookup list of the database (see Lists; the ones by group take the
+        /// filter), the licensed ports of the channel group filter (AssignedPorts; key: channel ID,
+        /// value: port), else the route tokens a routing rule may test (key: the token, value: its
+        /// label).
         /// </summary>
         public static IDictionary GetGeneralDataSources(long userID, RetrieveTypes type, object filter)
         {
             if (type == RetrieveTypes.AssignedPorts)
                 return ChannelList(FENNOLIN.DL.Lib.Query.Sql_Fax_Agent.Sql_Get_Assigned_LicChannelList_ByGroup, Convert.ToInt32(filter));
-            return ProviderBL.CreateFaxRetrProvider(ConnStr).GetIBRouteTypeList();
+            return ListOf(type, UserLists.Contains(type) ? (object)userID : filter) ?? ProviderBL.CreateFaxRetrProvider(ConnStr).GetIBRouteTypeList();
         }
 
         /// <summary>
-        /// The user's own address books (key: ID, value: name).
+        /// The lookup lists of the database by kind (key: the ID, or the name of one-column lists;
+        /// value: the label), in the order the query gives.
+        /// </summary>
+        private static readonly Dictionary<RetrieveTypes, string> Lists = new Dictionary<RetrieveTypes, string>
+        {
+            { RetrieveTypes.DestinationTypes, Sql_Data_Retrieval.Sql_Get_DestType_List },
+            { RetrieveTypes.IBRouteTypes, Sql_Data_Retrieval.Sql_Get_IBRouteType_List },
+            { RetrieveTypes.OBRouteTypes, Sql_Data_Retrieval.Sql_Get_OBRouteType_List },
+            { RetrieveTypes.RouteServerType, Sql_Data_Retrieval.Sql_Get_ServerType_List },
+            { RetrieveTypes.UserAddrTypes, Sql_Data_Retrieval.Sql_Get_AddrType_List },
+            { RetrieveTypes.ContactAddrTypes, Sql_Data_Retrieval.Sql_Get_Contact_AddrType_List },
+            { RetrieveTypes.DocumentTypes, Sql_Data_Retrieval.Sql_Get_DocType_List },
+            { RetrieveTypes.Priority, Sql_Data_Retrieval.Sql_Get_Priority_List },
+            { RetrieveTypes.Countries, Sql_Data_Retrieval.Sql_Get_Country_List },
+            { RetrieveTypes.TokenGroups, Sql_Data_Retrieval.Sql_Get_TokenGrp_List },
+            { RetrieveTypes.TokensByGroupID, Sql_Data_Retrieval.Sql_Get_TokenList_ByGrp },
+            { RetrieveTypes.ExtConnectionTypes, Sql_Data_Retrieval.Sql_Get_ExtConnType_List },
+            { RetrieveTypes.SyncIntervals, Sql_Data_Retrieval.Sql_Get_Interval_List },
+            { RetrieveTypes.SyncProviderTypes, Sql_Data_Retrieval.Sql_Get_SyncProv_List },
+            { RetrieveTypes.ActionGroups, Sql_Data_Retrieval.Sql_Get_ActionGrp_List },
+            { RetrieveTypes.ActionTitles, Sql_Data_Retrieval.Sql_Get_ActionTitle_List },
+            { RetrieveTypes.ActionTitlesByGrp, Sql_Data_Retrieval.Sql_Get_ActionTitle_List_ByGrp },
+            // By user: what the user may choose.
+            { RetrieveTypes.UserRoles, Sql_Data_Retrieval.Sql_Get_UserRole_List },
+            { RetrieveTypes.Visibility, Sql_Data_Retrieval.Sql_Get_Visibility_List },
+            { RetrieveTypes.OBAddrTypes, Sql_Data_Retrieval.Sql_Get_OB_AddrType_List },
+            { RetrieveTypes.RecvFwdAddrTypes, Sql_Data_Retrieval.Sql_Get_RecvFwd_AddrType_List },
+            { RetrieveTypes.MsgPriority, Sql_Data_Retrieval.Sql_Get_MsgPriority_List }
+        };
+
+        private static readonly RetrieveTypes[] UserLists = { RetrieveTypes.UserRoles, RetrieveTypes.Visibility, RetrieveTypes.OBAddrTypes, RetrieveTypes.RecvFwdAddrTypes, RetrieveTypes.MsgPriority };
+
+        private static IDictionary ListOf(RetrieveTypes type, object param)
+        {
+            string sql;
+            if (!Lists.TryGetValue(type, out sql))
+                return null;
+            IDictionary result = new ListDictionary();
+            DataParameterCollection dpc = new DataParameterCollection { param is long ? new InputDataParameter(Sql_Parameter.pParam, param, DbType.Int64) : new InputDataParameter(Sql_Parameter.pParam, Convert.ToString(param), DbType.String) };
+            using (DataConnector accessor = DbUtil.ExecuteReader(sql, dpc, ConnStr))
+            {
+                while (accessor.DataReader.Read())
+                    result[accessor.DataReader.GetValue(accessor.DataReader.FieldCount > 1 ? 1 : 0)] = accessor.DataReader.GetValue(0);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The lists a user may choose from (the lookup lists above, those by user for this user),
+        /// else the user's own address books (key: ID, value: name).
         /// </summary>
         public static IDictionary GetUserDataSources(long userID, RetrieveTypes type)
         {
-            return GetUserDataSources(userID, type.ToString());
+            return ListOf(type, userID) ?? GetUserDataSources(userID, type.ToString());
         }
 
         private static IDictionary GetUserDataSources(long userID, string type)

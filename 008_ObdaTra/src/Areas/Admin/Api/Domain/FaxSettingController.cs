@@ -3,11 +3,11 @@ using System.Web.Mvc;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
 using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules;
-using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Delete;
-using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Import;
-using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Move;
-using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_New;
-using FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_UpdateCheckBox;
+using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Delete;
+using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Import;
+using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_Move;
+using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_New;
+using static FENNOLIN.SL.Admin.DomainSettings.CustomDialRules_UpdateCheckBox;
 using MediatR;
 using static FENNOLIN.SL.Admin.NetworkSettings.Fax.FaxAgentCustomDialExport;
 

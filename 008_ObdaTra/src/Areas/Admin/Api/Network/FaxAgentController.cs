@@ -32,7 +32,7 @@ namespace ObdaTra.Areas.Admin.Api.Network {
         public async Task<JsonResult> ReloadPort(FENNOLIN.SL.Admin.NetworkSettings.FaxAgent.Query querymodel) {
             // The handler is told which tab to load, so this endpoint always reloads the agent
             // setting tab whatever the client sends for InitType.
-            querymodel.InitType = FaxAgentTab.FaxAgentSetting;
+            querymodel.InitType = FaxAgentTab.Port;
             // MapPath turns the app-relative folder into a physical path on the server, which the
             // handler needs to read the default XML files.
             querymodel.XmlDefaultFilePath = Server.MapPath("~/Common/Xml");
@@ -51,7 +51,7 @@ namespace ObdaTra.Areas.Admin.Api.Network {
         [Route("SavePort")]
         public async Task SavePort(ViewModel model) {
             // Saving always goes in as the agent setting tab, matching ReloadPort.
-            model.InitType = FaxAgentTab.FaxAgentSetting;
+            model.InitType = FaxAgentTab.Port;
             await _mediator.Send(model);
         }
 

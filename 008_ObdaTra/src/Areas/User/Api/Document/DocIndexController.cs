@@ -35,7 +35,7 @@ namespace ObdaTra.Areas.User.Api.Document
         [RequestPropertyActionFilter(Documents = "SelectedDocId,SelectedDocIds")]
         public async Task<JsonResult> GetDocList(Query querymodel)
         {
-            querymodel.UDocCommand = UDocCommand.Populate;
+            querymodel.UDocCommand = UDocCommand.init;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -51,7 +51,7 @@ namespace ObdaTra.Areas.User.Api.Document
             querymodel.PageSize = pageSize;
             querymodel.PageNum = request.page;
             querymodel.SearchText = request.filter;
-            querymodel.UDocCommand = UDocCommand.PopulateDocGrid;
+            querymodel.UDocCommand = UDocCommand.Grid;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -62,7 +62,7 @@ namespace ObdaTra.Areas.User.Api.Document
         [RequestPropertyActionFilter(Documents = "SelectedDocId,SelectedDocIds")]
         public async Task<JsonResult> ReadDocument(Query querymodel)
         {
-            querymodel.UDocCommand = UDocCommand.ReadDocument;
+            querymodel.UDocCommand = UDocCommand.Edit;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -72,7 +72,7 @@ namespace ObdaTra.Areas.User.Api.Document
         [RequestPropertyActionFilter(Documents = "SelectedDocId,SelectedDocIds")]
         public async Task<JsonResult> MoveDoc(Query querymodel)
         {
-            querymodel.UDocCommand = UDocCommand.MoveDoc;
+            querymodel.UDocCommand = UDocCommand.Move;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -82,7 +82,7 @@ namespace ObdaTra.Areas.User.Api.Document
         [RequestPropertyActionFilter(Documents = "SelectedDocId,SelectedDocIds")]
         public async Task<JsonResult> DeleteDoc(Query querymodel)
         {
-            querymodel.UDocCommand = UDocCommand.DeleteDoc;
+            querymodel.UDocCommand = UDocCommand.Delete;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -94,7 +94,7 @@ namespace ObdaTra.Areas.User.Api.Document
         public async Task<JsonResult> SaveDoc(Query querymodel)
         {
             querymodel.Files = Request.Files;
-            querymodel.UDocCommand = UDocCommand.SaveDoc;
+            querymodel.UDocCommand = UDocCommand.Create;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -104,7 +104,7 @@ namespace ObdaTra.Areas.User.Api.Document
         [RequestPropertyActionFilter(Documents = "SelectedDocId,SelectedDocIds")]
         public async Task<JsonResult> SortDoc(Query querymodel)
         {
-            querymodel.UDocCommand = UDocCommand.SortDoc;
+            querymodel.UDocCommand = UDocCommand.Sort;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }

@@ -32,7 +32,7 @@ namespace ObdaTra.Areas.User.Api.New
         [RequestPropertyActionFilter(Documents = "SelectedDocId,SelectedDocIds")]
         public async Task<JsonResult> InitNewDocForm(Query querymodel)
         {
-            querymodel.UDocCommand = UDocCommand.NewDoc;
+            querymodel.UDocCommand = UDocCommand.NewDocForm;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }
@@ -45,7 +45,7 @@ namespace ObdaTra.Areas.User.Api.New
         public async Task<JsonResult> SaveDoc(Query querymodel)
         {
             querymodel.Files = Request.Files;
-            querymodel.UDocCommand = UDocCommand.SaveDoc;
+            querymodel.UDocCommand = UDocCommand.Create;
             var model = await _mediator.Send(querymodel);
             return Json(model, JsonRequestBehavior.AllowGet);
         }

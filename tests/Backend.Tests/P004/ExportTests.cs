@@ -1,0 +1,54 @@
+using System;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Text;
+using System.Threading;
+using FENNOLIN.SL.Admin.Utilities;
+using FENNOLIN.SL.Common;
+using FENNOLIN.SL.Context;
+using WelsaRix.Report.Api.Model;
+using Xunit;
+
+namespace Backend.Tests.P004
+{
+    public class ExportTests
+    {
+        // The signed-in user the export handler reads its name from.
+        class User : RealProxy
+        {
+            public User() : base(typeof(IAuthUserContext)) { }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(call.MethodName == "get_Item" ? "1" : null, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        // A report's server export hands its rows (field/value per column) back to the web site, whose
+        // report export (008 Admin ReportController.ServerExport) writes them in the format asked for.
+        [Theory]
+        [InlineData(".xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", "PK")]
+        [InlineData(".csv", "text/csv", "Name,Col1")]
+        [InlineData(".pdf", "application/pdf", "%PDF")]
+        public void ReportRows_ExportToEachFormat(string ext, string contentType, string start)
+        {
+            var report = new TestReport(new TestReport.Query { TestDataSize = 3, FileData = new FileData { IsServerExport = true } });
+            var query = new Report.ExportQuery
+            {
+                FileName = "Activity", FileExt = ext, IsReturnFile = true, DateRange = "2024-01-01|2024-01-31",
+                Column = new[] { new ExcelColumnModel { Field = "Name", Title = "Name", Width = "120px", Hidden = "false" },
+                                 new ExcelColumnModel { Field = "Col1", Title = "Col1", Width = "120px", Hidden = "false" } },
+                Data = report.ExecuteAsync().Result.FileData.Data
+            };
+
+            var response = new Report.ExportHandler((IAuthUserContext)new User().GetTransparentProxy(), null, null).Handle(query, CancellationToken.None).Result;
+
+            Assert.Equal("Success", response.Status);
+            Assert.StartsWith("data:" + contentType + ";base64,", response.Data.DataUri);
+            var file = Encoding.UTF8.GetString(Convert.FromBase64String(response.Data.DataUri.Substring(response.Data.DataUri.IndexOf(',') + 1))).TrimStart('\uFEFF');
+            Assert.StartsWith(start, file);
+            if (ext == ".csv")
+                Assert.Equal(new[] { "Name,Col1", "0,0", "1,1", "2,2" }, file.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries));
+        }
+    }
+}
