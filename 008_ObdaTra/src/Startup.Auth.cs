@@ -4,6 +4,7 @@ using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using System.Web;
+using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.Cookies;
@@ -15,7 +16,8 @@ namespace ObdaTra
     /// The sign-in cookies (the cookie authentication that Katana's middleware gives under IIS):
     /// each request's .AspNet.* cookies become the signed-in user and the tickets the
     /// authentication manager answers for; at the end of the request what the sign-in manager
-    /// signed in or out is written back as cookies. Global.asax calls both.
+    /// signed in or out is written back as cookies, and a refused page request (401, not AJAX) is sent to
+    /// the sign-in page with its address as ReturnUrl. Global.asax calls both.
     /// </summary>
     public partial class Startup
     {
@@ -53,6 +55,11 @@ namespace ObdaTra
 
         public static void EndRequest(HttpContextBase context)
         {
+            if (context.Response.StatusCode == 401 && !context.Request.IsAjaxRequest())
+            {
+                context.Response.StatusCode = 302;
+                context.Response.RedirectLocation = VirtualPathUtility.ToAbsolute("~/login/") + "?ReturnUrl=" + Uri.EscapeDataString(context.Request.RawUrl);
+            }
             var authentication = context.GetOwinContext().Authentication;
             var revoke = authentication.AuthenticationResponseRevoke;
             if (revoke != null)

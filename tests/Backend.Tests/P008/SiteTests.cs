@@ -82,6 +82,9 @@ namespace Backend.Tests.P008
         [InlineData("~/annotation/GetSignatureFolder", typeof(AnnotationController), "GetSignatureFolder")]
         [InlineData("~/Common/ImportContact/PopulateAddrBook", typeof(ImportContactController), "Populate")]
         [InlineData("~/Common/DomainAddrBook/TestConnection", typeof(CommonAddrBookController), "Test")]
+        [InlineData("~/message/viewer/42", typeof(MsgViewerController), "MsgViewer")]
+        [InlineData("~/Common/MessageViewer/GetDetailView", typeof(MessageViewerController), "_MsgViewer_Details")]
+        [InlineData("~/DomainActive", typeof(CommonController), "DomainActive")]
         public void RoutesResolveToTheControllers(string url, Type controller, string action)
         {
             var data = Routes.Value.GetRouteData(new Context(url));
