@@ -101,6 +101,10 @@ namespace Backend.Tests.P026
         {
             private Db() : base("name=FENNOLIN") { }
 
+            // The test assembly's own config file: once System.Web's configuration is up (MVC's route
+            // tests), ConfigurationManager answers from the web's configuration instead.
+            private static readonly Configuration TestConfig = ConfigurationManager.OpenExeConfiguration(typeof(Db).Assembly.Location);
+
             // The context's model built without asking the server for its version; no database initializer.
             public static WelsaRixDbContext Open()
             {
@@ -108,7 +112,7 @@ namespace Backend.Tests.P026
                 var builder = new DbModelBuilder();
                 new Db().OnModelCreating(builder);
                 DbCompiledModel model = builder.Build(new DbProviderInfo("System.Data.SqlClient", "2012")).Compile();
-                return new WelsaRixDbContext(new SqlConnection(ConfigurationManager.ConnectionStrings["FENNOLIN"].ConnectionString), model, true);
+                return new WelsaRixDbContext(new SqlConnection(TestConfig.ConnectionStrings.ConnectionStrings["FENNOLIN"].ConnectionString), model, true);
             }
         }
 

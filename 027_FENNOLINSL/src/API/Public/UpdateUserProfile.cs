@@ -15,10 +15,13 @@ namespace FENNOLIN.SL.API.Public
     using Visibility = FENNOLIN.Entity.Sdk.Visibility;
 
     /// <summary>
-    /// Applies a profile and settings update to the signed-in user only; the target is always
-    /// _manager.AuthenticatedUID, never an ID taken from the request.
+    /// Applies a profile and settings update. UpdateUserProfileRequestModel (api/user/profile) is
+    /// applied to the signed-in user only, _manager.AuthenticatedUID, never an ID taken from the
+    /// request, and keeps the role; UpdateUserProfileRequest (api/update/profile, administrators)
+    /// names the user by its ID and sets the profile's role as well.
     /// </summary>
-    public sealed class UpdateUserProfile : IRequestHandler<UpdateUserProfileRequestModel, ResponseModel<string>>
+    public sealed class UpdateUserProfile : IRequestHandler<UpdateUserProfileRequestModel, ResponseModel<string>>,
+        IRequestHandler<UpdateUserProfileRequest, ResponseModel<bool>>
     {
         private readonly FENNOLIN.BP.IF.ISDKManager _manager;
         private readonly FENNOLIN.BP.Identity.IIdentityCollaborator _collaborator;
@@ -30,7 +33,23 @@ namespace FENNOLIN.SL.API.Public
             this._collaborator = collaborator;
         }
 
-        public async Task<ResponseModel<string>> Handle(UpdateUserProfileRequestModel request, CancellationToken cancellationToken)
+        public Task<ResponseModel<string>> Handle(UpdateUserProfileRequestModel request, CancellationToken cancellationToken)
+        {
+            return Update(_manager.AuthenticatedUID, request, null);
+        }
+
+        public async Task<ResponseModel<bool>> Handle(UpdateUserProfileRequest request, CancellationToken cancellationToken)
+        {
+            // An Id that is not a number stands for user 0, which no user has, so the update fails.
+            long.TryParse(request.Id, out long userID);
+            var resp = await Update(userID, request.Profile, request.Profile.Role);
+            return new ResponseModel<bool> { Status = resp.Status, Message = resp.Message, Data = resp.Status == "success" };
+        }
+
+        /// <summary>
+        /// A null role keeps the user's role (0 to the update call).
+        /// </summary>
+        private async Task<ResponseModel<string>> Update(long userID, UpdateUserProfileRequestModel request, string role)
         {
             ResponseModel<string> resp = new ResponseModel<string>();
             try
@@ -86,7 +105,7 @@ namespace FENNOLIN.SL.API.Public
                 }
                 // Preferred address type maps to a code: smtp gives 2, Fax gives 1, any other type
                 // gives 9. No addresses are sent as null instead of an empty array.
-                _manager.UpdateUser(_manager.AuthenticatedUID,
+                _manager.UpdateUser(userID,
                     request.IsExternalAuth,
                     request.IsActive,
                     request.DisplayName,
@@ -99,7 +118,7 @@ namespace FENNOLIN.SL.API.Public
                     request.Desc,
                     (addresses != null && addresses.Any()) ? addresses.ToArray() : null,
                     depositConfigArr,
-                    0,
+                    role == null ? 0 : (int)Helper.ValidateRole(role),
                     _collaborator);
                 resp.Status = "success";
                 resp.Data = "OK";

@@ -290,6 +290,70 @@ namespace Backend.Tests.P027
             Assert.Equal(failures, string.Join(",", result.Errors.Select(e => e.PropertyName).OrderBy(n => n)));
         }
 
+        static object Row(long id, string name, int total)
+        {
+            IDictionary<string, object> row = new System.Dynamic.ExpandoObject();
+            row["xID"] = id; row["xName"] = name; row["xTotal"] = total;
+            return row;
+        }
+
+        // api/document/folder/list and api/document/list: the manager's paged rows as records, more pages while the total passes them.
+        [Fact]
+        public async Task Public_DocumentLists_PageTheManagersRows()
+        {
+            var manager = new Fake(typeof(FENNOLIN.BP.IF.ISDKManager));
+            manager.Returns["GetDocumentFolders_Pagination"] = new List<object> { Row(11, "Invoices", 25), Row(12, "Letters", 25) };
+            manager.Returns["GetDocuments_Pagination"] = new List<object> { Row(31, "Terms", 1) };
+            var mediator = Mediator(manager);
+
+            var folders = await mediator.Send(new ListDocumentFolderRequestModel { Pagination = new PubListRequest { Page = 2, MaxResult = 10, Search = "e" } });
+            var documents = await mediator.Send(new ListDocumentRequestModel { FolderID = "11", Pagination = new PubListRequest { Page = 1, MaxResult = 10 } });
+
+            Assert.Equal(new[] { "11 Invoices", "12 Letters" }, folders.Data.Records.Select(r => r.FolderID + " " + r.FolderName).ToArray());
+            Assert.Equal(new object[] { 25, true, 2, 10 }, new object[] { folders.Data.Pagination.Total, folders.Data.Pagination.HasMorePage, folders.Data.Pagination.Page, folders.Data.Pagination.PerPage });
+            Assert.Equal(new object[] { 10, 2, "e" }, manager.Calls.Single(c => c.Item1 == "GetDocumentFolders_Pagination").Item2);
+            Assert.Equal(new object[] { 11, 10, 1, null }, manager.Calls.Single(c => c.Item1 == "GetDocuments_Pagination").Item2);
+            Assert.Equal(new object[] { 31L, "Terms", false }, new object[] { documents.Data.Records.Single().DocumentID, documents.Data.Records.Single().DocumentName, documents.Data.Pagination.HasMorePage });
+        }
+
+        // POST api/domain: the new domain goes under the parent its name stands for.
+        [Fact]
+        public async Task Public_CreateNewDomain_PutsTheDomainUnderItsParent()
+        {
+            var manager = new Fake(typeof(FENNOLIN.BP.IF.ISDKManager));
+            var domains = new Fake(typeof(FENNOLIN.BL.IF.Data.IDmnRetrieval));
+            domains.Returns["GetDomainIDByName"] = 5L;
+            manager.Returns["SaveDomain"] = 42L;
+
+            var response = await Mediator(manager, domains).Send(new CreateNewDomainRequestModel { DomainName = " sales ", ParentDomain = "acme" });
+
+            Assert.Equal("success", response.Status);
+            Assert.Equal(new object[] { "acme" }, domains.Calls.Single().Item2);
+            var saved = (FENNOLIN.Entity.Dir.Domain)manager.Calls.Single(c => c.Item1 == "SaveDomain").Item2[0];
+            Assert.Equal(new object[] { "sales", 5L, true }, new object[] { saved.DomainName, saved.ParentDomainID, saved.IsActive });
+            Assert.Equal(new object[] { 42L, "sales" }, new object[] { response.Data.DomainID, response.Data.DomainName });
+        }
+
+        // PUT api/update/profile: an administrator's update reaches the user its Id names, with the profile's role;
+        // the user's own update (api/user/profile) keeps the role.
+        [Fact]
+        public async Task Public_UpdateProfile_ReachesTheNamedUserWithItsRole()
+        {
+            var manager = new Fake(typeof(FENNOLIN.BP.IF.ISDKManager));
+            var identity = new Fake(typeof(FENNOLIN.BP.Identity.IIdentityCollaborator));
+            manager.Returns["get_AuthenticatedUID"] = 9L;
+            var profile = new UpdateUserProfileRequestModel { DisplayName = "Alice", FirstName = "Alice", LastName = "Ames", PreferAddressType = "Fax", Role = "SUPER USER" };
+            var mediator = Mediator(manager, identity);
+
+            var admin = await mediator.Send(new UpdateUserProfileRequest { Id = "7", Profile = profile });
+            var own = await mediator.Send(profile);
+
+            Assert.True(admin.Data);
+            Assert.Equal("success", own.Status);
+            var updates = manager.Calls.Where(c => c.Item1 == "UpdateUser").Select(c => new object[] { c.Item2[0], c.Item2[13] }).ToArray();
+            Assert.Equal(new[] { new object[] { 7L, 3 }, new object[] { 9L, 0 } }, updates);
+        }
+
         [Fact]
         public void Configs_OAuthSection_ReadsFromTheConfigFile()
         {

@@ -99,18 +99,57 @@ namespace FENNOLIN.Entity.Api
     /// <summary>
     /// A user's profile change: Id names the user, Profile holds the new values.
     /// </summary>
-    public class UpdateUserProfileRequest
+    public class UpdateUserProfileRequest : IRequest<ResponseModel<bool>>
     {
         public string Id { get; set; }
         public UpdateUserProfileRequestModel Profile { get; set; }
     }
 
-    public class ListDocumentRequestModel
+    public class ListCoverPageRequestModel : IRequest<ResponseModel<List<CoverPageResponseModel>>>
     {
-        public string FolderID { get; set; }
     }
 
-    public class CreateDocumentRequestModel
+    public class CoverPageResponseModel
+    {
+        public string Name { get; set; }
+    }
+
+    public class ListDocumentFolderRequestModel : IRequest<ResponseModel<ListDocumentFolderResponseModel>>
+    {
+        public PubListRequest Pagination { get; set; }
+    }
+
+    public class DocumentFolderResponseModel
+    {
+        public long FolderID { get; set; }
+        public string FolderName { get; set; }
+    }
+
+    public class ListDocumentFolderResponseModel
+    {
+        public PubPagination Pagination { get; set; }
+        public List<DocumentFolderResponseModel> Records { get; set; }
+    }
+
+    public class ListDocumentRequestModel : IRequest<ResponseModel<ListDocumentResponseModel>>
+    {
+        public string FolderID { get; set; }
+        public PubListRequest Pagination { get; set; }
+    }
+
+    public class DocumentResponseModel
+    {
+        public long DocumentID { get; set; }
+        public string DocumentName { get; set; }
+    }
+
+    public class ListDocumentResponseModel
+    {
+        public PubPagination Pagination { get; set; }
+        public List<DocumentResponseModel> Records { get; set; }
+    }
+
+    public class CreateDocumentRequestModel : IRequest<ResponseModel<string>>
     {
         public string FolderID { get; set; }
         public string UploadedFileName { get; set; }
@@ -119,7 +158,7 @@ namespace FENNOLIN.Entity.Api
         public string Visibility { get; set; }
     }
 
-    public class DeleteDocumentRequestModel
+    public class DeleteDocumentRequestModel : IRequest<ResponseModel<string>>
     {
         public string DocumentID { get; set; }
         public string FolderID { get; set; }

@@ -60,6 +60,13 @@ namespace FENNOLIN.Entity.Api
         public int Priority { get; set; }
     }
 
+    public class CreateNewDomainRequestModel : IRequest<ResponseModel<CreateNewDomainResponseModel>>
+    {
+        public string DomainName { get; set; }
+        public string ParentDomain { get; set; }
+        public string Description { get; set; }
+    }
+
     public class CreatePrinterRequestModel : IRequest<ResponseModel<bool>>
     {
         public string PrinterName { get; set; }
@@ -182,6 +189,10 @@ namespace FENNOLIN.Entity.Api
     public class GetUserListRequestModel : IRequest<ResponseModel<List<GetUserListResponseModel>>>
     {
         public string Domain { get; set; }
+    }
+
+    public class ListDomainRequestModel : IRequest<ResponseModel<string[]>>
+    {
     }
 
     public class ListUserAddressBookRequestModel : IRequest<ResponseModel<ListAddressBookResponseModel>>

@@ -85,6 +85,12 @@ namespace FENNOLIN.Entity.Api
         public long ContactID { get; set; }
     }
 
+    public class CreateNewDomainResponseModel
+    {
+        public long DomainID { get; set; }
+        public string DomainName { get; set; }
+    }
+
     public class CreateUserResponseModel
     {
         public string UserId { get; set; }
