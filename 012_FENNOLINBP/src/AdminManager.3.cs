@@ -341,7 +341,8 @@ namespace FENNOLIN.BP
         {
             AdminOnly();
             var bl = ProviderBL.CreateDomainProvider(_UserID, _IPAddress, _Culture, _ConnStr);
-            if (domain.DomainID == 0) domain.DomainID = bl.Create(domain); else bl.Update(domain);
+            // A new domain comes with ID 0 (API) or -1 (the admin screen).
+            if (domain.DomainID <= 0) domain.DomainID = bl.Create(domain); else bl.Update(domain);
             return domain.DomainID;
         }
 

@@ -10,27 +10,24 @@ using FENNOLIN.BP.IF.Msg;
 namespace FENNOLIN.SL.Context
 {
     /// <summary>
-    /// The current request's multipart upload, written under the site's ~/temp folder.
+    /// The current request's multipart upload.
     /// </summary>
     public class MimeMultiparContentContext : IMimeMultipartContentContext
     {
         public string FolderPath => HttpContext.Current.Server.MapPath("~/temp");
 
-        /// <summary>Each uploaded file saved under a new name (its extension kept); the saved paths.</summary>
+        /// <summary>Each uploaded file stored in the temporary document store under a new name (its extension kept); the stored paths.</summary>
         public async Task<Tuple<List<string>, Exception>> GetMemoryStreamConversionAsync(IMsgManager msgManager)
         {
             try
             {
-                Directory.CreateDirectory(FolderPath);
                 var provider = await ReadContent().ReadAsMultipartAsync(new MultipartMemoryStreamProvider());
                 var files = new List<string>();
                 foreach (var part in provider.Contents)
                 {
                     var name = part.Headers.ContentDisposition?.FileName?.Trim('"');
                     if (string.IsNullOrEmpty(name)) continue;
-                    var path = Path.Combine(FolderPath, Guid.NewGuid().ToString("N") + Path.GetExtension(name));
-                    File.WriteAllBytes(path, await part.ReadAsByteArrayAsync());
-                    files.Add(path);
+                    files.Add(FENNOLIN.SL.Extension.FileHelper.UploadToTemp(Guid.NewGuid().ToString("N") + Path.GetExtension(name), await part.ReadAsByteArrayAsync()));
                 }
                 return Tuple.Create(files, (Exception)null);
             }

@@ -494,7 +494,7 @@ namespace FENNOLIN.BP.Dir
 
         public string[] GetCoverPageList()
         {
-            return new ObjRetrieval(_UserID).GetSharedDocList().Where(d => d.DocTypeID == (int)DocTypes.CoverPage).Select(d => d.FileName).ToArray();
+            return new ObjRetrieval(_UserID).GetSharedDocList().Where(d => d.DocTypeID == (int)DocTypes.CoverPage).Select(d => d.DocName).ToArray();
         }
         #endregion
 

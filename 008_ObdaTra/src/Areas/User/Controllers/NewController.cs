@@ -2,7 +2,7 @@ using MediatR;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.Extension;
-using static FENNOLIN.SL.User.AddressBook.Contact;
+using NewContactRequest = FENNOLIN.SL.User.AddressBook.Contact.NewContactRequest;
 using static FENNOLIN.SL.User.New.NewMessage;
 using System;
 using System.Web;
@@ -52,7 +52,7 @@ namespace ObdaTra.Areas.User.Controllers
                 Mid = mid,
                 MinDate = ConversionUtils.FormatDateTimeToString(DateTime.UtcNow, _authUserContext["CULTURE.TIME.ZONE"],
                     _authUserContext["CULTURE.DATE.FORMAT"] + " " +
-                    _authUserContext["CULTURE.TIME.FORMAT"].TimeFormatForJs())
+                    ConversionUtils.TimeFormatForJs(_authUserContext["CULTURE.TIME.FORMAT"]))
             };
 
             return View("Message", model);
@@ -144,7 +144,7 @@ namespace ObdaTra.Areas.User.Controllers
                 Mid = mid,
                 MinDate = ConversionUtils.FormatDateTimeToString(DateTime.UtcNow, _authUserContext["CULTURE.TIME.ZONE"],
                     _authUserContext["CULTURE.DATE.FORMAT"] + " " +
-                    _authUserContext["CULTURE.TIME.FORMAT"].TimeFormatForJs())
+                    ConversionUtils.TimeFormatForJs(_authUserContext["CULTURE.TIME.FORMAT"]))
             };
 
 

@@ -60,7 +60,7 @@ namespace ObdaTra.Areas.User.Api.Messages
         [RequestPropertyActionFilter(Domains = "DomainId")]
         public async Task<JsonResult> PerformMsgAction(FENNOLIN.SL.User.Messages.Messages.Model querymodel)
         {
-            querymodel.InitType = FENNOLIN.SL.Common.MsgInitType.O_FSA;
+            querymodel.InitType = FENNOLIN.SL.Common.MsgInitType.PerformMsgAction;
             querymodel.UserId = _authUserContext["FxUserID"];
             querymodel.XmlDefaultFilePath = Server.MapPath("~/Common/Xml");
             var model = await _mediator.Send(querymodel);
@@ -73,7 +73,7 @@ namespace ObdaTra.Areas.User.Api.Messages
         [RequestPropertyActionFilter(Domains = "DomainId")]
         public async Task<JsonResult> GetNetworkPrinterDataSource(FENNOLIN.SL.User.Messages.Messages.Query querymodel)
         {
-            querymodel.InitType = FENNOLIN.SL.Common.MsgInitType.O_FP;
+            querymodel.InitType = FENNOLIN.SL.Common.MsgInitType.GetNetworkPrinterDataSource;
             querymodel.UserId = _authUserContext["FxUserID"];
             querymodel.XmlDefaultFilePath = Server.MapPath("~/Common/Xml");
             var model = await _mediator.Send(querymodel);

@@ -165,7 +165,7 @@ namespace ObdaTra.Areas.User.Api.New
         [Route("AttachDocBak")]
         public async Task<JsonResult> AttachDocBak(FENNOLIN.SL.User.New.AttachDoc.Model querymodel)
         {
-            querymodel.AttachType = AttachType.Attach;
+            querymodel.AttachType = AttachType.Welsarix;
             querymodel.Files = Request.Files;
 
             var response = await _mediator.Send(querymodel);
@@ -176,7 +176,7 @@ namespace ObdaTra.Areas.User.Api.New
         [Route("AttachDriveDocBak")]
         public async Task<JsonResult> AttachDriveDocBak(FENNOLIN.SL.User.New.AttachDoc.Model querymodel)
         {
-            querymodel.AttachType = AttachType.Drive;
+            querymodel.AttachType = AttachType.GDrive;
             if (querymodel.Gdrives.Length > 0)
             {
                 var token = querymodel.GdToken;
