@@ -178,6 +178,38 @@ namespace FENNOLIN.SL.Extension
             };
         }
 
+        /// <summary>
+        /// A settings group from the page's flat posted fields: each property named in map takes the
+        /// field of its name; a ConfigType property takes "name.Value" as its Value and "name.IsSet"
+        /// (a checkbox: on when posted "true") as IsSet. Properties without a field keep their defaults.
+        /// </summary>
+        public static T MapFormData<T>(Dictionary<string, ConfigAttributeModel> map, FormModel[] formData) where T : new()
+        {
+            var model = new T();
+            var fields = (formData ?? new FormModel[0]).Where(f => f?.Name != null).ToList();
+            foreach (var property in typeof(T).GetProperties().Where(p => p.CanWrite && map.ContainsKey(p.Name)))
+            {
+                var type = property.PropertyType;
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ConfigType<,>))
+                {
+                    var setting = Activator.CreateInstance(type);
+                    var value = fields.LastOrDefault(f => f.Name == property.Name + ".Value");
+                    if (value != null) type.GetProperty("Value").SetValue(setting, ChangeType(value.Value, type.GetGenericArguments()[0]));
+                    type.GetProperty("IsSet").SetValue(setting, fields.Any(f => f.Name == property.Name + ".IsSet" && ToBool(f.Value)));
+                    property.SetValue(model, setting);
+                }
+                else if (fields.Any(f => f.Name == property.Name))
+                    property.SetValue(model, ChangeType(fields.Last(f => f.Name == property.Name).Value, type));
+            }
+            return model;
+        }
+
+        /// <summary>
+        /// The posted value of the field named name; empty when it was not posted.
+        /// </summary>
+        public static string GetValueFormData(string name, FormModel[] formData)
+            => ConvertToString((formData ?? new FormModel[0]).LastOrDefault(f => f?.Name == name)?.Value);
+
         // Localize's names, called on the IDs.
         public static string MessageType(this int msgTypeID) => Localize.MessageType(msgTypeID);
 

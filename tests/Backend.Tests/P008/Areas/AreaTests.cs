@@ -3,17 +3,26 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Security.Principal;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using System.Web.Http;
+using System.Web.Http.Controllers;
+using System.Web.Http.Dependencies;
+using System.Web.Http.Dispatcher;
 using System.Web.Mvc;
 using System.Web.Routing;
 using System.Web.SessionState;
 using Autofac;
 using FENNOLIN.BP.Identity;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Retr;
+using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.SL.Admin.GlobalSettings;
 using FENNOLIN.SL.Admin.Support;
@@ -23,10 +32,12 @@ using FENNOLIN.SL.PrinterApp;
 using FluentValidation;
 using MediatR;
 using Newtonsoft.Json;
+using ObdaTra.Areas.API.Controllers;
 using ObdaTra.Attributes;
 using ObdaTra.Installers;
 using WelsaRix.Web.Localization.Global;
 using Xunit;
+using IDependencyResolver = System.Web.Http.Dependencies.IDependencyResolver;
 
 namespace Backend.Tests.P008
 {
@@ -95,6 +106,7 @@ namespace Backend.Tests.P008
             builder.RegisterInstance(Answers.For<IObjRetrieval>(database)).As<IObjRetrieval>();
             builder.RegisterInstance(Answers.For<IGridRetrieval>(database)).As<IGridRetrieval>();
             builder.RegisterInstance(Answers.For<IIdentityCollaborator>((m, a) => null)).As<IIdentityCollaborator>();
+            builder.RegisterInstance(Answers.For<ISDKManager>(database)).As<ISDKManager>();
             var container = builder.Build();
             DependencyResolver.SetResolver(t => container.ResolveOptional(t), t => (IEnumerable<object>)container.Resolve(typeof(IEnumerable<>).MakeGenericType(t)));
             return container;
@@ -129,17 +141,26 @@ namespace Backend.Tests.P008
             }
         }
 
-        // A new fax with no recipient: the site's validator factory finds the recipient validator, which refuses it.
+        // A new fax with no recipient: the site's validator factory finds the new-fax page's recipient
+        // validator (User AdHocUser; the printer app's AddRecp), which refuses a fax recipient without a number.
         [Fact]
         public void NewFaxWithNoRecipientIsRefused()
         {
             using (var site = Site((m, a) => null))
             {
-                var validator = site.Resolve<IValidatorFactory>().GetValidator<AddRecp.Model>();
+                var factory = site.Resolve<IValidatorFactory>();
 
-                var result = validator.Validate(new AddRecp.Model { RecpGridData = "[]", RecepientModel = new AddRecp.RecepientModel { RecipientName = "Jane Doe", RecipientFaxNumber = "" } });
+                var user = factory.GetValidator<FENNOLIN.SL.User.New.AdHocUser.Model>().Validate(new FENNOLIN.SL.User.New.AdHocUser.Model
+                {
+                    RecpGridData = "[]",
+                    RecepientModel = new FENNOLIN.SL.User.New.AdHocUser.RecepientModel { RecipientName = "Jane Doe", RecipientDelivery = "2", RecipientFaxNumber = "" }
+                });
+                var printer = factory.GetValidator<AddRecp.Model>().Validate(new AddRecp.Model { RecpGridData = "[]", RecepientModel = new AddRecp.RecepientModel { RecipientName = "Jane Doe", RecipientFaxNumber = "" } });
 
-                var error = Assert.Single(result.Errors);
+                var error = Assert.Single(user.Errors);
+                Assert.Equal("recipient_faxNumber", error.PropertyName);
+                Assert.Equal(WelsaRix.Web.Localization.Global.Message.ValRequiredMsg, error.ErrorMessage);
+                error = Assert.Single(printer.Errors);
                 Assert.Equal("Address", error.PropertyName);
                 Assert.Equal("This field is required.", error.ErrorMessage);
             }
@@ -199,6 +220,59 @@ namespace Backend.Tests.P008
                 var error = Assert.Single(errors);
                 Assert.Equal("ExtDomain", error.Key);
                 Assert.Equal(ErrorMessage.RequiredField, error.Message);
+            }
+        }
+            // The public API (Web API, attribute routes) with the site's MediatR behind PubApiController only.
+        class PubApi : IHttpControllerTypeResolver, IDependencyResolver
+        {
+            readonly IContainer _site;
+            public PubApi(IContainer site) { _site = site; }
+            public ICollection<Type> GetControllerTypes(IAssembliesResolver assembliesResolver) => new[] { typeof(PubApiController) };
+            public object GetService(Type serviceType) => serviceType == typeof(PubApiController) ? new PubApiController(_site.Resolve<IMediator>()) : null;
+            public IEnumerable<object> GetServices(Type serviceType) => new object[0];
+            public IDependencyScope BeginScope() => this;
+            public void Dispose() { }
+        }
+
+        // Sets the request's principal as the bearer-token check would; null leaves the call anonymous.
+        class Token : DelegatingHandler
+        {
+            readonly IPrincipal _user;
+            public Token(IPrincipal user) { _user = user; }
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                request.GetRequestContext().Principal = _user ?? new GenericPrincipal(new GenericIdentity(""), new string[0]);
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+
+        // API: a call without a token, or with one of none of the action's roles, is refused with 401 and
+        // the API's reason; an admin's call lists the domains.
+        [Theory]
+        [InlineData(null, HttpStatusCode.Unauthorized)]
+        [InlineData("STANDARD USER", HttpStatusCode.Unauthorized)]
+        [InlineData("DOMAIN ADMIN", HttpStatusCode.OK)]
+        public async Task PublicApiRefusesACallWithoutATokenOfTheActionsRoles(string role, HttpStatusCode expected)
+        {
+            using (var site = Site((m, a) => m == "GetDomainList" ? new[] { "default", "sales" } : null))
+            {
+                var config = new HttpConfiguration();
+                var api = new PubApi(site);
+                config.Services.Replace(typeof(IHttpControllerTypeResolver), api);
+                config.DependencyResolver = api;
+                config.MapHttpAttributeRoutes();
+                config.MessageHandlers.Add(new Token(role == null ? null : new GenericPrincipal(new GenericIdentity("jane"), new[] { role })));
+                using (var server = new HttpServer(config))
+                using (var client = new HttpClient(server))
+                {
+                    var response = await client.GetAsync("http://localhost/api/domain");
+
+                    Assert.Equal(expected, response.StatusCode);
+                    if (expected == HttpStatusCode.Unauthorized)
+                        Assert.Equal("Unauthorized user to access this API.", response.ReasonPhrase);
+                    else
+                        Assert.Equal(new[] { "default", "sales" }, (await response.Content.ReadAsAsync<ResponseModel<string[]>>()).Data);
+                }
             }
         }
     }

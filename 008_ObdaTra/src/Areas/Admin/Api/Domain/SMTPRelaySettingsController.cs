@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using ObdaTra.Attributes;
 using FENNOLIN.Permissions.Filters;
-using FENNOLIN.SL.Admin.DomainSettings.SMTPRelaySettings;
+using static FENNOLIN.SL.Admin.DomainSettings.SMTPRelaySettings;
 using FENNOLIN.SL.Admin.DomainSettings.Smtp;
 using MediatR;
 using System.Web.Mvc;
