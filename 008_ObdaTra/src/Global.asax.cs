@@ -1,9 +1,11 @@
 using System.Web;
+using System.Web.Http;
 using System.Web.Mvc;
 using System.Web.Optimization;
 using System.Web.Routing;
 using Autofac;
 using Autofac.Integration.Mvc;
+using Autofac.Integration.WebApi;
 using FENNOLIN.SL.Services;
 using Microsoft.Owin.Builder;
 using Microsoft.Owin.Security;
@@ -13,7 +15,7 @@ namespace ObdaTra
 {
     /// <summary>
     /// The site's start (Global.asax): sign-in start-up, the container with the installers,
-    /// areas, routes, filters and bundles.
+    /// the public API's Web API routes, areas, routes, filters and bundles.
     /// </summary>
     public class MvcApplication : HttpApplication
     {
@@ -29,11 +31,19 @@ namespace ObdaTra
             builder.RegisterAssemblyModules(assembly);
             builder.RegisterModule<AutofacWebTypesModule>();
             builder.RegisterControllers(assembly);
+            builder.RegisterApiControllers(assembly);
             builder.RegisterFilterProvider();
             builder.RegisterType<LoggingService>().As<ILoggingService>();
             builder.RegisterAssemblyTypes(assembly).Where(t => t.Name.EndsWith("Validator")).AsImplementedInterfaces();
             builder.Register(c => c.Resolve<HttpContextBase>().GetOwinContext().Authentication).As<IAuthenticationManager>().InstancePerRequest();
-            DependencyResolver.SetResolver(new AutofacDependencyResolver(builder.Build()));
+            var container = builder.Build();
+            DependencyResolver.SetResolver(new AutofacDependencyResolver(container));
+            // The public API (Areas/API): Web API's attribute routes, ahead of the MVC routes.
+            GlobalConfiguration.Configure(config =>
+            {
+                config.MapHttpAttributeRoutes();
+                config.DependencyResolver = new AutofacWebApiDependencyResolver(container);
+            });
 
             AreaRegistration.RegisterAllAreas();
             RouteConfig.RegisterRoutes(RouteTable.Routes);

@@ -27,14 +27,14 @@ namespace FENNOLIN.SL.Admin
     /// </summary>
     public enum MessageQueueAction
     {
-        Cancel = 1,
-        Pause = 2,
-        Resume = 3,
-        Purge = 4,
-        Reschedule = 5,
-        Reset = 6,
-        RescheduleRemove = 7,
-        ResetRemove = 8
+        Cancel = 111,
+        Pause = 112,
+        Resume = 113,
+        Purge = 114,
+        Reschedule = 115,
+        Reset = 116,
+        RescheduleRemove = 117,
+        ResetRemove = 118
     }
 
     /// <summary>

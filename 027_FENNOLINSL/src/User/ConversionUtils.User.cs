@@ -48,13 +48,9 @@ namespace FENNOLIN.SL.Extension
         }
 
         /// <summary>
-        /// A reader over the first element named name in the XML file (its whole subtree).
+        /// A reader over the XML file defaultPath\name.xml (as GetXmlByName names its files).
         /// </summary>
-        public static XmlTextReader GetXmlTextByName(string filePath, string name)
-        {
-            XElement section = XDocument.Load(filePath).Descendants().First(e => e.Name.LocalName == name);
-            return new XmlTextReader(new StringReader(section.ToString()));
-        }
+        public static XmlTextReader GetXmlTextByName(string defaultPath, string name) => new XmlTextReader(defaultPath + "\\" + name + ".xml");
 
         public static bool IsOdd(this int value) => value % 2 != 0;
 

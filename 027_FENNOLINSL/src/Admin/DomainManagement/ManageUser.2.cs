@@ -55,7 +55,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 FENNOLIN.BL.Data.DataRetrieval.GetUserDataSources(userID, retrieveList);
                 // Localize these Item Values
                 var xmlCulltureLanguage = FENNOLIN.DL.XML.XMLString.Load<XmlItems>(Extension.Localize.CultureXml());
-                var xmlDateFormat = FENNOLIN.DL.XML.XMLString.Load<XmlItems>(Extension.Localize.DataFormatXml());
+                var xmlDateFormat = FENNOLIN.DL.XML.XMLString.Load<XmlItems>(Extension.Localize.DateFormatXml());
                 var xmlTimeFormat = FENNOLIN.DL.XML.XMLString.Load<XmlItems>(Extension.Localize.TimeFormatXml());
                 var xmlTimeZone = FENNOLIN.DL.XML.XMLString.Load<XmlItems>(Extension.Localize.TimeZoneXml());
 

@@ -6,7 +6,7 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
     /// Records of the outbound routing screens: one route (OutboundRoutingDetail) and one attempt
     /// row of a route (OutboundRouteAttemptGrid). Passwords travel encrypted.
     /// </summary>
-    public class OutboundRouting
+    public partial class OutboundRouting
     {
         public class OBRecord
         {
