@@ -4,7 +4,6 @@ using static FENNOLIN.SL.Admin.GlobalSettings.DomainPermission;
 using static FENNOLIN.SL.Admin.GlobalSettings.InboundRouting;
 using FENNOLIN.SL.Admin.GlobalSettings.OutboundRoutingForm;
 using static FENNOLIN.SL.Admin.GlobalSettings.PrinterSetting;
-using FENNOLIN.SL.Admin.GlobalSettings.SecurityPolicy;
 using FENNOLIN.SL.Admin.GlobalSettings.ServerSettings;
 using FENNOLIN.SL.Context;
 using MediatR;

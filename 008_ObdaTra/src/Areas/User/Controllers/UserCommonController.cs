@@ -103,7 +103,7 @@ namespace ObdaTra.Areas.User.Controllers
     
             var query = new SL.User.Messages.Messages.Query
             {
-                InitType = MsgInitType.Tabs,
+                InitType = MsgInitType.ActionAccess,
                 XmlDefaultFilePath = Server.MapPath("~/Common/Xml"),
                 UserId = _authUserContext["FxUserID"],
                 FolderId = ConversionUtils.ConvertToInt(folderId),
@@ -135,7 +135,7 @@ namespace ObdaTra.Areas.User.Controllers
         {
             var query = new SL.User.Messages.Messages.Query
             {
-                InitType = MsgInitType.InboxPersonal,
+                InitType = MsgInitType.PersonalFolder,
                 UserId = _authUserContext["FxUserID"],
             };
             var ResModel = await _mediator.Send(query);
@@ -149,7 +149,7 @@ namespace ObdaTra.Areas.User.Controllers
         {
             var query = new SL.User.Messages.Messages.Query
             {
-                InitType = MsgInitType.InboxDelegator,
+                InitType = MsgInitType.DelgFolder,
                 UserId = _authUserContext["FxUserID"],
             };
             var ResModel = await _mediator.Send(query);
@@ -163,7 +163,7 @@ namespace ObdaTra.Areas.User.Controllers
         {
             var query = new SL.User.Messages.Messages.Query
             {
-                InitType = MsgInitType.Documents,
+                InitType = MsgInitType.DocFolder,
                 UserId = _authUserContext["FxUserID"],
             };
             var ResModel = await _mediator.Send(query);
@@ -181,7 +181,7 @@ namespace ObdaTra.Areas.User.Controllers
         {
             var query = new SL.User.Messages.Messages.Query
             {
-                InitType = MsgInitType.DocumentsDelg,
+                InitType = MsgInitType.DocFolderTree,
                 UserId = _authUserContext["FxUserID"],
                 DelegatorID = delegatorID
             };
