@@ -107,6 +107,8 @@ namespace Backend.Tests.P008
             builder.RegisterInstance(Answers.For<IGridRetrieval>(database)).As<IGridRetrieval>();
             builder.RegisterInstance(Answers.For<IIdentityCollaborator>((m, a) => null)).As<IIdentityCollaborator>();
             builder.RegisterInstance(Answers.For<ISDKManager>(database)).As<ISDKManager>();
+            builder.RegisterInstance(Answers.For<FENNOLIN.BP.IF.Dir.IAdminManager>(database)).As<FENNOLIN.BP.IF.Dir.IAdminManager>();
+            builder.RegisterInstance(Answers.For<FENNOLIN.BL.IF.Data.IDelgRetrieval>(database)).As<FENNOLIN.BL.IF.Data.IDelgRetrieval>();
             var container = builder.Build();
             DependencyResolver.SetResolver(t => container.ResolveOptional(t), t => (IEnumerable<object>)container.Resolve(typeof(IEnumerable<>).MakeGenericType(t)));
             return container;
@@ -116,6 +118,15 @@ namespace Backend.Tests.P008
         {
             controller.ControllerContext = new ControllerContext(new Page(), new RouteData(), controller);
             return controller;
+        }
+
+        // A posted settings form: every setting present, none chosen.
+        static T Form<T>() where T : new()
+        {
+            var form = new T();
+            foreach (var p in typeof(T).GetProperties().Where(p => p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(ConfigType<,>)))
+                p.SetValue(form, Activator.CreateInstance(p.PropertyType));
+            return form;
         }
 
         // PrinterApp: the printer's send-fax page adds a typed recipient behind the ones already in its grid.
@@ -222,6 +233,236 @@ namespace Backend.Tests.P008
                 Assert.Equal(ErrorMessage.RequiredField, error.Message);
             }
         }
+        // Admin Domain: the domain settings form is saved (1) or applied to all users (2), any other action
+        // is refused; the 2FA provider is stored as the authenticator's name or else as e-mail 2FA.
+        [Theory]
+        [InlineData(1, "GoogleTwoFactorAuthenticator", "SaveSetting", "googletwofactorauthenticator")]
+        [InlineData(2, "sms", "ApplyToAll", "emailtwofactor")]
+        [InlineData(0, "sms", null, null)]
+        public async Task AdminDomainSettingsAreSavedOrAppliedToAll(int action, string provider, string call, string stored)
+        {
+            var calls = new List<(string Method, object[] Args)>();
+            using (var site = Site((m, a) => { calls.Add((m, a)); return null; }))
+            {
+                var controller = On(new ObdaTra.Areas.Admin.Controllers.DomainController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+                var form = Form<FENNOLIN.SL.Admin.DomainSettings.DomainSettings.Model>();
+                form.DomainId = "3"; form.Action = action; form.Enforce2FAProvider.Value = provider; form.CompanyName.Value = "Acme";
+
+                if (call == null)
+                {
+                    Assert.Equal(986, (await Assert.ThrowsAsync<FENNOLIN.GARTEVIOException>(() => controller.DomainSetting(form))).ErrorCode);
+                    Assert.Empty(calls);
+                    return;
+                }
+                await controller.DomainSetting(form);
+
+                var saved = Assert.Single(calls);
+                Assert.Equal(call, saved.Method);
+                var rows = (List<FENNOLIN.Entity.Cfg.DomainConfig>)saved.Args[1];
+                Assert.Equal(stored, rows.Single(r => r.ConfigID == "DOMAIN.ENFORCE2FA.PROVIDER").ConfigValue);
+                Assert.Equal("Acme", rows.Single(r => r.ConfigID == "COMPANY.NAME").ConfigValue);
+                Assert.All(rows, r => Assert.Equal(3, r.DomainID));
+            }
+        }
+
+        // Admin Global: the domain permissions page stores each checkbox as "1"/"0" under its setting id.
+        [Fact]
+        public async Task AdminGlobalDomainPermissionsAreStoredAsFlags()
+        {
+            var calls = new List<(string Method, object[] Args)>();
+            using (var site = Site((m, a) => { calls.Add((m, a)); return null; }))
+            {
+                var controller = On(new ObdaTra.Areas.Admin.Controllers.GlobalController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+                var form = Form<FENNOLIN.SL.Admin.GlobalSettings.DomainPermission.Model>();
+                form.DomainId = "3"; form.Action = 1; form.SendFax.Source = true; form.SendFax.IsSet = true;
+
+                await controller.DomainPermission(form);
+
+                var rows = (List<FENNOLIN.Entity.Cfg.DomainConfig>)Assert.Single(calls, c => c.Method == "SaveSetting").Args[1];
+                var fax = rows.Single(r => r.ConfigID == "SEND.CTRL.DOMAIN_2");
+                Assert.Equal(("1", (byte?)1), (fax.ConfigValue, fax.IsSet));
+                Assert.Equal("0", rows.Single(r => r.ConfigID == "SEND.CTRL.DOMAIN_1").ConfigValue);
+            }
+        }
+
+        // Admin Manage (Api): deleting folders and deleting documents reach their own manager calls.
+        [Theory]
+        [InlineData("DeleteFolder", "DeleteDocFolderList", typeof(List<int>))]
+        [InlineData("DeleteDocument", "DeleteDocList", typeof(List<long>))]
+        public async Task AdminManageDeletesFoldersOrDocuments(string action, string call, Type ids)
+        {
+            var calls = new List<(string Method, object[] Args)>();
+            using (var site = Site((m, a) => { calls.Add((m, a)); return null; }))
+            {
+                var controller = On(new ObdaTra.Areas.Admin.Api.Manage.DocumentController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+
+                await (Task)typeof(ObdaTra.Areas.Admin.Api.Manage.DocumentController).GetMethod(action)
+                    .Invoke(controller, new object[] { new FENNOLIN.SL.Admin.DomainManagement.Document.DeleteRecords { Ids = new[] { "4", "7" } } });
+
+                var deleted = Assert.Single(calls);
+                Assert.Equal(call, deleted.Method);
+                Assert.IsType(ids, deleted.Args[0]);
+                Assert.Equal(new[] { "4", "7" }, ((IEnumerable)deleted.Args[0]).Cast<object>().Select(i => i.ToString()));
+            }
+        }
+
+        // Admin Utilities (Api): a basic user search looks in the admin's own domain and its subdomains,
+        // whatever domain is posted, and hides passwords in the users' addresses.
+        [Fact]
+        public async Task AdminUtilitiesBasicUserSearchStaysInTheAdminsDomain()
+        {
+            object[] args = null;
+            var row = new[] { "xRoleName", "xIsExternalAuth", "xIsSync", "xDomainName", "xDisplayName", "xFirstName", "xMiddleName", "xLastName", "xCompanyName" }
+                .ToDictionary(k => k, k => (object)null);
+            row["xUserID"] = 15; row["xUserName"] = "ken"; row["xIsUserActive"] = true; row["xPreferAddress"] = "ftp://ken@files;pwd=hunter2";
+            using (var site = Site((m, a) => m == "SearchUserDt" ? new List<object> { (args = a) == null ? null : row } : null))
+            {
+                var controller = On(new ObdaTra.Areas.Admin.Api.Utilities.SearchUserController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+
+                var result = await controller.Read(new FENNOLIN.SL.Admin.Utilities.SearchUser.Query { IsBasicSearch = true, DomainID = "9", SubDomain = false, Username = "ken" });
+
+                Assert.Equal((3L, true), ((long)args[4], (bool)args[5]));
+                var user = Assert.Single(((FENNOLIN.SL.Admin.Utilities.SearchUser.Model)result.Data).Records);
+                Assert.Equal(("15", "ken", true), (user.Id, user.Username, user.IsUserActive));
+                Assert.Equal("ftp://ken@files;pwd=****", user.PreferredAddress);
+            }
+        }
+
+        // User Msg (Api): the unread count is the user's own unless the folder is of one of the user's delegators.
+        [Theory]
+        [InlineData("77", 77L)]
+        [InlineData("88", 0L)]
+        [InlineData(null, 0L)]
+        public async Task UserMsgUnreadCountIsOfADelegatorOnlyWhenDelegated(string delegator, long owner)
+        {
+            object[] counted = null;
+            using (var site = Site((m, a) => m == "GetDelegatorList" ? new List<FENNOLIN.Entity.Dir.DelgAssign> { new FENNOLIN.Entity.Dir.DelgAssign { Delegator = 77 } }
+                                         : m == "GetNewMsgCount" ? (counted = a) == null ? 0 : 5 : (object)null))
+            {
+                var controller = On(new ObdaTra.Areas.User.Api.Messages.IndexController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+
+                var result = await controller.GetTotalUnread(new FENNOLIN.SL.User.Messages.GetTotalUnread.Query { FolderId = 1, DelegatorID = delegator });
+
+                Assert.Equal(5, result.Data);
+                Assert.Equal(new object[] { 1, owner }, counted);
+            }
+        }
+
+        // User Doc: the document folder page opens the asked folder, with uploading as the user's setting allows.
+        [Theory]
+        [InlineData("1", true)]
+        [InlineData("0", false)]
+        public void UserDocFolderAllowsUploadAsTheUserSettingSays(string allow, bool expected)
+        {
+            var controller = On(new ObdaTra.Areas.User.Controllers.DocController(Answers.For<IAuthUserContext>((m, a) => m == "get_Item" && (string)a[0] == "DOC.CTRL.USER.UPLOAD.ALLOW" ? allow : null)));
+
+            var view = (ViewResult)controller.Index("12", "Contracts", "DocGetDocFolder");
+
+            var model = (FENNOLIN.SL.User.Documents.UDoc.Model)view.Model;
+            Assert.Equal(("12", "Contracts", expected), (model.FolderId, model.FolderName, model.AllowDocUpload));
+            Assert.Equal("DocGetDocFolder", controller.Session["LinkID"]);
+        }
+
+        // Admin Network (Api): a queue action on the selected messages reaches its manager call; reschedule
+        // and reset act on the queue from the queue view, on the schedule elsewhere; the "remove" variants
+        // always on the queue, removing.
+        [Theory]
+        [InlineData(115, "queue", "RescheduleQMessage", false)]
+        [InlineData(115, "schedule", "RescheduleSchMessage", null)]
+        [InlineData(118, "schedule", "ResetQMessage", true)]
+        [InlineData(112, "queue", "PauseMessage", null)]
+        public async Task AdminNetworkQueueActionsReachTheirManagerCalls(int action, string view, string call, bool? remove)
+        {
+            var calls = new List<(string Method, object[] Args)>();
+            using (var site = Site((m, a) => { calls.Add((m, a)); return null; }))
+            {
+                var controller = On(new ObdaTra.Areas.Admin.Api.Network.MessageQueueController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+
+                await controller.Execute(new FENNOLIN.SL.Admin.NetworkSettings.MessageQueue.SelectedRecords { Ids = new[] { "5", "6" }, Re = view, AddrTypeId = 2, ActionType = action });
+
+                var done = Assert.Single(calls);
+                Assert.Equal(call, done.Method);
+                Assert.Equal(new long[] { 5, 6 }, (List<long>)done.Args[0]);
+                Assert.Equal(2, done.Args[1]);
+                Assert.Equal(remove, done.Args.Length > 2 ? (bool?)done.Args[2] : null);
+            }
+        }
+
+        // User Search (Api): the user picker offers the domain's active users whose name holds the typed
+        // text, any case, leaving out those already chosen.
+        [Fact]
+        public async Task UserSearchUserPickerFiltersByNameAndLeavesOutTheChosen()
+        {
+            var users = new List<FENNOLIN.Entity.Dir.User>
+            {
+                new FENNOLIN.Entity.Dir.User { UserID = 1, Name = "Ann Lee" }, new FENNOLIN.Entity.Dir.User { UserID = 2, Name = "Dan Ito" },
+                new FENNOLIN.Entity.Dir.User { UserID = 3, Name = "Ken Sato" },
+            };
+            using (var site = Site((m, a) => m == "GetActiveUsrListByDomain" && (long)a[0] == 3 ? users : null))
+            {
+                var controller = On(new ObdaTra.Areas.User.Api.Search.IndexController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+
+                var result = await controller.Read(new FENNOLIN.SL.User.Search.Search.FormActiveUserQuery { DomainId = "3", SearchText = "AN", GroupMember = new[] { "2" }, ResetField = false });
+
+                var offered = ((FENNOLIN.SL.User.Search.Search.ViewModel)result.Data).ActiveUserModel.ActiveUserList.Source;
+                Assert.Equal(new[] { ("Ann Lee", "1") }, offered.Select(u => (u.Text, u.Value)));
+            }
+        }
+
+        // User Report: the report page renders as the signed-in user's domain sets RENDER.PAGE.TYPE.
+        [Fact]
+        public async Task UserReportPageTakesTheDomainsRenderSetting()
+        {
+            using (var site = Site((m, a) => m == "GetConfigValue" && (long)a[0] == 7 && (string)a[1] == "RENDER.PAGE.TYPE" ? "A4" : null))
+            {
+                var controller = On(new ObdaTra.Areas.User.Controllers.ReportController(site.Resolve<IMediator>()));
+                controller.HttpContext.User = new System.Security.Claims.ClaimsPrincipal(new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim("DomainID", "7") }));
+
+                var view = (ViewResult)await controller.Index();
+
+                Assert.Equal("A4", ((FENNOLIN.SL.Common.TransactionReport.DefaultResult)view.Model).PaperSize);
+                Assert.Equal("ReportGetReport", controller.Session["LinkID"]);
+            }
+        }
+
+        // User Setting: an e-mail address added to the profile must be given and well formed.
+        [Theory]
+        [InlineData("", true)]
+        [InlineData("jane.example.com", true)]
+        [InlineData("jane@example.com", false)]
+        public void UserSettingAddressMustBeAValidEmail(string email, bool refused)
+        {
+            using (var site = Site((m, a) => null))
+            {
+                var query = new FENNOLIN.SL.User.Settings.UserProfile.AddAddressQuery { PersonalAddress = new FENNOLIN.SL.User.Settings.UserProfile.PersonalAddress { AddressTypeID = 1, TxtEmail = email } };
+
+                var errors = site.Resolve<IValidatorFactory>().GetValidator<FENNOLIN.SL.User.Settings.UserProfile.AddAddressQuery>().Validate(query).Errors;
+
+                Assert.Equal(refused, errors.Any());
+                Assert.All(errors, e => Assert.Equal("AddressDialog_Email", e.PropertyName));
+                if (email == "") Assert.Equal(Message.ValRequiredMsg, errors.Single().ErrorMessage);
+            }
+        }
+
+        // User Billing: the subscription comes only from the user's record in the database (none here), never
+        // from a default: the page stops there, showing nothing of a subscription (the billing service's
+        // state, unpaid, is asked by the browser); the plans partial comes with no plan chosen.
+        [Fact]
+        public async Task UserBillingShowsNoSubscriptionWithoutItsRecord()
+        {
+            using (var site = Site((m, a) => null))
+            {
+                var controller = On(new ObdaTra.Areas.User.Controllers.BillingController(site.Resolve<IMediator>(), site.Resolve<IAuthUserContext>()));
+
+                Assert.Equal(typeof(FENNOLIN.DL.DC.DbUtil), Assert.ThrowsAny<Exception>(() => controller.Index()).TargetSite.DeclaringType);
+                Assert.Null(controller.ViewBag.SubscriptionId);
+                Assert.Null(controller.ViewBag.PlanId);
+
+                var prices = await controller.Prices();
+                Assert.Equal(("_PricesContent2", null), (prices.ViewName, prices.Model));
+            }
+        }
+
             // The public API (Web API, attribute routes) with the site's MediatR behind PubApiController only.
         class PubApi : IHttpControllerTypeResolver, IDependencyResolver
         {
