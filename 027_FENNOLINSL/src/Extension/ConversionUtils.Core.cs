@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Web.Mvc;
 using FENNOLIN.Entity.Msg;
 using FENNOLIN.Entity.ViewModels;
@@ -51,7 +50,7 @@ namespace FENNOLIN.SL.Extension
         /// The notice addresses as shown on the page, a "pwd=" value replaced by "****".
         /// </summary>
         public static IEnumerable<string> MaskPassword(this List<OBNotify> notifyList)
-            => notifyList.Select(n => Regex.Replace(n.CanonicalAddress ?? string.Empty, @"pwd=[^;&\s]*", "pwd=****", RegexOptions.IgnoreCase));
+            => notifyList.Select(n => FormatDisplayAddr(n.CanonicalAddress));
 
         /// <summary>
         /// A name not in existing: "a.pdf" becomes "a (1).pdf", "a (2).pdf" … (compared without case).

@@ -106,7 +106,7 @@ namespace FENNOLIN.SL.Extension
         /// The items of the option file defaultPath\name.xml as option tags.
         /// </summary>
         public static string ConvertXmlToDropdownOptionByName(string defaultPath, string name)
-            => ToDropDownHtml(GetXmlByName(defaultPath, name).Items.ToDictionary(i => i.Value, i => i.Text), false);
+            => ConvertXmlToDropdownOption(GetXmlByName(defaultPath, name));
 
         /// <summary>
         /// One option tag per entry (key as value, value as text), in the dictionary's order;

@@ -38,7 +38,7 @@ namespace FENNOLIN.SL.Extension
         /// </summary>
         public static string CreateOption(Dictionary<string, string> items)
         {
-            return string.Concat(items.Select(i => UserOption(i.Key, i.Value, false)));
+            return ToDropDownHtml(items);
         }
 
         private static string UserOption(string value, string text, bool selected)

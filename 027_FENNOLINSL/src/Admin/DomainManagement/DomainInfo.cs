@@ -51,14 +51,13 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             public async Task<Model> Handle(Query request, CancellationToken cancellationToken)
             {
                 var domain = _objRetrieval.GetDomain(request.DomainId.ConvertToLong());
-                var dateFormat = _authUserContext["CULTURE.DATE.FORMAT"] + " " + _authUserContext["CULTURE.TIME.FORMAT"];
                 return await Task.FromResult(new Model
                 {
                     DomainID = domain.DomainID.ToString(),
                     DomainName = domain.DomainName,
                     Description = domain.Description,
                     Active = domain.IsActive,
-                    CrDate = domain.CrDate.FormatDateTimeToString(_authUserContext["CULTURE.TIME.ZONE"], dateFormat),
+                    CrDate = domain.CrDate.FormatDateTimeToString(_authUserContext),
                     TotalUser = domain.Summary.TotalUser,
                     TotalSyncUser = domain.Summary.TotalSyncUser,
                     TotalNonSyncUser = domain.Summary.TotalNonSyncUser,

@@ -81,22 +81,18 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
         public sealed class CommandHandler : IRequestHandler<Model, User.Settings.DelegationProfile.Response>
         {
             private readonly IAdminManager _adminManager;
-            private readonly IObjRetrieval _objRetrieval;
 
-            public CommandHandler(IAdminManager adminManager, IObjRetrieval objRetrieval)
+            public CommandHandler(IAdminManager adminManager)
             {
                 _adminManager = adminManager;
-                _objRetrieval = objRetrieval;
             }
 
             public async Task<User.Settings.DelegationProfile.Response> Handle(Model model, CancellationToken cancellationToken)
             {
-                long userId = ConversionUtils.ConvertToLong(model.UserID);
                 var profile = new DelgProfile
                 {
                     ProfileID = ConversionUtils.ConvertToInt(model.ProfileID),
-                    UserID = userId,
-                    DomainID = _objRetrieval.GetUser(userId).DomainID,
+                    UserID = ConversionUtils.ConvertToLong(model.UserID),
                     Name = model.DelegationName ?? string.Empty,
                     Desc = model.DelegationDescription ?? string.Empty,
                     AllowApproval = Convert.ToBoolean(model.DelegationApproval),
