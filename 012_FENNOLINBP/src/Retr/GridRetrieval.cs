@@ -55,6 +55,15 @@ namespace FENNOLIN.BP.Retr
         }
         #endregion
 
+        /// <summary>
+        /// The sort direction as the grid queries take it: "ASC", "DESC", or empty for none.
+        /// Not ToString(), which may give one of the service layer's other names (Asc, OrderByDesc).
+        /// </summary>
+        private static string SortOf(OrderBy orderByType)
+        {
+            return (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC");
+        }
+
         #region for admin
         public System.Collections.Generic.IEnumerable<dynamic> GetDocStoreDt()
         {
@@ -650,7 +659,7 @@ namespace FENNOLIN.BP.Retr
                 }
 
                 this._ItemCount = 0;
-                string orderBy = (orderByType == OrderBy.NONE) ? String.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC");
+                string orderBy = SortOf(orderByType);
 
                 IUsrRetrieval usrRetr = ProviderBL.CreateUsrRetrProvider(this._ConnStr);
                 if (String.IsNullOrWhiteSpace(filter))
@@ -1177,7 +1186,7 @@ namespace FENNOLIN.BP.Retr
                                                                                            (isPrinted == YesNoOption.None) ? String.Empty : ((int)isPrinted).ToString(),
                                                                                            (isSave == YesNoOption.None) ? String.Empty : ((int)isSave).ToString(),
                                                                                            pageNum, pageSize, orderByField,
-                                                                                           (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
+                                                                                           SortOf(orderByType), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
             }
             catch (GARTEVIOException ex)
             {
@@ -1219,7 +1228,7 @@ namespace FENNOLIN.BP.Retr
                                                                                                (isSync == YesNoOption.None) ? String.Empty : Convert.ToBoolean(isSync).ToString(), 
                                                                                                (isExtAuth == YesNoOption.None) ? String.Empty : Convert.ToBoolean(isExtAuth).ToString(),
                                                                                                pageNum, pageSize, orderByField,
-                                                                                               (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount);
+                                                                                               SortOf(orderByType), out this._ItemCount);
 
                 this._ItemCount = values.Count();
             }
@@ -1251,7 +1260,7 @@ namespace FENNOLIN.BP.Retr
                 }
 
                 this._ItemCount = 0;
-                values = ProviderBL.CreateLogRetrProvider(this._ConnStr).GetActionGrid(pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"),
+                values = ProviderBL.CreateLogRetrProvider(this._ConnStr).GetActionGrid(pageNum, pageSize, orderByField, SortOf(orderByType),
                                                                                                            startDate, endDate, actionGrp, actionTitle, searchPriUser, searchSecUser, isError,
                                                                                                            out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr), this._DomainID);
             }
@@ -1280,7 +1289,7 @@ namespace FENNOLIN.BP.Retr
                 }
 
                 this._ItemCount = 0;
-                values = ProviderBL.CreateLogRetrProvider(this._ConnStr).GetErrorGrid(pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount);
+                values = ProviderBL.CreateLogRetrProvider(this._ConnStr).GetErrorGrid(pageNum, pageSize, orderByField, SortOf(orderByType), out this._ItemCount);
             }
             catch (GARTEVIOException ex)
             {
@@ -1337,7 +1346,7 @@ namespace FENNOLIN.BP.Retr
             {
                 this._ItemCount = 0;
                 values = ProviderBL.CreateMsgRetrProvider(this._ConnStr).GetUserMsgDt(this._UserID, folderID, quickSearch,
-                                                                                      pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount);
+                                                                                      pageNum, pageSize, orderByField, SortOf(orderByType), out this._ItemCount);
             }
             catch (GARTEVIOException ex)
             {
@@ -1360,7 +1369,7 @@ namespace FENNOLIN.BP.Retr
             {
                 this._ItemCount = 0;
                 values = ProviderBL.CreateMsgRetrProvider(this._ConnStr).GetUserSearchMsgDt(this._UserID, quickSearch,
-                                                                                            pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount);
+                                                                                            pageNum, pageSize, orderByField, SortOf(orderByType), out this._ItemCount);
             }
             catch (GARTEVIOException ex)
             {
@@ -1383,7 +1392,7 @@ namespace FENNOLIN.BP.Retr
             {
                 this._ItemCount = 0;
                 values = ProviderBL.CreateMsgRetrProvider(this._ConnStr).GetApprovalGrid(this._UserID, (int)appFilter, quickSearch,
-                                                                                         pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount);
+                                                                                         pageNum, pageSize, orderByField, SortOf(orderByType), out this._ItemCount);
             }
             catch (GARTEVIOException ex)
             {
@@ -1602,7 +1611,7 @@ namespace FENNOLIN.BP.Retr
                 this._ItemCount = 0;
                 values = ProviderBL.CreateABRetrProvider(this._ConnStr).GetContactGrid(addrBookID, filter,
                                                                                        pageNum, pageSize, orderByField,
-                                                                                       (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"),
+                                                                                       SortOf(orderByType),
                                                                                        out this._ItemCount);
             }
             catch (GARTEVIOException ex)
@@ -1647,7 +1656,7 @@ namespace FENNOLIN.BP.Retr
             {
                 this._ItemCount = 0;
                 values = ProviderBL.CreateABRetrProvider(this._ConnStr).GetSharedContactGrid(this._UserID, filter,
-                                                                                             pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"),
+                                                                                             pageNum, pageSize, orderByField, SortOf(orderByType),
                                                                                              out this._ItemCount);
             }
             catch (GARTEVIOException ex)
@@ -1703,7 +1712,7 @@ namespace FENNOLIN.BP.Retr
                 this._ItemCount = 0;
                 values = ProviderBL.CreateABRetrProvider(this._ConnStr).GetContactGrid(addrBookID, searchStr,
                                                                                        pageNum, pageSize, orderByField, 
-                                                                                       (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), 
+                                                                                       SortOf(orderByType), 
                                                                                        out this._ItemCount);
 
             }
@@ -1823,7 +1832,7 @@ namespace FENNOLIN.BP.Retr
                 this._ItemCount = 0;
                 values = ProviderBL.CreateABRetrProvider(this._ConnStr).GetMsgContactDt(this._DelegatorID > 0 ? this._DelegatorID : this._UserID, 
                                                                                         addrBookID, filter, filterAddrType, pageNum, pageSize, orderByField,
-                                                                                        (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount);
+                                                                                        SortOf(orderByType), out this._ItemCount);
             }
             catch (GARTEVIOException ex)
             {
@@ -1898,7 +1907,7 @@ namespace FENNOLIN.BP.Retr
             {
                 this._ItemCount = 0;
                 
-                values = ProviderBL.CreateDocRetrProvider(this._ConnStr).GetUserDocGrid(pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"),
+                values = ProviderBL.CreateDocRetrProvider(this._ConnStr).GetUserDocGrid(pageNum, pageSize, orderByField, SortOf(orderByType),
                                                                                         folderID, filter, out this._ItemCount);
             }
             catch (GARTEVIOException ex)
@@ -1922,7 +1931,7 @@ namespace FENNOLIN.BP.Retr
             {
                 this._ItemCount = 0;
 
-                values = ProviderBL.CreateDocRetrProvider(this._ConnStr).GetSharedDocGrid(pageNum, pageSize, orderByField, (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"),
+                values = ProviderBL.CreateDocRetrProvider(this._ConnStr).GetSharedDocGrid(pageNum, pageSize, orderByField, SortOf(orderByType),
                                                                                         this._UserID, filter, out this._ItemCount);
             }
             catch (GARTEVIOException ex)
@@ -2105,7 +2114,7 @@ namespace FENNOLIN.BP.Retr
                                                        (isPrinted == YesNoOption.None) ? String.Empty : ((int)isPrinted).ToString(),
                                                        (isSave == YesNoOption.None) ? String.Empty : ((int)isSave).ToString(),
                                                        pageNum, pageSize, orderByField,
-                                                       (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
+                                                       SortOf(orderByType), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
                 }
                 else
                 {
@@ -2125,7 +2134,7 @@ namespace FENNOLIN.BP.Retr
                                                      (isPrinted == YesNoOption.None) ? String.Empty : ((int)isPrinted).ToString(),
                                                      (isSave == YesNoOption.None) ? String.Empty : ((int)isSave).ToString(),
                                                      pageNum, pageSize, orderByField,
-                                                     (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
+                                                     SortOf(orderByType), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
                 }
             }
             catch (GARTEVIOException ex)
@@ -2177,7 +2186,7 @@ namespace FENNOLIN.BP.Retr
                                                                                          (isPrinted == YesNoOption.None) ? String.Empty : ((int)isPrinted).ToString(),
                                                                                          (isSave == YesNoOption.None) ? String.Empty : ((int)isSave).ToString(),
                                                                                          pageNum, pageSize, orderByField,
-                                                                                         (orderByType == OrderBy.NONE) ? string.Empty : (orderByType == OrderBy.DESC ? "DESC" : "ASC"), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
+                                                                                         SortOf(orderByType), out this._ItemCount, UserHelper.GetUserCulture(this._UserID, this._ConnStr));
             }
             catch (GARTEVIOException ex)
             {

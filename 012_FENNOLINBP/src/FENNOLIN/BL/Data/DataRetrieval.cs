@@ -26,8 +26,8 @@ namespace FENNOLIN.BL.Data
         public static List<SyncMap> GetSyncMapList(string provider)
         {
             string providerType = (provider ?? string.Empty).Split('.')[0].Trim();
-            DataParameterCollection dpc = new DataParameterCollection { new InputDataParameter("@xProviderType", providerType, DbType.String, 50) };
-            return DbUtil.RetrieveObjectList<SyncMap>("SELECT * FROM dbo.fxtb_Sync_Maps WHERE xProviderType = @xProviderType AND xIsActive = 1", dpc, ConnStr);
+            DataParameterCollection dpc = new DataParameterCollection { new InputDataParameter(Sql_Parameter.pParam, providerType, DbType.String, 50) };
+            return DbUtil.RetrieveObjectList<SyncMap>(Sql_Data_Retrieval.Sql_Get_SyncMap_List_ByProv, dpc, ConnStr).Where(m => m.IsActive).ToList();
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace FENNOLIN.BL.Data
                     return ProviderBL.CreateDmnRetrProvider(connStr).GetChildDomainListByUser(id)
                         .Select(d => new TreeViewData() { ID = d.DomainID, Name = d.DomainName, ParentID = d.ParentDomainID ?? 0 }).ToList();
                 case "ADDRESSBOOK":
-                    return GetUserDataSources(id, "UserAddrBooks").Cast<DictionaryEntry>()
+                    return UserAddrBooks(id).Cast<DictionaryEntry>()
                         .Select(e => new TreeViewData() { ID = Convert.ToInt64(e.Key), Name = Convert.ToString(e.Value) }).ToList();
                 case "DOCUMENTFOLDERS":
                 case "DOCUMENT":
@@ -127,16 +127,16 @@ namespace FENNOLIN.BL.Data
         /// </summary>
         public static IDictionary GetUserDataSources(long userID, RetrieveTypes type)
         {
-            return ListOf(type, userID) ?? GetUserDataSources(userID, type.ToString());
+            return ListOf(type, userID) ?? UserAddrBooks(userID);
         }
 
-        private static IDictionary GetUserDataSources(long userID, string type)
+        private static IDictionary UserAddrBooks(long userID)
         {
             IDictionary result = new Hashtable();
             foreach (object row in ProviderBL.CreateABRetrProvider(ConnStr).GetUserAddrBookDt(userID))
             {
                 IDictionary<string, object> r = (IDictionary<string, object>)row;
-                result[r["xAddrBookID"]] = r["xAddrBookName"];
+                result[r["xID"]] = r["xName"];
             }
             return result;
         }
@@ -210,7 +210,7 @@ namespace FENNOLIN.BL.Data
         public static FENNOLIN.BP.PageCount GetPageCount(long userID)
         {
             int limit;
-            int.TryParse(ProviderBL.CreateCfgRetrProvider(ConnStr).GetConfigValueByID(userID, "FAX.SEND.PAGE.COUNT.LIMIT"), out limit);
+            int.TryParse(ProviderBL.CreateCfgRetrProvider(ConnStr).GetConfigValueByID(userID, FENNOLIN.Entity.Lib.ConfigDictionary.FaxSendPageCountLimit), out limit);
             return new FENNOLIN.BP.PageCount() { PageLimit = limit };
         }
         /// <summary>
@@ -256,7 +256,7 @@ namespace FENNOLIN.BL.Data
             switch (folderType)
             {
                 case 2:
-                    return GetUserDataSources(userID, "UserAddrBooks").Values.Cast<object>().Select(Convert.ToString).ToList();
+                    return UserAddrBooks(userID).Values.Cast<object>().Select(Convert.ToString).ToList();
                 case 3:
                     return ProviderBL.CreateDocRetrProvider(ConnStr).GetDmnDocFolderListByUser(userID).Select(f => f.FolderName).ToList();
                 default:
