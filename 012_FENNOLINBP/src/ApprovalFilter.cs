@@ -9,9 +9,7 @@ namespace FENNOLIN.BP {
         Approved,
         Disapproved,
         Cancelled,
-        // The service layer's (027) approval view filters: All is every state; the others name
-        // views the stored procedure does not filter on.
-        All = Everything,
+        // The service layer's (027) approval view filters that the stored procedure does not filter on.
         History,
         Today,
         Week,

@@ -1055,7 +1055,7 @@ namespace FENNOLIN.SL.User.Messages
                                   break;
                                 case 200:
                                   {
-                                    model1.SelectedAppFilter = (int)ApprovalFilter.All;
+                                    model1.SelectedAppFilter = (int)ApprovalFilter.Everything;
                                   }
                                   break;
                                 case 201:
