@@ -29,15 +29,15 @@ namespace ObdaTra
 
         private static readonly TimeSpan ExpireTimeSpan = TimeSpan.FromDays(14);
 
-        private static TicketDataFormat CookieFormat => new TicketDataFormat(DataProtectionProvider.Create("CookieAuthentication"));
+        /// <summary>Made once, by Configuration, from the start-up's data protection.</summary>
+        private static TicketDataFormat CookieFormat;
 
         public static void AuthenticateRequest(HttpContextBase context)
         {
-            var format = CookieFormat;
             var tickets = new Dictionary<string, AuthenticationTicket>();
             foreach (var type in CookieTypes)
             {
-                var ticket = format.Unprotect(context.Request.Cookies[CookieAuthenticationDefaults.CookiePrefix + type]?.Value);
+                var ticket = CookieFormat.Unprotect(context.Request.Cookies[CookieAuthenticationDefaults.CookiePrefix + type]?.Value);
                 if (ticket != null && (ticket.Properties.ExpiresUtc == null || ticket.Properties.ExpiresUtc > DateTimeOffset.UtcNow))
                 {
                     tickets[type] = ticket;

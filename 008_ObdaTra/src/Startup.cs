@@ -24,6 +24,7 @@ namespace ObdaTra
             AudienceId = ConfigurationManager.AppSettings["ServerAudienceId"];
             SymmetricKey = ConfigurationManager.AppSettings["ServerAudienceSecret"];
             DataProtectionProvider = app.GetDataProtectionProvider();
+            CookieFormat = new Microsoft.Owin.Security.DataHandler.TicketDataFormat(DataProtectionProvider.Create("CookieAuthentication"));
         }
     }
 }
