@@ -1,8 +1,8 @@
 // Stands in for Autofac.Integration.Mvc (package Autofac.Mvc5): AutofacDependencyResolver (each web
 // request gets a lifetime scope tagged "AutofacWebRequest", so InstancePerRequest components live
-// for the request and are disposed at its end), RegisterControllers, RegisterModelBinders,
-// RegisterModelBinderProvider, RegisterFilterProvider (filter attributes get their properties
-// injected) and AutofacWebTypesModule (HttpContextBase, request, response, UrlHelper … resolvable).
+// for the request and are disposed at its end), RegisterControllers, RegisterFilterProvider (filter
+// attributes get their properties injected) and AutofacWebTypesModule (HttpContextBase, request,
+// response, UrlHelper … resolvable).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,6 @@ using System.Web.Mvc;
 using System.Web.Routing;
 using Autofac.Builder;
 using Autofac.Core.Lifetime;
-using Autofac.Features.Metadata;
 using Autofac.Features.Scanning;
 using Microsoft.Web.Infrastructure.DynamicModuleHelper;
 
@@ -20,15 +19,8 @@ using Microsoft.Web.Infrastructure.DynamicModuleHelper;
 
 namespace Autofac.Integration.Mvc
 {
-    public interface ILifetimeScopeProvider
-    {
-        ILifetimeScope ApplicationContainer { get; }
-        ILifetimeScope GetLifetimeScope(Action<ContainerBuilder> configurationAction);
-        void EndLifetimeScope();
-    }
-
     /// <summary>Keeps one lifetime scope per web request in HttpContext.Items.</summary>
-    public class RequestLifetimeScopeProvider : ILifetimeScopeProvider
+    public class RequestLifetimeScopeProvider
     {
         private static readonly object ScopeKey = typeof(ILifetimeScope);
 
@@ -40,7 +32,7 @@ namespace Autofac.Integration.Mvc
 
         public ILifetimeScope ApplicationContainer { get; private set; }
 
-        public ILifetimeScope GetLifetimeScope(Action<ContainerBuilder> configurationAction)
+        public ILifetimeScope GetLifetimeScope()
         {
             var context = HttpContext.Current;
             if (context == null)
@@ -48,9 +40,7 @@ namespace Autofac.Integration.Mvc
             var scope = (ILifetimeScope)context.Items[ScopeKey];
             if (scope == null)
             {
-                scope = configurationAction == null
-                    ? ApplicationContainer.BeginLifetimeScope(MatchingScopeLifetimeTags.RequestLifetimeScopeTag)
-                    : ApplicationContainer.BeginLifetimeScope(MatchingScopeLifetimeTags.RequestLifetimeScopeTag, configurationAction);
+                scope = ApplicationContainer.BeginLifetimeScope(MatchingScopeLifetimeTags.RequestLifetimeScopeTag);
                 context.Items[ScopeKey] = scope;
             }
             return scope;
@@ -69,9 +59,9 @@ namespace Autofac.Integration.Mvc
     /// <summary>Ends the request's lifetime scope when the request ends.</summary>
     public class RequestLifetimeHttpModule : IHttpModule
     {
-        internal static ILifetimeScopeProvider LifetimeScopeProvider { get; private set; }
+        internal static RequestLifetimeScopeProvider LifetimeScopeProvider { get; private set; }
 
-        public static void SetLifetimeScopeProvider(ILifetimeScopeProvider lifetimeScopeProvider)
+        public static void SetLifetimeScopeProvider(RequestLifetimeScopeProvider lifetimeScopeProvider)
         {
             LifetimeScopeProvider = lifetimeScopeProvider ?? throw new ArgumentNullException("lifetimeScopeProvider");
         }
@@ -98,28 +88,17 @@ namespace Autofac.Integration.Mvc
 
     public class AutofacDependencyResolver : IDependencyResolver
     {
-        private readonly ILifetimeScope _container;
-        private readonly Action<ContainerBuilder> _configurationAction;
-        private readonly ILifetimeScopeProvider _lifetimeScopeProvider;
+        private readonly RequestLifetimeScopeProvider _lifetimeScopeProvider;
 
         public AutofacDependencyResolver(ILifetimeScope container)
-            : this(container, new RequestLifetimeScopeProvider(container)) { }
-
-        public AutofacDependencyResolver(ILifetimeScope container, Action<ContainerBuilder> configurationAction)
-            : this(container) { _configurationAction = configurationAction; }
-
-        public AutofacDependencyResolver(ILifetimeScope container, ILifetimeScopeProvider lifetimeScopeProvider)
         {
-            _container = container ?? throw new ArgumentNullException("container");
-            _lifetimeScopeProvider = lifetimeScopeProvider ?? throw new ArgumentNullException("lifetimeScopeProvider");
+            _lifetimeScopeProvider = new RequestLifetimeScopeProvider(container);
         }
 
         /// <summary>The resolver MVC is using, when it is this one.</summary>
         public static AutofacDependencyResolver Current { get { return DependencyResolver.Current as AutofacDependencyResolver; } }
 
-        public ILifetimeScope ApplicationContainer { get { return _container; } }
-
-        public ILifetimeScope RequestLifetimeScope { get { return _lifetimeScopeProvider.GetLifetimeScope(_configurationAction); } }
+        public ILifetimeScope RequestLifetimeScope { get { return _lifetimeScopeProvider.GetLifetimeScope(); } }
 
         public object GetService(Type serviceType) { return RequestLifetimeScope.ResolveOptional(serviceType); }
 
@@ -142,31 +121,6 @@ namespace Autofac.Integration.Mvc
             if (resolver != null)
                 foreach (var filter in filters) resolver.RequestLifetimeScope.InjectProperties(filter.Instance);
             return filters;
-        }
-    }
-
-    /// <summary>Marks a model binder with the model types it binds (used by RegisterModelBinders).</summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
-    public sealed class ModelBinderTypeAttribute : Attribute
-    {
-        public ModelBinderTypeAttribute(params Type[] targetTypes) { TargetTypes = targetTypes ?? throw new ArgumentNullException("targetTypes"); }
-        public ModelBinderTypeAttribute(Type targetType) : this(new[] { targetType }) { }
-        public IEnumerable<Type> TargetTypes { get; private set; }
-    }
-
-    /// <summary>Finds the registered binder whose ModelBinderType names the type being bound.</summary>
-    public class AutofacModelBinderProvider : IModelBinderProvider
-    {
-        internal const string MetadataKey = "SupportedModelTypes";
-
-        public IModelBinder GetBinder(Type modelType)
-        {
-            var resolver = AutofacDependencyResolver.Current;
-            if (resolver == null) return null;
-            object types;
-            var binder = resolver.RequestLifetimeScope.Resolve<IEnumerable<Meta<Lazy<IModelBinder>>>>()
-                .FirstOrDefault(b => b.Metadata.TryGetValue(MetadataKey, out types) && ((IEnumerable<Type>)types).Contains(modelType));
-            return binder == null ? null : binder.Value.Value;
         }
     }
 
@@ -193,20 +147,6 @@ namespace Autofac.Integration.Mvc
         {
             return builder.RegisterAssemblyTypes(controllerAssemblies)
                 .Where(t => typeof(IController).IsAssignableFrom(t) && !t.IsAbstract && t.Name.EndsWith("Controller", StringComparison.Ordinal));
-        }
-
-        public static IRegistrationBuilder<object, ScanningActivatorData, DynamicRegistrationStyle> RegisterModelBinders(this ContainerBuilder builder, params Assembly[] modelBinderAssemblies)
-        {
-            return builder.RegisterAssemblyTypes(modelBinderAssemblies)
-                .Where(t => typeof(IModelBinder).IsAssignableFrom(t) && t.GetCustomAttribute<ModelBinderTypeAttribute>() != null)
-                .As<IModelBinder>()
-                .InstancePerRequest()
-                .WithMetadata(AutofacModelBinderProvider.MetadataKey, t => t.GetCustomAttribute<ModelBinderTypeAttribute>().TargetTypes.ToList());
-        }
-
-        public static void RegisterModelBinderProvider(this ContainerBuilder builder)
-        {
-            builder.RegisterType<AutofacModelBinderProvider>().As<IModelBinderProvider>().SingleInstance();
         }
 
         public static void RegisterFilterProvider(this ContainerBuilder builder)

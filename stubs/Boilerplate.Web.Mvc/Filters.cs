@@ -25,10 +25,6 @@ namespace Boilerplate.Web.Mvc.Filters
             _lowercaseUrls = lowercaseUrls;
         }
 
-        public bool AppendTrailingSlash { get { return _appendTrailingSlash; } }
-
-        public bool LowercaseUrls { get { return _lowercaseUrls; } }
-
         public virtual void OnAuthorization(AuthorizationContext filterContext)
         {
             if (filterContext == null) throw new ArgumentNullException("filterContext");

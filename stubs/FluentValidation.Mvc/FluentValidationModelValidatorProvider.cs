@@ -1,37 +1,28 @@
 // Stands in for FluentValidation.Mvc (package FluentValidation.Mvc5): FluentValidationModelValidatorProvider
 // gives MVC, for each bound model, a validator that runs the model type's FluentValidation validator
 // (found through the IValidatorFactory) and hands back its errors, which MVC's binder puts into
-// ModelState under the property names. Configure() adds it to ModelValidatorProviders.
+// ModelState under the property names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using FluentValidation.Attributes;
 
 namespace FluentValidation.Mvc
 {
     public class FluentValidationModelValidatorProvider : ModelValidatorProvider
     {
-        public FluentValidationModelValidatorProvider(IValidatorFactory validatorFactory = null)
-        {
-            ValidatorFactory = validatorFactory ?? new AttributedValidatorFactory();
-        }
+        private readonly IValidatorFactory _validatorFactory;
 
-        public IValidatorFactory ValidatorFactory { get; set; }
-
-        public static void Configure(Action<FluentValidationModelValidatorProvider> configurationExpression = null)
+        public FluentValidationModelValidatorProvider(IValidatorFactory validatorFactory)
         {
-            var provider = new FluentValidationModelValidatorProvider();
-            if (configurationExpression != null) configurationExpression(provider);
-            DataAnnotationsModelValidatorProvider.AddImplicitRequiredAttributeForValueTypes = false;
-            ModelValidatorProviders.Providers.Add(provider);
+            _validatorFactory = validatorFactory;
         }
 
         public override IEnumerable<ModelValidator> GetValidators(ModelMetadata metadata, ControllerContext context)
         {
             // A property's rules run with its container's validator, so only whole models get one.
             if (metadata.ContainerType != null && !string.IsNullOrEmpty(metadata.PropertyName)) yield break;
-            var validator = ValidatorFactory.GetValidator(metadata.ModelType);
+            var validator = _validatorFactory.GetValidator(metadata.ModelType);
             if (validator != null) yield return new FluentValidationModelValidator(metadata, context, validator);
         }
     }

@@ -1,39 +1,29 @@
 // Stands in for FluentValidation.WebApi (package FluentValidation.WebApi): FluentValidationModelValidatorProvider
 // gives Web API, for each model read from a request, a validator that runs the model type's
 // FluentValidation validator (found through the IValidatorFactory); Web API puts its errors into
-// ModelState under the property names. Configure(config) adds it to the configuration's services.
+// ModelState under the property names. 008 only names its namespace.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web.Http;
 using System.Web.Http.Metadata;
 using System.Web.Http.Validation;
-using FluentValidation.Attributes;
 
 namespace FluentValidation.WebApi
 {
     public class FluentValidationModelValidatorProvider : ModelValidatorProvider
     {
-        public FluentValidationModelValidatorProvider(IValidatorFactory validatorFactory = null)
-        {
-            ValidatorFactory = validatorFactory ?? new AttributedValidatorFactory();
-        }
+        private readonly IValidatorFactory _validatorFactory;
 
-        public IValidatorFactory ValidatorFactory { get; set; }
-
-        public static void Configure(HttpConfiguration configuration, Action<FluentValidationModelValidatorProvider> configurationExpression = null)
+        public FluentValidationModelValidatorProvider(IValidatorFactory validatorFactory)
         {
-            if (configuration == null) throw new ArgumentNullException("configuration");
-            var provider = new FluentValidationModelValidatorProvider();
-            if (configurationExpression != null) configurationExpression(provider);
-            configuration.Services.Add(typeof(ModelValidatorProvider), provider);
+            _validatorFactory = validatorFactory;
         }
 
         public override IEnumerable<ModelValidator> GetValidators(ModelMetadata metadata, IEnumerable<ModelValidatorProvider> validatorProviders)
         {
             // A property's rules run with its container's validator, so only whole models get one.
             if (metadata.ContainerType != null && !string.IsNullOrEmpty(metadata.PropertyName)) yield break;
-            var validator = ValidatorFactory.GetValidator(metadata.ModelType);
+            var validator = _validatorFactory.GetValidator(metadata.ModelType);
             if (validator != null) yield return new FluentValidationModelValidator(validatorProviders, validator);
         }
     }

@@ -2,7 +2,7 @@
 // base-uri, form-action, frame-ancestors) adds its directive for the request ('self', 'none',
 // 'unsafe-inline', 'unsafe-eval' and the custom sources; a directive left with no source is
 // 'none'); CspAttribute writes the Content-Security-Policy header from them. Violation reports have
-// no built-in handler here, so EnableBuiltinHandler adds no report-uri.
+// no built-in handler here, so CspReportUriAttribute adds no report-uri.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,11 +14,9 @@ namespace NWebsec.Mvc.HttpHeaders.Csp
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
     public class CspAttribute : ActionFilterAttribute
     {
-        public bool Enabled { get; set; } = true;
-
         public override void OnResultExecuting(ResultExecutingContext filterContext)
         {
-            if (!Enabled || filterContext.IsChildAction) return;
+            if (filterContext.IsChildAction) return;
             var directives = CspDirectiveAttributeBase.Directives(filterContext.HttpContext);
             if (directives.Count == 0) return;
             filterContext.HttpContext.Response.AppendHeader("Content-Security-Policy",
@@ -30,13 +28,6 @@ namespace NWebsec.Mvc.HttpHeaders.Csp
     public class CspReportUriAttribute : ActionFilterAttribute
     {
         public bool EnableBuiltinHandler { get; set; }
-        public string ReportUris { get; set; }
-
-        public override void OnActionExecuting(ActionExecutingContext filterContext)
-        {
-            if (!string.IsNullOrWhiteSpace(ReportUris))
-                CspDirectiveAttributeBase.Directives(filterContext.HttpContext)["report-uri"] = ReportUris.Trim();
-        }
     }
 
     public abstract class CspDirectiveAttributeBase : ActionFilterAttribute
@@ -46,7 +37,6 @@ namespace NWebsec.Mvc.HttpHeaders.Csp
         protected CspDirectiveAttributeBase(string directive) { Directive = directive; }
 
         protected string Directive { get; private set; }
-        public bool Enabled { get; set; } = true;
         public bool None { get; set; }
         public bool Self { get; set; }
         public string CustomSources { get; set; }
@@ -67,7 +57,7 @@ namespace NWebsec.Mvc.HttpHeaders.Csp
 
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            if (!Enabled || filterContext.IsChildAction) return;
+            if (filterContext.IsChildAction) return;
             var sources = None ? new List<string>() : Sources().Distinct().ToList();
             Directives(filterContext.HttpContext)[Directive] = sources.Count == 0 ? "'none'" : string.Join(" ", sources);
         }

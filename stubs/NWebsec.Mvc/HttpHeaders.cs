@@ -12,11 +12,9 @@ namespace NWebsec.Mvc.HttpHeaders
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
     public class SetNoCacheHttpHeadersAttribute : ActionFilterAttribute
     {
-        public bool Enabled { get; set; } = true;
-
         public override void OnResultExecuting(ResultExecutingContext filterContext)
         {
-            if (!Enabled || filterContext.IsChildAction) return;
+            if (filterContext.IsChildAction) return;
             var response = filterContext.HttpContext.Response;
             response.Cache.SetCacheability(HttpCacheability.NoCache);
             response.Cache.SetNoStore();
@@ -27,22 +25,18 @@ namespace NWebsec.Mvc.HttpHeaders
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
     public class XContentTypeOptionsAttribute : ActionFilterAttribute
     {
-        public bool Enabled { get; set; } = true;
-
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            if (Enabled && !filterContext.IsChildAction) filterContext.HttpContext.Response.AppendHeader("X-Content-Type-Options", "nosniff");
+            if (!filterContext.IsChildAction) filterContext.HttpContext.Response.AppendHeader("X-Content-Type-Options", "nosniff");
         }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
     public class XDownloadOptionsAttribute : ActionFilterAttribute
     {
-        public bool Enabled { get; set; } = true;
-
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            if (Enabled && !filterContext.IsChildAction) filterContext.HttpContext.Response.AppendHeader("X-Download-Options", "noopen");
+            if (!filterContext.IsChildAction) filterContext.HttpContext.Response.AppendHeader("X-Download-Options", "noopen");
         }
     }
 

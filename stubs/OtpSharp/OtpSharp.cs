@@ -11,10 +11,6 @@ namespace OtpSharp
 
         public Totp(byte[] secretKey) { _totp = new OtpNet.Totp(secretKey); }
 
-        public string ComputeTotp() => _totp.ComputeTotp();
-
-        public string ComputeTotp(DateTime timestamp) => _totp.ComputeTotp(timestamp);
-
         public bool VerifyTotp(string totp, out long timeStepMatched, VerificationWindow window = null)
             => _totp.VerifyTotp(totp, out timeStepMatched, window?.Window);
     }

@@ -42,9 +42,8 @@ namespace Telerik.Windows.Documents.Spreadsheet.PropertySystem
 {
     public class RangePropertyValue<T>
     {
-        public RangePropertyValue(bool isIndeterminate, T value) { IsIndeterminate = isIndeterminate; Value = value; }
+        public RangePropertyValue(T value) { Value = value; }
 
-        public bool IsIndeterminate { get; }
         public T Value { get; }
     }
 }
@@ -212,7 +211,7 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model
 
         internal CellSelection(Worksheet sheet, int row, int column) { _sheet = sheet; _row = row; _column = column; }
 
-        public RangePropertyValue<double> GetFontSize() => new RangePropertyValue<double>(false, _sheet.FontSize(_row, _column));
+        public RangePropertyValue<double> GetFontSize() => new RangePropertyValue<double>(_sheet.FontSize(_row, _column));
 
         public bool SetStyleName(string styleName)
         {
@@ -247,11 +246,9 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model
 
         internal ColumnSelection(Worksheet sheet, int from, int to) { _sheet = sheet; _from = from; _to = to; }
 
+        /// <summary>The width of the first column.</summary>
         public RangePropertyValue<ColumnWidth> GetWidth()
-        {
-            var widths = Enumerable.Range(_from, _to - _from + 1).Select(_sheet.Width).Distinct().ToList();
-            return new RangePropertyValue<ColumnWidth>(widths.Count > 1, new ColumnWidth(widths[0], _sheet.ColumnWidths.ContainsKey(_from)));
-        }
+            => new RangePropertyValue<ColumnWidth>(new ColumnWidth(_sheet.Width(_from), _sheet.ColumnWidths.ContainsKey(_from)));
 
         public void SetWidth(ColumnWidth width)
         {
