@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
 using System.Threading;
 using FENNOLIN.SL.Admin.Utilities;
@@ -13,17 +11,6 @@ namespace Backend.Tests.P004
 {
     public class ExportTests
     {
-        // The signed-in user the export handler reads its name from.
-        class User : RealProxy
-        {
-            public User() : base(typeof(IAuthUserContext)) { }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(call.MethodName == "get_Item" ? "1" : null, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         // A report's server export hands its rows (field/value per column) back to the web site, whose
         // report export (008 Admin ReportController.ServerExport) writes them in the format asked for.
         [Theory]
@@ -41,7 +28,7 @@ namespace Backend.Tests.P004
                 Data = report.ExecuteAsync().Result.FileData.Data
             };
 
-            var response = new Report.ExportHandler((IAuthUserContext)new User().GetTransparentProxy(), null, null).Handle(query, CancellationToken.None).Result;
+            var response = new Report.ExportHandler(Fake<IAuthUserContext>.Of((m, a) => m == "get_Item" ? "1" : null), null, null).Handle(query, CancellationToken.None).Result;
 
             Assert.Equal("Success", response.Status);
             Assert.StartsWith("data:" + contentType + ";base64,", response.Data.DataUri);

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
 using Autofac;
 using FENNOLIN.BP.IF.Fax;
@@ -24,30 +22,6 @@ namespace Backend.Tests.P027
     /// </summary>
     public class ApiHandlerTests
     {
-        // Records each call (method name and arguments) and answers from a table by method name.
-        class Fake : RealProxy
-        {
-            public readonly List<Tuple<string, object[]>> Calls = new List<Tuple<string, object[]>>();
-            public readonly Dictionary<string, object> Returns = new Dictionary<string, object>();
-            public readonly Type Type;
-            public Fake(Type type) : base(type) { Type = type; }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                Calls.Add(Tuple.Create(call.MethodName, call.Args));
-                var returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
-                if (!Returns.TryGetValue(call.MethodName, out var ret) && returnType.IsValueType && returnType != typeof(void))
-                    ret = Activator.CreateInstance(returnType);
-                return new ReturnMessage(ret, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
-        class Fake<T> : Fake
-        {
-            public Fake() : base(typeof(T)) { }
-            public T Object => (T)GetTransparentProxy();
-        }
-
         class AutofacProvider : IServiceProvider
         {
             readonly IComponentContext _c;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
+using System.Linq;
 using System.Threading;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.Entity.Cfg;
@@ -16,27 +15,13 @@ namespace Backend.Tests.P027
     /// </summary>
     public class AdminGapsTests
     {
-        class Recorder : RealProxy
-        {
-            public string Method;
-            public PurgeProfile Profile;
-            public Recorder() : base(typeof(IAdminManager)) { }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                Method = call.MethodName;
-                Profile = call.Args.Length > 0 ? call.Args[0] as PurgeProfile : null;
-                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         [Theory]
         [InlineData("8:30 PM", "en-US", false, "11:30", "SavePurgeProfile")]
         [InlineData("07:05", "de-DE", true, "22:05", "ApplyAllPurgeProfile")]
         public void PurgeTimeIsSavedInUtcForTheDomainOrForAll(string time, string culture, bool applyAll, string utc, string method)
         {
-            var recorder = new Recorder();
-            var handler = new PurgeSettings.CommandHandler((IAdminManager)recorder.GetTransparentProxy());
+            var admin = new Fake<IAdminManager>();
+            var handler = new PurgeSettings.CommandHandler(admin.Object);
 
             handler.Handle(new PurgeSettings.Model
             {
@@ -44,10 +29,12 @@ namespace Backend.Tests.P027
                 TimeZoneId = "Asia/Tokyo", CurrentCulture = new CultureInfo(culture), DomainID = 7
             }, CancellationToken.None).Wait();
 
-            Assert.Equal(method, recorder.Method);
-            Assert.Equal(utc, recorder.Profile.PurgeTime);
-            Assert.Equal(7L, recorder.Profile.DomainID);
-            Assert.Equal(4, recorder.Profile.PurgeID);
+            var call = admin.Calls.Last();
+            var profile = (PurgeProfile)call.Item2[0];
+            Assert.Equal(method, call.Item1);
+            Assert.Equal(utc, profile.PurgeTime);
+            Assert.Equal(7L, profile.DomainID);
+            Assert.Equal(4, profile.PurgeID);
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
 using System.Threading;
 using FENNOLIN.BP.Identity;
@@ -26,22 +24,6 @@ namespace Backend.Tests.P027
     /// </summary>
     public class AdminImportTests
     {
-        // Answers each call through a function of (method name, arguments); unset value types get defaults.
-        class Fake<T> : RealProxy
-        {
-            readonly Func<string, object[], object> _answer;
-            Fake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
-            public static T Of(Func<string, object[], object> answer) => (T)new Fake<T>(answer).GetTransparentProxy();
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
-                var ret = _answer(call.MethodName, call.Args);
-                if (ret == null && returnType.IsValueType && returnType != typeof(void)) ret = Activator.CreateInstance(returnType);
-                return new ReturnMessage(ret, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         static IAuthUserContext Context() => Fake<IAuthUserContext>.Of((m, a) => m == "get_Item" ? "1" : null);
 
         static ExcelColumnModel Cell(string field, string value) => new ExcelColumnModel { Field = field, Value = value };

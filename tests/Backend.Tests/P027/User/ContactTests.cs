@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.BP.IF.Retr;
@@ -47,18 +45,6 @@ namespace Backend.Tests.P027
     // Needs User/New/New.cs and User/Settings/UserProfile.cs, which come into the build with Contact.cs.
     public class NewFaxTests
     {
-        // An IObjRetrieval that answers GetDocument from a table (the documents on the server).
-        class Documents : RealProxy
-        {
-            readonly Dictionary<long, Document> _docs;
-            public Documents(Dictionary<long, Document> docs) : base(typeof(IObjRetrieval)) { _docs = docs; }
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(call.MethodName == "GetDocument" ? _docs[(long)call.Args[0]] : null, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         // The new-fax page: two recipients typed in, the user's cover page and a document from the
         // server, as the grids SendWebMessage receives and turns into what 012 stores.
         [Fact]
@@ -76,7 +62,9 @@ namespace Backend.Tests.P027
                 recpGrid = JsonConvert.SerializeObject(added.RecpList);
             }
 
-            var server = (IObjRetrieval)new Documents(new Dictionary<long, Document> { [42] = new Document { DocumentID = 42, DocName = "Quote.pdf", StorageID = 3 } }).GetTransparentProxy();
+            // The server's documents: GetDocument answers from a table.
+            var stored = new Dictionary<long, Document> { [42] = new Document { DocumentID = 42, DocName = "Quote.pdf", StorageID = 3 } };
+            var server = Fake<IObjRetrieval>.Of((m, a) => m == "GetDocument" ? stored[(long)a[0]] : null);
             var cover = new OBDocumentVM { DocumentIDVM = "11", DocType = DocTypes.CoverPage, FileName = "Cover", Sequence = 1, DocUid = "c1" };
             var docs = await new AddServerDoc.AddServerDocCommandHandler(server).Handle(
                 new AddServerDoc.Model { SelectedDocId = "42", DocGridData = JsonConvert.SerializeObject(new[] { cover }) }, CancellationToken.None);

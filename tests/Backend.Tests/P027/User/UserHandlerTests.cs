@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Threading.Tasks;
 using FENNOLIN.BP;
@@ -67,22 +65,6 @@ namespace Backend.Tests.P027
             Assert.Empty(result.Records);
         }
 
-        // Answers each call from a table by method name (the indexer is get_Item) and records the arguments.
-        class Fake<T> : RealProxy
-        {
-            public readonly Dictionary<string, object> Returns = new Dictionary<string, object>();
-            public readonly Dictionary<string, object[]> Calls = new Dictionary<string, object[]>();
-            public Fake() : base(typeof(T)) { }
-            public T Object => (T)GetTransparentProxy();
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                Calls[call.MethodName] = call.Args;
-                Returns.TryGetValue(call.MethodName, out var ret);
-                return new ReturnMessage(ret, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         // Message search: the page asked for goes to the grid query (the message type column sorts
         // the other way round), the rows come back as records and the total is the query's count.
         [Fact]
@@ -102,7 +84,7 @@ namespace Backend.Tests.P027
             var result = await new Search.QueryHandler(grid.Object, user.Object).Handle(
                 new Search.Query { Page = 2, Take = 20, SortBy = "msgtypelabel", Direction = "asc", IsBasicSearch = true, Subject = " Invoice " }, CancellationToken.None);
 
-            var args = grid.Calls["SearchUsrMsgDt"];
+            var args = grid.Calls.Last(c => c.Item1 == "SearchUsrMsgDt").Item2;
             Assert.Equal(new object[] { 2, 20, "xMsgTypeID", OrderBy.DESC }, args.Take(4));
             Assert.Equal("Invoice", args[21]);
             Assert.Equal(41, result.Total);
