@@ -38,8 +38,8 @@ namespace FENNOLIN.DispatchAgent
         private string _clientID;
         private string _clientSecret;
         private DateTime _nextPurgeLogDT = DateTime.Now;
-        private const string _debugID = "DEBUG_ID_PLACEHOLDER";
-        private const string _syncID = "SYNC_ID_PLACEHOLDER";
+        private const string _debugID = "<PURGE_SIGNATURE_CODE>";
+        private const string _syncID = "<DOMAIN_SYNC_SIGN>";
         private int _port;
         private int _interval;
         private int _intervalSync;

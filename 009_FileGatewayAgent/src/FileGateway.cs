@@ -12,7 +12,7 @@ namespace FileGatewayAgent
     /// <summary>
     /// The file gateway service: signs in to the internal API with the client credentials of the
     /// settings (api:client_id, api:client_secret), then starts one watcher per gateway section of
-    /// the config file (controlFile, embeddedCodes, oracle, sap, overlay); a missing section leaves
+    /// the config file (controlFile, embeddedCodes, oracle, sap, overlay, hpds); a missing section leaves
     /// that gateway off.
     /// </summary>
     public class FileGateway : ServiceBase
@@ -23,6 +23,7 @@ namespace FileGatewayAgent
         private readonly Oracle _oracle = new Oracle();
         private readonly SAP _sap = new SAP();
         private readonly Overlay _overlay = new Overlay();
+        private readonly Hpds _hpds = new Hpds();
 
         public FileGateway()
         {
@@ -50,6 +51,7 @@ namespace FileGatewayAgent
             if (Section("oracle") is NameValueCollection ora) { _oracle.GateConfigs = ora; _oracle.StartWatcher(); }
             if (Section("sap") is NameValueCollection sap) { _sap.GatewayConfigs = sap; _sap.StartWatcher(); }
             if (Section("overlay") is NameValueCollection ovl) { _overlay.GatewayConfigs = ovl; _overlay.StartWatcher(); }
+            if (Section("hpds") is NameValueCollection hp) { _hpds.GatewayConfigs = hp; _hpds.StartWatcher(); }
         }
 
         protected override void OnStop()
@@ -59,6 +61,7 @@ namespace FileGatewayAgent
             if (Section("oracle") != null) _oracle.StopWatcher();
             if (Section("sap") != null) _sap.StopWatcher();
             if (Section("overlay") != null) _overlay.StopWatcher();
+            if (Section("hpds") != null) _hpds.StopWatcher();
         }
 
         private static NameValueCollection Section(string name)

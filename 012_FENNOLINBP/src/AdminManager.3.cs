@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using FENNOLIN.BL;
+using FENNOLIN.BL.IF.Cfg;
 using FENNOLIN.BL.IF.Dir;
 using FENNOLIN.BL.IF.Fax;
 using FENNOLIN.BL.IF.Msg;
@@ -568,6 +569,12 @@ namespace FENNOLIN.BP
             // The template screens name the components by their form fields; the business layer
             // finds them by their stored names.
             template.ComponentList.ForEach(c => c.UsageRef = Template.StoredUsageRef(c.UsageRef));
+            // It reads every stored component (the names up to printWith): one the screens don't send
+            // keeps the stored template's value, or is empty on a new template.
+            List<RawComponent> sent = template.ComponentList, stored = template.TemplateID == 0 ? new List<RawComponent>()
+                : ProviderBL.CreateCfgRetrProvider(_ConnStr).GetTemplateByID(template.TemplateID, true).ComponentList;
+            template.ComponentList = Enum.GetNames(typeof(ComptUsageRef)).Take((int)ComptUsageRef.printWith + 1)
+                .Select(u => sent.Find(c => c.UsageRef == u) ?? stored.Find(c => c.UsageRef == u) ?? new RawComponent { UsageRef = u }).ToList();
             if (template.TemplateID == 0) template.TemplateID = bl.Create(template); else bl.Update(template);
             foreach (TemplateHTTPHeader header in httpHeaders ?? new List<TemplateHTTPHeader>())
             {

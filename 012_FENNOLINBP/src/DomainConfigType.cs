@@ -11,23 +11,6 @@ namespace FENNOLIN.BP {
         UserPermission,
         FaxSetting,
         SMTPRelay,
-        DomainCustomRule,
-        // The service layer's (027) names, each for the group that holds the settings it reads.
-        Tx = DomainPermission,
-        OpenDomain = DomainPermission,
-        Rx = DomainSetting,
-        LoggedInAccount = DomainSetting,
-        Relate = DomainSetting,
-        Login = DomainSetting,
-        Limit = DomainSetting,
-        Preferences1 = DomainSetting,
-        CARY_OUT = DomainSetting,
-        Configuration = DomainSetting,
-        User = UserPermission,
-        Domain = FaxSetting,
-        RawDial = DomainCustomRule,
-        EMAIL = SMTPRelay,
-        Domain_Email = SMTPRelay,
-        SmtRelaySetting = SMTPRelay
+        DomainCustomRule
     }
 }

@@ -7,9 +7,6 @@ namespace FENNOLIN.BP {
     public enum LogPosition {
         Previous,
         Current,
-        Next,
-        // The service layer (027) probes the previous entry as First and the next as Last.
-        First = Previous,
-        Last = Next
+        Next  
     }
 }

@@ -6,12 +6,6 @@ namespace FENNOLIN.BP {
     public enum OrderBy {
         ASC,
         DESC,
-        NONE,
-        // The names the service layer (027) uses for the same three.
-        Asc = ASC,
-        Desc = DESC,
-        None = NONE,
-        OrderByAsc = ASC,
-        OrderByDesc = DESC
+        NONE
     }
 }

@@ -8,8 +8,7 @@ namespace FENNOLIN.BP {
         Resend,
         Forward,
         ForwardReceive,
-        // The web composer's (027) names: Send is a first send; Perview and Draft send nothing yet.
-        Send = Normal,
+        // The web composer's (027) own types: Perview and Draft send nothing yet.
         Perview,
         Draft
     }

@@ -7,9 +7,6 @@ namespace FENNOLIN.BP {
     public enum YesNoOption {
         Yes = 1,
         No = 0,
-        None = 2,
-        // The service layer's (027) names for "no filter".
-        Ignore = None,
-        All = None
+        None = 2
     }
 }

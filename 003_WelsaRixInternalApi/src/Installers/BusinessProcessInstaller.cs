@@ -2,6 +2,7 @@ using System;
 using Autofac;
 
 using FENNOLIN.BP;
+using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Msg;
 using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Fax;
@@ -37,6 +38,8 @@ namespace WelsaRix.Internal.Api.Installers
                 ProviderBP.CreateMsgManager(string.Empty, AppExtensions.DbConnection)).As<IMsgManager>();
 
             builder.Register(ctx => ProviderBP.CreateXporter(AppExtensions.DbConnection)).As<IXporter>();
+
+            builder.Register(ctx => ProviderBP.CreateSDKMgr(AppExtensions.GetIpAddress(), AppExtensions.DbConnection)).As<ISDKManager>();
 
             builder.Register(ctx => 
             ProviderBP.CreateFAManager(AppExtensions.GetIpAddress(), AppExtensions.DbConnection)).As<IFAManager>();

@@ -37,6 +37,9 @@ namespace WelsaRix.Internal.Api.Installers
 
 			builder.RegisterType<Providers.GartevioOAuthAuthorizationServerProvider>().As<Microsoft.Owin.Security.OAuth.OAuthAuthorizationServerProvider>();
 
+			// Reads the request's upload; needs the current HttpRequestMessage (RegisterHttpRequestMessage).
+			builder.RegisterType<MimeMultipartContentContext>().As<FENNOLIN.SL.Context.IMimeMultipartContentContext>();
+
 			// Runs once, when the module loads, not per request.
 			LogRequestResolver.Init(new LogRequestContext());
 		}

@@ -39,12 +39,8 @@ namespace FENNOLIN.Entity.Sdk
         [EnumMember(Value = "12")]
         CSID = 12,
 
-        // The service layer's (027) names for the types above (matched by the parser or message
-        // each caller gives them), then the further types its API requests may name (not stored
-        // address types: numbered from 13).
-        EML = Email, EMail = Email, FAX = Fax, HTTP = Http, Web = Http, Smb = Http, FTP = Ftp, FILE = File,
-        MobileNumber = Mobile, SMS = Mobile, Dect = Mobile, Telephone = Phone, PHN = Phone, Number = Phone,
-        FaxIn = Phone, Pager = Phone, NonStandardFax = RawFax, DevID = Printer, PubRcpt = Printer,
+        // The further types the service layer's (027) API requests may name (not stored address
+        // types: numbered from 13).
         ChatAccount = 13, Device, FDV, Group, Hardwarephone, IP, InternetFax, JCL, LOG, Line, MACSNum,
         Other, PDF, Private, SocialMedia, URL, Unknown, Voiceline, WebSocket, smtp
     }

@@ -33,14 +33,7 @@ namespace FENNOLIN.Entity.Types
         /// </summary>
         [Description("InternalUser")]
         InternalUser = 11,
-        // The service layer's (027) names: Voice is the phone, Web and ActiveWeb the HTTP and FTP
-        // addresses; OperatorAlerts (a notification address) is no stored type.
-        [Description("Phone")]
-        Voice = Phone,
-        [Description("HTTP")]
-        Web = HTTP,
-        [Description("FTP")]
-        ActiveWeb = FTP,
+        // The service layer's (027) notification address, no stored type.
         [Description("OperatorAlerts")]
         OperatorAlerts = 13
     }

@@ -14,11 +14,6 @@ namespace FENNOLIN.Entity.Types
         [Description("SUPER USER")]
         SuperUser = 3,
         [Description("STANDARD USER")]
-        StandardUser = 4,
-        // The API's (027) names for the domain admin and the standard user.
-        [Description("DOMAIN ADMIN")]
-        Admin = DomainAdmin,
-        [Description("STANDARD USER")]
-        General = StandardUser
+        StandardUser = 4
     }
 }

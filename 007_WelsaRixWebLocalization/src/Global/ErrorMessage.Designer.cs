@@ -96,6 +96,8 @@ namespace WelsaRix.Web.Localization.Global {
 
         public static string InvalidIntegrerLong { get { return ResourceManager.GetString("InvalidIntegrerLong", resourceCulture); } }
 
+        public static string InvalidNumber { get { return ResourceManager.GetString("InvalidNumber", resourceCulture); } }
+
         public static string InvalidPassword { get { return ResourceManager.GetString("InvalidPassword", resourceCulture); } }
 
         public static string InvalidPrimaryEmailAddress { get { return ResourceManager.GetString("InvalidPrimaryEmailAddress", resourceCulture); } }
@@ -105,6 +107,8 @@ namespace WelsaRix.Web.Localization.Global {
         public static string InvalidUrl { get { return ResourceManager.GetString("InvalidUrl", resourceCulture); } }
 
         public static string InvalidUsernameChars { get { return ResourceManager.GetString("InvalidUsernameChars", resourceCulture); } }
+
+        public static string InvalidWAVFilePath { get { return ResourceManager.GetString("InvalidWAVFilePath", resourceCulture); } }
 
         public static string LoginEmailPrimaryAddressList { get { return ResourceManager.GetString("LoginEmailPrimaryAddressList", resourceCulture); } }
 
@@ -159,6 +163,8 @@ namespace WelsaRix.Web.Localization.Global {
         public static string RequiredRawFaxAddressType { get { return ResourceManager.GetString("RequiredRawFaxAddressType", resourceCulture); } }
 
         public static string RequiredValidDay { get { return ResourceManager.GetString("RequiredValidDay", resourceCulture); } }
+
+        public static string UsernameOrEmailTaken { get { return ResourceManager.GetString("UsernameOrEmailTaken", resourceCulture); } }
 
         public static string UsernameTaken { get { return ResourceManager.GetString("UsernameTaken", resourceCulture); } }
     }

@@ -195,7 +195,7 @@ namespace ObdaTra.Controllers
         {
             // A missing errormsg reaches UppercaseFirst as null.
             string msg = errormsg.UppercaseFirst();
-            return PartialView("_Invalid", msg);
+            return PartialView("~/Views/Common/_Invalid.cshtml", msg);
         }
 
         [HttpGet]

@@ -266,6 +266,7 @@ namespace FileGatewayAgent.Processors
         private static void AssignAddress(string v)
         {
             _objCtl.RecipientAddress.Add(v);
+            _objCtl.RecipientName.Add(string.Empty);
             _objCtl.IsRaw.Add(_configuration.IsRaw);
             _objCtl.Notification.Add(string.Empty);
             _objCtl.MSSNotification.Add(false);

@@ -132,9 +132,9 @@ namespace FileGatewayAgent.Processors
                     string authDir = Path.Combine(_configuration.UnauthorisedDirectory, DateTime.Now.ToString("yyyyMMdd"));
                     Helper.CreateWorkDirectory(authDir);
                     Helper.MoveFile(filePath, Path.Combine(authDir, Path.GetFileName(filePath)));
-                    for (int i = 0; i < objCtl.FileName.Count; i++)
+                    for (int i = 0; i < objCtl.AttachmentFile.Count; i++)
                     {
-                        string bAttachment = objCtl.FileName[i].ToString();
+                        string bAttachment = objCtl.AttachmentFile[i].ToString();
                         string aAttachment = string.Empty;
 
                         // Relative names resolve into the inbox; names with a drive letter keep
@@ -159,12 +159,11 @@ namespace FileGatewayAgent.Processors
                     string newDir = Path.Combine(_configuration.CompleteDirectory, DateTime.Now.ToString("yyyyMMdd"));
                     Helper.CreateWorkDirectory(newDir);
                     string movedFile = Helper.MoveFile(filePath, Path.Combine(newDir, Path.GetFileName(filePath)));
-                    for (int i = 0; i < objCtl.FileName.Count; i++)
+                    for (int i = 0; i < objCtl.AttachmentFile.Count; i++)
                     {
                         string aAttachment = string.Empty;
-                        string bAttachment = objCtl.FileName[i].ToString();
-                        // Same path rule as the unauthorised branch; this also moves the
-                        // cover-page name, which was never uploaded from the inbox.
+                        string bAttachment = objCtl.AttachmentFile[i].ToString();
+                        // Same path rule as the unauthorised branch.
                         if ((bAttachment.IndexOf(":\\") < 1) && (bAttachment.IndexOf("\\\\") < 0))
                         {
                             aAttachment = Path.Combine(_configuration.InboxDirectory, bAttachment);
@@ -306,7 +305,8 @@ namespace FileGatewayAgent.Processors
                         string fileGuid = await Upload(s.ToUpper().TrimStart('A', 'T', 'T', 'A', 'C', 'H').Trim()).ConfigureAwait(false);
                         // Only the bare file name is stored, so the filing loops later rebuild the
                         // inbox path from it rather than using the path given in the token.
-                        objCtl.FileName.Add(Path.GetFileName(s.ToUpper().TrimStart('A', 'T', 'T', 'A', 'C', 'H').Trim()));//yes file name only
+                        objCtl.AttachmentFile.Add(Path.GetFileName(s.ToUpper().TrimStart('A', 'T', 'T', 'A', 'C', 'H').Trim()));//yes file name only
+                        objCtl.FileName.Add(fileGuid);
                         objCtl.FileGuid.Add(fileGuid);
                         objCtl.IsDocMerge.Add(false);
                         break;

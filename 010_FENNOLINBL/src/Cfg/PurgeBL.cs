@@ -245,7 +245,7 @@ namespace FENNOLIN.BL.Cfg
                 parameters.Add(new InputDataParameter(SP_fxsp_Purge_exe_byMsg.pMessageID, msgID, System.Data.DbType.Int64));
                 // This call always sends a fixed signature code instead of taking one from the
                 // caller.
-                parameters.Add(new InputDataParameter(SP_fxsp_Purge_exe_byMsg.pSigCode, "YOUR_PURGE_SIGNATURE_CODE", System.Data.DbType.String, 50));
+                parameters.Add(new InputDataParameter(SP_fxsp_Purge_exe_byMsg.pSigCode, "<PURGE_SIGNATURE_CODE>", System.Data.DbType.String, 50));
                 parameters.Add(new InputDataParameter(SP_fxsp_Purge_exe_byMsg.pForDelPermanent, delPermanent, System.Data.DbType.Boolean));
                 parameters.Add(new InputDataParameter(SP_fxsp_Purge_exe_byMsg.pIsDebug, isDebug, System.Data.DbType.Boolean));
                 parameters.Add(new OutputDataParameter(SP_fxsp_Purge_exe_byMsg.pResultID, null, System.Data.DbType.Int32));

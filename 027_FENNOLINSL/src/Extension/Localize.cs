@@ -2882,7 +2882,7 @@ namespace FENNOLIN.SL.Extension
             // HttpContext.Current is null outside a request thread, so this throws a
             // NullReferenceException when called from a background task. A missing file or
             // malformed XML also throws here; no fallback exists beyond this point.
-            xmlDoc.Load(HttpContext.Current.Server.MapPath(path));
+            xmlDoc.Load(HttpContext.Current.Server.MapPath(path.Replace('\\', '/')));
 
             var sw = new StringWriter();
             var xw = new XmlTextWriter(sw);

@@ -1,6 +1,8 @@
 using Autofac;
 using FluentValidation;
 using System;
+using System.Web;
+using System.Web.Mvc;
 
 namespace FENNOLIN.SL.Providers
 {
@@ -20,7 +22,10 @@ namespace FENNOLIN.SL.Providers
         public override IValidator CreateInstance(Type validatorType)
         {
             object instance;
-            if (_context.TryResolve(validatorType, out instance))
+            // In a web request the validator is built in the request's scope (MVC's resolver gives it),
+            // so that the services it takes for the request resolve; the factory is one for the site.
+            var context = (HttpContext.Current == null ? null : DependencyResolver.Current.GetService<ILifetimeScope>()) ?? _context;
+            if (context.TryResolve(validatorType, out instance))
             {
                 return instance as IValidator;
             }

@@ -15,7 +15,9 @@ using Xunit;
 
 namespace Backend.Tests.P003
 {
-    public class StartupAuthTests : IClassFixture<StartupAuthTests.Server>
+    // One server for the P003 classes: a second 003 domain in the process is too slow at its first Web API request.
+    [Collection("003 Startup")]
+    public class StartupAuthTests
     {
         // Runs the real Startup on a loopback port in a domain that reads the program's own WelsaRix.Internal.Api.exe.config.
         public class Host : MarshalByRefObject
@@ -31,6 +33,8 @@ namespace Backend.Tests.P003
             }
 
             public void Stop() => _app.Dispose();
+
+            public int Port => _port;
 
             // role: null sends no token; otherwise a bearer token made by the program's token format, as /OAuth/Token issues it.
             public string Send(string method, string path, string body, string role)

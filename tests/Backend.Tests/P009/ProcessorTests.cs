@@ -165,6 +165,7 @@ namespace Backend.Tests.P009
 
                 Assert.Equal(jobs, run.Jobs.Count);
                 Assert.Equal(folder, run.FolderOf("ora.tok"));
+                Assert.Equal(folder, run.FolderOf("DOC.PDF"));
                 if (jobs == 1)
                 {
                     var job = run.Jobs[0];
@@ -174,7 +175,7 @@ namespace Backend.Tests.P009
                     Assert.Equal(new[] { "ACME" }, job.RecpCompName);
                     Assert.Equal(new[] { "TRACKING" }, job.TrackLabels);
                     Assert.Equal(new[] { "T1" }, job.TrackValues);
-                    Assert.Equal(new[] { "DOC.PDF" }, job.FileNames);
+                    Assert.Equal(new[] { "up-DOC.PDF" }, job.FileNames);
                     Assert.Equal(new[] { "up-DOC.PDF" }, job.FileGuids);
                     Assert.True(job.UseDefaultCP);
                 }

@@ -5,8 +5,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Security.Principal;
 using System.Threading;
 using System.Threading.Tasks;
@@ -44,21 +42,8 @@ namespace Backend.Tests.P008
     // The areas' controllers as the site runs them: the container built by the site's installers,
     // with the signed-in user and the rows the database would give standing in for the server.
     // One class: CustomFluentValidation reads MVC's global DependencyResolver.
-    public class AreaTests
+    public partial class AreaTests
     {
-        // Answers an interface's calls by method name (get_Item for an indexer).
-        class Answers : RealProxy
-        {
-            readonly Func<string, object[], object> _answer;
-            Answers(Type type, Func<string, object[], object> answer) : base(type) { _answer = answer; }
-            public static T For<T>(Func<string, object[], object> answer) => (T)new Answers(typeof(T), answer).GetTransparentProxy();
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(_answer(call.MethodName, call.Args), null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         class Session : HttpSessionStateBase
         {
             readonly Dictionary<string, object> _items = new Dictionary<string, object>();
@@ -102,13 +87,13 @@ namespace Backend.Tests.P008
             builder.RegisterModule<ApplicationServiceModuleInstaller>();
             builder.RegisterModule<BusinessProcessInstaller>();
             builder.RegisterModule<DomainServiceModuleInstaller>();
-            builder.RegisterInstance(Answers.For<IAuthUserContext>((m, a) => m == "get_Item" && Claims.TryGetValue((string)a[0], out var v) ? v : null)).As<IAuthUserContext>();
-            builder.RegisterInstance(Answers.For<IObjRetrieval>(database)).As<IObjRetrieval>();
-            builder.RegisterInstance(Answers.For<IGridRetrieval>(database)).As<IGridRetrieval>();
-            builder.RegisterInstance(Answers.For<IIdentityCollaborator>((m, a) => null)).As<IIdentityCollaborator>();
-            builder.RegisterInstance(Answers.For<ISDKManager>(database)).As<ISDKManager>();
-            builder.RegisterInstance(Answers.For<FENNOLIN.BP.IF.Dir.IAdminManager>(database)).As<FENNOLIN.BP.IF.Dir.IAdminManager>();
-            builder.RegisterInstance(Answers.For<FENNOLIN.BL.IF.Data.IDelgRetrieval>(database)).As<FENNOLIN.BL.IF.Data.IDelgRetrieval>();
+            builder.RegisterInstance(Fake<IAuthUserContext>.Of((m, a) => m == "get_Item" && Claims.TryGetValue((string)a[0], out var v) ? v : null)).As<IAuthUserContext>();
+            builder.RegisterInstance(Fake<IObjRetrieval>.Of(database)).As<IObjRetrieval>();
+            builder.RegisterInstance(Fake<IGridRetrieval>.Of(database)).As<IGridRetrieval>();
+            builder.RegisterInstance(Fake<IIdentityCollaborator>.Of((m, a) => null)).As<IIdentityCollaborator>();
+            builder.RegisterInstance(Fake<ISDKManager>.Of(database)).As<ISDKManager>();
+            builder.RegisterInstance(Fake<FENNOLIN.BP.IF.Dir.IAdminManager>.Of(database)).As<FENNOLIN.BP.IF.Dir.IAdminManager>();
+            builder.RegisterInstance(Fake<FENNOLIN.BL.IF.Data.IDelgRetrieval>.Of(database)).As<FENNOLIN.BL.IF.Data.IDelgRetrieval>();
             var container = builder.Build();
             DependencyResolver.SetResolver(t => container.ResolveOptional(t), t => (IEnumerable<object>)container.Resolve(typeof(IEnumerable<>).MakeGenericType(t)));
             return container;
@@ -354,7 +339,7 @@ namespace Backend.Tests.P008
         [InlineData("0", false)]
         public void UserDocFolderAllowsUploadAsTheUserSettingSays(string allow, bool expected)
         {
-            var controller = On(new ObdaTra.Areas.User.Controllers.DocController(Answers.For<IAuthUserContext>((m, a) => m == "get_Item" && (string)a[0] == "DOC.CTRL.USER.UPLOAD.ALLOW" ? allow : null)));
+            var controller = On(new ObdaTra.Areas.User.Controllers.DocController(Fake<IAuthUserContext>.Of((m, a) => m == "get_Item" && (string)a[0] == "DOC.CTRL.USER.UPLOAD.ALLOW" ? allow : null)));
 
             var view = (ViewResult)controller.Index("12", "Contracts", "DocGetDocFolder");
 

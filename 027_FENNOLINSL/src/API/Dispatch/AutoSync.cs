@@ -27,7 +27,7 @@ namespace FENNOLIN.SL.API.Dispatch
         {
             // If the Id does not match, the handler returns without doing anything or reporting an
             // error.
-            if (model.Id == "<AUTO_SYNC_KEY>")
+            if (model.Id == "<DOMAIN_SYNC_SIGN>")
             {
                 try
                 {

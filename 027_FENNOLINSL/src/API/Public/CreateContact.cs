@@ -62,7 +62,7 @@ namespace FENNOLIN.SL.API.Public
                 // If DomainID is missing or not a number, TryParse leaves dID as 0, and the config
                 // lookup runs for domain 0.
                 long.TryParse(_authUserContext["DomainID"], out long dID);
-                var domainConfigList = _objRetrieval.GetDomainConfigList(DomainConfigType.CARY_OUT, dID);
+                var domainConfigList = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, dID);
 
                 // Looks up the domain's preferred file format, matching the config id without
                 // regard to case. Find returns null when there is no match, and the later read of

@@ -65,14 +65,14 @@ namespace FENNOLIN.SL.API.Public
 
                             // Device ids have no parser and are limited to 50 characters after
                             // trimming, so 50 passes and 51 fails.
-                            case AddressType.DevID:
+                            case AddressType.Printer:
                                 if (instance.Address.Trim().Length > 50)
                                 {
                                     context.AddFailure(string.Format("AddressList.{0}", addressType), string.Format("'AddressList.{0}' must be less than 51 characters.", addressType));
                                     break;
                                 }
                                 break;
-                            case AddressType.EMail:
+                            case AddressType.Email:
                                 // Each parser gets the trimmed address, and its ErrorInfo text is
                                 // appended to the property name in the failure message.
                                 parser = new EmailParser(instance.Address.Trim());
@@ -85,7 +85,7 @@ namespace FENNOLIN.SL.API.Public
                             // Fax, mobile and plain number types all share the telephone parser.
                             case AddressType.Fax:
                             case AddressType.Mobile:
-                            case AddressType.Number:
+                            case AddressType.Phone:
                                 parser = new TelcoParser(instance.Address.Trim());
                                 if (!parser.IsValid)
                                 {
@@ -101,8 +101,8 @@ namespace FENNOLIN.SL.API.Public
                                     break;
                                 }
                                 break;
-                            case AddressType.FTP:
-                            case AddressType.Web:
+                            case AddressType.Ftp:
+                            case AddressType.Http:
                                 parser = new UrlParser(instance.Address.Trim());
                                 if (!parser.IsValid)
                                 {

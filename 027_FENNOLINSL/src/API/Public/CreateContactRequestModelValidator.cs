@@ -164,11 +164,10 @@ namespace FENNOLIN.SL.API.Public
                             context.AddFailure(Global.ErrorMessage.DuplicatedMobileAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
 
-                        var rawFaxList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.NonStandardFax).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
+                        var rawFaxList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.RawFax).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
 
-                        if (rawFaxList.Count() == 0 && addrType == AddressType.NonStandardFax)
+                        if (rawFaxList.Count() == 0 && addrType == AddressType.RawFax)
                         {
-                            // NonStandardFax entries are reported with the RawFax messages.
                             context.AddFailure(Global.ErrorMessage.RequiredRawFaxAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
                         else if (rawFaxList.Count() > 1)
@@ -176,11 +175,10 @@ namespace FENNOLIN.SL.API.Public
                             context.AddFailure(Global.ErrorMessage.DuplicatedRawFaxAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
 
-                        var pServiceList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.Pager).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
+                        var pServiceList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.Phone).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
 
-                        if (pServiceList.Count() == 0 && addrType == AddressType.Pager)
+                        if (pServiceList.Count() == 0 && addrType == AddressType.Phone)
                         {
-                            // Pager entries are reported with the Phone messages.
                             context.AddFailure(Global.ErrorMessage.RequiredPhoneAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
                         else if (pServiceList.Count() > 1)
@@ -188,9 +186,9 @@ namespace FENNOLIN.SL.API.Public
                             context.AddFailure(Global.ErrorMessage.DuplicatedPhoneAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
 
-                        var httpList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.HTTP).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
+                        var httpList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.Http).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
 
-                        if (httpList.Count() == 0 && addrType == AddressType.HTTP)
+                        if (httpList.Count() == 0 && addrType == AddressType.Http)
                         {
                             context.AddFailure(Global.ErrorMessage.RequiredHttpAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
@@ -199,9 +197,9 @@ namespace FENNOLIN.SL.API.Public
                             context.AddFailure(Global.ErrorMessage.DuplicatedHttpAddressType.Replace("{PropertyName}", context.PropertyName));
                         }
 
-                        var ftpList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.FTP).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
+                        var ftpList = instance.AddressList.Where(x => Helper.GetAddressType(x.AddrType) == AddressType.Ftp).ToList() ?? new System.Collections.Generic.List<CreateContactRequestModel.CreateAddressDetail>();
 
-                        if (ftpList.Count() == 0 && addrType == AddressType.FTP)
+                        if (ftpList.Count() == 0 && addrType == AddressType.Ftp)
                         {
                             context.AddFailure(Global.ErrorMessage.RequiredFtpAddressType.Replace("{PropertyName}", context.PropertyName));
                         }

@@ -214,13 +214,13 @@ namespace FENNOLIN.SL.API.Public
                 var sdkType = Helper.ValidateAddressType(request.PreferAddressType);
                 var role = Helper.ValidateRole(request.Role);
 
-                // Role maps to the numeric level the manager expects: SystemAdmin→3, Admin→2,
-                // General→1, anything else→4. Preferred address type maps as Number→2, Email→1,
+                // Role maps to the numeric level the manager expects: SystemAdmin→3, DomainAdmin→2,
+                // StandardUser→1, anything else→4. Preferred address type maps as Phone→2, Email→1,
                 // anything else→9. The middle name is always passed as empty.
                 _manager.CreateUser(request.DomainName, 
                                     request.UserName,
                                     request.Password, 
-                                    role == Role.SystemAdmin ? 3 : (role == Role.Admin ? 2 : (role == Role.General ? 1 : 4)),
+                                    role == Role.SystemAdmin ? 3 : (role == Role.DomainAdmin ? 2 : (role == Role.StandardUser ? 1 : 4)),
                                     request.IsExternalAuth,
                                     request.IsActive,
                                     request.DisplayName,
@@ -228,7 +228,7 @@ namespace FENNOLIN.SL.API.Public
                                     "", // Midddle Name
                                     request.LastName ?? "",
                                     request.CompanyName ?? "",
-                                    sdkType == AddressType.Number ? 2 : (sdkType == AddressType.Email ? 1 : 9),
+                                    sdkType == AddressType.Phone ? 2 : (sdkType == AddressType.Email ? 1 : 9),
                                     request.Email,
                                     request.Fax,
                                     request.RawFax,

@@ -55,7 +55,7 @@ namespace FENNOLIN.SL.API.Public
                 // A missing or non-numeric DomainID leaves domainID at 0, and the config lookup
                 // runs for that value.
                 Int64.TryParse(_authUserContext["DomainID"], out long domainID);
-                List<DomainConfig> dConfigList = _objRetrieval.GetDomainConfigList(FENNOLIN.BP.DomainConfigType.Login, domainID);
+                List<DomainConfig> dConfigList = _objRetrieval.GetDomainConfigList(FENNOLIN.BP.DomainConfigType.DomainSetting, domainID);
                 // This config is looked up but never passed on; only the file format config below
                 // is used.
                 DomainConfig prefPrintSaveFormatConfig = dConfigList.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.PRINT.SAVE.FORMAT"));

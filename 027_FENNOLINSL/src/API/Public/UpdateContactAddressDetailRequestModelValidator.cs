@@ -43,7 +43,7 @@ namespace FENNOLIN.SL.API.Public
             if (addressTypes.HasValue && !string.IsNullOrWhiteSpace(address.Address)) {
                 switch (addressTypes)
                 {
-                    case AddressType.PubRcpt:
+                    case AddressType.Printer:
                         // Length is measured after trimming, so 50 characters plus padding still
                         // passes.
                         if (address.Address.Trim().Length > 50)
@@ -60,8 +60,8 @@ namespace FENNOLIN.SL.API.Public
                             break;
                         // These three types all share the telephone number parser.
                         case AddressType.Fax:
-                        case AddressType.Dect:
-                        case AddressType.FaxIn:
+                        case AddressType.Mobile:
+                        case AddressType.Phone:
                             TelcoParser telcoParser = new TelcoParser(address.Address.Trim());
                             if (!telcoParser.IsValid)
                             {
@@ -75,8 +75,8 @@ namespace FENNOLIN.SL.API.Public
                                 context.AddFailure($"AddressList.{addressTypes}", $"'AddressList.{addressTypes}' {fileParser.ErrorInfo}");
                             }
                             break;
-                        case AddressType.Smb:
-                        case AddressType.FTP:
+                        case AddressType.Http:
+                        case AddressType.Ftp:
                             UrlParser urlParser = new UrlParser(address.Address.Trim());
                             if (!urlParser.IsValid)
                             {

@@ -62,8 +62,8 @@ namespace FENNOLIN.SL.API.Public
                 {
                     context.AddFailure(ErrorMessage.PropertyNameInvalid.Replace("{PropertyName}", context.PropertyName));
                 }
-                else if (parsedType == AddressType.LOG || parsedType == AddressType.FILE || parsedType == AddressType.FTP  || 
-                    parsedType == AddressType.HTTP || parsedType == AddressType.SMS || parsedType == AddressType.PHN || 
+                else if (parsedType == AddressType.LOG || parsedType == AddressType.File || parsedType == AddressType.Ftp  || 
+                    parsedType == AddressType.Http || parsedType == AddressType.Mobile || parsedType == AddressType.Phone || 
                     parsedType == AddressType.PDF)
                 {
                     context.AddFailure(ErrorMessage.PropertyNameNotSupported.Replace("{PropertyName}", context.PropertyName));
@@ -97,16 +97,16 @@ namespace FENNOLIN.SL.API.Public
                 if (parsedType != null && model.Profile.Addresses != null && model.Profile.Addresses.Count > 0)
                 {
                     // Email duplicated validation
-                    var emails = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.EML)?.ToList() ?? new();
+                    var emails = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.Email)?.ToList() ?? new();
                     // The preferred type must have at least one matching entry in the list; for
-                    // EML it must also hold a primary one. This else-if chain stops at the first
+                    // Email it must also hold a primary one. This else-if chain stops at the first
                     // failure, so a list with no emails reports only the missing type, not
                     // duplicates.
-                    if (emails.Count() == 0 && parsedType == AddressType.EML)
+                    if (emails.Count() == 0 && parsedType == AddressType.Email)
                     {
                         context.AddFailure(ErrorMessage.RequiredEmailAddressType.Replace("{PropertyName}", context.PropertyName));
                     }
-                    else if (!emails.Any(key => key.IsPrimary) && parsedType == AddressType.EML)
+                    else if (!emails.Any(key => key.IsPrimary) && parsedType == AddressType.Email)
                     {
                         context.AddFailure(ErrorMessage.InvalidPrimaryEmailAddress.Replace("{PropertyName}", context.PropertyName));
                     }
@@ -124,8 +124,8 @@ namespace FENNOLIN.SL.API.Public
                     }
 
                     // Fax duplicated validation
-                    var faxes = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.FAX)?.ToList() ?? new();
-                    if (faxes.Count() == 0 && parsedType == AddressType.FAX)
+                    var faxes = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.Fax)?.ToList() ?? new();
+                    if (faxes.Count() == 0 && parsedType == AddressType.Fax)
                     {
                         context.AddFailure(ErrorMessage.RequiredFaxAddressType.Replace("{PropertyName}", context.PropertyName));
                     }
@@ -135,8 +135,8 @@ namespace FENNOLIN.SL.API.Public
                     }
 
                     // SMS duplicated validation
-                    var sms = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.SMS)?.ToList() ?? new();
-                    if (sms.Count() == 0 && parsedType == AddressType.SMS)
+                    var sms = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.Mobile)?.ToList() ?? new();
+                    if (sms.Count() == 0 && parsedType == AddressType.Mobile)
                     {
                         context.AddFailure(ErrorMessage.RequiredMobileAddressType.Replace("{PropertyName}", context.PropertyName));
                     }
@@ -146,8 +146,8 @@ namespace FENNOLIN.SL.API.Public
                     }
 
                     // Phone duplicated validation
-                    var phones = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.PHN)?.ToList() ?? new();
-                    if (phones.Count() == 0 && parsedType == AddressType.PHN)
+                    var phones = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.Phone)?.ToList() ?? new();
+                    if (phones.Count() == 0 && parsedType == AddressType.Phone)
                     {
                         context.AddFailure(ErrorMessage.RequiredPhoneAddressType.Replace("{PropertyName}", context.PropertyName));
                     }
@@ -157,8 +157,8 @@ namespace FENNOLIN.SL.API.Public
                     }
 
                     // HTTP duplicated validation
-                    var https = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.HTTP)?.ToList() ?? new();
-                    if (https.Count() == 0 && parsedType == AddressType.HTTP)
+                    var https = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.Http)?.ToList() ?? new();
+                    if (https.Count() == 0 && parsedType == AddressType.Http)
                     {
                         context.AddFailure(ErrorMessage.RequiredHttpAddressType.Replace("{PropertyName}", context.PropertyName));
                     }
@@ -168,8 +168,8 @@ namespace FENNOLIN.SL.API.Public
                     }
 
                     // FTP duplicated validation
-                    var ftps = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.FTP)?.ToList() ?? new();
-                    if (ftps.Count() == 0 && parsedType == AddressType.FTP)
+                    var ftps = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.Ftp)?.ToList() ?? new();
+                    if (ftps.Count() == 0 && parsedType == AddressType.Ftp)
                     {
                         context.AddFailure(ErrorMessage.RequiredFtpAddressType.Replace("{PropertyName}", context.PropertyName));
                     }
@@ -179,8 +179,8 @@ namespace FENNOLIN.SL.API.Public
                     }
 
                     // File duplicated validation
-                    var files = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.FILE)?.ToList() ?? new();
-                    if (files.Count() == 0 && parsedType == AddressType.FILE)
+                    var files = model.Profile.Addresses.Where(x => x.AddressType.GetAddressType() == AddressType.File)?.ToList() ?? new();
+                    if (files.Count() == 0 && parsedType == AddressType.File)
                     {
                         context.AddFailure(ErrorMessage.RequiredFileAddressType.Replace("{PropertyName}", context.PropertyName));
                     }

@@ -168,7 +168,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.MobileNumber).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.MobileNumber && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.Mobile && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -185,7 +185,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 RuleFor(m => m.PhoneNumber).Custom((list, context) =>
                 {
-                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.Telephone && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(((SaveQuery)context.ParentContext.InstanceToValidate).PreferAddressTypeID) == (int)AddressType.Phone && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -203,7 +203,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 RuleFor(m => m.UrlHTTP).Custom((list, context) =>
                 {
                     var instance = ((SaveQuery)context.ParentContext.InstanceToValidate);
-                    if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.HTTP && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.Http && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -221,7 +221,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 RuleFor(m => m.UrlFTP).Custom((list, context) =>
                 {
                     var instance = ((SaveQuery)context.ParentContext.InstanceToValidate);
-                    if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.FTP && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
+                    if (ConversionUtils.ConvertToInt(instance.PreferAddressTypeID) == (int)AddressType.Ftp && string.IsNullOrEmpty(ConversionUtils.ConvertToString(list).Trim()))
                     {
                         context.AddFailure(ErrorMessage.RequiredField);
                     }
@@ -305,7 +305,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                                     context.AddFailure("recipient_faxNumber", parser.ErrorInfo);
                             }
                             break;
-                        case AddressType.MobileNumber:
+                        case AddressType.Mobile:
                             if (string.IsNullOrEmpty(instance.MobileNumber))
                             {
                                 context.AddFailure("recipient_mobilenumber", ErrorMessage.RequiredField);
@@ -317,7 +317,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                                     context.AddFailure("recipient_mobilenumber", parser.ErrorInfo);
                             }
                             break;
-                        case AddressType.Telephone:
+                        case AddressType.Phone:
                             if (string.IsNullOrEmpty(instance.PhoneNumber))
                             {
                                 context.AddFailure("recipient_phonenumber", ErrorMessage.RequiredField);
@@ -329,7 +329,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                                     context.AddFailure("recipient_phonenumber", parser.ErrorInfo);
                             }
                             break;
-                        case AddressType.HTTP:
+                        case AddressType.Http:
                             if (string.IsNullOrEmpty(instance.Url))
                             {
                                 context.AddFailure("recipient_address", ErrorMessage.RequiredField);
@@ -341,7 +341,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                                     context.AddFailure("recipient_address", parser.ErrorInfo);
                             }
                             break;
-                        case AddressType.FTP:
+                        case AddressType.Ftp:
                             if (string.IsNullOrEmpty(instance.Url))
                             {
                                 context.AddFailure("recipient_address", ErrorMessage.RequiredField);
@@ -468,15 +468,15 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     contactAddress.Add(cntfax);
                 }
 
-                var cnthttp = LookupAddrList(contactAddress, (int)AddressType.HTTP);
-                cnthttp = ParseAddress((short)AddressType.HTTP, cnthttp, contactID, request);
+                var cnthttp = LookupAddrList(contactAddress, (int)AddressType.Http);
+                cnthttp = ParseAddress((short)AddressType.Http, cnthttp, contactID, request);
                 if (cnthttp != null)
                 {
                     contactAddress.Add(cnthttp);
                 }
 
-                var cntftp = LookupAddrList(contactAddress, (int)AddressType.FTP);
-                cntftp = ParseAddress((short)AddressType.FTP, cntftp, contactID, request);
+                var cntftp = LookupAddrList(contactAddress, (int)AddressType.Ftp);
+                cntftp = ParseAddress((short)AddressType.Ftp, cntftp, contactID, request);
                 if (cntftp != null)
                 {
                     contactAddress.Add(cntftp);
@@ -496,8 +496,8 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     contactAddress.Add(cntNetworkPrinter);
                 }
 
-                var cntmobileNumber = LookupAddrList(contactAddress, (int)AddressType.MobileNumber);
-                cntmobileNumber = ParseAddress((short)AddressType.MobileNumber, cntmobileNumber, contactID, request);
+                var cntmobileNumber = LookupAddrList(contactAddress, (int)AddressType.Mobile);
+                cntmobileNumber = ParseAddress((short)AddressType.Mobile, cntmobileNumber, contactID, request);
                 if (cntmobileNumber != null)
                 {
                     contactAddress.Add(cntmobileNumber);
@@ -510,8 +510,8 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     contactAddress.Add(cntrawfax);
                 }
 
-                var cntphonenumber = LookupAddrList(contactAddress, (int)AddressType.Telephone);
-                cntphonenumber = ParseAddress((short)AddressType.Telephone, cntphonenumber, contactID, request);
+                var cntphonenumber = LookupAddrList(contactAddress, (int)AddressType.Phone);
+                cntphonenumber = ParseAddress((short)AddressType.Phone, cntphonenumber, contactID, request);
                 if (cntphonenumber != null)
                 {
                     contactAddress.Add(cntphonenumber);
@@ -555,7 +555,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                             parser = new TelcoParser(request.FaxNumber);
                         }
                         break;
-                    case (int)AddressType.HTTP:
+                    case (int)AddressType.Http:
                         if (!string.IsNullOrWhiteSpace(request.UrlHTTP))
                         {
                             IsValid = true;
@@ -563,7 +563,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                             parser = new UrlParser(request.UrlHTTP, request.DomainHTTP, passHTTP, request.HTTPType);
                         }
                         break;
-                    case (int)AddressType.FTP:
+                    case (int)AddressType.Ftp:
                         if (!string.IsNullOrWhiteSpace(request.UrlFTP))
                         {
                             IsValid = true;
@@ -585,7 +585,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                             IsValid = true;
                         }
                         break;
-                    case (int)AddressType.MobileNumber:
+                    case (int)AddressType.Mobile:
                         if (!string.IsNullOrWhiteSpace(request.MobileNumber))
                         {
                             IsValid = true;
@@ -598,7 +598,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                             IsValid = true;
                         }
                         break;
-                    case (int)AddressType.Telephone:
+                    case (int)AddressType.Phone:
                         if (!string.IsNullOrWhiteSpace(request.PhoneNumber))
                         {
                             IsValid = true;

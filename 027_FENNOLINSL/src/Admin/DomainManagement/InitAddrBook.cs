@@ -99,7 +99,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 XmlItems _moveToArray = _moveTo.ConvertDataSourcesToXml();
 
  
-                List<DomainConfig> _lstCfgCol = _objRetrieval.GetDomainConfigList(DomainConfigType.Relate, domainID);
+                List<DomainConfig> _lstCfgCol = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, domainID);
                 DomainConfig _prefPrintFormat = _lstCfgCol.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.PRINT.SAVE.FORMAT"));
                 DomainConfig _prefFileFormat = _lstCfgCol.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
 

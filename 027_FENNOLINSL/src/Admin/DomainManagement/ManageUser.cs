@@ -93,7 +93,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             public ConfigType<string, bool> AllowMsgDelegate { get; set; }
             /// <summary>
             /// Defaults to PDF for a freshly constructed Model; the query handler overwrites it
-            /// from the domain's Rx config.
+            /// from the domain's DomainSetting config.
             /// </summary>
             public ConversionUtils.FormatFile DomainPreferFileFormat { get; set; } = ConversionUtils.FormatFile.PDF;
         }
@@ -119,10 +119,10 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 // against domain 0 instead of failing.
                 Int64.TryParse(request.DomainId, out vDomainId);
 
-                // Tx and Rx config lists are read separately; the delegation flag is looked up in
-                // the Tx list and the preferred file format in the Rx list.
-                var TxfCfg = _objRetrieval.GetDomainConfigList(DomainConfigType.Tx, vDomainId);
-                var TxfType = _objRetrieval.GetDomainConfigList(DomainConfigType.Rx, vDomainId);
+                // DomainPermission and DomainSetting config lists are read separately; the delegation flag is
+                // looked up in the DomainPermission list and the preferred file format in the DomainSetting list.
+                var TxfCfg = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainPermission, vDomainId);
+                var TxfType = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, vDomainId);
 
                 // Case-insensitive match on the config ID through ToUpperInvariant; a null
                 // ConfigID in the list would throw here.

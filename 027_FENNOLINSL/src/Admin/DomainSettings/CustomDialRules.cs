@@ -114,7 +114,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 // enumerated.
                 model.Records = recordsQuery;
 
-                List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain, domainId);
+                List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.FaxSetting, domainId);
                 // Throws when the domain has no FAX.SEND.RAW.DIAL.RULE.INHERIT row, because Find
                 // returns null.
                 model.InheritDomainRules = ConversionUtils.StringToBool(domainConfigs.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.RAW.DIAL.RULE.INHERIT")).ConfigValue);
@@ -143,9 +143,9 @@ namespace FENNOLIN.SL.Admin.DomainSettings
 
                 var domainConfigRawDailRule = new DomainConfig { DomainID = domainId, ConfigID = "FAX.SEND.RAW.DIAL.RULE.INHERIT", ConfigValue = model.InheritDomainRules.BoolToString() };
                 domainConfigs.Add(domainConfigRawDailRule);
-                // Saved under the RawDial config type, while the query reads the flag from the
-                // Domain config list.
-                _adminManager.SaveSetting(DomainConfigType.RawDial, domainConfigs);
+                // Saved under the DomainCustomRule config type, while the query reads the flag from the
+                // FaxSetting config list.
+                _adminManager.SaveSetting(DomainConfigType.DomainCustomRule, domainConfigs);
             }
         }
     }

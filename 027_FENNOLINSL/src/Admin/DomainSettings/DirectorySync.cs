@@ -255,7 +255,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 _collaborator = collaborator;
                 RuleFor(m => m.Server).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), "RequiredField");
                 RuleFor(m => m.DefaultUserPassword).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), "RequiredField");
-                RuleFor(m => m.DefaultUserPassword).MustAsync(PasswordMustBeValidAsync).WithLocalizedMessage(typeof(Global.ErrorMessage), "InvalidPassword");
+                RuleFor(m => m.DefaultUserPassword).MustAsync(PasswordMustBeValidAsync).When(m => !string.IsNullOrEmpty(m.DefaultUserPassword)).WithLocalizedMessage(typeof(Global.ErrorMessage), "InvalidPassword");
                 RuleFor(m => m.Priority).NotEmpty().WithLocalizedMessage(typeof(Global.ErrorMessage), "RequiredField");
             }
 

@@ -106,7 +106,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 long domainId = 0;
                 long.TryParse(request.DomainId, out domainId);
 
-                List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain, domainId);
+                List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.FaxSetting, domainId);
 
                 var dialPrefixRuleT = XMLString.Load<XmlItems>(Localize.DialPrefixRuleXml());
                 var dialSuffixRuleT = XMLString.Load<XmlItems>(Localize.DialSuffixRuleXml());
@@ -257,9 +257,9 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 // An action that passes validation but is neither Apply nor ApplyToAll returns
                 // without writing anything.
                 if (model.Action == (int)Tools.KeyType.Apply)
-                    _adminManager.SaveSetting(DomainConfigType.Domain, domainConfigs);
+                    _adminManager.SaveSetting(DomainConfigType.FaxSetting, domainConfigs);
                 else if (model.Action == (int)Tools.KeyType.ApplyToAll)
-                    _adminManager.ApplyToAll(DomainConfigType.Domain, domainConfigs);
+                    _adminManager.ApplyToAll(DomainConfigType.FaxSetting, domainConfigs);
             }
 
             /// <summary>

@@ -188,7 +188,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 long.TryParse(request.UserId, out var userId);
                 long.TryParse(request.DomainId, out var domainId);
 
-                var domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain, domainId);
+                var domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.FaxSetting, domainId);
                 // The culture, max attempt and page size lists come from the default file. The
                 // date, time, zone, refresh and sender filter lists come from localized XML, so
                 // those lists follow the current UI culture.
@@ -566,11 +566,11 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 switch (model.Action)
                 {
                     case 1:
-                        _adminManager.SaveSetting(DomainConfigType.Domain, domainConfigs);
+                        _adminManager.SaveSetting(DomainConfigType.FaxSetting, domainConfigs);
                         break;
 
                     case 2:
-                        _adminManager.ApplyToAll(DomainConfigType.Domain, domainConfigs);
+                        _adminManager.ApplyToAll(DomainConfigType.FaxSetting, domainConfigs);
                         break;
                 }
             }

@@ -149,7 +149,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
       {
         long.TryParse(request.DomainId, out long domId);
         long.TryParse(request.UserId, out long userId);
-        List<DomainConfig> cfgList = _objRetrieval.GetDomainConfigList(DomainConfigType.SmtRelaySetting, domId);
+        List<DomainConfig> cfgList = _objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, domId);
         XmlItems xmlOptions = Load<XmlItems>(Localize.SSLEnabledXml());
         // Find returns null for a missing key, so each config may be null when handed to the
         // builders below.
@@ -236,11 +236,11 @@ namespace FENNOLIN.SL.Admin.DomainSettings
 
         if (model.Action == 1)
         {
-          _adminManager.SaveSetting(DomainConfigType.SmtRelaySetting, savedList);
+          _adminManager.SaveSetting(DomainConfigType.SMTPRelay, savedList);
         }
         else if (model.Action == 2)
         {
-          _adminManager.ApplyToAll(DomainConfigType.SmtRelaySetting, savedList);
+          _adminManager.ApplyToAll(DomainConfigType.SMTPRelay, savedList);
         }
 
         // This runs after either save path, so the domain's SMTP configuration refresh happens for

@@ -125,7 +125,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
 
                 // One fetch returns every user-type row for the domain; each setting below is then
                 // picked from this list in memory.
-                List<DomainConfig> _userConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.User, _iDmnId);
+                List<DomainConfig> _userConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.UserPermission, _iDmnId);
 
                 // Folder level choices come from the defaults XML, not from the domain's stored
                 // configuration.
@@ -338,13 +338,13 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 // values.
                 if (model.Action == 1)
                 {
-                    _adminManager.SaveSetting(DomainConfigType.User, _userConfig);
+                    _adminManager.SaveSetting(DomainConfigType.UserPermission, _userConfig);
                 }
                 else if (model.Action == 2)
                 {
                     // Action 2 passes the same rows to ApplyToAll, which overwrites the settings
                     // of every user in the domain with these values.
-                    _adminManager.ApplyToAll(DomainConfigType.User, _userConfig);
+                    _adminManager.ApplyToAll(DomainConfigType.UserPermission, _userConfig);
                 }
             }
 

@@ -90,7 +90,7 @@ namespace FENNOLIN.SL.Admin.GlobalSettings {
                 // fetched for domain 0 and not rejected.
                 long.TryParse(request.DomainId,out intDomainId);
 
-                var configList = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain,intDomainId);
+                var configList = _objRetrieval.GetDomainConfigList(DomainConfigType.FaxSetting,intDomainId);
 
                 // The size choice list is loaded once and shared by the three size settings.
                 var xmlItems = FENNOLIN.DL.XML.XMLString.Load<XmlItems>(Localize.SizeXml());
@@ -226,11 +226,11 @@ namespace FENNOLIN.SL.Admin.GlobalSettings {
                 switch (model.Action) {
                     //save
                     case 1:
-                        _adminManager.SaveSetting(DomainConfigType.Domain, configList);
+                        _adminManager.SaveSetting(DomainConfigType.FaxSetting, configList);
                         break;
                     //apply
                     case 2:
-                        _adminManager.ApplyToAll(DomainConfigType.Domain, configList);
+                        _adminManager.ApplyToAll(DomainConfigType.FaxSetting, configList);
                         break;
                 }
             }

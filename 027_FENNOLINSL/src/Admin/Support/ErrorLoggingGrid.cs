@@ -79,16 +79,16 @@ namespace FENNOLIN.SL.Admin.Support
 
             public override IEnumerable<object> InitData(Query request)
             {
-                OrderBy orderBy = OrderBy.None;
+                OrderBy orderBy = OrderBy.NONE;
                 // Direction is trimmed and dereferenced without a null check, so a null Direction
-                // throws here; any value other than ASC or DESC gives OrderBy.None.
+                // throws here; any value other than ASC or DESC gives OrderBy.NONE.
                 if (request.Direction.Trim().Equals("ASC", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    orderBy = OrderBy.OrderByAsc;
+                    orderBy = OrderBy.ASC;
                 }
                 else if (request.Direction.Trim().Equals("DESC", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    orderBy = OrderBy.OrderByDesc;
+                    orderBy = OrderBy.DESC;
                 }
 
                 // Data columns carry an "x" prefix, so a SortBy of "CrDate" becomes "xCrDate"; an
@@ -177,11 +177,11 @@ namespace FENNOLIN.SL.Admin.Support
                 error.CrDateX =
                     error.CrDate.FormatDateTimeToString(_authUserContext);
 
-                // Last and First, taken from this entry's RecUID, are used as next and previous
+                // Next and Previous, taken from this entry's RecUID, are used as next and previous
                 // probes; a null result disables that navigation button.
-                var errorNext = _objRetrieval.GetErrorLog(errorLog.RecUID, LogPosition.Last);
+                var errorNext = _objRetrieval.GetErrorLog(errorLog.RecUID, LogPosition.Next);
 
-                var errorPrevious = _objRetrieval.GetErrorLog(errorLog.RecUID, LogPosition.First);
+                var errorPrevious = _objRetrieval.GetErrorLog(errorLog.RecUID, LogPosition.Previous);
                 error.HasNext = errorNext != null;
                 error.HasPrev = errorPrevious != null;
 

@@ -345,7 +345,7 @@ namespace FENNOLIN.SL.Admin.Utilities
             public async Task<LoadModel> Handle(LoadQuery request, CancellationToken cancellationToken)
             {
                 long domainID = Convert.ToInt64(request.DomainID);
-                DomainConfig preferFormatConfig = _objRetrieval.GetDomainConfigList(BP.DomainConfigType.Preferences1, domainID)
+                DomainConfig preferFormatConfig = _objRetrieval.GetDomainConfigList(BP.DomainConfigType.DomainSetting, domainID)
                                                                .Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
 
                 return new LoadModel

@@ -61,7 +61,7 @@ namespace FENNOLIN.SL.Admin.Utilities
             public async Task<LoadModel> Handle(LoadQuery request, CancellationToken cancellationToken)
             {
                 var _domainId = Convert.ToInt64(request.DomainID);
-                var domConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.Limit, _domainId).Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
+                var domConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, _domainId).Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
 
                 LoadModel model = new LoadModel
                 {

@@ -189,7 +189,7 @@ namespace FENNOLIN.SL.Admin.Utilities
                     // key becomes the numeric type id, so the direction is flipped before the key
                     // is translated; without the flip the label column sorts opposite to what the
                     // user asked for.
-                    if (request.SortBy == "msgtypelabel") { orderBy = orderBy == OrderBy.Asc ? OrderBy.Desc : OrderBy.Asc; ; }
+                    if (request.SortBy == "msgtypelabel") { orderBy = orderBy == OrderBy.ASC ? OrderBy.DESC : OrderBy.ASC; ; }
                     request.SortBy = FormatSort(request.SortBy);
                     // The basic search uses the domain from the request and always includes
                     // subdomains; the advanced branch replaces both with the form's domain and the
@@ -220,16 +220,16 @@ namespace FENNOLIN.SL.Admin.Utilities
                     var fixCmf = false;
                     var msgState = string.Empty;
                     var msgType = MsgType.None;
-                    var failed = YesNoOption.Ignore;
-                    var held = YesNoOption.Ignore;
+                    var failed = YesNoOption.None;
+                    var held = YesNoOption.None;
                     var routingInfo = string.Empty;
                     var fixRoutingInfo = false;
-                    var print = YesNoOption.Ignore;
-                    var save = YesNoOption.Ignore;
+                    var print = YesNoOption.None;
+                    var save = YesNoOption.None;
 
                     // Only the advanced search reads dates, recipient, email, CSID, routing info,
                     // state, type and the yes/no flags; the basic search leaves them empty,
-                    // MsgType.None or Ignore.
+                    // MsgType.None or YesNoOption.None.
                     if (!request.IsBasicSearch)
                     {
                         #region Advanced search

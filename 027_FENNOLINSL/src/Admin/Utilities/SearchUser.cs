@@ -95,8 +95,8 @@ namespace FENNOLIN.SL.Admin.Utilities
                 // A DomainId that is missing or not a number leaves domainId at 0, and both config
                 // lookups then run with domain 0.
                 long.TryParse(request.DomainId, out domainId);
-                var domainConfigs = _objRetr.GetDomainConfigList(DomainConfigType.OpenDomain, domainId);
-                var userConfigs = _objRetr.GetDomainConfigList(DomainConfigType.LoggedInAccount, domainId);
+                var domainConfigs = _objRetr.GetDomainConfigList(DomainConfigType.DomainPermission, domainId);
+                var userConfigs = _objRetr.GetDomainConfigList(DomainConfigType.DomainSetting, domainId);
 
                 // The delegation switch is read from the open-domain configs and the file format
                 // from the logged-in account's configs. ConfigID is matched case-insensitively by
@@ -191,9 +191,9 @@ namespace FENNOLIN.SL.Admin.Utilities
                 var preferaddr = request.PreferAddress.ConvertToString();
                 var rolename = string.Empty;
 
-                var active = YesNoOption.All;
-                var isSync = YesNoOption.All;
-                var authExtern = YesNoOption.All;
+                var active = YesNoOption.None;
+                var isSync = YesNoOption.None;
+                var authExtern = YesNoOption.None;
 
                 if (!request.IsBasicSearch)
                 {

@@ -188,7 +188,7 @@ namespace FENNOLIN.SL.User.New
                     }
                 }
 
-                SendType sdStype = isForward ? SendType.Forward : SendType.Send;
+                SendType sdStype = isForward ? SendType.Forward : SendType.Normal;
                 SendType isSampleStype = isSample ? SendType.Perview : sdStype;
                 var sendStype = isSend ? isSampleStype : SendType.Draft;
 

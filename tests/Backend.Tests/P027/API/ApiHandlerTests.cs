@@ -214,8 +214,8 @@ namespace Backend.Tests.P027
         [InlineData("Bogus", "x", "AddressList.Bogus")]
         [InlineData("Email", "nobody", "AddressList.")]
         [InlineData("Email", "alice@example.test", null)]
-        [InlineData("DevID", "12345678901234567890123456789012345678901234567890", null)]
-        [InlineData("DevID", "123456789012345678901234567890123456789012345678901", "AddressList.")]
+        [InlineData("Printer", "12345678901234567890123456789012345678901234567890", null)]
+        [InlineData("Printer", "123456789012345678901234567890123456789012345678901", "AddressList.")]
         [InlineData("IP", "10.0.0.1", "AddressList.")]
         public void Public_ContactAddressValidator_ChecksTypeThenAddress(string type, string address, string failure)
         {
@@ -248,14 +248,14 @@ namespace Backend.Tests.P027
         // A profile update: a preferred type the API refuses, an unknown role, and a preferred email without a primary one.
         [Theory]
         [InlineData("LOG", "STANDARD USER", "Profile.PreferAddressType")]
-        [InlineData("EML", "bogus", "Profile.Addresses,Profile.Role")]
-        [InlineData("EML", "STANDARD USER", "Profile.Addresses")]
+        [InlineData("Email", "bogus", "Profile.Addresses,Profile.Role")]
+        [InlineData("Email", "STANDARD USER", "Profile.Addresses")]
         public async Task Public_UpdateUserProfileValidator_ChecksTypeRoleAndAddresses(string preferred, string role, string failures)
         {
             var profile = new UpdateUserProfileRequestModel
             {
                 DisplayName = "Alice", FirstName = "Alice", LastName = "Ames", PreferAddressType = preferred, Role = role,
-                Addresses = new List<UserAddressResponseModel> { new UserAddressResponseModel { AddressType = "EML", Address = "alice@example.test" } }
+                Addresses = new List<UserAddressResponseModel> { new UserAddressResponseModel { AddressType = "Email", Address = "alice@example.test" } }
             };
 
             var result = await new FENNOLIN.SL.API.Public.UpdateUserProfileValidator(null, null)

@@ -171,7 +171,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                     var valid =
                         Enum.TryParse((request.Direction ?? string.Empty).ToUpper().Trim(), out OrderBy od);
                     // An unrecognised or missing direction falls back to descending order.
-                    if (!valid) { od = OrderBy.Desc; }
+                    if (!valid) { od = OrderBy.DESC; }
 
                     var queryable = _gridRetrieval.GetUserDt(domainId, request.SearchText, skip, take, request.SortBy, od);
 
@@ -572,7 +572,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 
             private async Task<bool> PasswordMustBeValidAsync(string property, CancellationToken cancellationToken)
             {
-                return await _collaborator.IsPasswordValidAsync(property);
+                return property != null && await _collaborator.IsPasswordValidAsync(property);
             }
         }
         #endregion

@@ -380,7 +380,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                     _ = long.TryParse(request.UserId, out userID);
                 }
 
-                List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.Configuration, ConversionUtils.ConvertToLong(request.DomainId));
+                List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, ConversionUtils.ConvertToLong(request.DomainId));
 
                 DomainConfig domainConfig = domainConfigs.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.ENFORCE2FA"));
 
@@ -554,12 +554,12 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 
                             case (int)Types.AddressType.Fax:
                             case (int)Types.AddressType.Mobile: // Mobile
-                            case (int)Types.AddressType.Voice:
+                            case (int)Types.AddressType.Phone:
                                 parser = new TelcoParser(address.Number);
 
                                 break;
-                            case (int)Types.AddressType.Web:
-                            case (int)Types.AddressType.ActiveWeb:
+                            case (int)Types.AddressType.HTTP:
+                            case (int)Types.AddressType.FTP:
 
                                 parser = new UrlParser(address.AddressValue, address.LoginUser, address.LoginPass, address.Format);
                                 break;
@@ -847,7 +847,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                                 }
                                 break;
 
-                            case (int)Types.AddressType.Web:
+                            case (int)Types.AddressType.HTTP:
 
                                 if (string.IsNullOrEmpty(entity.AddressValue))
                                 {
@@ -864,7 +864,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                                 }
                                 break;
 
-                            case (int)Types.AddressType.ActiveWeb:
+                            case (int)Types.AddressType.FTP:
 
                                 if (string.IsNullOrEmpty(entity.AddressValue))
                                 {
@@ -1000,14 +1000,14 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                             break;
 
                         case (int)Types.AddressType.Fax: // Fax
-                        case (int)Types.AddressType.Voice: //Phone 
+                        case (int)Types.AddressType.Phone: //Phone 
                         case (int)Types.AddressType.Mobile: //Mobile
                             parser = new TelcoParser(modelAddress.Value);
                             modelAddress.Number = parser.DisplayAddr;
                             break;
 
-                        case (int)Types.AddressType.Web:
-                        case (int)Types.AddressType.ActiveWeb: //Active Web
+                        case (int)Types.AddressType.HTTP:
+                        case (int)Types.AddressType.FTP: //Active Web
                             parser = new UrlParser(address.CanonicalAddress);
                             modelAddress.AddressValue = ((UrlParser)parser).Address;
                             modelAddress.LoginUser = ((UrlParser)parser).AuthUsr;
@@ -1063,14 +1063,14 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 						break;
 
 					case (int)Types.AddressType.Fax: // Fax
-					case (int)Types.AddressType.Voice: //Phone 
+					case (int)Types.AddressType.Phone: //Phone 
 					case (int)Types.AddressType.Mobile: //Mobile
 						parser = new TelcoParser(request.Number);
 						parseAddressModel.Address = parser.CanonicalAddr;
 						break;
 
-					case (int)Types.AddressType.Web:
-					case (int)Types.AddressType.ActiveWeb: //Active Web
+					case (int)Types.AddressType.HTTP:
+					case (int)Types.AddressType.FTP: //Active Web
 						parser = new UrlParser(request.AddressValue, request.LoginUser, request.LoginPass, request.Format);
 						parseAddressModel.Address = parser.DisplayAddr;
 						parseAddressModel.Hashed = ((UrlParser)parser).AuthPwdEncrypted;

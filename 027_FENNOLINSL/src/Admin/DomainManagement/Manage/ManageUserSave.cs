@@ -115,8 +115,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
         }
 
         /// <summary>
-        /// These are profile-only rules with the same outcomes as the Model rules. They have no
-        /// empty-username guard.
+        /// These are profile-only rules with the same outcomes as the Model rules.
         /// </summary>
         public class UserProfileModelValidator : AbstractValidator<ManageUserProfile.UserProfile>
         {
@@ -131,6 +130,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                 {
                     return !await _collaborator.IsUserExistAsync(p, entity.UID);
                 })
+                .When(m => !string.IsNullOrWhiteSpace(m.Username))
                 .WithLocalizedMessage(typeof(ErrorMessage), "UsernameTaken");
 
 

@@ -39,7 +39,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
                 {
                     if (request.IsSmtpc)
                     {
-                        var result = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain_Email, request.DomainId);
+                        var result = _objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, request.DomainId);
                         foreach(var dc in result)
                         {
                             if(dc.ConfigID == "EMAIL.SEND.SSL.ON")
@@ -59,7 +59,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
                                 dc.ConfigValue = "";
                             }
                         }
-                        _adminManager.SaveSetting(DomainConfigType.Domain_Email, result);
+                        _adminManager.SaveSetting(DomainConfigType.SMTPRelay, result);
                     }
                     else
                     {

@@ -32,7 +32,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
             };
 
             var domainId = _authUserContext["DomainConfigID"];
-            var mailDomainConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.Domain_Email, long.Parse(domainId));
+            var mailDomainConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, long.Parse(domainId));
             var deliveryMethodValue = mailDomainConfig.Find(c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.DELIVERY.METHOD")).ConfigValue;
             if (!string.IsNullOrEmpty(deliveryMethodValue))
             {

@@ -26,7 +26,7 @@ namespace WelsaRix.Reporting.Api.Controllers
             IEnumerable<ReportGroup> reportGroups = Enumerable.Empty<ReportGroup>();
             AppServer appServer = new AppServer();
             _ = appServer.ServerPath;
-            using (StreamReader sr = new StreamReader(appServer.MapPath($"Model\\Json\\ReportGroupList.json", true)))
+            using (StreamReader sr = new StreamReader(Path.Combine(appServer.ServerPath, "Model", "Json", "ReportGroupList.json")))
             {
                 reportGroups = JsonConvert.DeserializeObject<IEnumerable<ReportGroup>>(sr.ReadToEnd());
             }
@@ -91,7 +91,7 @@ namespace WelsaRix.Reporting.Api.Controllers
         private string ReadDdlJson(string jsonfilename, AppServer appServer)
         {
             IEnumerable<SelectOption> reportGroups = Enumerable.Empty<SelectOption>();
-            using (StreamReader sr = new StreamReader(appServer.MapPath($"Model\\Json\\{jsonfilename}.json", true)))
+            using (StreamReader sr = new StreamReader(Path.Combine(appServer.ServerPath, "Model", "Json", $"{jsonfilename}.json")))
             {
                 reportGroups = JsonConvert.DeserializeObject<IEnumerable<SelectOption>>(sr.ReadToEnd());
             }
