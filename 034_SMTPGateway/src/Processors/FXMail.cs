@@ -20,33 +20,29 @@ namespace SMTPGateway.Processors
     public static class FXMail
     {
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-        private static object thisLock = new object();
 
         public static void GWMail(string emlPath, fConfig config)
         {
-            lock (thisLock)
+            string folder;
+            object note;
+            try
             {
-                string folder;
-                object note;
-                try
-                {
-                    folder = SendFax(MimeMessage.Load(emlPath), config, out note);
-                }
-                catch (Exception e)
-                {
-                    log.ErrorFormat("Error processing mail {0}. {1}", emlPath, e.Message);
-                    folder = config.ExceptionDirectory;
-                    note = new fException { ErrorInfo = e.Message, ExtendedInfo = e.ToString() };
-                }
-
-                string target = Path.Combine(folder, Path.GetFileName(emlPath));
-                File.Move(emlPath, target);
-                using (var writer = new StreamWriter(target + ".xml"))
-                {
-                    new XmlSerializer(note.GetType()).Serialize(writer, note);
-                }
-                log.InfoFormat("{0} filed in {1}", Path.GetFileName(emlPath), folder);
+                folder = SendFax(MimeMessage.Load(emlPath), config, out note);
             }
+            catch (Exception e)
+            {
+                log.ErrorFormat("Error processing mail {0}. {1}", emlPath, e.Message);
+                folder = config.ExceptionDirectory;
+                note = new fException { ErrorInfo = e.Message, ExtendedInfo = e.ToString() };
+            }
+
+            string target = Path.Combine(folder, Path.GetFileName(emlPath));
+            File.Move(emlPath, target);
+            using (var writer = new StreamWriter(target + ".xml"))
+            {
+                new XmlSerializer(note.GetType()).Serialize(writer, note);
+            }
+            log.InfoFormat("{0} filed in {1}", Path.GetFileName(emlPath), folder);
         }
 
         /// <summary>
