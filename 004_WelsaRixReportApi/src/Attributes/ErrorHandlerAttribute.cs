@@ -9,11 +9,12 @@ namespace WelsaRix.Report.Api.Attributes
     {
         public override void OnException(HttpActionExecutedContext context)
         {
+            LoggerManager.LogError(context.Exception);
             var response = new ResponseModel<object>()
             {
                 Status = Status.Error.ToString(),
                 Data = null,
-                Message = context.Exception.ToString()
+                Message = "An error occurred while processing the request."
             };
 
             context.Response = context.Request.CreateResponse(HttpStatusCode.InternalServerError, response);
