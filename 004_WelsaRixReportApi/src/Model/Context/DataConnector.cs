@@ -54,6 +54,12 @@ namespace WelsaRix.Report.Api.Model.Context
                             if (ex.Number == 1205)
                             {
                                 retry = allowRetry;
+
+                                if (!retry)
+                                {
+                                    LoggerManager.LogError(ex);
+                                    throw;
+                                }
                             }
                             else
                             {
@@ -61,6 +67,7 @@ namespace WelsaRix.Report.Api.Model.Context
 
                                 LoggerManager.LogError(ex);
                                 transaction.Rollback();
+                                throw;
                             }
                         }
                         catch (Exception ex)
@@ -69,6 +76,7 @@ namespace WelsaRix.Report.Api.Model.Context
 
                             LoggerManager.LogError(ex);
                             transaction.Rollback();
+                            throw;
                         }
                     }
 
@@ -105,6 +113,7 @@ namespace WelsaRix.Report.Api.Model.Context
                     {
                         LoggerManager.LogError(ex);
                         transaction.Rollback();
+                        throw;
                     }
                 }
 
@@ -134,7 +143,7 @@ namespace WelsaRix.Report.Api.Model.Context
             {
                 if (param.Value != null && param.DBType == DbType.String)
                 {
-                    param.Value = param.Value.ToString().Replace("'", "''");
+                    param.Value = param.Value.ToString();
                 }
 
                 dynamicParams.Add(param.Name, param.Value, param.DBType, param.Direction, (param.Size > 0 ? param.Size : 0));
