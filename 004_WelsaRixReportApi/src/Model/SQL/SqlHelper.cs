@@ -54,7 +54,7 @@ namespace WelsaRix.Report.Api.Model.SQL
                 return @"Select tm.xMsgTransmitID, tm.xCompleteDate, tm.xFaxDialstring
                                                     FROM fxtb_Messages_Transmits_2 tm 
                                                     INNER JOIN fxtb_Messages_Transacts t ON tm.xMsgTransactID = t.xMsgTransactID 
-                                                    WHERE NOT tm.xIsArchived = 1 or tm.xIsArchived is null
+                                                    WHERE (NOT tm.xIsArchived = 1 or tm.xIsArchived is null)
                                                     AND xCompleteDate IS NOT NULL 
                                                     AND xIsNotifyTransaction = 0";
             }
