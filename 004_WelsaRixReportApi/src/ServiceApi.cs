@@ -25,13 +25,18 @@ namespace WelsaRix.Report.Api
         private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             timer.Stop();
-            lock (timer)
+            try
             {
-                FaxHistory faxHistory = new FaxHistory();
-                faxHistory.ArchiveFaxTransaction(faxHistory.GetTransactions());
+                lock (timer)
+                {
+                    FaxHistory faxHistory = new FaxHistory();
+                    faxHistory.ArchiveFaxTransaction(faxHistory.GetTransactions());
+                }
             }
-
-            timer.Start();
+            finally
+            {
+                timer.Start();
+            }
         }
 
         protected override void OnStart(string[] args)
