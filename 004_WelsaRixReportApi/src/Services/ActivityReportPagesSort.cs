@@ -48,6 +48,7 @@ namespace WelsaRix.Report.Api.Services
                 // users without messages into rows of zeros. A blank display name is shown as the
                 // domain and user name in brackets only.
                 SqlQuery = @"SELECT CASE WHEN ISNULL(c.xDisplayName,'') = '' THEN '( ' + dbo.fxfn_Domain_DomainName_get(c.xDomainID) + '\' + u.xUserName + ' )' ELSE  c.xDisplayName + ' ( ' + dbo.fxfn_Domain_DomainName_get(c.xDomainID) + '\' + u.xUserName + ' )' END xName
+	                            ,u.xUserID
 	                            ,ISNULL(z.xTotalPageSent,0) xTotalPageSent 
 	                            ,ISNULL(z.xTotalPageReceived,0) xTotalPageReceived 
                             FROM dbo.fxtb_Users u WITH (NOLOCK) 
@@ -91,6 +92,7 @@ namespace WelsaRix.Report.Api.Services
                 // and then user name. Display names that are null sort first under ascending
                 // order.
                 SqlQuery = @"SELECT CASE WHEN ISNULL(c.xDisplayName,'') = '' THEN '( ' + dbo.fxfn_Domain_DomainName_get(c.xDomainID) + '\' + u.xUserName + ' )' ELSE  c.xDisplayName + ' ( ' + dbo.fxfn_Domain_DomainName_get(c.xDomainID) + '\' + u.xUserName + ' )' END xName
+	                            ,u.xUserID
 	                            ,ISNULL(z.xTotalPageSent,0) xTotalPageSent 
 	                            ,ISNULL(z.xTotalPageReceived,0) xTotalPageReceived 
                             FROM dbo.fxtb_Users u WITH (NOLOCK) 
