@@ -44,8 +44,8 @@ namespace WelsaRix.Report.Api.Services
             if (this.Request.IncludeSubDomain)
             {
                 // xMsgTypeID 2 selects the received messages. Domain comes from the owners table,
-                // so a message with owners in several child domains yields more joined rows, but
-                // grouping by message keeps it counted once per day. Empty days come back as zero
+                // reduced to distinct message IDs, so a message with owners in several child domains
+                // is joined once and counted once per day. Empty days come back as zero
                 // through the calendar LEFT JOIN.
                 this.SqlQuery = @"WITH MessageList AS
                             (
@@ -55,13 +55,12 @@ namespace WelsaRix.Report.Api.Services
                                         ,dbo.fxtb_Messages_Transmits_All a WITH (NOLOCK) 
                                             LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (a.xMsgTransmitID = t2.xMsgTransmitID) 
 			                                LEFT JOIN dbo.fxtb_Messages_Transmits_11 t11 WITH (NOLOCK) ON (a.xMsgTransmitID = t11.xMsgTransmitID) 
-		                                ,dbo.fxtb_Messages_Owners o WITH (NOLOCK) 
+		                                ,(SELECT DISTINCT xMessageID FROM dbo.fxtb_Messages_Owners WITH (NOLOCK) WHERE xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID)) o 
                                     WHERE m.xMsgTypeID = 2
                                         AND m.xCrDate >= @xStartDate AND m.xCrDate < DATEADD(SECOND,1,@xEndDate) 
                                         AND m.xMessageID = a.xMessageID 
 			                            AND m.xMessageID = o.xMessageID 
 			                            AND a.xBaseAddrTypeID IN (2,11) 
-			                            AND o.xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID) 
                                     GROUP BY m.xMessageID, m.xCrDate) a 
                                 GROUP BY a.xCrDate
                             )
@@ -83,13 +82,12 @@ namespace WelsaRix.Report.Api.Services
                                 ,dbo.fxtb_Messages_Transmits_All a WITH (NOLOCK) 
                                     LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (a.xMsgTransmitID = t2.xMsgTransmitID) 
 			                        LEFT JOIN dbo.fxtb_Messages_Transmits_11 t11 WITH (NOLOCK) ON (a.xMsgTransmitID = t11.xMsgTransmitID) 
-		                        ,dbo.fxtb_Messages_Owners o WITH (NOLOCK) 
+		                        ,(SELECT DISTINCT xMessageID FROM dbo.fxtb_Messages_Owners WITH (NOLOCK) WHERE xDomainID = @xDomainID) o 
                             WHERE m.xMsgTypeID = 2
                                 AND m.xCrDate >= @xStartDate AND m.xCrDate < DATEADD(SECOND,1,@xEndDate) 
                                 AND m.xMessageID = a.xMessageID 
 			                    AND m.xMessageID = o.xMessageID 
 			                    AND a.xBaseAddrTypeID IN (2,11) 
-			                    AND o.xDomainID = @xDomainID  
                             GROUP BY m.xMessageID, m.xCrDate) a 
                             GROUP BY a.xCrDate
                         )
