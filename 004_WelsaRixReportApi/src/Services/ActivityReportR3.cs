@@ -60,13 +60,12 @@ namespace WelsaRix.Report.Api.Services
                                         ,dbo.fxtb_Messages_Transmits_All a WITH (NOLOCK) 
                                             LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (a.xMsgTransmitID = t2.xMsgTransmitID) 
 					                        LEFT JOIN dbo.fxtb_Messages_Transmits_11 t11 WITH (NOLOCK) ON (a.xMsgTransmitID = t11.xMsgTransmitID) 
-                                        ,dbo.fxtb_Messages_Owners o WITH (NOLOCK) 
+                                        ,(SELECT DISTINCT xMessageID FROM dbo.fxtb_Messages_Owners WITH (NOLOCK) WHERE xDomainID = @xDomainID) o 
                                     WHERE m.xMsgTypeID = 1 
                                         AND m.xCrDate >= @xStartDate AND m.xCrDate < DATEADD(SECOND,1,@xEndDate) 
                                         AND m.xMessageID = a.xMessageID 
                                         AND m.xMessageID = o.xMessageID
                                         AND a.xBaseAddrTypeID IN (2,11)
-                                        AND o.xDomainID = @xDomainID   
                                     GROUP BY m.xMessageID) a 
                                 UNION ALL 
                                 SELECT 0 xTotalFaxSent, 0 xTotalPageSent, ISNULL(COUNT(a.xmessageID),0) xTotalFaxReceive,ISNULL(SUM(a.xPageCountSent),0) xTotalPageReceive FROM (
@@ -75,13 +74,12 @@ namespace WelsaRix.Report.Api.Services
                                         ,dbo.fxtb_Messages_Transmits_All a WITH (NOLOCK) 
                                             LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (a.xMsgTransmitID = t2.xMsgTransmitID)
 					                        LEFT JOIN dbo.fxtb_Messages_Transmits_11 t11 WITH (NOLOCK) ON (a.xMsgTransmitID = t11.xMsgTransmitID) 
-                                        ,dbo.fxtb_Messages_Owners o WITH (NOLOCK) 
+                                        ,(SELECT DISTINCT xMessageID FROM dbo.fxtb_Messages_Owners WITH (NOLOCK) WHERE xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID)) o 
                                     WHERE m.xMsgTypeID = 2 
                                         AND m.xCrDate >= @xStartDate AND m.xCrDate < DATEADD(SECOND,1,@xEndDate) 
                                         AND m.xMessageID = a.xMessageID 
                                         AND m.xMessageID = o.xMessageID 
                                         AND a.xBaseAddrTypeID IN (2,11) 
-                                        AND o.xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID) 
                                     GROUP BY m.xMessageID) a) b ";
                 // The sub-domain branch binds Request.DmnID as the domain id.
                 Params.Add(new InputDataParameter("@xDomainID", Request.DmnID, DbType.Int64));
@@ -99,13 +97,12 @@ namespace WelsaRix.Report.Api.Services
                                         ,dbo.fxtb_Messages_Transmits_All a WITH (NOLOCK) 
                                             LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (a.xMsgTransmitID = t2.xMsgTransmitID) 
 					                        LEFT JOIN dbo.fxtb_Messages_Transmits_11 t11 WITH (NOLOCK) ON (a.xMsgTransmitID = t11.xMsgTransmitID) 
-                                        ,dbo.fxtb_Messages_Owners o WITH (NOLOCK) 
+                                        ,(SELECT DISTINCT xMessageID FROM dbo.fxtb_Messages_Owners WITH (NOLOCK) WHERE xDomainID = @xDomainID) o 
                                     WHERE m.xMsgTypeID = 1 
                                         AND m.xCrDate >= @xStartDate AND m.xCrDate < DATEADD(SECOND,1,@xEndDate) 
                                         AND m.xMessageID = a.xMessageID 
                                         AND m.xMessageID = o.xMessageID
                                         AND a.xBaseAddrTypeID IN (2,11)
-                                        AND o.xDomainID = @xDomainID   
                                     GROUP BY m.xMessageID) a 
                                 UNION ALL 
                                 SELECT 0 xTotalFaxSent, 0 xTotalPageSent, ISNULL(COUNT(a.xmessageID),0) xTotalFaxReceive,ISNULL(SUM(a.xPageCountSent),0) xTotalPageReceive FROM (
@@ -114,16 +111,15 @@ namespace WelsaRix.Report.Api.Services
                                         ,dbo.fxtb_Messages_Transmits_All a WITH (NOLOCK) 
                                             LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (a.xMsgTransmitID = t2.xMsgTransmitID)
 					                        LEFT JOIN dbo.fxtb_Messages_Transmits_11 t11 WITH (NOLOCK) ON (a.xMsgTransmitID = t11.xMsgTransmitID) 
-                                        ,dbo.fxtb_Messages_Owners o WITH (NOLOCK) 
+                                        ,(SELECT DISTINCT xMessageID FROM dbo.fxtb_Messages_Owners WITH (NOLOCK) WHERE xDomainID = @xDomainID) o 
                                     WHERE m.xMsgTypeID = 2 
                                         AND m.xCrDate >= @xStartDate AND m.xCrDate < DATEADD(SECOND,1,@xEndDate) 
                                         AND m.xMessageID = a.xMessageID 
                                         AND m.xMessageID = o.xMessageID 
                                         AND a.xBaseAddrTypeID IN (2,11) 
-                                        AND o.xDomainID = @xDomainID  
                                     GROUP BY m.xMessageID) a) b ";
-                // Unlike every other branch, this one binds Request.Id, not Request.DmnID.
-                Params.Add(new InputDataParameter("@xDomainID", Request.Id, DbType.Int64));
+                // This branch also binds Request.DmnID as the domain id.
+                Params.Add(new InputDataParameter("@xDomainID", Request.DmnID, DbType.Int64));
             }
         }
         public class ReportModel : FENNOLIN.SL.Common.Pagination
