@@ -64,7 +64,8 @@ namespace WelsaRix.Report.Api.Services
 		                f.RemoteId AS 'RemoteID',
 		                f.FaxResult AS 'FaxResult',
 		                CASE WHEN f.Direction = 1 THEN 'Outbound' ELSE N'Inbound' END AS 'Direction',
-		                f.xMessageID AS 'MessageID'
+		                f.xMessageID AS 'MessageID',
+		                f.CompletedOn AS 'CompletedOnSort'
                 FROM dbo.fxtbc_FaxHistory f WITH (NOLOCK)
                 LEFT JOIN dbo.fxtb_Messages_Owners o WITH (NOLOCK) ON (f.xUserID = o.xUserID)
                 LEFT JOIN dbo.fxtb_Users u WITH (NOLOCK) ON (f.xUserID = u.xUserID)
@@ -102,9 +103,9 @@ namespace WelsaRix.Report.Api.Services
                    string.Format("%{0}%", Request.FaxNumber), DbType.String));
             }
 
-            // Sorting uses the alias CompletedOn, which is the formatted text, so order follows
-            // the string form rather than the underlying time.
-            SqlQuery += "ORDER BY CompletedOn ";
+            // Sorting uses the stored completion time, so order follows the underlying time
+            // rather than the formatted text.
+            SqlQuery += "ORDER BY f.CompletedOn ";
         }
         #endregion
         public class ReportModel : Pagination
