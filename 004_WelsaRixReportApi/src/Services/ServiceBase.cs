@@ -57,14 +57,14 @@ namespace WelsaRix.Report.Api.Services
 
                 if (!string.IsNullOrEmpty(this.Request.SortBy) && !string.IsNullOrEmpty(this.Request.Direction))
                 {
-                    // If SortBy names no property, sortProperty is null and the sort throws a
-                    // NullReferenceException when the results are enumerated.
+                    // If SortBy names no property, sortProperty is null and the results are left
+                    // unsorted.
                     var sortProperty = typeof(TRec).GetProperty(this.Request.SortBy, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 
                     // Any direction other than "ASC" sorts descending.
-                    if (this.Request.Direction.Trim().Equals("ASC", StringComparison.InvariantCultureIgnoreCase))
+                    if (sortProperty != null && this.Request.Direction.Trim().Equals("ASC", StringComparison.InvariantCultureIgnoreCase))
                         objs = objs.OrderBy(p => sortProperty.GetValue(p, null));
-                    else
+                    else if (sortProperty != null)
                         objs = objs.OrderByDescending(p => sortProperty.GetValue(p, null));
                 }
 
