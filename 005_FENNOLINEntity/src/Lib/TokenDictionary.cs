@@ -9,7 +9,7 @@ namespace FENNOLIN.Entity.Lib
     public class TokenDictionary
     {
         //config tokens
-        public const string ConfigCompAddrCity = "$$CONFIG.COMPANY_ADDRESS_CITY";
+        public const string ConfigCompAddrCity = "$$CONFIG.COMPANY_ADDRESS_CITY$$";
         public const string ConfigCompAddrCountry = "$$CONFIG.COMPANY_ADDRESS_COUNTRY$$";
         public const string ConfigCompAddrPostal = "$$CONFIG.COMPANY_ADDRESS_POSTAL$$";
         public const string ConfigCompAddrState = "$$CONFIG.COMPANY_ADDRESS_STATE$$";
@@ -87,7 +87,7 @@ namespace FENNOLIN.Entity.Lib
         /// <summary>
         /// The XSACT.LIST tokens are meant for forms that repeat one row per transaction.
         /// </summary>
-        public const string MessageXsactListAddrType = "$$MESSAGE.XSACT.LIST.ADDRESS_TYPE"; //use in form
+        public const string MessageXsactListAddrType = "$$MESSAGE.XSACT.LIST.ADDRESS_TYPE$$"; //use in form
         public const string MessageXsactListCompleteDateTime = "$$MESSAGE.XSACT.LIST.COMPLETE_DATE_TIME$$"; //use in form
         public const string MessageXsactListCrDateTime = "$$MESSAGE.XSACT.LIST.CREATE_DATE_TIME$$";  //use in form
         public const string MessageXsactListDisplayAddr = "$$MESSAGE.XSACT.LIST.DISPLAY_ADDRESS$$";  //use in form
