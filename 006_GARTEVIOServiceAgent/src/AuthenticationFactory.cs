@@ -106,6 +106,9 @@ namespace GARTEVIO.ServiceAgent
                 // Only the token is replaced; the auth model and AutoRefreshToken kept by the
                 // session stay as CreateSession left them.
                 AuthContextSession.Instance.SetToken(token);
+
+                response.Status = "Success";
+                response.Message = "Successfuly Authenticated.";
             }
             catch (Exception ex)
             {
