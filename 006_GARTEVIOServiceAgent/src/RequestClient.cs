@@ -191,7 +191,6 @@ namespace GARTEVIO.ServiceAgent
         public async Task<TResponse> Upload<TResponse>(string uri, IEnumerable<string> files, RequestType type)
         {
             // A non-success status leaves this default value, which is null for reference types.
-            // Only a thrown exception produces a new instance.
             TResponse ret = default(TResponse);
 
             // SetFileContent opens the files here, before the try block, so a missing or locked
@@ -231,9 +230,8 @@ namespace GARTEVIO.ServiceAgent
                 }
                 catch (Exception)
                 {
-                    // This needs a public parameterless constructor on TResponse; otherwise this
-                    // line itself throws.
-                    ret = Activator.CreateInstance<TResponse>();
+                    // Failures are passed on to the caller rather than answered with an empty response.
+                    throw;
                 }
             }
 
@@ -285,7 +283,7 @@ namespace GARTEVIO.ServiceAgent
                 }
                 catch (Exception)
                 {
-                    ret = Activator.CreateInstance<TResponse>();
+                    throw;
                 }
             }
 
