@@ -40,6 +40,11 @@ namespace GARTEVIO.ServiceAgent.Workers
         private bool _disposing = false;
 
         /// <summary>
+        /// Set by Stop, so a waiting loop ends without sitting out its delay.
+        /// </summary>
+        private readonly System.Threading.ManualResetEvent _stopped = new System.Threading.ManualResetEvent(false);
+
+        /// <summary>
         /// Event called when task is done.
         /// </summary>
         public event EventHandler Done;
@@ -70,15 +75,15 @@ namespace GARTEVIO.ServiceAgent.Workers
             // 1500.9 becomes 1500.
             this._timeout = (int)timeout;
             
-            // BackgroundWorker does not await an async handler. DoWork ends at the first await,
-            // and the loop continues on pool threads outside the worker.
-            this._worker.DoWork += async (sender, e) =>
+            // DoWork blocks on its background thread until the loop ends, so the worker stays
+            // busy while the job runs.
+            this._worker.DoWork += (sender, e) =>
             {
                 do
                 {
                     // The delay comes before each action, so the first run happens one full
                     // timeout after Start.
-                    await Task.Delay(this._timeout);
+                    if (this._stopped.WaitOne(this._timeout)) break;
                     
                     this._action.Invoke();
 
@@ -87,7 +92,7 @@ namespace GARTEVIO.ServiceAgent.Workers
                         this.Done?.Invoke(this, System.EventArgs.Empty);
                     }
                 }
-                while (loop);
+                while (loop && !this._worker.CancellationPending);
             };
         }
 
@@ -104,7 +109,7 @@ namespace GARTEVIO.ServiceAgent.Workers
                         
             this._timeoutTask = timeoutDate;
 
-            this._worker.DoWork += async (sender, e) =>
+            this._worker.DoWork += (sender, e) =>
             {
                 do
                 {
@@ -112,25 +117,26 @@ namespace GARTEVIO.ServiceAgent.Workers
                     // be in UTC.
                     TimeSpan timer = this._timeoutTask.Subtract(DateTime.UtcNow);
 
-                    if (timer.TotalHours < 0.0)
+                    while (timer.TotalHours < 0.0)
                     {
                         // A time already passed moves to the same time on the next day, counted
-                        // from the constructor's timeoutDate. For example, 02:00 requested at
+                        // from the current target time. For example, 02:00 requested at
                         // 03:00 runs at 02:00 the next day.
-                        this._timeoutTask = timeoutDate.AddDays(1);
+                        this._timeoutTask = this._timeoutTask.AddDays(1);
                         timer = this._timeoutTask.Subtract(DateTime.UtcNow);
                     }
 
-                    // ContinueWith runs the task whether or not the delay completed normally; the
-                    // Task returned by _task is not awaited.
-                    await Task.Delay(timer).ContinueWith(cont => { this._task.Invoke(); });
+                    // The task runs after the delay completes, and the Task returned by _task is
+                    // waited on.
+                    if (this._stopped.WaitOne(timer)) break;
+                    this._task.Invoke().GetAwaiter().GetResult();
 
                     if (!loop)
                     {
                         this.Done?.Invoke(this, System.EventArgs.Empty);
                     }
                 }
-                while (loop);
+                while (loop && !this._worker.CancellationPending);
             };
                         
         }
@@ -140,6 +146,7 @@ namespace GARTEVIO.ServiceAgent.Workers
         /// </summary>
         public void Start()
         {   
+            this._stopped.Reset();
             this._worker.RunWorkerAsync();
         }
 
@@ -152,6 +159,7 @@ namespace GARTEVIO.ServiceAgent.Workers
             // Replaces the target time used by the second constructor's loop; with the first
             // constructor it has no effect.
             this._timeoutTask = timeoutDate;
+            this._stopped.Reset();
             this._worker.RunWorkerAsync();
         }
 
@@ -161,6 +169,7 @@ namespace GARTEVIO.ServiceAgent.Workers
         public void Stop()
         {
             this._worker.CancelAsync();
+            this._stopped.Set();
         }
 
         /// <summary>
@@ -183,6 +192,7 @@ namespace GARTEVIO.ServiceAgent.Workers
             if (!this._disposing)
             {
                 this._disposing = true;
+                this.Stop();
             }
 
             this._worker.Dispose();
