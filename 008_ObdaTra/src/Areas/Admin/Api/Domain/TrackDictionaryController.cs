@@ -47,7 +47,7 @@ namespace ObdaTra.Areas.Admin.Api.Domain
             querymodel.DomainId = _authUserContext["DomainConfigID"];
             querymodel.UserId = _authUserContext["FxUserID"];
             var result = await _mediator.Send(querymodel);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
         
         [HttpGet]
@@ -61,7 +61,7 @@ namespace ObdaTra.Areas.Admin.Api.Domain
             querymodel.DomainId = _authUserContext["DomainConfigID"];
             querymodel.UserId = _authUserContext["FxUserID"];
             var result = await _mediator.Send(querymodel);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         [HttpPost]
