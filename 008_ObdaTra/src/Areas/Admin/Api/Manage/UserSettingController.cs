@@ -124,7 +124,7 @@ namespace ObdaTra.Areas.Admin.Api.Manage
                 Email = _authUserContext["USER.NAME"];
                 var value = result.PrimaryRecords.Where(records => records.Text == Email).
                                  Select(records => records.Value);
-                result.PrimarySelectedValue = value.FirstOrDefault().ToString();
+                result.PrimarySelectedValue = Convert.ToString(value.FirstOrDefault());
             }
 
             return Json(result, JsonRequestBehavior.AllowGet);
@@ -184,7 +184,10 @@ namespace ObdaTra.Areas.Admin.Api.Manage
                             ctr++;
 
                         if (ctr > 0)
+                        {
                             model = await SaveNewUserIdentity(SaveQuerySetting, addresses, model);
+                            break;
+                        }
                     }
                 }
                 /** Save new user identity ends **/
@@ -208,6 +211,7 @@ namespace ObdaTra.Areas.Admin.Api.Manage
         #endregion
         #region Identity
 
+        [NonAction]
         public async Task<SaveQueryModel> SaveNewUserIdentity(SaveQuery SaveQuerySetting, userProfileAddresses addresses, SaveQueryModel model)
         {
             /** create new user identity starts **/
@@ -231,6 +235,7 @@ namespace ObdaTra.Areas.Admin.Api.Manage
             return model;
         }
 
+        [NonAction]
         public async Task<SaveQueryModel> UpdateUserIdentity(SaveQuery SaveQuerySetting, userProfileDetail addresses, SaveQueryModel model)
         {
             /** update user identity starts **/
@@ -301,6 +306,7 @@ namespace ObdaTra.Areas.Admin.Api.Manage
             return Json(model, JsonRequestBehavior.AllowGet);
         }
 
+        [NonAction]
         public async Task<bool> ChangePassword(ActionQuery model)
 
         {
@@ -308,6 +314,7 @@ namespace ObdaTra.Areas.Admin.Api.Manage
             return result.Succeeded;
         }
 
+        [HttpPost]
         [CustomFluentValidation(Order = 1)]
         [AjaxValidation(Order = 2)]
         public async Task<bool> UserProfileChangePassword(ActionQuery model)
