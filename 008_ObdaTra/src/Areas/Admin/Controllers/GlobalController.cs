@@ -58,7 +58,7 @@ namespace ObdaTra.Areas.Admin.Controllers
             querymodel.OutputFilePath = Server.MapPath("~/Common/Xml/OutputFileType.xml");
             querymodel.OcrLangFilePath = Server.MapPath("~/Common/Xml/OCRLang.xml");
             var model = await _mediator.Send(querymodel);
-            return View(model);
+            return View("ServerSetting", model);
         }
 
         /// <summary>
