@@ -56,6 +56,7 @@ namespace ObdaTra.Areas.Admin.Controllers
         }
 
         [Route("ErrorLog", Name = "SupportGetErrorLog")]
+        [PermissionAuthorize(Roles = "SYSTEM ADMIN, DOMAIN ADMIN", AccessId = "AHE26", CanRead = true)]
         public ActionResult ErrorLog()
         {
             Session["LinkID"] = "SupportGetErrorLog";
