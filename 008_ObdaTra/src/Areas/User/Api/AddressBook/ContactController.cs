@@ -211,7 +211,7 @@ namespace ObdaTra.Areas.User.Api.AddressBook
                 SortBy = model.SortBy,
                 Take = model.Take,
                 Direction = model.Direction,
-                SearchText = model.ConvertToString(),
+                SearchText = model.SearchText.ConvertToString(),
                 FolderName = "Contacts"
             };
             var groupList = await _mediator.Send(queryModel);
