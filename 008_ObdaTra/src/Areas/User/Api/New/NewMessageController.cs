@@ -17,7 +17,9 @@ using static FENNOLIN.SL.User.New.UserSelection;
 using static FENNOLIN.SL.User.New.ValidateRecipients;
 using MediatR;
 using System;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Web;
@@ -182,7 +184,9 @@ namespace ObdaTra.Areas.User.Api.New
                 var token = querymodel.GdToken;
                 foreach (var gd in querymodel.Gdrives)
                 {
-                    var client = new HttpClient
+                    if (!await IsPublicWebAddress(gd.FileId))
+                        throw new HttpException(400, "Invalid file location.");
+                    var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false })
                     {
                         DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("Bearer", token) }
                     };
@@ -192,6 +196,30 @@ namespace ObdaTra.Areas.User.Api.New
             }
             var response = await _mediator.Send(querymodel);
             return Json(response, JsonRequestBehavior.AllowGet);
+        }
+
+        private static async Task<bool> IsPublicWebAddress(string value)
+        {
+            if (!Uri.TryCreate(value, UriKind.Absolute, out var uri) || (uri.Scheme != Uri.UriSchemeHttps && uri.Scheme != Uri.UriSchemeHttp))
+                return false;
+            var addresses = await Dns.GetHostAddressesAsync(uri.DnsSafeHost);
+            if (addresses.Length == 0)
+                return false;
+            foreach (var address in addresses)
+            {
+                var ip = address.IsIPv4MappedToIPv6 ? address.MapToIPv4() : address;
+                if (IPAddress.IsLoopback(ip) || ip.IsIPv6LinkLocal || ip.IsIPv6SiteLocal || ip.Equals(IPAddress.IPv6Any))
+                    return false;
+                var b = ip.GetAddressBytes();
+                if (ip.AddressFamily == AddressFamily.InterNetworkV6 && (b[0] & 0xFE) == 0xFC)
+                    return false;
+                if (ip.AddressFamily == AddressFamily.InterNetwork &&
+                    (b[0] == 0 || b[0] == 10 || b[0] == 127 || (b[0] == 169 && b[1] == 254) ||
+                     (b[0] == 172 && b[1] >= 16 && b[1] <= 31) || (b[0] == 192 && b[1] == 168) ||
+                     (b[0] == 100 && b[1] >= 64 && b[1] <= 127)))
+                    return false;
+            }
+            return true;
         }
 
         [HttpPost]
