@@ -28,7 +28,7 @@ namespace ObdaTra.Areas.User.Controllers
         public async Task<ActionResult> Index(string id, string name, string addressBook, string linkID)
         {
             Session["LinkID"] = linkID;
-            addressBook = addressBook.Trim();
+            addressBook = addressBook != null ? addressBook.Trim() : addressBook;
             ViewBag.PageTitle = name.ToUpper();
             ViewBag.Title = name.ToUpper();
             ViewBag.AddrBookName = name.Length > 0 ? char.ToUpper(name[0]) + name.Substring(1) : "";
