@@ -22,9 +22,9 @@ namespace ObdaTra.Attributes
             //Log the error
             DependencyResolver.Current.GetService<ILoggingService>().Log(filterContext.Exception);
 
-            // Marked handled up front so the base filter and the framework do not treat it as
-            // unhandled; the JSON branch below relies on this.
-            filterContext.ExceptionHandled = true;
+            // Marked handled up front for AJAX requests so the base filter and the framework do not
+            // treat it as unhandled; the JSON branch below relies on this.
+            filterContext.ExceptionHandled = filterContext.HttpContext.Request.IsAjaxRequest();
             var message = filterContext.Exception.Message;
             var userMessage = string.Empty;
             var processNormal = true;
@@ -87,6 +87,7 @@ namespace ObdaTra.Attributes
                 else
                 {
                     processNormal = false;
+                    filterContext.ExceptionHandled = true;
                     // Skipping normal processing leaves the response as a bare status code, even
                     // for AJAX calls.
                     filterContext.HttpContext.Response.StatusCode = (int)gartevioException.ErrorType.Value;
