@@ -27,6 +27,8 @@ namespace ObdaTra.Attributes
 
 		private string[] _allowedDomains;
 
+		private readonly object _syncRoot = new object();
+
 		public string Domains { get; set; }
 		public string Users { get; set; }
 		public string Documents { get; set; }
@@ -65,10 +67,12 @@ namespace ObdaTra.Attributes
 				return;
 			var isAuthenticated = filterContext.RequestContext.HttpContext.User.Identity.IsAuthenticated;
 			if (isAuthenticated)
+			lock (_syncRoot)
 			{
 
 				_authUserContext = (IAuthUserContext)DependencyResolver.Current.GetService(typeof(IAuthUserContext));
 				_manager = (GartevioAppUserManager)DependencyResolver.Current.GetService<GartevioAppUserManager>();
+				_allowedDomains = null;
 
 				var errors = new List<FENNOLIN.Entity.ViewModels.ValidationError>();
 
@@ -130,6 +134,32 @@ namespace ObdaTra.Attributes
 						errors.AddRange(response.Errors);
 				}
 
+				if (this.Documents != null)
+				{
+					var documentProperties = this.Documents.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+						.Select(s => s.Trim());
+
+					var documentParameters = this.MapRequestValues(filterContext.ActionParameters.Values, documentProperties);
+
+					var response = this.HasPermissionForDocuments(documentParameters);
+
+					if (!response.IsSuccess)
+						errors.AddRange(response.Errors);
+				}
+
+				if (this.Messages != null)
+				{
+					var messageProperties = this.Messages.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+						.Select(s => s.Trim());
+
+					var messageParameters = this.MapRequestValues(filterContext.ActionParameters.Values, messageProperties);
+
+					var response = this.HasPermissionForMessages(messageParameters);
+
+					if (!response.IsSuccess)
+						errors.AddRange(response.Errors);
+				}
+
 				if (errors.Count > 0)
 				{
 					BadRequestResponse(filterContext, errors.ToArray());
@@ -186,7 +216,8 @@ namespace ObdaTra.Attributes
 				if (message != null)
 				{
 					var loggedUser = long.Parse(this._authUserContext["FxUserID"]);
-					var owner = _manager.DbContext.Owners.FirstOrDefault(x => x.MessageID == message.MessageID && x.UserID == loggedUser);
+					var owner = _manager.DbContext.Owners.FirstOrDefault(x => x.MessageID == message.MessageID && x.UserID == loggedUser)
+						?? _manager.DbContext.Owners.FirstOrDefault(x => x.MessageID == message.MessageID);
 
 					if (owner != null && owner.UserID.ToString() != loggedUser.ToString())
 					{
