@@ -542,6 +542,11 @@ namespace ObdaTra.Controllers
                 UserIdentity user = await _userManager.FindByIdAsync(userId);
 
 
+                if (user != null && !string.IsNullOrEmpty(user.GoogleAuthSecretKey))
+                {
+                    return RedirectToRoute("ErrorGetBadRequest");
+                }
+
                 if (user != null)
                 {
                     var authenticator = new Totp(Base32.Base32Encoder.Decode(viewModel.SecretKey));
@@ -974,7 +979,10 @@ namespace ObdaTra.Controllers
                 switch (result)
                 {
                     case SignInStatus.Success:
-                        FENNOLIN.Log.LoggerManager.LogActionSessionTrail(FENNOLIN.SL.Extension.AppExtensions.DbConnection, FENNOLIN.Log.ActionSessionTrailType.LogoffSuccess, fxUser.UserID, "", "", Request.UserHostAddress);
+                        if (fxUser != null)
+                        {
+                            FENNOLIN.Log.LoggerManager.LogActionSessionTrail(FENNOLIN.SL.Extension.AppExtensions.DbConnection, FENNOLIN.Log.ActionSessionTrailType.LogoffSuccess, fxUser.UserID, "", "", Request.UserHostAddress);
+                        }
                         Session["LoginProvider"] = loginInfo.Login.LoginProvider; // needed for multi logout function
                         if (!string.IsNullOrEmpty(returnUrl) && !Url.IsLocalUrl(returnUrl))
                         {
@@ -1004,11 +1012,17 @@ namespace ObdaTra.Controllers
 
                     case SignInStatus.LockedOut:
                         ModelState.AddModelError("", T.Message.ValLoginLocked);
-                        FENNOLIN.Log.LoggerManager.LogActionSessionTrail(FENNOLIN.SL.Extension.AppExtensions.DbConnection, FENNOLIN.Log.ActionSessionTrailType.LogoffFailedLockedOut, fxUser.UserID, "", "", Request.UserHostAddress);
+                        if (fxUser != null)
+                        {
+                            FENNOLIN.Log.LoggerManager.LogActionSessionTrail(FENNOLIN.SL.Extension.AppExtensions.DbConnection, FENNOLIN.Log.ActionSessionTrailType.LogoffFailedLockedOut, fxUser.UserID, "", "", Request.UserHostAddress);
+                        }
                         return View("~/Views/Home/Login.cshtml");
 
                     case SignInStatus.RequiresVerification:
-                        FENNOLIN.Log.LoggerManager.LogActionSessionTrail(FENNOLIN.SL.Extension.AppExtensions.DbConnection, FENNOLIN.Log.ActionSessionTrailType.LoginFailedRequiresVerification, fxUser.UserID, "", "", Request.UserHostAddress);
+                        if (fxUser != null)
+                        {
+                            FENNOLIN.Log.LoggerManager.LogActionSessionTrail(FENNOLIN.SL.Extension.AppExtensions.DbConnection, FENNOLIN.Log.ActionSessionTrailType.LoginFailedRequiresVerification, fxUser.UserID, "", "", Request.UserHostAddress);
+                        }
                         user = await _userManager.FindAsync(new UserLoginInfo(loginInfo.Login.LoginProvider, loginInfo.Login.ProviderKey));
                         if (user.TwoFactorProvider.Equals("googletwofactorauthenticator", StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty(user.GoogleAuthSecretKey))
                         {
