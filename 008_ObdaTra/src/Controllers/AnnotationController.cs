@@ -270,7 +270,7 @@ namespace ObdaTra.Controllers
             }
 
             var viewmodel = await _mediator.Send(new
-                AnnotationSignature.Query { FolderId = folderId }
+                AnnotationSignature.Query { FolderId = folderId, Page = page }
             );
 
             if (viewmodel == null)
@@ -281,7 +281,7 @@ namespace ObdaTra.Controllers
             int total = (int)viewmodel.Total;
             results.AddRange(viewmodel.Records);
 
-            if (total > results.Count)
+            if (total > results.Count && viewmodel.Records.Any())
             {
                 results = await GetAllSignatureList(folderId, page + 1, results);
             }
