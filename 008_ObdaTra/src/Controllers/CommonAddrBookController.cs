@@ -44,7 +44,7 @@ namespace ObdaTra.Controllers
             await _mediator.Send<Record>(model);
         }
 
-        [HttpPost, Route("DeleteAddrBooks")]
+        [HttpPost, Route("DeleteAddrBooks"), RequestPropertyActionFilter(AddressBooks = "Ids")]
         public async Task Delete(DeleteRecords model)
         { 
             await _mediator.Send(model);
