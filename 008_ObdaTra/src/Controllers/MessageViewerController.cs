@@ -61,6 +61,7 @@ namespace ObdaTra.Controllers
 
         [HttpPost]
         [Route("GetNotificationView")]
+        [RequestPropertyActionFilter(Messages = "MessageID")]
         public async Task<PartialViewResult> _MsgViewer_Notification(FENNOLIN.SL.User.Messages.Notification.Query query)
         {
             var response = await _mediator.Send(query);
@@ -68,6 +69,7 @@ namespace ObdaTra.Controllers
         }
         [HttpGet]
         [Route("GetNotificationViewItems")]
+        [RequestPropertyActionFilter(Messages = "MessageID")]
         public async Task<PartialViewResult> MsgViewer_Notification_Item(FENNOLIN.SL.User.Messages.MessageViewerNotificationPage.Query query)
         {
             var response = await _mediator.Send(query);
