@@ -120,11 +120,19 @@ namespace FileGatewayAgent
                     if (File.Exists(e.FullPath))
                     {
 
-                        // Checks every half second with no limit until the file can be opened.
+                        // Checks every half second until the file can be opened, for up to
+                        // maxAttempts times attemptIntervalSec seconds; the poller picks it up later.
+                        var readyBy = DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec);
                         while (!Helper.IsFileReady(e.FullPath))
-                        { System.Threading.Thread.Sleep(500); }
+                        {
+                            if (!File.Exists(e.FullPath) || DateTime.Now > readyBy)
+                            {
+                                throw new IOException($"file {e.Name} is not ready");
+                            }
+                            System.Threading.Thread.Sleep(500);
+                        }
 
-                        Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                        var movedPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
                         log.Debug($"file {e.Name} moved to temp folder");
 
                         // Processing runs in the background; the "parsing completed" log below
@@ -132,7 +140,7 @@ namespace FileGatewayAgent
                         var moveTask = Task.Factory.StartNew(() =>
                         {
 
-                            this.ProcessCtlFile(Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                            this.ProcessCtlFile(movedPath);
 
                         }).ContinueWith(t =>
                         {
