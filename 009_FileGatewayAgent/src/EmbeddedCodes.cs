@@ -115,19 +115,27 @@ namespace FileGatewayAgent
                 {
 
                     // Blocks the event thread until the file can be opened, waiting
-                    // RetryIntervalSec between checks, with no limit on attempts.
+                    // RetryIntervalSec between checks, for up to RetryAttempt checks.
+                    int attempts = 0;
                     while (!Helper.IsFileReady(e.FullPath))
-                    { Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec)); }
+                    {
+                        if (++attempts > _configs.RetryAttempt)
+                        {
+                            log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
+                            return;
+                        }
+                        Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec));
+                    }
 
                     // Moving the file out of the inbox means later change events for it find no
                     // file and are ignored.
-                    MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                    var movedPath = MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
 
                     // Processing runs in the background so the watcher thread is free; errors
                     // surface only through the logged continuation.
                     _ = Task.Run(() =>
                     {
-                        return this.ProcessEM(Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                        return this.ProcessEM(movedPath);
                     }).ContinueWith(t =>
                     {
                         if (t.IsFaulted)
