@@ -99,8 +99,14 @@ namespace FileGatewayAgent.Gateways
             {
                 if (File.Exists(e.FullPath))
                 {
+                    int attempts = 0;
                     while (!Helper.IsFileReady(e.FullPath))
                     {
+                        if (++attempts > _configs.RetryAttempt)
+                        {
+                            log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
+                            return;
+                        }
                         Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec));
                     }
 
@@ -110,7 +116,7 @@ namespace FileGatewayAgent.Gateways
 
                     log.Debug("File " + e.Name + " moved to temp folder");
 
-                    Task.Run(() => ProcessOverlay(Path.Combine(_configs.TemporaryDirectory, guid + e.Name))).ContinueWith(d =>
+                    Task.Run(() => ProcessOverlay(procFile)).ContinueWith(d =>
                     {
                         if (d.IsFaulted)
                         {
