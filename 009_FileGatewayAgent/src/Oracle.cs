@@ -184,17 +184,23 @@ namespace FileGatewayAgent
             {
                 if (File.Exists(e.FullPath))
                 {
-                    // Waits without limit until the file can be opened for reading, i.e. the
-                    // writer has released it; this blocks the event thread meanwhile.
+                    // Waits until the file can be opened for reading, i.e. the writer has released
+                    // it, for up to maxAttempts times attemptIntervalSec seconds; this blocks the
+                    // event thread meanwhile.
+                    var readyBy = DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec);
                     while (!Helper.IsFileReady(e.FullPath))
                     {
+                        if (!File.Exists(e.FullPath) || DateTime.Now > readyBy)
+                        {
+                            throw new IOException($"file {e.Name} is not ready");
+                        }
                         System.Threading.Thread.Sleep(300);
                     }
-                    Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                    string tempPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
                     log.Debug("File " + e.Name + " moved to temp folder");
                     // Processing runs in the background so the watcher can return; faults are only
                     // logged by the continuation.
-                    Task.Run(async () => { await ProcessOracleFile(System.IO.Path.Combine(_configs.TemporaryDirectory, guid+e.Name)).ConfigureAwait(false); })
+                    Task.Run(async () => { await ProcessOracleFile(tempPath).ConfigureAwait(false); })
                         .ContinueWith(d =>
                         {
                             if (d.IsFaulted)
