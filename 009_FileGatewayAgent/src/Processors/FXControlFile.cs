@@ -36,10 +36,10 @@ namespace FileGatewayAgent.Processors
                     log.ErrorFormat("Error loading Control File. {0}", e.Message);
                     Console.WriteLine("Error loading Control File. {0}", e.Message);
                     string srcFileMove = Helper.MoveFile(ctlFilePath, _configuration.ExceptionDirectory + "\\" + Path.GetFileName(ctlFilePath));
-                    for (int i = 0; i < _objCtl.FileName.Count; i++)
+                    for (int i = 0; i < _objCtl.AttachmentFile.Count; i++)
                     {
                         string objFilePath = string.Empty;
-                        string currentFile = _objCtl.FileName[i].ToString();
+                        string currentFile = _objCtl.AttachmentFile[i].ToString();
                         if (currentFile.IndexOf(":\\") < 1)
                         {
                             objFilePath = _configuration.InboxDirectory + "\\" + currentFile;
@@ -59,6 +59,7 @@ namespace FileGatewayAgent.Processors
         private static void ParseCtlFile(string ctlFilePath)
         {
             _objCtl = new GatewayObject();
+            _cpSet = false;
             
             lock (_objCtl)
             {
@@ -199,7 +200,7 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.Notes = v[1].ToString().Trim();
+                        _objCtl.Notes = v.Length > 1 ? v[1].ToString().Trim() : string.Empty;
                     }
                     break;
                 case "trackingKey":
@@ -229,7 +230,7 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.TrackingValues.Add(v[1].ToString().Trim());
+                        _objCtl.TrackingValues.Add(v.Length > 1 ? v[1].ToString().Trim() : string.Empty);
                     }
                     break;
                 case "priority":
@@ -247,7 +248,7 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.SenderName = v[1].ToString().Trim();
+                        _objCtl.SenderName = v.Length > 1 ? v[1].ToString().Trim() : string.Empty;
                     }
                     break;
                 case "senderCompany":
@@ -262,11 +263,11 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.SenderCompany = v[1].ToString().Trim();
+                        _objCtl.SenderCompany = v.Length > 1 ? v[1].ToString().Trim() : string.Empty;
                     }
                     break;
                 case "senderAddress":
-                    _objCtl.SenderAddress = v[1].ToString().Trim();
+                    _objCtl.SenderAddress = v.Length > 1 ? v[1].ToString().Trim() : string.Empty;
                     break;
                 case "billingCode":
                     if (v.Length > 2)
@@ -280,7 +281,7 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.BillingCode = v[1].ToString().Trim();
+                        _objCtl.BillingCode = v.Length > 1 ? v[1].ToString().Trim() : string.Empty;
                     }
                     break;
                 case "coverPageName":
@@ -305,7 +306,7 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.RecipientName.Add(v[1].ToString().Trim());
+                        _objCtl.RecipientName.Add(v.Length > 1 ? v[1].ToString().Trim() : string.Empty);
                     }
                     break;
                 case "recipientCompany":
@@ -320,7 +321,7 @@ namespace FileGatewayAgent.Processors
                     }
                     else
                     {
-                        _objCtl.RecipientCompany.Add(v[1].ToString().Trim());
+                        _objCtl.RecipientCompany.Add(v.Length > 1 ? v[1].ToString().Trim() : string.Empty);
                     }
                     break;
                 case "recipientAddress":
@@ -362,7 +363,7 @@ namespace FileGatewayAgent.Processors
                         log.Debug("Schedule date value: " + _objCtl.ScheduleDate);
                     }
                     else
-                        _objCtl.ScheduleDate = v[1].ToString().Trim();
+                        _objCtl.ScheduleDate = v.Length > 1 ? v[1].ToString().Trim() : string.Empty;
                     break;
                 default:
                     break;
@@ -545,6 +546,7 @@ namespace FileGatewayAgent.Processors
                 catch (Exception ex)
                 {
                     log.ErrorFormat("File upload: {0}", ex.Message);
+                    throw;
                 }
             }
             else
