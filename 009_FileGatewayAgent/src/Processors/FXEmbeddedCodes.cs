@@ -182,9 +182,11 @@ namespace FileGatewayAgent.Processors
                                         MatchCollection matchEmbededCodes = regexCodes.Matches(fileContent);
                                         foreach (Match subMatch in matchEmbededCodes)
                                         {
-                                            int subIndex = fileContent.IndexOf("\x1B[");
-                                            int subLastIndex = fileContent.IndexOf("\x1B]");
-                                            fileContent = fileContent.Remove(subIndex, (subLastIndex - subIndex) + 2);
+                                            int subIndex = fileContent.IndexOf(subMatch.Value, StringComparison.Ordinal);
+                                            if (subIndex != -1)
+                                            {
+                                                fileContent = fileContent.Remove(subIndex, subMatch.Value.Length);
+                                            }
                                         }
                                     }
 
@@ -203,7 +205,7 @@ namespace FileGatewayAgent.Processors
                             {
                                 byte[] bybuff = reader.ReadBytes(Convert.ToInt32(emFileInfo.Length));
 
-                                if (index == 0)
+                                if (index <= 0)
                                 {
                                     bstart = currentEncoding.GetBytes(strCodes).Length;
                                 }
@@ -443,6 +445,10 @@ namespace FileGatewayAgent.Processors
                     {
                         returnStatus = processRes.Message;
                     }
+                    else
+                    {
+                        throw new Exception("Message send failed: " + processRes.Message);
+                    }
                 }
                 else
                 {
@@ -467,7 +473,7 @@ namespace FileGatewayAgent.Processors
             char esc = '^';
             string newLineStr = @"\r\n";
             string pattern = @"\x1B\x2Ap\d+x"; //pattern will match the text \x1B\x2Ap450x
-            string esc2 = @"\\033";
+            string esc2 = @"\033";
 
             foreach (string split2 in Regex.Replace(codes, pattern, string.Empty, RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace | RegexOptions.CultureInvariant, TimeSpan.FromSeconds(5)).
                 Replace(split, esc).
