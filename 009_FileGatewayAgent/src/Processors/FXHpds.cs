@@ -48,10 +48,10 @@ namespace FileGatewayAgent.Processors
                         _hpdsFileInfo.Name.Split('.')[0] + "." + _configuration.InputFileType),
                     Path.Combine(_configuration.ExceptionDirectory,
                         _hpdsFileInfo.Name.Split('.')[0] + "." + _configuration.InputFileType));
-                for (int nCount = 0; nCount < _objCtl.FileName.Count; nCount++)
+                for (int nCount = 0; nCount < _objCtl.AttachmentFile.Count; nCount++)
                 {
                     string pathname = string.Empty;
-                    string strTemp = _objCtl.FileName[nCount].ToString();
+                    string strTemp = _objCtl.AttachmentFile[nCount].ToString();
                     if ((strTemp.IndexOf(@":\") < 1) && (strTemp.IndexOf(@"\\") < 0))
                     {
                         pathname = Path.Combine(_configuration.InboxDirectory, strTemp);
@@ -72,6 +72,7 @@ namespace FileGatewayAgent.Processors
         private static async Task ReadFile(string path)
         {
             _objCtl = new GatewayObject();
+            _ScannerName = string.Empty;
             var myMatches = ReadHPDSControlFile(path);
 
             if (myMatches.Count > 0)
@@ -152,6 +153,10 @@ namespace FileGatewayAgent.Processors
                 _objCtl.Username = authRes.ToString();
                 var res = await new APIWork().Send(_objCtl).ConfigureAwait(false);
                 log.DebugFormat("Msg send result: {0}-{1}-{2}", res.Status, res.Message, res.Data);
+                if (!res.IsSuccess())
+                {
+                    throw new Exception("Message send failed: " + res.Message);
+                }
                 billId = res.Data;
                 return billId;
             }
