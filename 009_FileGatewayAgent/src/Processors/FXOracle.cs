@@ -51,6 +51,10 @@ namespace FileGatewayAgent.Processors
                 // configured input extension; the base is cut at the first dot, so "a.b.txt"
                 // yields "a".
                 Helper.MoveFile(Path.Combine(_configuration.InboxDirectory, _orcFileInfo.Name.Split('.')[0] + "." + _configuration.InputFileType), Path.Combine(_configuration.ExceptionDirectory, _orcFileInfo.Name.Split('.')[0] + "." + _configuration.InputFileType));
+                foreach (string attachment in objCtl.AttachmentFile)
+                {
+                    Helper.MoveFile(Path.Combine(_configuration.InboxDirectory, attachment), Path.Combine(_configuration.ExceptionDirectory, attachment));
+                }
                 Helper.HandleException(ex, movedFile);
             }
         }
@@ -188,9 +192,9 @@ namespace FileGatewayAgent.Processors
             string msgGuid = string.Empty;
 
             long usrid = await ValidateControlFileUser().ConfigureAwait(false);
-            // -1 is the only value routed to the unauthorised folder; any other result, including
-            // small ones below the fallback threshold, goes on to send.
-            if (usrid == -1)
+            // -1 and any id below the fallback threshold of 3 are routed to the unauthorised
+            // folder; any other result goes on to send.
+            if (usrid < 3)
             {//force move to unauth
                 msgGuid = "UNAUTHORIZED";
             }
@@ -205,6 +209,10 @@ namespace FileGatewayAgent.Processors
                     objCtl.Username = usrid.ToString();
                     APIWork vApi = new APIWork();
                     var send = await vApi.Send(objCtl).ConfigureAwait(false);
+                    if (!send.Status.Equals("success", StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        throw new Exception("Message send failed: " + send.Message);
+                    }
                     msgGuid = send.Data;
                 }
             }
