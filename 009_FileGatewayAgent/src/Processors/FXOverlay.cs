@@ -300,8 +300,8 @@ namespace FileGatewayAgent.Processors
                 }
 
                 long usernameId = 0;
-                // The username variable is never set from the codes, so validation always takes
-                // the empty-username path.
+                // The username comes from the O code; without one, validation takes the
+                // empty-username path.
                 usernameId = await ValidateControlFileUser(gwObject.Username).ConfigureAwait(false);
                 // Ids up to 2 are treated as unauthorised; validation returns -1 on error, so a
                 // failed lookup also lands here.
@@ -365,8 +365,8 @@ namespace FileGatewayAgent.Processors
                     string responseData = response.Data;
                     string responseStatus = response.Status;
                     string responseMsg = response.Message;
-                    // A non-success status throws nothing, so an empty job message is returned and
-                    // the source file is left in place.
+                    // A non-success status throws, so the output image and source file are moved
+                    // to the exception folder.
                     if (responseStatus.Equals("success", StringComparison.InvariantCultureIgnoreCase))
                     {
                         long rd = 0L;
@@ -383,6 +383,11 @@ namespace FileGatewayAgent.Processors
                             log.InfoFormat("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData);
                             throw new Exception(string.Format("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData));
                         }
+                    }
+                    else
+                    {
+                        log.InfoFormat("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData);
+                        throw new Exception(string.Format("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData));
                     }
                 }
                 else
@@ -474,7 +479,7 @@ namespace FileGatewayAgent.Processors
             string prepTemplateName = String.Empty;
             // A GUID name keeps concurrent jobs from sharing a temporary template file.
             prepTemplateName = Path.Combine(_configuration.TemporaryDirectory, Guid.NewGuid().ToString());
-            using (FileStream tfs = new FileStream(templateName, FileMode.Open))
+            using (FileStream tfs = new FileStream(templateName, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 Bitmap tcntr = new Bitmap(tfs);
                 // Only the template's first frame is used; later frames in a multi-page template
