@@ -29,6 +29,7 @@ namespace FENNOLIN.BL.Cfg
         public long CreateEntry(BlackListEntry obj)
         {
             long id = 0;
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -82,6 +83,7 @@ namespace FENNOLIN.BL.Cfg
         /// </summary>
         public void UpdateEntry(BlackListEntry obj)
         {
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -112,6 +114,7 @@ namespace FENNOLIN.BL.Cfg
         /// </summary>
         public void DeleteEntry(long bleID)
         {
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -144,6 +147,7 @@ namespace FENNOLIN.BL.Cfg
         public long CreateBLSubs(BlackListSub obj)
         {
             long id = 0;
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -183,6 +187,7 @@ namespace FENNOLIN.BL.Cfg
         /// </summary>
         public void DeleteBLSubs(long blsID)
         {
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -215,6 +220,7 @@ namespace FENNOLIN.BL.Cfg
         public long CreateBLPub(BlackListPub obj)
         {
             long id = 0;
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -256,6 +262,7 @@ namespace FENNOLIN.BL.Cfg
         /// </summary>
         public void UpdateBLPub(BlackListPub obj)
         {
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
@@ -289,6 +296,7 @@ namespace FENNOLIN.BL.Cfg
         /// </summary>
         public void DeleteBLPub(long blpID)
         {
+            _ResultID = 0;
             try
             {
                 DataParameterCollection pars = new DataParameterCollection();
