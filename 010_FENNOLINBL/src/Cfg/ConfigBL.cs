@@ -87,7 +87,7 @@ namespace FENNOLIN.BL.Cfg
                 /* end Create data parameter collection */
 
                 /* Do database query */
-                DbUtil.ExecuteQueryOnly(strQuery, paramCol);
+                DbUtil.ExecuteQueryOnly(strQuery, paramCol, _ConnStr);
                 /* end Do database query */
             }
             catch (Exception ex)
