@@ -240,7 +240,7 @@ namespace FENNOLIN.BL.Data
                 {
                     foreach (var item in items)
                     {
-                        DataRow dr = (DataRow)item;
+                        IDictionary<string, object> dr = (IDictionary<string, object>)item;
                         domainList.Add(dr["xDomainID"].ToString().Trim());                        
                     }
                 }
