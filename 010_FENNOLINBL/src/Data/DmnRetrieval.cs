@@ -456,7 +456,7 @@ namespace FENNOLIN.BL.Data
                 DataParameterCollection cParams = new DataParameterCollection(new DataParameter[] { });
                 cParams.Add(new InputDataParameter(Sql_Parameter.pParam, domainID, DbType.Int64));
 
-                DbUtil.ExecuteQueryOnly(Sql_Domain_Cfg.Sql_Delete_DomainSaml_With_ID, cParams);
+                DbUtil.ExecuteQueryOnly(Sql_Domain_Cfg.Sql_Delete_DomainSaml_With_ID, cParams, _ConnStr);
             }
             catch (Exception ex)
             {
