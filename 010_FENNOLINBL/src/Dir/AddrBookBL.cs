@@ -45,6 +45,7 @@ namespace FENNOLIN.BL.Dir
 
         public int CreateUserAddrBook(AddrBook obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -79,10 +80,9 @@ namespace FENNOLIN.BL.Dir
             finally
             {
                 // This runs in finally, so it also runs after a rethrown exception. It relies on
-                // _ResultID, a member set only after the procedure returns. If the call fails
-                // before that, any value left from an earlier call on the same instance could
-                // still be above zero and produce a trail entry. Reuse an instance with that in
-                // mind, or reset _ResultID at the start of the method.
+                // _ResultID, a member cleared at the start of the method and set only after the
+                // procedure returns. If the call fails before that, it stays zero and no trail
+                // entry is written.
                 if (_ResultID > 0)
                     LoggerManager.LogActionTrail(_ConnStr,
                             _ResultID, _UserID,
@@ -101,6 +101,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public int CreateDomainAddrBook(AddrBook obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -155,6 +156,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void UpdateUserAddrBook(AddrBook obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -192,6 +194,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void UpdateDomainAddrBook(AddrBook obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -233,6 +236,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void DeleteAddrBook(int addrBookID)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -263,6 +267,7 @@ namespace FENNOLIN.BL.Dir
 
         public long CreateContact(Contact obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -325,6 +330,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void UpdateContact(Contact obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -370,6 +376,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void DeleteContact(long contactID)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -401,6 +408,7 @@ namespace FENNOLIN.BL.Dir
 
         public long CreateContactGrp(Contact obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -449,6 +457,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void UpdateContactGrp(Contact obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -485,6 +494,7 @@ namespace FENNOLIN.BL.Dir
 
         public void DeleteContactGrp(long contactID)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -520,6 +530,7 @@ namespace FENNOLIN.BL.Dir
 
         public long CreateAddress(ContactAddress obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -572,6 +583,7 @@ namespace FENNOLIN.BL.Dir
         /// </summary>
         public void UpdateAddress(ContactAddress obj)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
@@ -610,6 +622,7 @@ namespace FENNOLIN.BL.Dir
 
         public void DeleteAddress(long addressID)
         {
+            _ResultID = 0;
             try
             {
                 var dpc = new DataParameterCollection();
