@@ -788,7 +788,7 @@ namespace FENNOLIN.BL.Dir
                 // class.
                 DbUtil.ExecuteQueryOnly(@"UPDATE dbo.fxtb_Users
                                 SET xMfpSyncID = @xParam
-                                WHERE xUserName = @xParam1", dparams);
+                                WHERE xUserName = @xParam1", dparams, _ConnStr);
             }
             catch (Exception ex)
             {
