@@ -34,7 +34,7 @@ namespace FENNOLIN.BL.Msg
             // A null row means no transaction of this message is in Rendering or Rendering Queue.
             // This check runs before any update, so nothing changes for a message in another
             // state.
-            if (rsGetMsgTransAct == null || rsGetMsgTransAct.xMsgTransactStatus == null)
+            if (rsGetMsgTransAct == null || rsGetMsgTransAct.xTransactStatus == null)
             {
                 throw new System.Exception(
                     $"Error: Message selected is not in Rendering/Rendering Queue status: {msgId}");
@@ -76,7 +76,7 @@ namespace FENNOLIN.BL.Msg
             param.Add(new InputDataParameter(Sql_Parameter.pParam, msgId, DbType.Int64));
             // The affected row count is not checked here. The success text is returned even if no
             // transaction row matched.
-            DbUtil.ExecuteQueryOnly(s, param);
+            DbUtil.ExecuteQueryOnly(s, param, _ConnStr);
 
             return $"Reset executed to message: {msgId}";
         }
