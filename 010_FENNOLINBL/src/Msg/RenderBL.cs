@@ -278,7 +278,7 @@ namespace FENNOLIN.BL.Msg
                 par.Add(new InputDataParameter("@xFullPath", xFullPath, System.Data.DbType.String));
 
                 DbUtil.ExecuteQueryOnly("UPDATE fxtb_wf_render set xOpFileName = @xOpFileName, xFullPath = @xFullPath where xRenderingID = @xRenderingID;"
-                                        , par);
+                                        , par, _ConnStr);
             }
             catch (Exception ex)
             {
