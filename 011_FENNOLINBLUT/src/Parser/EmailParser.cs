@@ -82,9 +82,9 @@ namespace FENNOLIN.BL.UT.Parser
         {
             string format = "TIF";
 
-            // The format is taken after the first "=", not after "FMT=", so an "=" inside the
-            // address part shifts the result. Without "FMT=" the default is TIF.
-            if (_CanonicalAddr.ToUpper().Contains("FMT=")) format = _CanonicalAddr.Substring(_CanonicalAddr.IndexOf("=") + 1).Trim();
+            // The format is taken after the first "FMT=", in any case. Without "FMT=" the default
+            // is TIF.
+            if (_CanonicalAddr.ToUpper().Contains("FMT=")) format = _CanonicalAddr.Substring(_CanonicalAddr.IndexOf("FMT=", StringComparison.OrdinalIgnoreCase) + 4).Trim();
 
             return format;
         }
