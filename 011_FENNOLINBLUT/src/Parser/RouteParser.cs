@@ -88,17 +88,17 @@ namespace FENNOLIN.BL.UT.Parser
 
                         //replace special char
                         if (tokenStr.Contains("\\")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("\\"), "\\").Replace(@"\\\", @"\\").Trim();
-                        // Each step escapes just the first occurrence, and the Replace collapses
+                        // Each step escapes every occurrence, and the second Replace collapses
                         // the doubling when that character was already escaped.
-                        if (tokenStr.Contains("+")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("+"), "\\").Replace(@"\\+", @"\+").Trim();
-                        if (tokenStr.Contains("[")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("["), "\\").Replace(@"\\[", @"\[").Trim();
-                        if (tokenStr.Contains("(")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("("), "\\").Replace(@"\\(", @"\(").Trim();
-                        if (tokenStr.Contains(")")) tokenStr = tokenStr.Insert(tokenStr.IndexOf(")"), "\\").Replace(@"\\)", @"\)").Trim();
-                        if (tokenStr.Contains("^")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("^"), "\\").Replace(@"\\^", @"\^").Trim();
-                        if (tokenStr.Contains("$")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("$"), "\\").Replace(@"\\$", @"\$").Trim();
-                        if (tokenStr.Contains(".")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("."), "\\").Replace(@"\\.", @"\.").Trim();
-                        if (tokenStr.Contains("|")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("|"), "\\").Replace(@"\\|", @"\|").Trim();
-                        if (tokenStr.Contains("?")) tokenStr = tokenStr.Insert(tokenStr.IndexOf("?"), "\\").Replace(@"\\?", @"\?").Trim();
+                        if (tokenStr.Contains("+")) tokenStr = tokenStr.Replace("+", @"\+").Replace(@"\\+", @"\+").Trim();
+                        if (tokenStr.Contains("[")) tokenStr = tokenStr.Replace("[", @"\[").Replace(@"\\[", @"\[").Trim();
+                        if (tokenStr.Contains("(")) tokenStr = tokenStr.Replace("(", @"\(").Replace(@"\\(", @"\(").Trim();
+                        if (tokenStr.Contains(")")) tokenStr = tokenStr.Replace(")", @"\)").Replace(@"\\)", @"\)").Trim();
+                        if (tokenStr.Contains("^")) tokenStr = tokenStr.Replace("^", @"\^").Replace(@"\\^", @"\^").Trim();
+                        if (tokenStr.Contains("$")) tokenStr = tokenStr.Replace("$", @"\$").Replace(@"\\$", @"\$").Trim();
+                        if (tokenStr.Contains(".")) tokenStr = tokenStr.Replace(".", @"\.").Replace(@"\\.", @"\.").Trim();
+                        if (tokenStr.Contains("|")) tokenStr = tokenStr.Replace("|", @"\|").Replace(@"\\|", @"\|").Trim();
+                        if (tokenStr.Contains("?")) tokenStr = tokenStr.Replace("?", @"\?").Replace(@"\\?", @"\?").Trim();
 
                         //for wildcard
                         if (tokenStr.Contains("*"))
