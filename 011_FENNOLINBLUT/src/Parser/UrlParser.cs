@@ -140,43 +140,50 @@ namespace FENNOLIN.BL.UT.Parser
 
                     if (address.IndexOf("pwd=") == -1) 
                     {
-                        // Without "pwd=", the user name must be followed by ";" or Substring
-                        // throws ArgumentOutOfRangeException.
+                        // Without "pwd=", the user name ends at ";", else at "FMT", else at the
+                        // end of the address.
                         string strTemp = address.Substring(address.IndexOf("usr=") + 4).Trim();
-                        _AuthUsr = strTemp.Substring(0, strTemp.IndexOf(";")).Trim();
+                        int usrEnd = strTemp.IndexOf(";");
+                        if (usrEnd == -1)
+                            usrEnd = strTemp.IndexOf("FMT", StringComparison.OrdinalIgnoreCase);
+                        _AuthUsr = (usrEnd == -1 ? strTemp : strTemp.Substring(0, usrEnd)).Trim();
                     }
                     else
                     {
                         _AuthUsr = address.Substring(address.IndexOf("usr=") + 4, address.IndexOf("pwd=") - (address.IndexOf("usr=") + 4)).Trim().Replace(";", "");
                     }
 
-                    if (address.IndexOf("FMT") == -1)
+                    if (address.IndexOf("pwd=") == -1)
+                    {
+                        _AuthPwd = string.Empty;
+                    }
+                    else if (address.IndexOf("FMT=", StringComparison.OrdinalIgnoreCase) == -1)
                     {
                         _AuthPwd = address.Substring(address.IndexOf("pwd=") + 4).Trim();
                     }
                     else
                     {
-                        _AuthPwd = address.Substring(address.IndexOf("pwd=") + 4, address.IndexOf("FMT") - (address.IndexOf("pwd=") + 4)).Trim().Replace(";", "");   
+                        _AuthPwd = address.Substring(address.IndexOf("pwd=") + 4, address.IndexOf("FMT=", StringComparison.OrdinalIgnoreCase) - (address.IndexOf("pwd=") + 4)).Trim().Replace(";", "");   
                     }
                 }
                 else
                 {
                     if (address.ToUpper().Contains("FMT"))
-                        _Address = address.Substring(0, address.IndexOf("FMT")).Trim();
+                        _Address = address.Substring(0, address.IndexOf("FMT", StringComparison.OrdinalIgnoreCase)).Trim();
                     else
                         _Address = address.Trim();
                 }
 
-                // Throws IndexOutOfRangeException when _Address is empty or only slashes.
+                // An _Address that is empty or only slashes gives no segments and is left as it is.
                 string[] splA = _Address.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 
-                if (splA[splA.Length - 1].Contains("."))
+                if (splA.Length > 0 && splA[splA.Length - 1].Contains("."))
                 {
                     _Address = _Address.TrimEnd('/').Trim();
                 }
 
-                if (address.ToUpper().Contains("FMT"))
-                    _FileFormat = address.Substring(address.IndexOf("FMT=") + 4).Trim();
+                if (address.IndexOf("FMT=", StringComparison.OrdinalIgnoreCase) != -1)
+                    _FileFormat = address.Substring(address.IndexOf("FMT=", StringComparison.OrdinalIgnoreCase) + 4).Trim();
 
                 ValidateAddr();
 
