@@ -288,12 +288,24 @@ namespace FENNOLIN.BP
             {
                 LoggerManager.LogError(_ConnStr, ex, ErrorGroup.AD, isSimulate ? ErrorLevel.SIMULATION : ErrorLevel.ERROR);
                 hasError = true;
+                if (!isSimulate)
+                {
+                    errInfo = ex.Description;
+                    extProfileBL.UpdateSyncRecord(syncID, (Int32)SyncStatus.FAILED, errInfo);
+                    this.SaveADLog(extProfile, new SyncResult() { ErrorInfo = errInfo, LogList = logList }, isAuto, startTime, DateTime.UtcNow);
+                }
                 throw;
             }
             catch (System.Exception ex)
             {
                 hasError = true;
                 LoggerManager.LogError(_ConnStr, ex, ErrorGroup.AD, ErrorLevel.ERROR);
+                if (!isSimulate)
+                {
+                    errInfo = ex.Message;
+                    extProfileBL.UpdateSyncRecord(syncID, (Int32)SyncStatus.FAILED, errInfo);
+                    this.SaveADLog(extProfile, new SyncResult() { ErrorInfo = errInfo, LogList = logList }, isAuto, startTime, DateTime.UtcNow);
+                }
                 // Other exception types are wrapped with a different code for simulation and for a
                 // full run, so callers can tell the two failures apart.
                 throw new GARTEVIOException(isSimulate ? 2008005 : 2008006, isSimulate ? "Failed to sync simulation!" : "Failed to execute full sync!", ex);
