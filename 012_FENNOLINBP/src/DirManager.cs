@@ -575,7 +575,7 @@ namespace FENNOLIN.BP
 
             return new ContactAddress
             {
-                AddressID = addressList[0].AddressID,
+                AddressID = addressList.Count > 0 ? addressList[0].AddressID : 0,
                 ContactID = contactID
             };
         }
@@ -883,7 +883,7 @@ namespace FENNOLIN.BP
                                         ? (Boolean.TryParse(dr["ContactGroupViewOnly"].ToString().Trim(), out temp)
                                             ? temp
                                             : groupViewOnly)
-                                        : String.IsNullOrWhiteSpace(importInfo.ContactGrpName.Trim())
+                                        : String.IsNullOrWhiteSpace(importInfo.ContactGrpName)
                                             ? false
                                             : groupViewOnly,
                                 IsRRSOn = importInfo.NotifySendSuccess,
@@ -1034,14 +1034,12 @@ namespace FENNOLIN.BP
                             dr["ErrorInfo"] = gartevioEx.Description;
                             LoggerManager.LogError(_ConnStr, gartevioEx, ErrorGroup.Contact, ErrorLevel.Fatal);
                             isImport = false;
-                            throw;
                         }
                         catch (Exception ex)
                         {
                             dr["ErrorInfo"] = ex.Message;
                             LoggerManager.LogError(_ConnStr, ex, ErrorGroup.Contact, ErrorLevel.Fatal);
                             isImport = false;
-                            throw;
                         }
 
                         dr["Imported"] = isImport;
@@ -1338,7 +1336,7 @@ namespace FENNOLIN.BP
                 int domainQuota = Convert.ToInt32(Retrieval.GetConfigValue(_User.DomainID,
                     "DOC.CTRL.DOMAIN.UPLOAD.QUOTA", _ConnStr)) * 1000;
 
-                if (userQuota > 0)
+                if (userQuota > 0 || domainQuota > 0)
                 {
                     IDocRetrieval docRetrBL = ProviderBL.CreateDocRetrProvider(_ConnStr);
                     NameValueCollection result = docRetrBL.GetTotalUploadSizeByUser(_UserID);
@@ -1371,6 +1369,14 @@ namespace FENNOLIN.BP
                         else
                         {
                             exceedQuota = domainQuota / 1000;
+                        }
+                    }
+                    else if (domainQuota > 0)
+                    {
+                        if (domainTotalUploaded + fileSize > domainQuota)
+                        {
+                            exceedQuota = domainQuota / 1000;
+                            isExceedUser = true;
                         }
                     }
 
