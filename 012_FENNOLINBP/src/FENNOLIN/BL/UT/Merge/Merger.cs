@@ -23,6 +23,7 @@ namespace FENNOLIN.BL.UT.Merge
         #region Declarations
         private static readonly ILog log = LogManager.GetLogger(typeof(Merger));
         private static string[] prefixList = new string[] { "[table:", "[bullet:", "[number:" };
+        [ThreadStatic]
         private static string prefixStr = string.Empty;
         #endregion Declarations
 
@@ -79,7 +80,7 @@ namespace FENNOLIN.BL.UT.Merge
 
                     if (HasMultiValues(inputText, indx))
                     {
-                        indx = inputText.IndexOf(prefixStr);
+                        indx = inputText.IndexOf(prefixStr, StringComparison.OrdinalIgnoreCase);
                         indx2 = inputText.IndexOf("]", indx);
                         string inputStr = inputText.Substring(indx, indx2 - indx).Remove(0, prefixStr.Length).Trim();
 
@@ -161,7 +162,7 @@ namespace FENNOLIN.BL.UT.Merge
                 }
                 for (int j = 0; j < formatedMergedValueList.Length; j++)
                 {
-                    formatedMergedValueList[j] = string.Format("{0}{1}{2}", formatedMergedValueList[j], mergedVals[j].Trim(), tokenList[i]);
+                    formatedMergedValueList[j] = string.Format("{0}{1}{2}", formatedMergedValueList[j], j < mergedVals.Length ? mergedVals[j].Trim() : string.Empty, tokenList[i]);
                 }
             }
 
@@ -209,13 +210,19 @@ namespace FENNOLIN.BL.UT.Merge
                 mergedValueList[i] = FormatData(fileMergeType, GetTokenValue(str.Replace(delimiterToken, "").Trim(), token, connStr));
             }
 
+            int maxRows = 0;
+            foreach (string mergedValue in mergedValueList)
+            {
+                maxRows = Math.Max(maxRows, mergedValue.Trim().Split(new string[] { "||" }, StringSplitOptions.None).Length);
+            }
+
             string[,] formatedMergedValueList = null;
             for (int i = 0; i < mergedValueList.Length; i++)
             {
                 string[] mergedColumnValue = mergedValueList[i].Trim().Split(new string[] { "||" }, StringSplitOptions.None);
                 if (i == 0) // Initialize 2D array with maximum size of table.
                 {
-                    formatedMergedValueList = new string[mergedColumnValue.Length, mergedValueList.Length];
+                    formatedMergedValueList = new string[maxRows, mergedValueList.Length];
                 }
 
                 for (int j = 0; j < mergedColumnValue.Length; j++)
@@ -243,7 +250,7 @@ namespace FENNOLIN.BL.UT.Merge
                     formatMergedStr.Append("<tr>");
                     for (int j = 0; j < formatedMergedValueList.GetLength(1); j++)
                     {
-                        formatMergedStr.AppendFormat("<td style=\"border:1px solid black\">{0}</td>", formatedMergedValueList[i, j].Trim());
+                        formatMergedStr.AppendFormat("<td style=\"border:1px solid black\">{0}</td>", (formatedMergedValueList[i, j] ?? string.Empty).Trim());
                     }
                     formatMergedStr.Append("</tr>");
                 }
@@ -264,7 +271,7 @@ namespace FENNOLIN.BL.UT.Merge
                 {
                     for (int j = 0; j < formatedMergedValueList.GetLength(1); j++)
                     {
-                        formatMergedStr.AppendFormat("|{0}", formatedMergedValueList[i, j].Trim());
+                        formatMergedStr.AppendFormat("|{0}", (formatedMergedValueList[i, j] ?? string.Empty).Trim());
                     }
                     formatMergedStr.Append("|");
                     formatMergedStr.AppendLine();
