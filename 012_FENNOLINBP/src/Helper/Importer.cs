@@ -71,8 +71,10 @@ namespace FENNOLIN.BP.Helper {
             }
             foreach (DataRow row in dataSource.Rows) {
                 DataRow newRow = dtReturn.NewRow();
-                // Mapping position i is paired with source column i, so source columns must follow
-                // the default-header order. Empty mappings yield an empty string.
+                // A CSV with a header row or an Access table is read from the source column named by
+                // each mapping value. A CSV without one is read by position, and source column i goes
+                // to the column of its own name (the caller names its columns after the default
+                // header). Empty mappings yield an empty string.
                 for (int i = 0; i < defaultHeaderMapping.Count; i++) {
                     if (string.IsNullOrWhiteSpace(defaultHeaderMapping[i].Trim())) {
                         newRow[defaultHeaderMapping.GetKey(i).Trim()] = string.Empty;
@@ -81,9 +83,9 @@ namespace FENNOLIN.BP.Helper {
                             // Any failure, such as a missing column, a non-numeric index or an
                             // index out of range, is swallowed and leaves that field unset on the
                             // row.
-                            newRow[dataSource.Columns[i].ColumnName] =
+                            newRow[(importInfo.FileType == 1 && importInfo.HasHeader) || importInfo.FileType == 2 ? defaultHeaderMapping.GetKey(i).Trim() : dataSource.Columns[i].ColumnName] =
                             (importInfo.FileType == 1 && importInfo.HasHeader) || importInfo.FileType == 2 ?
-                            row[dataSource.Columns[i].ColumnName].ToString() :
+                            row[defaultHeaderMapping[i].Trim()].ToString() :
                             row[int.Parse(defaultHeaderMapping[i].Trim())].ToString();
                         } catch (Exception) {
                             // Do nothing so continue to the next field
