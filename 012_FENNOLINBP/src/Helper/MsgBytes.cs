@@ -63,9 +63,9 @@ namespace FENNOLIN.BP.Helper
                 Document doc = ProviderBL.CreateDocRetrProvider(connStr).GetDocByID(documentID);
                 DocStore docStore = Retrieval.GetDocStore(doc.StorageID.Value, connStr);
                 // outputPath holds the upload path with a .tif extension, for example "a/b/c.docx"
-                // becomes "a/b/c.tif". The bytes below are still read from the upload path.
+                // becomes "a/b/c.tif". The bytes below are read from this rendered output path.
                 string outputPath = Path.ChangeExtension(doc.UploadPath, ".tif");
-                Storage stor = new Storage(docStore, doc.UploadPath, false);
+                Storage stor = new Storage(docStore, outputPath, false);
 
 
                 using (FileManager fileMgr = new FileManager(docStore.LoginName, docStore.LoginPwd))
