@@ -392,9 +392,8 @@ namespace FENNOLIN.BP.Helper
                         workDS = AppendPrefixNSuffix(workDS, extension, dialPrefixRule, dialSuffixRule, agentPrefix, agentSuffix, dmnPrefix, dmnSuffix);
                     }
 
-                    // In mode 2 this call overwrites the affixed string built just above, because
-                    // the rules work on cleansedAddr rather than workDS.
-                    workDS = DoCustomDialingRules(dt, isRawFax, cleansedAddr, out isCustom);
+                    // In mode 2 the rules work on the affixed string built just above.
+                    workDS = DoCustomDialingRules(dt, isRawFax, workDS, out isCustom);
                 }
 
                 if (rfCustomDialRule != 2)
