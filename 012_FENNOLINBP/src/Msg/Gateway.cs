@@ -166,6 +166,7 @@ namespace FENNOLIN.BP.Msg
                 {
                     FENNOLIN.Entity.Doc.Document dCoverPage = docRetrBLL.GetDocByID(Convert.ToInt64(val));
                     // Insert on top of list...
+                    if (dCoverPage != null)
                     documentList.Insert(0, new FENNOLIN.Entity.Msg.OBDocument()
                     {
                         DocType = FENNOLIN.Entity.Msg.DocTypes.StandardDoc,
@@ -340,7 +341,7 @@ namespace FENNOLIN.BP.Msg
             if (docNameList != null)
                 for (int i = 0; i < docNameList.Length; i++)
                 {
-                    if (string.IsNullOrWhiteSpace(docPathList[i].Trim()) && (docByteList[i] == null))
+                    if (string.IsNullOrWhiteSpace(ArrVal(docPathList, i)) && (docByteList[i] == null))
                     {
                         var doc = docRetrBLL.GetDocByName(docNameList[i].Trim());
                         if (doc != null)
