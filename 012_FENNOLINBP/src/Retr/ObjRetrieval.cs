@@ -998,7 +998,7 @@ namespace FENNOLIN.BP.Retr
                     Folder folder = new Folder
                     {
                         FolderID = Convert.ToInt32(row["xFolderID"]),
-                        FolderName = Convert.ToString(row["xFolderID"]),
+                        FolderName = Convert.ToString(row["xFolderName"]),
                         VisibilityID = Convert.ToInt32(row["xVisibilityID"]),
                         CrDate = Convert.ToDateTime(row["xCrDate"]),
                     };
