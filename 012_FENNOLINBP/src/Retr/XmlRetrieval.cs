@@ -783,7 +783,7 @@ namespace FENNOLIN.BP.Retr
 
             if (finfo.Exists)
             {
-                using (FileStream fStream = new FileStream(xmlPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                using (FileStream fStream = new FileStream(xmlPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     XmlTextReader reader = new XmlTextReader(fStream);
                     // With no resolver set, external entities and DTDs referenced by the file are
