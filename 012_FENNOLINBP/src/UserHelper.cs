@@ -303,7 +303,7 @@ namespace FENNOLIN.BP
                /// NOTE:    Add any result's columns that do not already exist in dtAs
                foreach (DataColumn dc in novel.Columns)
                   if (!dtAs.Columns.Contains(dc.ColumnName))
-                     dtAs.Columns.Add(dc);
+                     dtAs.Columns.Add(dc.ColumnName, dc.DataType);
 
                // The table is replaced by a copy of the query result, so from here on the columns
                // are the ones the reader returned.
