@@ -270,7 +270,7 @@ namespace FENNOLIN.BP
 					var result = doPrt.BeginInvoke(id, true, printer, printBanner ? 3 : 2, null, null);
 
 					msgAction.UpdateMsgOwner(id, true, 3);
-					doPrt.EndInvoke(result);
+					totalPageCount += doPrt.EndInvoke(result);
 				}
 			}
 			catch (GARTEVIOException ex)
