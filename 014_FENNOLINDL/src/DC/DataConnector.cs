@@ -657,6 +657,7 @@ namespace FENNOLIN.DL.DC
                                                                   MethodBase.GetCurrentMethod().Name);
 
                 _DbEx.WriteToLog();
+                throw new Exception("DB Execution Error");
             }
 
             return null;
@@ -701,6 +702,7 @@ namespace FENNOLIN.DL.DC
                                                                     MethodBase.GetCurrentMethod().Name);
 
                 _DbEx.WriteToLog();
+                throw new Exception("DB Execution Error");
             }
 
             return null;
@@ -758,10 +760,10 @@ namespace FENNOLIN.DL.DC
                                                                       MethodBase.GetCurrentMethod().Name);
 
                 _DbEx.WriteToLog();
+                throw new Exception("DB Execution Error");
             }
 
-            // Like the typed overloads, a failure yields null after logging rather than an
-            // exception.
+            // Like the typed overloads, a failure is logged and then raised as an exception.
             return null;
         }
         #endregion *** IDataConnect non-sql  Implementation ***
