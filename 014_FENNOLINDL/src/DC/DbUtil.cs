@@ -149,6 +149,7 @@ namespace FENNOLIN.DL.DC
             }
             catch(Exception)
             {
+                dc.Dispose();
                 throw;
             }
             return dc;
@@ -205,14 +206,14 @@ namespace FENNOLIN.DL.DC
 
 
         /// <summary>
-        /// Runs a text command for its side effects and discards any rows. It always uses new
-        /// DbConnectionString(true), so it cannot target another database.
+        /// Runs a text command for its side effects and discards any rows. Without connStr it uses
+        /// new DbConnectionString(true).
         /// </summary>
-        public static void ExecuteQueryOnly(string query, DataParameterCollection dataParamList)
+        public static void ExecuteQueryOnly(string query, DataParameterCollection dataParamList, DbConnectionString connStr = null)
         {
             int retryCount = 0;
             TimeSpan delay = InitialDelayBetweenRetry;
-            DbConnectionString connStr = new DbConnectionString(true);
+            if (connStr == null) connStr = new DbConnectionString(true);
             // Leaves the loop either by break on success or by throw; a transient failure restarts
             // with a new connector and a longer delay.
             while (retryCount < MaxRetryAttempts)
@@ -303,6 +304,7 @@ namespace FENNOLIN.DL.DC
                     if (currentRetry >= MaxRetryAttempts)
                     {
                         Console.WriteLine($"Query failed after {MaxRetryAttempts} attempts. Exception: {ex.Message}");
+                        if (dc != null) dc.Dispose();
                         throw;
                     }
                     Console.WriteLine($"Transient failure detected: {ex.Message}. Retrying in {delay.TotalSeconds} seconds... Attempt {currentRetry}/{MaxRetryAttempts}");
@@ -312,10 +314,12 @@ namespace FENNOLIN.DL.DC
                     delay = TimeSpan.FromTicks(delay.Ticks * 2); // double the delay using exponential backoff formula
                     // The caller never sees this connector; the next pass replaces it.
                     if ((dc != null) && (dc.Connection.State == ConnectionState.Open)) dc.CloseConnection();
+                    if (dc != null) dc.Dispose();
                     continue;
                 }
                 catch (Exception)
                 {
+                    if (dc != null) dc.Dispose();
                     throw; 
                 }
                 // Reached only when the attempt succeeds, because the transient catch always
@@ -945,7 +949,7 @@ namespace FENNOLIN.DL.DC
                                     coll.Add(field, dr[field].ToString().Trim());
                                 }
                             }
-                            while (dr.NextResult());
+                            while (dr.NextResult() && dr.Read());
                         }
                         dr.Close();
                         dc.CommitTransaction();
