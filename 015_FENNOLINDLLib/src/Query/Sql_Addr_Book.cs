@@ -171,7 +171,7 @@ namespace FENNOLIN.DL.Lib.Query
 		                    SET @xHighNum = CONVERT(nvarchar(10), (@xPageSize * @xPageNum));				 
 		
 		                    SET @xSql = N'INSERT INTO #xResultTB SELECT d.xContactID FROM (
-						                    SELECT ROW_NUMBER() OVER (ORDER BY ' + @xOrderByField + N' ' + @xOrderByType + N') AS xRowNum
+						                    SELECT ROW_NUMBER() OVER (ORDER BY MIN(' + @xOrderByField + N') ' + @xOrderByType + N') AS xRowNum
 							                    ,c.xContactID
 						                    FROM dbo.fxtb_Contacts c WITH (NOLOCK) 
 							                    LEFT JOIN dbo.fxtb_Contact_Addresses a WITH (NOLOCK) ON (c.xContactID = a.xContactID)
@@ -184,7 +184,7 @@ namespace FENNOLIN.DL.Lib.Query
 						                    OR c.xLastName LIKE @xParam3 
 						                    OR c.xCompName LIKE @xParam3 
 						                    OR a.xDisplayAddress LIKE @xParam3) 
-						                    GROUP BY c.xContactID' + @xGroupByField + N') d WHERE xRowNum > ' + @xLowNum + N' AND xRowNum <= ' + @xHighNum; 
+						                    GROUP BY c.xContactID' + N') d WHERE xRowNum > ' + @xLowNum + N' AND xRowNum <= ' + @xHighNum; 
 
 	                    end
 
@@ -428,8 +428,7 @@ namespace FENNOLIN.DL.Lib.Query
 									ORDER BY a.xContactTypeID,a.xDisplayName,a.xAddressTypeID;";
 
         /// <summary>
-        /// This is the complement of the shared list above. It keeps address types other than fax
-        /// types 2 and 9.
+        /// This returns the shared fax addresses, address types 2 and 9, of plain contacts only.
         /// </summary>
         public static string Sql_Get_SharedContact_FaxAddrList_ByUser => @"SELECT a.xSelectableContact, a.xDisplayName, a.xCompName As xCompanyName, a.xContactTypeID, 
                   a.xIsRRFOn, a.xIsRRSOn, a.xAddressTypeID, a.xDisplayAddress, a.xCanonicalAddress, a.xAddressID,
@@ -439,7 +438,7 @@ namespace FENNOLIN.DL.Lib.Query
                 WHERE ((a.xDomainID = dbo.fxfn_DomainID_get(@xParam) AND a.xUserID <> @xParam AND a.xVisibilityID = 2) OR (a.xUserID <> @xParam AND a.xVisibilityID = 3))
                 AND a.xIsSelfContact <> 1 
                 AND a.xIsContactGrpViewOnly = 0 
-                AND a.xAddressTypeID NOT IN (2, 9) 
+                AND a.xAddressTypeID IN (2, 9) 
                 AND a.xContactTypeID = 1
                 ORDER BY a.xContactTypeID,a.xDisplayName,a.xAddressTypeID;";
 
