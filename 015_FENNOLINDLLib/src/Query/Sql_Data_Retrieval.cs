@@ -31,7 +31,7 @@ namespace FENNOLIN.DL.Lib.Query {
 
         public static string Sql_Get_OB_AddrType_List {
             get { return @"SELECT e.xAddressTypeName,e.xAddressTypeID FROM (
-									SELECT xAddressTypeID,xAddressTypeName, dbo.fxfn_User_Permission_get(@xParam,N'SEND.CTRL.USER_' + CONVERT(varchar(1),xAddressTypeID)) xIsAllow, xAddressCtrl   
+									SELECT xAddressTypeID,xAddressTypeName, dbo.fxfn_User_Permission_get(@xParam,N'SEND.CTRL.USER_' + CONVERT(varchar(11),xAddressTypeID)) xIsAllow, xAddressCtrl   
 									FROM dbo.fxtb_Address_Types WITH (NOLOCK) 
 									WHERE xAddressCtrl IS NOT NULL ) e 
 									WHERE e.xIsAllow = 1 
@@ -45,7 +45,7 @@ namespace FENNOLIN.DL.Lib.Query {
         public static string Sql_Get_RecvFwd_AddrType_List {
             get { return @"SELECT e.xAddressTypeName,e.xAddressTypeID 
 									FROM ( 
-									SELECT xAddressTypeID,xAddressTypeName, dbo.fxfn_User_Permission_get(@xParam,N'RECV.CTRL.USER.FORWARD_' + CONVERT(varchar(1),xAddressTypeID)) xIsAllow, xAddressCtrl 
+									SELECT xAddressTypeID,xAddressTypeName, dbo.fxfn_User_Permission_get(@xParam,N'RECV.CTRL.USER.FORWARD_' + CONVERT(varchar(11),xAddressTypeID)) xIsAllow, xAddressCtrl 
 									FROM dbo.fxtb_Address_Types WITH (NOLOCK) 
 									WHERE xAddressCtrl IS NOT NULL ) e 
 									WHERE e.xIsAllow = 1;"; }
