@@ -360,7 +360,7 @@ namespace FENNOLIN.DL.Lib.Query
 										, (SELECT CASE WHEN xUserTypeID = 1 THEN ISNULL(CASE WHEN ISNULL(c.xDisplayName, '') <> '' THEN c.xDisplayName 
 											ELSE '' END, '') + ' (' + u.xUserName + ')' WHEN xUserTypeID = 2 THEN xUserName + '(User Group)' END )   AS xName
 									FROM fxtb_Users AS u WITH (NOLOCK) 
-											JOIN dbo.fxtb_Contacts c WITH (NOLOCK) ON (u.xUserID = c.xUserID AND c.xIsSelfContact = 1) 
+											LEFT OUTER JOIN dbo.fxtb_Contacts c WITH (NOLOCK) ON (u.xUserID = c.xUserID AND c.xIsSelfContact = 1) 
 									WHERE (u.xDomainID = @xParam) AND (u.xIsUserActive = 1)
 									AND (u.xUserName LIKE '%' + dbo.fxfn_WildCard_Filter(@xParam1) + '%'
 											OR c.xDisplayName LIKE '%' + dbo.fxfn_WildCard_Filter(@xParam1) + '%')
