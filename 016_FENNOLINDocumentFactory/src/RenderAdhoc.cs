@@ -230,7 +230,7 @@ namespace FENNOLIN.DocumentFactory
                                 // shapes, so blank sheets add no pages. Any exception on a sheet
                                 // is caught and logged as an empty sheet, and that sheet is
                                 // skipped.
-                                if ((worksheet.Cells.LastCell.StringValueWithoutFormat.Length > 0) || (worksheet.Shapes.Count > 0))
+                                if ((worksheet.Cells.LastCell != null && worksheet.Cells.LastCell.StringValueWithoutFormat.Length > 0) || (worksheet.Shapes.Count > 0))
                                 {
                                     Aspose.Cells.PaperSizeType pt = worksheet.PageSetup.PaperSize;
                                     switch (pt)
