@@ -67,7 +67,7 @@ namespace FENNOLIN.EA.ES
 
         /// <summary>
         /// Reads the file directly with CsvTextFieldParser. Known format names map to tab or comma;
-        /// any other format value is used as the delimiter itself.
+        /// Delimited(x) uses x, and any other format value is used as the delimiter itself.
         /// </summary>
         public DataTable ReadCsvFormat()
         {
@@ -83,7 +83,15 @@ namespace FENNOLIN.EA.ES
                     delimiter = ",";
                     break;
                 default:
-                    delimiter = this._Format;
+                    string fmt = this._Format.Trim();
+                    int open = fmt.IndexOf('(');
+                    int close = fmt.LastIndexOf(')');
+                    if (fmt.ToUpperInvariant().StartsWith("DELIMITED") && open >= 0 && close > open)
+                        delimiter = fmt.Substring(open + 1, close - open - 1);
+                    else if (fmt.Equals("Delimited", StringComparison.OrdinalIgnoreCase))
+                        delimiter = ",";
+                    else
+                        delimiter = this._Format;
                     break;
             }
             using (CsvTextFieldParser parser = new CsvTextFieldParser(_FilePath))
@@ -91,8 +99,8 @@ namespace FENNOLIN.EA.ES
                 parser.Delimiters = new string[] { delimiter };
                 if (!parser.EndOfData)
                 {
-                    // The first line is always kept as a data row, even when _WithHeaders is true.
-                    // Empty header cells add no column.
+                    // The first line is kept as a data row unless _WithHeaders is true.
+                    // Empty header cells add an unnamed column.
                     headers = parser.ReadFields();
                     foreach (string colHeader in headers)
                     {
@@ -100,15 +108,21 @@ namespace FENNOLIN.EA.ES
                         {
                             dt.Columns.Add(colHeader);
                         }
+                        else
+                        {
+                            dt.Columns.Add();
+                        }
                     }
-                    DataRow dr = dt.NewRow();
-                    for (int i = 0; i < dt.Columns.Count; i++)
+                    if (!_WithHeaders)
                     {
-                        // Values are copied by position, so an empty header cell shifts the later
-                        // values one column left.
-                        dr[i] = headers[i];
+                        DataRow dr = dt.NewRow();
+                        for (int i = 0; i < dt.Columns.Count; i++)
+                        {
+                            // Values are copied by position.
+                            dr[i] = headers[i];
+                        }
+                        dt.Rows.Add(dr);
                     }
-                    dt.Rows.Add(dr);
                 }
                 while (!parser.EndOfData)
                 {
