@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Data;
+using System.Text;
 
 using FENNOLIN.DL.DC;
 using FENNOLIN.DL.IF;
@@ -33,7 +34,7 @@ namespace FENNOLIN.EA.ES
 
         /// <summary>
         /// Each filter key found in the query text is replaced by a positional "?". Parameters are
-        /// added in the same order as the filters, which ODBC binds by position.
+        /// added in the order the keys occur in the query, which ODBC binds by position.
         /// </summary>
         public override DataTable ReadDataSource(DataTable dtStructure)
         {
@@ -45,14 +46,37 @@ namespace FENNOLIN.EA.ES
                 var parameters = new DataParameterCollection();
                 if (_Filters.Count > 0)
                 {
-                    for (int i = 0; i < _Filters.Count; i++)
+                    var sb = new StringBuilder();
+                    int pos = 0;
+                    int count = 0;
+                    while (pos < _Query.Length)
                     {
-                        string parameterName = string.Format("@p{0}", ((i+1)));
-                        parameters.Add(new InputDataParameter(parameterName, _Filters.Get(i), System.Data.DbType.String, 255));
-                        // _Query itself is rewritten, so a second call finds no keys left to
-                        // replace.
-                        _Query = _Query.Replace(_Filters.GetKey(i).Trim(), "?");
+                        int best = -1;
+                        int bestLen = 0;
+                        for (int i = 0; i < _Filters.Count; i++)
+                        {
+                            string key = _Filters.GetKey(i).Trim();
+                            if (key.Length > bestLen && string.CompareOrdinal(_Query, pos, key, 0, key.Length) == 0)
+                            {
+                                best = i;
+                                bestLen = key.Length;
+                            }
+                        }
+                        if (best < 0)
+                        {
+                            sb.Append(_Query[pos]);
+                            pos++;
+                            continue;
+                        }
+                        count++;
+                        string parameterName = string.Format("@p{0}", count);
+                        parameters.Add(new InputDataParameter(parameterName, _Filters.Get(best), System.Data.DbType.String, 255));
+                        sb.Append('?');
+                        pos += bestLen;
                     }
+                    // _Query itself is rewritten, so a second call finds no keys left to
+                    // replace.
+                    _Query = sb.ToString();
                 }
                 rptDataSource = DbUtil.ReadData(DataProvider.ODBC, _ConnectionString, _Query, parameters, dtStructure);
             }
