@@ -285,10 +285,9 @@ namespace FENNOLIN.EA.Exch._2003
                                 // email2, then email3.
                                 string address = nChild.ChildNodes[1]["d:email1"] == null ? nChild.ChildNodes[1]["d:email2"] == null ? nChild.ChildNodes[1]["d:email3"].InnerText : nChild.ChildNodes[1]["d:email2"].InnerText : nChild.ChildNodes[1]["d:email1"].InnerText;
                                 // Strips a quoted display name. Substring's second argument is a
-                                // length, so the cut is measured from the start of the string, not
-                                // from the last quote.
+                                // length, so it is measured from the first quote to the last quote.
                                 if (address.Contains("\""))
-                                    address = address.Substring(address.IndexOf('"') + 1, address.LastIndexOf('"') - 1);
+                                    address = address.Substring(address.IndexOf('"') + 1, address.LastIndexOf('"') - address.IndexOf('"') - 1);
                                 BL.UT.Parser.EmailParser parser = new BL.UT.Parser.EmailParser(address);
                                 if (parser.IsValid)
                                 {
