@@ -50,7 +50,7 @@ namespace FENNOLIN.EA.Exch._2003
 			_Server = server;
 
 			if (_Server.Trim().ToUpperInvariant().Trim('/').EndsWith("EXCHANGE"))
-				_Server = _Server.Substring(0, _Server.ToUpper().IndexOf("EXCHANGE") - 1);
+				_Server = _Server.Substring(0, _Server.ToUpper().LastIndexOf("EXCHANGE") - 1);
 
 			_Domain = domain;
 			_UserName = username;
@@ -244,7 +244,7 @@ namespace FENNOLIN.EA.Exch._2003
 			}
 			finally
 			{
-				if (formattedResponse != null)
+				if (formattedResponse != null && responseStream == null)
 					formattedResponse.Close();
 			}
 		}
@@ -254,7 +254,9 @@ namespace FENNOLIN.EA.Exch._2003
             try
             {
 				// Any exception means the connection failed. The reply itself is discarded.
-				XmlDocument response = DoRequest(Server.Trim(), string.Empty, "POST", "text/xml");
+				Stream response = GetStream(Server.Trim(), string.Empty, "POST", "text/xml");
+				if (response != null)
+					response.Close();
             }
             catch (Exception ex)
             {
