@@ -52,6 +52,7 @@ namespace FENNOLIN.EA.Exch._2007
             // "mail.example.com/ews/Exchange.asmx".
             _Url = url.Trim().ToLowerInvariant().EndsWith("exchange.asmx") ? url :
                 string.Format("{0}{1}ews/Exchange.asmx", url, url.EndsWith("/") ? "" : "/");
+            if (_Url.ToLowerInvariant().StartsWith("http://")) _Url = _Url.Substring("http://".Length);
             if (!_Url.ToLowerInvariant().StartsWith("https")) _Url = string.Format("https://{0}", _Url);
             _Domain = domain;
             _UserName = username;
@@ -612,6 +613,8 @@ namespace FENNOLIN.EA.Exch._2007
         public List<ExchContact> GetExchContactListByFolder(string folderID)
         {
             List<ExchContact> contactList = new List<ExchContact>();
+            _HasError = false;
+            _ErrorInfo = string.Empty;
             try
             {
                 GetContactList(folderID);
