@@ -461,10 +461,10 @@ namespace FENNOLIN.EA.LDAP
                 }
                 else
                 {
-                    // The base filter is wrapped in its own parentheses before it is AND-ed with
-                    // the group term. This gives "(&((a)(b))(|...))" for a compound base, or
-                    // "(&(x=y)(memberOf...))" for a single term.
-                    strSearchFilter = string.Format("(&({0}){1})", strSearchFilter, strSecGrpSearchFilter);
+                    // The base filter is wrapped in parentheses, unless it already has them, before
+                    // it is AND-ed with the group term. This gives "(&(&(a)(b))(|...))" for a
+                    // compound base, or "(&(x=y)(memberOf...))" for a single term.
+                    strSearchFilter = string.Format("(&{0}{1})", strSearchFilter.StartsWith("(") ? strSearchFilter : string.Format("({0})", strSearchFilter), strSecGrpSearchFilter);
                 }
             }
 
@@ -1039,7 +1039,7 @@ namespace FENNOLIN.EA.LDAP
 
                     // The value must parse as an integer, or the conversion throws and the user is
                     // dropped.
-                    user.IsADUserActive = !(Convert.ToInt32(strStatus) == 514); //514 - Disable Account
+                    user.IsADUserActive = (Convert.ToInt32(strStatus) & 2) == 0; //2 - Account Disabled flag (514 = 512 + 2)
                 }
             }
 
