@@ -37,7 +37,7 @@ namespace FENNOLIN.Migration.ContextMigration
         public override void Up()
         {
             AddColumn("dbo.fxtb_Domains_ExtAuth_Profiles", "xExtAuthPwdTmp", c => c.Binary());
-            Sql("Update dbo.fxtb_Domains_ExtAuth_Profiles SET xExtAuthPwdTmp = Convert(varbinary, xExtAuthPwd)");
+            Sql("Update dbo.fxtb_Domains_ExtAuth_Profiles SET xExtAuthPwdTmp = Convert(varbinary(max), xExtAuthPwd)");
             DropColumn("dbo.fxtb_Domains_ExtAuth_Profiles", "xExtAuthPwd");
             RenameColumn("dbo.fxtb_Domains_ExtAuth_Profiles", "xExtAuthPwdTmp", "xExtAuthPwd");
         }
