@@ -108,7 +108,7 @@ namespace FENNOLIN.Migration.ContextMigration
 		                    ,1
 	                    );
 
-	                    SET @xMsgTransactID = (SELECT TOP(1)xMsgTransactID FROM [fxtb_Messages_Transacts] ORDER BY xMsgTransactID DESC );
+	                    SET @xMsgTransactID = SCOPE_IDENTITY();
 
 	                    IF (@xTransactStatus IN (20,28)) begin 
 		                    UPDATE dbo.fxtb_Messages_Transacts WITH (ROWLOCK) SET xMsgCompleteDate = GETUTCDATE() WHERE xMsgTransactID = @xMsgTransactID;
