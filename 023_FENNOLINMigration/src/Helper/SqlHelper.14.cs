@@ -482,11 +482,15 @@ namespace FENNOLIN.Migration.Helper
         }
 
         /// <summary>
-        /// Intended as the reverse of Messages_Owners_AddDefault.
+        /// Reverses Messages_Owners_AddDefault: drops the generated-name default of xIsForwarded.
         /// </summary>
         public static string Messages_Owners_DropDefault()
         {
-            return @"ALTER TABLE [dbo].[fxtb_Messages_Owners] ALTER COLUMN [xIsForwarded] DROP DEFAULT";
+            return @"DECLARE @xSql nvarchar(max) = N'';
+                     SELECT @xSql = @xSql + N'ALTER TABLE [dbo].[fxtb_Messages_Owners] DROP CONSTRAINT ' + QUOTENAME(d.name) + N'; '
+                     FROM sys.default_constraints d JOIN sys.columns c ON (c.object_id = d.parent_object_id AND c.column_id = d.parent_column_id)
+                     WHERE d.parent_object_id = OBJECT_ID(N'[dbo].[fxtb_Messages_Owners]') AND c.name = N'xIsForwarded';
+                     EXEC sp_executesql @xSql;";
         }
 
         #endregion
@@ -561,13 +565,16 @@ namespace FENNOLIN.Migration.Helper
         }
 
         /// <summary>
-        /// Runs two statements in one batch, so a failure in the first stops the second.
+        /// Reverses Messages_Transacts_AddDefaults: drops the generated-name defaults of xIsPrinted
+        /// and xIsSave.
         /// </summary>
         public static string Messages_Transacts_DropDefaults()
         {
-            return @"ALTER TABLE [dbo].[fxtb_Messages_Transacts] ALTER COLUMN [xIsForwarded] DROP DEFAULT
-
-                     ALTER TABLE [dbo].[fxtb_Messages_Transacts] ALTER COLUMN [xIsSave] DROP DEFAULT";
+            return @"DECLARE @xSql nvarchar(max) = N'';
+                     SELECT @xSql = @xSql + N'ALTER TABLE [dbo].[fxtb_Messages_Transacts] DROP CONSTRAINT ' + QUOTENAME(d.name) + N'; '
+                     FROM sys.default_constraints d JOIN sys.columns c ON (c.object_id = d.parent_object_id AND c.column_id = d.parent_column_id)
+                     WHERE d.parent_object_id = OBJECT_ID(N'[dbo].[fxtb_Messages_Transacts]') AND c.name IN (N'xIsPrinted', N'xIsSave');
+                     EXEC sp_executesql @xSql;";
         }
 
         #endregion
