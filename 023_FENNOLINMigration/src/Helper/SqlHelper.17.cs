@@ -183,12 +183,16 @@ namespace FENNOLIN.Migration.Helper
 	                (7032, 0, N'System', N'Unassign Fax Number (Inboute Route Delete)', N'Successful.', N'', N'', 529),
 	                (7033, 1, N'System', N'Unassign Fax Number (Inboute Route Delete)', N'Failed. System internal error.', N'Failed to assign/unassign Fax Number (Inboute Route Delete) in SP.', N'', 529)
                 END",
-                @"CREATE TABLE [dbo].[fxtb_DIDPool_Settings](
+                @"IF NOT EXISTS (SELECT 1 FROM sys.objects 
+                              WHERE object_id = OBJECT_ID(N'[dbo].[fxtb_DIDPool_Settings]') AND type in (N'U'))
+                              BEGIN
+                CREATE TABLE [dbo].[fxtb_DIDPool_Settings](
 	                [xID] [bigint] IDENTITY(1,1) NOT NULL,
 	                [xDIDPoolID] [bigint] NULL,
 	                [xKey] [varchar](250) NULL,
 	                [xValue] [varchar](250) NULL
-                ) ON [PRIMARY]",
+                ) ON [PRIMARY]
+                            END",
                 @"IF NOT EXISTS(SELECT 1 FROM [dbo].[fxtb_DIDPool_Settings] WITH(NOLOCK) WHERE xDIDPoolID = 0 AND xKey = 'PrefixRule')
                 BEGIN
 	                INSERT INTO [dbo].[fxtb_DIDPool_Settings] (xDIDPoolID, xKey, xValue)
