@@ -227,7 +227,7 @@ namespace FENNOLIN.Migration.Helper
                 // placeholders {0} to {35}. Adding a column to the template means renumbering
                 // every later placeholder.
                 return string.Format(@"ALTER TABLE [dbo].[{0}]
-                                                        ADD xBaseAddrTypeID INT NOT NULL
+                                                        ADD xBaseAddrTypeID INT NOT NULL DEFAULT(0)
 
                                                     DBCC CHECKIDENT('[dbo].[{1}]', RESEED, {2})
                                                     CREATE UNIQUE CLUSTERED INDEX {3} ON [dbo].[{4}] 
