@@ -25,7 +25,8 @@ namespace FENNOLIN.Migration.Helper
                                     FILENAME = '" + FENNOLIN.Migration.ContextMigration.Configuration.FileGroupDir + @"\gartevio_pri.mdf',
                                     SIZE = 4MB,
                                     MAXSIZE = UNLIMITED,
-                                    FILEGROWTH = 10%)";
+                                    FILEGROWTH = 10%)
+                                    TO FILEGROUP gartevio_pri";
                 return sql;
             }
             catch (Exception)
