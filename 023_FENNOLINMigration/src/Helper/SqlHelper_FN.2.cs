@@ -467,7 +467,7 @@ namespace FENNOLIN.Migration.Helper
 						                    ISNULL(m.xExtDownloadCount, 0) xExtDownloadCount
 					                    FROM dbo.fxtb_ApprovalReqList a WITH (NOLOCK) 
 						                    LEFT JOIN dbo.fxtb_Messages m WITH (NOLOCK) ON (a.xMessageID = m.xMessageID)
-						                    INNER JOIN dbo.fxtb_Messages_Owners o WITH (NOLOCK) ON (a.xMessageID = o.xMessageID)
+						                    INNER JOIN dbo.fxtb_Messages_Owners o WITH (NOLOCK) ON (a.xMessageID = o.xMessageID AND o.xUserID = a.xFromUserID)
 					                    WHERE xAssignToUserID = @xUserID
 					                    AND m.xCrDate >= @xStartDate
 					                    AND m.xCrDate < DATEADD(DAY, 1, @xEndDate)) j
