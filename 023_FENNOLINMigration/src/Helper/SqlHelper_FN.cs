@@ -306,9 +306,9 @@ END";
 		                            ,xRmtUsn2 
 		                            ,dbo.fxfn_Decrypt(xRmtPwd2) 
 	                            FROM dbo.fxtb_Route_OB_Rules WITH (NOLOCK) 
-	                            WHERE xRouteTypeID1 = N'USERID' AND xRouteExpr1 = CONVERT(nvarchar(50),@xUserID) 
+	                            WHERE ((xRouteTypeID1 = N'USERID' AND xRouteExpr1 = CONVERT(nvarchar(50),@xUserID)) 
 		                            OR (xRouteTypeID1 = N'DOMAINID' AND xRouteExpr1 = CONVERT(nvarchar(50),dbo.fxfn_DomainID_get(@xUserID))) 
-		                            OR xRouteTypeID1 = N'GLOBAL' 
+		                            OR xRouteTypeID1 = N'GLOBAL') 
 		                            AND xIsActive = 1  
 	                            ORDER BY xRouteTypeID1 DESC, xPriority DESC
 
