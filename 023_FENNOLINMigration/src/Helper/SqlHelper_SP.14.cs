@@ -177,13 +177,13 @@ namespace FENNOLIN.Migration.Helper
                                         "                                        END\r\n" +
                                         "\r\n" +
                                         "\t                                        --Is Printed? or Is Save?\r\n" +
-                                        "\t                                        IF (ISNULL(@xIsPrinted,'') <> '' OR ISNULL(@xIsSave,'') <> '') \r\n" +
+                                        "\t                                        IF (@xIsPrinted IS NOT NULL OR @xIsSave IS NOT NULL) \r\n" +
                                         "\t\t                                        BEGIN\r\n" +
-                                        "                                                      IF (ISNULL(@xIsPrinted,'') <> '') \r\n" +
+                                        "                                                      IF (@xIsPrinted IS NOT NULL) \r\n" +
                                         "\t\t\t\t                                        BEGIN\r\n" +
                                         "                                                             SET @xSqlWhere = @xSqlWhere + N'AND o.xIsPrinted = ' + CAST(@xIsPrinted AS varchar(3)) + N' ';\r\n" +
                                         "\t\t\t\t                                        END\r\n              " +
-                                        "\r\n                                                      IF (ISNULL(@xIsSave,'') <> '') \r\n" +
+                                        "\r\n                                                      IF (@xIsSave IS NOT NULL) \r\n" +
                                         "\t\t\t\t                                        BEGIN\r\n" +
                                         "                                                             SET @xSqlWhere = @xSqlWhere + N'AND o.xIsSave = ' + CAST(@xIsSave AS varchar(3)) + N' ';\r\n" +
                                         "\t\t\t\t                                        END\r\n                                               END\r\n" +
