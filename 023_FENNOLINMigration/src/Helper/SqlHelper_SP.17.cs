@@ -111,12 +111,12 @@ namespace FENNOLIN.Migration.Helper
 			                ,@xNewParentFolderID 
 			                ,1 
 		                ); 
-		                SET @xNewFolderID = SCOPE_IDENTITY();		 
-
 		                IF (@@ERROR <> 0) 
 			                SET @xResultID = 32;
+		                ELSE
+			                SET @xResultID = 30;
 
-		                SET @xResultID = 30;
+		                SET @xNewFolderID = SCOPE_IDENTITY();
 	                end
 
 	                RETURN;
@@ -281,11 +281,11 @@ namespace FENNOLIN.Migration.Helper
 
 		            INSERT INTO dbo.fxtb_BlackList_Publications (xCreatorID,xName,xDesc,xIsActive,xCrDate,xMsgTypeID) VALUES (@xCreatorID,@xName,@xDesc,@xIsActive,GETUTCDATE(),@xMsgTypeID); 
                 	
-		            SET @xBLpID = SCOPE_IDENTITY();
-
 		            IF (@@error <> 0) begin 
 			            SET @xResultID = 1052;
 		            end
+
+		            SET @xBLpID = SCOPE_IDENTITY();
 	            end
             END";
         }
@@ -321,10 +321,10 @@ namespace FENNOLIN.Migration.Helper
 		            SET @xResultID = 1060;
 		            INSERT INTO dbo.fxtb_BlackList_Entries (xBLpID,xDialString,xIsActive,xCrDate) VALUES (@xBLpID,@xDialString,@xIsActive,GETUTCDATE());
 
-		            SET @xBLeID = SCOPE_IDENTITY(); 
-
 		            IF (@@ERROR <> 0) 
 			            SET @xResultID = 1062;	
+
+		            SET @xBLeID = SCOPE_IDENTITY(); 
 	            end	
             END";
         }
@@ -369,10 +369,10 @@ namespace FENNOLIN.Migration.Helper
 
 		            INSERT INTO dbo.fxtb_BlackList_Subscriptions (xSubscriberID,xSubscriberTypeID,xSubscriberTermID,xBLpID,xIsActive,xCrDate) VALUES (@xSubscriberID,@xSubscriberTypeID,@xSubscriberTermID,@xBLpID,@xIsActive,GETUTCDATE());
 		
-		            SET @xBLsID = SCOPE_IDENTITY();		
-
 		            IF (@@ERROR <> 0) 
 			            SET @xResultID = 1072; 
+
+		            SET @xBLsID = SCOPE_IDENTITY();		
 
 		            IF (@xResultID = 1072 AND @xSubscriberTermID = 'EX') 
 			            SET @xResultID = 1082;
@@ -431,10 +431,10 @@ namespace FENNOLIN.Migration.Helper
 		            ,GETUTCDATE()
 	            ); 
 	
-	            SET @xCustomID = SCOPE_IDENTITY();
-	
 	            IF (@@ERROR <> 0) 
 		            SET @xResultID = 861;
+	
+	            SET @xCustomID = SCOPE_IDENTITY();
 
 	            RETURN; 
             END";
