@@ -314,6 +314,7 @@ namespace FENNOLIN.Migration.Helper
                             ON d.xDomainID = r.xDomainID
                             LEFT JOIN
                             (
+                            SELECT xDomainID, SUM(TollDID) AS TollDID, SUM(TollFreeDID) AS TollFreeDID FROM (
                             SELECT xDomainName, xDomainID, COUNT(*) AS TollDID, 0 AS TollFreeDID FROM #ResultsTB    
                             WHERE xRoute NOT LIKE '800%' 
                             AND xRoute NOT LIKE '855%' 
@@ -329,6 +330,8 @@ namespace FENNOLIN.Migration.Helper
                             OR xRoute LIKE '877%' 
                             OR xRoute LIKE '888%' 
                             Group BY xDomainName, xDomainID 
+                            ) u
+                            GROUP BY xDomainID
                             ) rt
                             ON rt.xDomainID = r.xDomainID
 																	   
