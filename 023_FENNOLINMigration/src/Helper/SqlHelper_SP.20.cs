@@ -50,8 +50,6 @@ namespace FENNOLIN.Migration.Helper
 						DECLARE @tb_FilePath TABLE (xMessageID bigint, xFilePath nvarchar(2000),xFileType nvarchar(100),xLoginName nvarchar(100),xLoginPwd nvarchar(100));
 
 	                    SET NOCOUNT ON;
-						SET @xSigCode = '<SIGNATURE_CODE>';
-	                    SET @xIsDebug = 0;
 	                    SET @xCurrDate = GETUTCDATE();
 	                    SET @xCurrIntPurgeDate = CONVERT(int,CONVERT(nvarchar(10),@xCurrDate,112));
 	                    SET @xCurrTime = CONVERT(int,REPLACE(CONVERT(nvarchar(5),GETUTCDATE(),8),':',''));
@@ -119,6 +117,7 @@ namespace FENNOLIN.Migration.Helper
 			
 			                    PRINT N'insert into purge list start date (' + CONVERT(varchar,@xDomainID) + '):' + CONVERT(varchar(100),GETUTCDATE(),013);
 			
+			                    SET @xInsertLoopCont = 1;
 			                    WHILE (@xInsertLoopCont = 1) begin 
 				                    INSERT INTO dbo.fxtb_Purge_RecList (xPurgeID,xMessageID,xPurgeType,xDomainID,xRecCrBatchNo)		 		
 					                    SELECT TOP (5000) @xPurgeID,o.xMessageID,@xPurgeType,o.xDomainID,@xRecCrBatchNo
