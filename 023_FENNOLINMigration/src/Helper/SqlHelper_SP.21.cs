@@ -29,8 +29,6 @@ namespace FENNOLIN.Migration.Helper
 						DECLARE @tb_PurgeUserMsgID TABLE (xUserMsgID bigint);
 						
 	                    SET NOCOUNT ON;
-						SET @xSigCode = 'SIGCODE_PLACEHOLDER';
-	                    SET @xIsDebug = 0;
 	                    SET @xResultID = 1012;
 						SET @xIsTestRun = 0;
 						SET @xIsPurgeListEmpty = 0;
