@@ -382,7 +382,7 @@ namespace FENNOLIN.Migration.Helper
 	                SET @xResultID = 163;
 	
 	
-	                IF NOT EXISTS (SELECT 1 FROM dbo.fxtb_Delg_Profile_Cfg WITH (NOLOCK) WHERE xUserID = @xUserID AND xName = @xName AND @xProfileID <> @xProfileID) begin
+	                IF NOT EXISTS (SELECT 1 FROM dbo.fxtb_Delg_Profile_Cfg WITH (NOLOCK) WHERE xUserID = @xUserID AND xName = @xName AND xProfileID <> @xProfileID) begin
 		                UPDATE dbo.fxtb_Delg_Profile_Cfg WITH (ROWLOCK) 
 		                SET xLastUpdateDate = GETUTCDATE()
 			                ,xName = @xName
