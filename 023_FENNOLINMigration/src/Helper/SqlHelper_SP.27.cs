@@ -94,6 +94,7 @@ namespace FENNOLIN.Migration.Helper
 									SET @xOrderByField = QUOTENAME(@xOrderByField);
 								ELSE
 									SET @xOrderByField = QUOTENAME(PARSENAME(@xOrderByField, 2)) + N'.' + QUOTENAME(PARSENAME(@xOrderByField, 1));
+								SET @xGroupByField = N', ' + @xOrderByField;
 							end
 
 							IF (@xOrderByType IS NULL OR UPPER(@xOrderByType) NOT IN (N'ASC', N'DESC')) 
@@ -131,7 +132,7 @@ namespace FENNOLIN.Migration.Helper
 												WHERE xMessageID = m.xMessageID ORDER BY xApprovedDate DESC ) AS xReqStatus
 										FROM dbo.fxtb_ApprovalReqList a WITH (NOLOCK) 
 										LEFT JOIN dbo.fxtb_Messages m WITH (NOLOCK) ON (a.xMessageID = m.xMessageID)
-										WHERE a.xAssignToUserID = ' + CONVERT(nvarchar(100),@xUserID)  +N') as tmp
+										WHERE a.xAssignToUserID = ' + CONVERT(nvarchar(100),@xUserID)  +N' AND a.xReqStatus IN (10, 11, 12, 15)) as tmp
 									WHERE ' + @xFilterByReqStatus ;
 
 
@@ -156,7 +157,7 @@ namespace FENNOLIN.Migration.Helper
 												OR tr.xTrackValue LIKE @xSrchStr 
 												OR t.xRecpName LIKE @xSrchStr
 												OR t.xMsgDisplayAddr LIKE @xSrchStr
-											) GROUP BY a.xApprovalReqID, m.xMessageID
+											) AND a.xReqStatus IN (10, 11, 12, 15) GROUP BY a.xApprovalReqID, m.xMessageID
 									) as tmp
 									WHERE ' + @xFilterByReqStatus ;
 
@@ -185,7 +186,7 @@ namespace FENNOLIN.Migration.Helper
 										WHERE xAssignToUserID = ' + CONVERT(nvarchar(100),@xUserID) + N') a
 									WHERE a.xReqStatus IN (10, 11, 12, 15) AND '+@xFilterByFinalReqStatus+N'
 								) myTmp 
-								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum;
+								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum + N' ORDER BY myTmp.xRowNum';
 							end 
 							ELSE begin 
 								SET @xSql = 
@@ -214,7 +215,7 @@ namespace FENNOLIN.Migration.Helper
 									WHERE a.xReqStatus IN (10, 11, 12, 15) AND '+@xFilterByFinalReqStatus+N'
 									GROUP BY a.xApprovalReqID' + @xGroupByField + N', a.xFinalReqStatus
 								) myTmp 
-								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum;
+								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum + N' ORDER BY myTmp.xRowNum';
 							end
 							EXEC sp_executesql @xSql, N'@xSrchStr nvarchar(255)', @xSrchStr;
 							
@@ -243,7 +244,7 @@ namespace FENNOLIN.Migration.Helper
 								,dbo.fxtb_Messages m WITH (NOLOCK) 	
 							WHERE tmp.xApprovalReqID = a.xApprovalReqID 
 								AND a.xMessageID = m.xMessageID 
-								ORDER BY tmp.xApprovalReqID;	
+								ORDER BY tmp.xRowNum;	
 		
 								DROP TABLE #xResultTB;
 	                    RETURN;
