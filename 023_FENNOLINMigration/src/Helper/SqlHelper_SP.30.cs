@@ -97,6 +97,7 @@ namespace FENNOLIN.Migration.Helper
 
 							IF (@xGroupByField IS NULL) begin 
 								SET @xOrderByField = N'a.' + QUOTENAME(@xOrderByField);
+								SET @xGroupByField = N', ' + @xOrderByField;
 							end
 
 							IF (@xOrderByType IS NULL OR UPPER(@xOrderByType) NOT IN (N'ASC', N'DESC')) 
@@ -134,7 +135,7 @@ namespace FENNOLIN.Migration.Helper
 												WHERE xMessageID = m.xMessageID ORDER BY xApprovedDate DESC ) AS xReqStatus
 										FROM dbo.fxtb_ApprovalReqList a WITH (NOLOCK) 
 										LEFT JOIN dbo.fxtb_Messages m WITH (NOLOCK) ON (a.xMessageID = m.xMessageID)
-										WHERE a.xAssignToUserID = ' + CONVERT(nvarchar(100),@xUserID)  +N') as tmp
+										WHERE a.xAssignToUserID = ' + CONVERT(nvarchar(100),@xUserID)  +N' AND a.xReqStatus IN (10, 11, 12, 15)) as tmp
 									WHERE ' + @xFilterByReqStatus ;
 
 
@@ -159,7 +160,7 @@ namespace FENNOLIN.Migration.Helper
 												OR tr.xTrackValue LIKE @xSrchStr 
 												OR t.xRecpName LIKE @xSrchStr
 												OR t.xMsgDisplayAddr LIKE @xSrchStr
-											) GROUP BY a.xApprovalReqID, m.xMessageID
+											) AND a.xReqStatus IN (10, 11, 12, 15) GROUP BY a.xApprovalReqID, m.xMessageID
 									) as tmp
 									WHERE ' + @xFilterByReqStatus ;
 
@@ -188,7 +189,7 @@ namespace FENNOLIN.Migration.Helper
 										WHERE xAssignToUserID = ' + CONVERT(nvarchar(100),@xUserID) + N') a
 									WHERE a.xReqStatus IN (10, 11, 12, 15) AND '+@xFilterByFinalReqStatus+N'
 								) myTmp 
-								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum;
+								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum + N' ORDER BY myTmp.xRowNum';
 							end 
 							ELSE begin 
 								SET @xSql = 
@@ -217,7 +218,7 @@ namespace FENNOLIN.Migration.Helper
 									WHERE a.xReqStatus IN (10, 11, 12, 15) AND '+@xFilterByFinalReqStatus+N'
 									GROUP BY a.xApprovalReqID' + @xGroupByField + N', a.xFinalReqStatus
 								) myTmp 
-								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum;
+								WHERE myTmp.xRowNum > ' + @xLowNum + N' AND  myTmp.xRowNum <= ' + @xHighNum + N' ORDER BY myTmp.xRowNum';
 							end
 							EXEC sp_executesql @xSql, N'@xSrchStr nvarchar(255)', @xSrchStr;
 							
@@ -245,7 +246,8 @@ namespace FENNOLIN.Migration.Helper
 								,dbo.fxtb_ApprovalReqList a WITH (NOLOCK) 
 								,dbo.fxtb_Messages m WITH (NOLOCK) 	
 							WHERE tmp.xApprovalReqID = a.xApprovalReqID 
-								AND a.xMessageID = m.xMessageID;	
+								AND a.xMessageID = m.xMessageID 
+								ORDER BY tmp.xRowNum;	
 	
 								DROP TABLE #xResultTB;
 	                    RETURN;
