@@ -16,7 +16,7 @@ namespace FENNOLIN.Migration.Helper
 					,@xPageSize int
 					,@xOrderByField nvarchar(500) 
 					,@xOrderByType nvarchar(5) 
-					,@xSrchStr nvarchar(255)
+					,@xSrchStr nvarchar(max)
 					,@xItemCount int OUTPUT  
 				) 
 				AS 
