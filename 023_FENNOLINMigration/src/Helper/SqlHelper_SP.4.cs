@@ -33,22 +33,22 @@ namespace FENNOLIN.Migration.Helper
                                         ( 
 	                                        @xDomainID bigint 
                                             ,@xIncludeSubDomain bit
-                                            ,@xUserName nvarchar(100)
+                                            ,@xUserName nvarchar(MAX)
                                             ,@xFromDate datetime
                                             ,@xToDate datetime
-                                            ,@xMsgNo nvarchar(100)
-                                            ,@xTrackValue nvarchar(255)
-                                            ,@xRecpName nvarchar(255)
-                                            ,@xFaxAddr nvarchar(255)
-                                            ,@xEmail nvarchar(255)
-                                            ,@xLocalCSID nvarchar(255)
-                                            ,@xSubject nvarchar(255)
+                                            ,@xMsgNo nvarchar(MAX)
+                                            ,@xTrackValue nvarchar(MAX)
+                                            ,@xRecpName nvarchar(MAX)
+                                            ,@xFaxAddr nvarchar(MAX)
+                                            ,@xEmail nvarchar(MAX)
+                                            ,@xLocalCSID nvarchar(MAX)
+                                            ,@xSubject nvarchar(MAX)
                                             ,@xStatusState int
                                             ,@xMsgTypeID int
                                             ,@xIsFailed int
                                             ,@xIsHeld int
-                                            ,@xRoutingInfo nvarchar(255)
-                                            ,@xKeywords nvarchar(255)
+                                            ,@xRoutingInfo nvarchar(MAX)
+                                            ,@xKeywords nvarchar(MAX)
                                             ,@xPageNum int
                                             ,@xPageSize int
                                             ,@xOrderByField nvarchar(100)
@@ -214,14 +214,14 @@ namespace FENNOLIN.Migration.Helper
 		                                        END
 
 	                                        --Is Printed? or Is Save?
-	                                        IF (ISNULL(@xIsPrinted,'') <> '' OR ISNULL(@xIsSave,'') <> '') 
+	                                        IF (@xIsPrinted IS NOT NULL OR @xIsSave IS NOT NULL) 
 		                                        BEGIN
-                                                      IF (ISNULL(@xIsPrinted,'') <> '') 
+                                                      IF (@xIsPrinted IS NOT NULL) 
 			                                        BEGIN
                                                              SET @xSqlWhere = @xSqlWhere + N'AND o.xIsPrinted = ' + CAST(@xIsPrinted AS varchar(3)) + N' ';
 			                                        END
               
-                                                      IF (ISNULL(@xIsSave,'') <> '') 
+                                                      IF (@xIsSave IS NOT NULL) 
 			                                        BEGIN
                                                              SET @xSqlWhere = @xSqlWhere + N'AND o.xIsSave = ' + CAST(@xIsSave AS varchar(3)) + N' ';
 			                                        END
