@@ -16,8 +16,8 @@ namespace FENNOLIN.Migration.Helper
             List<string> sqlStatement = new List<string>();
             
             try {
-                // fxsp_Purge_exe_byMsg
-                sqlStatement.Add("IF OBJECT_ID ( 'fxsp_Purge_exe_byMsg', 'P' ) IS NOT NULL DROP PROCEDURE[dbo].[fxsp_]");
+                // fxsp_QP_2
+                sqlStatement.Add("IF OBJECT_ID ( 'fxsp_QP_2', 'P' ) IS NOT NULL DROP PROCEDURE[dbo].[fxsp_QP_2]");
 
             // fxsp_QP_2
             sqlStatement.Add(
