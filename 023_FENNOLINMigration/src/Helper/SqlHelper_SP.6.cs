@@ -443,7 +443,7 @@ namespace FENNOLIN.Migration.Helper
                 List<string> GenSql1=new List<string>();
                 // When the route has exactly one active attempt, that attempt is always used.
                 // Otherwise the number of existing transmits for the transaction, plus one, picks
-                // the attempt number. Once the count passes the number of active attempts, the
+                // the attempt number. Once the count reaches the number of active attempts, the
                 // highest-numbered active attempt is used. Example with three active attempts: 0
                 // transmits picks attempt 1, 1 transmit picks attempt 2, and 5 transmits pick the
                 // last attempt. @xAttemptID starts at 0; when no attempt matches, the UPDATE and
@@ -484,7 +484,7 @@ namespace FENNOLIN.Migration.Helper
 @"		                            FROM dbo.fxtb_Messages_Transmits_2 WITH (NOLOCK) " + Environment.NewLine +
 @"		                            WHERE xMsgTransactID = @xMsgTransactID;" + Environment.NewLine +
 @"" + Environment.NewLine +
-@"		                            IF (@xCurrXmitCount <= @xOBRRAttemptCount) begin " + Environment.NewLine +
+@"		                            IF (@xCurrXmitCount < @xOBRRAttemptCount) begin " + Environment.NewLine +
 @"			                            SELECT @xAttemptID = xAttemptID " + Environment.NewLine +
 @"			                            FROM dbo.fxtb_Route_OB_Rules_Attempts WITH (NOLOCK) " + Environment.NewLine +
 @"			                            WHERE xOBRouteID = @xOBRouteID AND xAttemptNo = (@xCurrXmitCount + 1) AND xIsActive = 1;" + Environment.NewLine +
@@ -568,7 +568,7 @@ namespace FENNOLIN.Migration.Helper
 @"	                                    SET @xDate = DATEADD(day,-@xPurgeDay,GETUTCDATE());" + Environment.NewLine +
 @"" + Environment.NewLine +
 @"	                                    PRINT @xDate;" + Environment.NewLine +
-@"	                                    DECLARE @xPurgeDate NVARCHAR(10);" + Environment.NewLine +
+@"	                                    DECLARE @xPurgeDate date;" + Environment.NewLine +
 @"	                                    SET @xPurgeDate = CONVERT(date, @xDate);" + Environment.NewLine +
 @"" + Environment.NewLine +
 @"	                                    DELETE TOP (100000) " + Environment.NewLine +
@@ -635,7 +635,7 @@ namespace FENNOLIN.Migration.Helper
 @"	" + Environment.NewLine +
 @"	                                    SET @xDate = DATEADD(day,-@xPurgeDay,GETUTCDATE());" + Environment.NewLine +
 @"	                                    PRINT @xDate;" + Environment.NewLine +
-@"	                                    DECLARE @xPurgeDate NVARCHAR(10);" + Environment.NewLine +
+@"	                                    DECLARE @xPurgeDate date;" + Environment.NewLine +
 @"	                                    SET @xPurgeDate = CONVERT(date, @xDate);" + Environment.NewLine +
 @"" + Environment.NewLine +
 @"	                                    DELETE TOP (100000) " + Environment.NewLine +
