@@ -128,10 +128,10 @@ namespace FENNOLIN.Migration.Helper
 		                            ) SELECT @xNewUserID,a.xConfigID,a.xIsSet,a.xValue 
 			                            FROM dbo.fxtb_Domains_Cfg a WITH (NOLOCK) 
 			                            WHERE a.xConfigCatgID = 1 
-					                            AND a.xDomainID = @xNewDomainID;
+					                            AND a.xDomainID = ISNULL(@xNewDomainID,99);
 		
 		                            SET @xResultID = 300; 
-		                            SET @xNewAddrBookID = 0;
+		                            SET @xNewAddrBookID = ISNULL(@xNewAddrBookID, 0);
 
 		                            RETURN;
 	                            end
@@ -183,7 +183,7 @@ namespace FENNOLIN.Migration.Helper
 		                            ) VALUES (
 			                            @xUserID
 			                            ,@xConfigID
-			                            ,0
+			                            ,@xIsSet
 			                            ,@xValue 
 		                            );
 	                            end
