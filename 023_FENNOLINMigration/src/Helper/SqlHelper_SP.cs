@@ -109,11 +109,11 @@ namespace FENNOLIN.Migration.Helper
 
 		                                    INSERT INTO dbo.fxtb_BlackList_Publications (xCreatorID,xName,xDesc,xIsActive,xCrDate,xMsgTypeID) VALUES (@xCreatorID,@xName,@xDesc,@xIsActive,GETUTCDATE(),@xMsgTypeID); 
                 	
-		                                    SET @xBLpID = @@IDENTITY;
-
 		                                    IF (@@error <> 0) begin 
 			                                    SET @xResultID = 1052;
 		                                    end
+
+		                                    SET @xBLpID = @@IDENTITY;
 	                                    end
                                     END" };
             }
@@ -295,6 +295,7 @@ namespace FENNOLIN.Migration.Helper
 
 		                    )
 
+		                    IF (@@error <> 0) SET @xResultID = 231;
 		                    SET @xDomainID = @xSeqValue;
 
 		                    INSERT INTO dbo.fxtb_Domains_Joints 
@@ -310,6 +311,7 @@ namespace FENNOLIN.Migration.Helper
 			                    ,@xLevel 
 		                    );		
 
+		                    IF (@@error <> 0) SET @xResultID = 231;
 		                    SET @CursorDomainJoint = CURSOR LOCAL FOR SELECT dj.xJntParentDomainID 
 			                    FROM dbo.fxtb_Domains_Joints dj WITH (NOLOCK)
 			                    WHERE dj.xJntChildDomainID = @xParentDomainID ORDER BY xLevel;
@@ -331,6 +333,7 @@ namespace FENNOLIN.Migration.Helper
 					                    ,@xSeqValue 
 					                    ,@xLevel 
 				                    )
+				                    IF (@@error <> 0) SET @xResultID = 231;
 				                    FETCH NEXT FROM @CursorDomainJoint
 				                    INTO @xJntParentDomainID
 			                    end
@@ -338,6 +341,7 @@ namespace FENNOLIN.Migration.Helper
 		                    DEALLOCATE @CursorDomainJoint
 
 		                    EXECUTE dbo.fxsp_Domain_Cfg_cr @xParentDomainID,@xDomainID;
+		                    IF (@@error <> 0) SET @xResultID = 231;
 		                    EXECUTE dbo.fxsp_Msg_Track_Cfg_cr @xDomainID;
 
 		                    IF (@@error > 0) 
@@ -552,7 +556,17 @@ namespace FENNOLIN.Migration.Helper
 			                        SET @xSql = @xSql + N' AND r.xAnyError = ' + CONVERT(varchar(2),@xIsError);
 		                        end
 	
-		                        SET @xSql2 = @xSql2 + @xSubTable2 + @xShareTable + @xSql;
+		                        IF (@xDomainID > 0)
+		                        begin
+			                        SET @xSqlFooter2 = N' AND (xPriUserID IN (SELECT  dj.xJntChildDomainID 
+											                        FROM fxtb_Domains_Joints AS dj WITH (NOLOCK) 
+											                        WHERE (dj.xJntParentDomainID = ' + CAST(@xDomainID AS nvarchar(10)) + ') ) 
+											                        OR dbo.fxfn_DomainID_get(xPriUserID) IN (SELECT  dj.xJntChildDomainID 
+											                        FROM fxtb_Domains_Joints AS dj WITH (NOLOCK) 
+											                        WHERE (dj.xJntParentDomainID = ' + CAST(@xDomainID AS nvarchar(10)) + '))) '
+		                        end
+
+		                        SET @xSql2 = @xSql2 + @xSubTable2 + @xShareTable + @xSql + @xSqlFooter2;
 
                                 EXEC sp_executesql @xSql2,N'@xStartDate datetime,@xEndDate datetime,@xActionGrp varchar(10),@xActionTitle nvarchar(50),@xSrchPriUser nvarchar(100),@xSrchSecUser nvarchar(100),@xItemCount bigint OUTPUT',@xStartDate,@xEndDate,@xActionGrp,@xActionTitle,@xSrchPriUser,@xSrchSecUser,@xItemCount OUTPUT;
 
@@ -581,15 +595,6 @@ namespace FENNOLIN.Migration.Helper
 	
                                 SET @xSqlFooter1 = N' ) d WHERE xRowNum > ' + @xLowNum + ' AND xRowNum <= ' + @xHighNum;
 		                        print 'abc'
-		                        IF (@xDomainID > 0)
-		                        begin
-			                        SET @xSqlFooter2 = N' AND (xPriUserID IN (SELECT  dj.xJntChildDomainID 
-											                        FROM fxtb_Domains_Joints AS dj WITH (NOLOCK) 
-											                        WHERE (dj.xJntParentDomainID = ' + CAST(@xDomainID AS nvarchar(10)) + ') ) 
-											                        OR dbo.fxfn_DomainID_get(xPriUserID) IN (SELECT  dj.xJntChildDomainID 
-											                        FROM fxtb_Domains_Joints AS dj WITH (NOLOCK) 
-											                        WHERE (dj.xJntParentDomainID = ' + CAST(@xDomainID AS nvarchar(10)) + '))) '
-		                        end
 	
                                 SET @xSql1 = @xSqlHeader1 + @xSubTable1 + @xSql + @xSqlFooter2 +@xSqlFooter1;
 		                        print @xSql1
