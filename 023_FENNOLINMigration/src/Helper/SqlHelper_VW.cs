@@ -1174,7 +1174,7 @@ namespace FENNOLIN.Migration.Helper
 		                                    ,ISNULL(dbo.fxfn_XmitTime_Raw_get_byXsact(b.xMsgTransactID),0) AS N'xTotalTransmissionDurationRaw'
 		                                    ,ISNULL(dbo.fxfn_XmitAgentID_get_byXsact(b.xMsgTransactID),0) AS N'xLastXmitAgentID' 
 		                                    ,ISNULL(dbo.fxfn_XmitBoardID_get_byXsact(b.xMsgTransactID),0) AS N'xLastXmitBoardID' 
-		                                    ,ISNULL(dbo.fxfn_XmitBoardID_get_byXsact(b.xMsgTransactID),0) AS N'xLastXmitPortNo'
+		                                    ,ISNULL(dbo.fxfn_XmitPortNo_get_byXsact(b.xMsgTransactID),0) AS N'xLastXmitPortNo'
 		                                    ,ISNULL(dbo.fxfn_XmitServName_get_byXsact(b.xMsgTransactID),0) AS N'xLastXmitAgentServName'
 		                                    ,ISNULL(dbo.fxfn_XmitFaxProtocol_get_byXsact(b.xMsgTransactID),'') AS N'xLastXmitFaxProtocol'
 		                                    ,ISNULL(dbo.fxfn_XmitSpeed_get_byXsact(b.xMsgTransactID),0) AS N'xLastXmitSpeed'
