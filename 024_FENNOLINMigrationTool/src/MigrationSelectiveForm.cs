@@ -76,8 +76,9 @@ namespace FENNOLIN.MigrationTool
                 targetDomains = _domainService.RetrieveDomains(_connection.Target, out keyValuePairs);
             }            
 
-            // On the import paths the given domains replace the source list, and both name maps
-            // are rebuilt from them. This overwrites the target map fetched just above.
+            // On the import paths the given domains replace the source list, and the source name
+            // map is rebuilt from them. The target map is rebuilt from them only when no target
+            // was fetched above.
             // ToDictionary throws ArgumentException if two domains share a Name.
             if (domain != null)
             {
@@ -85,7 +86,8 @@ namespace FENNOLIN.MigrationTool
 
                 nameIds = domain.ToDictionary(x => x.Name, y => y.Id);
 
-                keyValuePairs = domain.ToDictionary(x => x.Name, y => y.Id);
+                if (_connection.Target == null)
+                    keyValuePairs = domain.ToDictionary(x => x.Name, y => y.Id);
             }
 
             if (sourceDomains.Any())
@@ -244,9 +246,8 @@ namespace FENNOLIN.MigrationTool
         }
         
         /// <summary>
-        /// Returns null only when the SqlConnection constructor rejects the string. If Open fails,
-        /// the unopened connection is still returned, so a non-null result here does not mean the
-        /// connection is open.
+        /// Returns null when the SqlConnection constructor rejects the string or when Open fails,
+        /// so a non-null result here means the connection is open.
         /// </summary>
         private SqlConnection CreateConnection(string connectionString)
         {           
@@ -259,6 +260,8 @@ namespace FENNOLIN.MigrationTool
             catch (Exception ex)
             {
                 MessageBox.Show(this, ex.Message, "SqlConnection Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                sourceConnection?.Dispose();
+                sourceConnection = null;
             }
             
             return sourceConnection;
