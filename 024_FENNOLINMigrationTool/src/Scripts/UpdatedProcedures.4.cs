@@ -117,7 +117,7 @@ namespace FENNOLIN.MigrationTool.Scripts
 				                                    ,@xFaxResolution OUTPUT
 				                                    ,@xPre_Status OUTPUT; 
 
-                        IF ( @xPre_AgentID IS NOT NULL OR @xPre_AgentID <> 0 OR @xPre_AgentID <> 1 OR @xPre_AgentID <> -1) 
+                        IF ( @xPre_AgentID IS NOT NULL AND @xPre_AgentID <> 0 AND @xPre_AgentID <> 1 AND @xPre_AgentID <> -1) 
                             SET @xXmitServerType = 1;
 	
                         IF (@xBaseAddrTypeID <> 2) 
@@ -366,10 +366,10 @@ namespace FENNOLIN.MigrationTool.Scripts
 		                    ) SELECT @xNewUserID,a.xConfigID,a.xIsSet,a.xValue 
 			                    FROM dbo.fxtb_Domains_Cfg a WITH (NOLOCK) 
 			                    WHERE a.xConfigCatgID = 1 
-					                    AND a.xDomainID = @xNewDomainID;
+					                    AND a.xDomainID = ISNULL(@xNewDomainID,99);
 		
 		                    SET @xResultID = 300; 
-		                    SET @xNewAddrBookID = 0;
+		                    SET @xNewAddrBookID = ISNULL(@xNewAddrBookID,0);
 
 		                    RETURN;
 	                    end
