@@ -147,12 +147,12 @@ namespace FENNOLIN.MigrationTool.Scripts
 	                    SET @xSql1Where = N'WHERE o.xUserID = ' + CONVERT(nvarchar(100),@xUserID) + N' ';
 	                    SET @xSql1End = N''; 
 
-	                    IF (ISNULL(@xIsPrinted,'') <> '' OR ISNULL(@xIsSave,'') <> '') begin 
-		                    IF (ISNULL(@xIsPrinted,'') <> '') begin 
+	                    IF (@xIsPrinted IS NOT NULL OR @xIsSave IS NOT NULL) begin 
+		                    IF (@xIsPrinted IS NOT NULL) begin 
 			                    SET @xSql1Where = @xSql1Where + N'AND o.xIsPrinted = @xIsPrinted ';
 		                    end 
 		
-		                    IF (ISNULL(@xIsSave,'') <> '') begin 
+		                    IF (@xIsSave IS NOT NULL) begin 
 			                    SET @xSql1Where = @xSql1Where + N'AND o.xIsSave = @xIsSave ';
 		                    end
 	                    end
@@ -339,7 +339,7 @@ namespace FENNOLIN.MigrationTool.Scripts
 				                    SET @xSql1From = @xSql1From + @xSql1SubFrom; 
 				                    SET @xSql1Where = @xSql1Where + N'AND t.xBaseAddrTypeID IN (2,11) ';
 			                    end 
-			                    SET @xSql1From = @xSql1From + N'JOIN dbo.fxtb_Messages_BarCodes bc WITH (NOLOCK) ON (o.xMessageID = bc.xMessageID) ';
+			                    SET @xSql1From = @xSql1From + N'LEFT JOIN dbo.fxtb_Messages_BarCodes bc WITH (NOLOCK) ON (o.xMessageID = bc.xMessageID) ';
 			
 			                    IF (@xFixRoutingInfo = 0) begin 
 				                    SET @xSql1Where = @xSql1Where + N'AND (s.xRoutingInfo LIKE N''%'' + @xRoutingInfo + N''%'' OR bc.xBarCodeValue LIKE N''%'' + @xRoutingInfo + N''%'') ';
