@@ -112,6 +112,9 @@ namespace FENNOLIN.MigrationTool.Scripts
 	                    IF (@xTemplateNameExist = 0) begin 
 		                    EXECUTE [dbo].[fxsp_Sys_Seq_get] 14,1,@xTemplateID OUTPUT;
 
+		                    BEGIN TRY
+		                    BEGIN TRANSACTION;
+
 		                    INSERT INTO dbo.fxtb_Templates 
 		                    ( 
 			                    xTemplateID
@@ -218,6 +221,13 @@ namespace FENNOLIN.MigrationTool.Scripts
 
 		                    IF (@@ERROR <> 0) 
 			                    SET @xResultID = 954;
+
+		                    COMMIT TRANSACTION;
+		                    END TRY
+		                    BEGIN CATCH
+			                    IF (@@TRANCOUNT > 0) ROLLBACK TRANSACTION;
+			                    SET @xResultID = 954;
+		                    END CATCH
 	                    end
 	                    ELSE begin 
 		                    SET @xResultID = 955;
