@@ -126,6 +126,8 @@ namespace FENNOLIN.MigrationTool.Scripts
 	                    end
 
 	                    IF (@xTemplateNameAlreadyExist = 0) begin
+		                    BEGIN TRY
+		                    BEGIN TRANSACTION;
 		                    UPDATE dbo.fxtb_Templates WITH (ROWLOCK) 
 			                    SET xTemplateName = @xTemplateName 
 				                    ,xTemplateDesc = @xTemplateDesc 
@@ -300,6 +302,13 @@ namespace FENNOLIN.MigrationTool.Scripts
 		                    WHERE xTemplateID = @xTemplateID AND xUsageRef = N'printBannerPageBody';
 		                    UPDATE dbo.fxtb_Templates_Raw_Compts WITH (ROWLOCK) SET xData = @xPrintWith  
 		                    WHERE xTemplateID = @xTemplateID AND xUsageRef = N'printWith';
+		                    COMMIT TRANSACTION;
+		                    END TRY
+		                    BEGIN CATCH
+			                    IF (@@TRANCOUNT > 0)
+				                    ROLLBACK TRANSACTION;
+			                    SET @xResultID = 952;
+		                    END CATCH
 	                    end
 
 	                    RETURN;
