@@ -69,9 +69,10 @@ namespace FENNOLIN.MigrationTool.Scripts
 			                    ,@xServerPort
 		                    );
 
-		                    SET @xAgentID = @@IDENTITY;
+		                    DECLARE @xErr int;
+		                    SELECT @xAgentID = @@IDENTITY, @xErr = @@ERROR;
 
-		                    IF (@@ERROR <> 0) begin 
+		                    IF (@xErr <> 0) begin 
 			                    SET @xResultID = 801; 
 			                    SET @xAgentID = -1; 
 		                    end 
