@@ -53,10 +53,11 @@ namespace FENNOLIN.MigrationTool.Services
             {
                 if (item.Children.Any())
                 {
-                    // The recursive result is never enumerated, so nested children are not
-                    // filtered or returned; only top-level items missing from target by Name come
-                    // back.
-                    FilterDomains(item.Children, target);
+                    // Nested children missing from target by Name are returned as well.
+                    foreach (var child in FilterDomains(item.Children, target))
+                    {
+                        yield return child;
+                    }
                 }
 
                 if (!target.Any(x => x.Name == item.Name))
@@ -175,9 +176,8 @@ namespace FENNOLIN.MigrationTool.Services
                         }
                         catch
                         {
-                            // Any insert failure is swallowed and the caller gets no signal that
-                            // the settings were not copied.
-                            return;
+                            // Any insert failure is passed on to the caller.
+                            throw;
                         }
                     }
                 }
