@@ -140,7 +140,7 @@ namespace FENNOLIN.MigrationTool.Services.Domains.Tracking
             try
             {
                 template = await TargetFirstAsync<DeliveryTemplate>(
-                    $"SELECT * FROM [dbo].[fxtb_Msg_Track_Cfg] WHERE xTrackingCfgID = {id}", null);
+                    $"SELECT * FROM [dbo].[fxtb_Msg_Track_Cfg] WHERE xTrackCfgID = {id}", null);
             }
             catch { }
 
