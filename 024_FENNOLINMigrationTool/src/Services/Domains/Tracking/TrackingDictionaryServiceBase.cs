@@ -41,7 +41,7 @@ namespace FENNOLIN.MigrationTool.Services.Domains.Tracking
                 using (var command = new SqlCommand("fxsp_Msg_Track_Dict_upd", Connection.Target))
                 {
                     command.CommandType = CommandType.StoredProcedure;
-                    command.CreateParameter("@xDictID", data.DictionaryID, SqlDbType.Int, ParameterDirection.Output, 0);
+                    command.CreateParameter("@xDictID", data.DictionaryID, SqlDbType.Int, ParameterDirection.Input, 0);
                     command.CreateParameter("@xDictName", data.Name, SqlDbType.VarChar, ParameterDirection.Input, 100);
                     command.CreateParameter("@xDomainID", data.DomainID, SqlDbType.BigInt, ParameterDirection.Input, 0);
                     command.CreateParameter("@xVisibilityID", data.VisibilityID, SqlDbType.Int, ParameterDirection.Input, 0);
