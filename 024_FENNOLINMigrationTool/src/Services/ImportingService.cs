@@ -236,9 +236,9 @@ namespace FENNOLIN.MigrationTool.Services
 
                 var contactAdd = contact.UserContactAddresses;
                 // A contact with no addresses gets one primary address built from the user's
-                // email, using the contact's preferred address type; PreferAddressTypeID must have
-                // a value, or reading .Value throws.
-                if (contactAdd == null || !contactAdd.Any())
+                // email, using the contact's preferred address type; when PreferAddressTypeID has
+                // no value, no address is added.
+                if ((contactAdd == null || !contactAdd.Any()) && contact.PreferAddressTypeID.HasValue)
                 {
                     contactAdd = new[]
                     {
@@ -257,7 +257,7 @@ namespace FENNOLIN.MigrationTool.Services
                     };
                 }
 
-                foreach (var contactAddress in contactAdd)
+                foreach (var contactAddress in contactAdd ?? Enumerable.Empty<UserContactAddress>())
                 {
                     // The contact Id is copied onto each address after the contact import, so the
                     // address links to the Id the contact has at that point.
