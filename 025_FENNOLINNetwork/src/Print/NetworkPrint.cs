@@ -282,9 +282,9 @@ namespace FENNOLIN.Network.Print
                 int w = image.Width;
                 int h = image.Height;
 
-                // Integer division picks the fit direction. For a 1728x2200 image in a 700x1000
-                // rectangle, both sides give 2, so the else branch fits by height.
-                if ((w / rect.Width) > (h / rect.Height))
+                // Floating-point division picks the fit direction. For a 1728x2200 image in a
+                // 700x1000 rectangle, the width ratio exceeds the height ratio, so it fits by width.
+                if ((w / (double)rect.Width) > (h / (double)rect.Height))
                 {
                     w = rect.Width;
                     h = (image.Height * rect.Width) / image.Width;                    
@@ -442,13 +442,21 @@ namespace FENNOLIN.Network.Print
             }
             wb.BringToFront();            
             wb.DrawToBitmap(bitmap, wb.Document.Body.ScrollRectangle);
-            using (MemoryStream stream1 = new MemoryStream())
+            try
             {
-                bitmap.Save(stream1, ImageFormat.Jpeg);
-                // Printing runs here on the browser thread, and the memory stream is read while it
-                // is still open.
-                PrintImage(stream1, pName, pKind, dName);
-            }            
+                using (MemoryStream stream1 = new MemoryStream())
+                {
+                    bitmap.Save(stream1, ImageFormat.Jpeg);
+                    stream1.Position = 0;
+                    // Printing runs here on the browser thread, and the memory stream is read while it
+                    // is still open.
+                    PrintImage(stream1, pName, pKind, dName);
+                }
+            }
+            finally
+            {
+                mre.Set();
+            }
         }
         
         /// <summary>
