@@ -56,7 +56,7 @@ namespace FENNOLIN.SL.API.Dispatch
                         NotifySendFailed = request.Msf
                     };
 
-                    var totalFiles = request.FileGuids.Length;
+                    var totalFiles = request.FileNames?.Length ?? 0;
                     string[] fGuids = (string[])Array.CreateInstance(typeof(string), totalFiles);
                     object[] fBytes = (object[])Array.CreateInstance(typeof(object), totalFiles);
 
