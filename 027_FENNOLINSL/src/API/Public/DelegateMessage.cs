@@ -24,6 +24,7 @@ namespace FENNOLIN.SL.API.Public
         public DelegateMessageValidator()
         {
             RuleFor(x => x.Message).NotNull();
+            When(x => x.Message != null, () => {
             RuleFor(_ => _.Message.Username).NotEmpty();
             RuleFor(x => x.Message.Recipients).NotNull();
             // Every recipient must have an address. The When guard stops RuleForEach from
@@ -39,6 +40,7 @@ namespace FENNOLIN.SL.API.Public
             }).WithMessage("Cover page does not support file upload").When(x =>
             {
                 return x.Message.Documents != null;
+            });
             });
         }
     }
