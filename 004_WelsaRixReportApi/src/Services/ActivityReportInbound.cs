@@ -65,7 +65,7 @@ namespace WelsaRix.Report.Api.Services
 	                        LEFT JOIN dbo.fxtb_Messages_Transmits_2 t2 WITH (NOLOCK) ON (t2.xMsgTransmitID = f.xMsgTransmitID) 
 	                        LEFT JOIN dbo.fxtb_Agents a WITH (NOLOCK) ON (t2.xAgentID = a.xAgentID)
                         GROUP BY CAST(t2.xScheduleDate AS DATE),t2.xAgentID,t2.xPortNo,a.xServerName, a.xAgentID
-                        ORDER BY xByDate,xAgentName,xPortNo, a.xAgentID";
+                        ORDER BY CAST(t2.xScheduleDate AS DATE),xAgentName,xPortNo, a.xAgentID";
         }
 
         /// <summary>

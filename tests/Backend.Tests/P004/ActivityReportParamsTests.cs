@@ -32,5 +32,26 @@ namespace Backend.Tests.P004
             Assert.Equal("42", report.Parameters["@xDomainID"].Value);
             Assert.Contains(domainFilter, report.Sql);
         }
+
+        class R3 : ActivityReportR3
+        {
+            public R3(ActivityReportRequest request) : base(request) { }
+            public DataParameterCollection Parameters => Params;
+        }
+
+        // The daily averages filter on the requested domain, with or without its sub-domains.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void R3_BindsTheRequestedDomain(bool subDomains)
+        {
+            var report = new R3(new ActivityReportRequest
+            {
+                StartDate = new DateTime(2024, 1, 1), EndDate = new DateTime(2024, 1, 7, 23, 59, 59),
+                TimeZone = "America/New_York", DmnID = "42", IncludeSubDomain = subDomains
+            });
+
+            Assert.Equal("42", report.Parameters["@xDomainID"].Value);
+        }
     }
 }
