@@ -28,17 +28,13 @@ namespace ObdaTra.Areas.Admin.Api.Domain
             _authUserContext = authUserContext;
         }
 
-        /// <summary>
-        /// GET is allowed with an antiforgery check, yet Json is built with DenyGet, which refuses
-        /// GET requests when the JSON is written.
-        /// </summary>
         [HttpGet]
         [AllowGetValidateAntiforgeryToken]
         [PermissionAuthorize(Roles = "SYSTEM ADMIN, DOMAIN ADMIN", AccessId = "ADF15", CanRead = true)]
         public async Task<JsonResult> Read(Query querymodel)
         {
             var result = await _mediator.Send(querymodel);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         /// <summary>

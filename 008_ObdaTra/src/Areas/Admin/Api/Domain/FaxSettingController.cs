@@ -54,7 +54,7 @@ namespace ObdaTra.Areas.Admin.Api.Domain
         public async Task<JsonResult> CustomDialRules(FENNOLIN.SL.Admin.DomainSettings.CustomDialRules.Query querymodel)
         {
             var result = await _mediator.Send(querymodel);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
 
 

@@ -22,21 +22,17 @@ namespace ObdaTra.Areas.Admin.Api.Domain
             _mediator = mediator;
         }
 
-        /// <summary>
-        /// As with other reads, GET with DenyGet means the JSON response is refused for GET
-        /// requests.
-        /// </summary>
         [HttpGet, AllowGetValidateAntiforgeryToken]
         public async Task<JsonResult> ReadProfiles(ProfileRequest request)
         {
             var result = await _mediator.Send(request);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
         [HttpGet, AllowGetValidateAntiforgeryToken]
         public async Task<JsonResult> ReadProfileItems(AccessUrlRequest request)
         {
             var result = await _mediator.Send(request);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
 
         /// <summary>
@@ -58,7 +54,7 @@ namespace ObdaTra.Areas.Admin.Api.Domain
         public async Task<JsonResult> ReadProfileUsers(ProfileUserRequest request)
         {
             var result = await _mediator.Send(request);
-            return Json(result, JsonRequestBehavior.DenyGet);           
+            return Json(result, JsonRequestBehavior.AllowGet);           
         }
     }
 }

@@ -36,7 +36,7 @@ namespace ObdaTra.Areas.Admin.Api.Domain
         public async Task<JsonResult> Read(FENNOLIN.SL.Admin.DomainSettings.TrackCfgGrid.Query querymodel)
         {
             var result = await _mediator.Send(querymodel);
-            return Json(result, JsonRequestBehavior.DenyGet);
+            return Json(result, JsonRequestBehavior.AllowGet);
         }
       
         /// <summary>

@@ -31,7 +31,7 @@ namespace ObdaTra.Areas.User.Api.Search
             return this.Json(result, JsonRequestBehavior.AllowGet);
         }
 
-        [HttpPost, Route("GetActiveUser"), RequestPropertyActionFilter(Documents = "DomainId")]
+        [HttpPost, Route("GetActiveUser"), RequestPropertyActionFilter(Domains = "DomainId")]
         public async System.Threading.Tasks.Task<JsonResult> Read(Search.FormActiveUserQuery querymodel)
         {
             var result = await _mediator.Send(querymodel);
