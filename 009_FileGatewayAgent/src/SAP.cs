@@ -100,15 +100,21 @@ namespace FileGatewayAgent
             {
                 if (File.Exists(e.FullPath))
                 {
+                    int attempts = 0;
                     while (!Helper.IsFileReady(e.FullPath))
                     {
-                        // Waits RetryIntervalSec seconds between checks with no limit on attempts;
-                        // 0 makes it spin with no delay.
+                        // Waits RetryIntervalSec seconds between checks for up to RetryAttempt
+                        // checks; 0 makes it spin with no delay.
+                        if (++attempts > _configs.RetryAttempt)
+                        {
+                            log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
+                            return;
+                        }
                         System.Threading.Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec));
                     }
-                    Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                    string tempPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
                     log.Debug("File " + e.Name + " moved to temp folder");
-                    Task.Run(async () => { await ProcessSAP(Path.Combine(_configs.TemporaryDirectory, guid + e.Name)).ConfigureAwait(false); })
+                    Task.Run(async () => { await ProcessSAP(tempPath).ConfigureAwait(false); })
                         .ContinueWith(d =>
                         {
                             if (d.IsFaulted)
@@ -170,11 +176,11 @@ namespace FileGatewayAgent
                     var guid = DateTime.Now.ToString("yyyyMMdd.hhmmsszz");
                     log.Debug("File(ts) " + f.Name + " begin process");
                     // Polled files get "_" between timestamp and name, unlike watcher-moved files.
-                    Helper.MoveFile(f.FullName, Path.Combine(_configs.TemporaryDirectory, guid+ "_" +f.Name));
+                    string tempPath = Helper.MoveFile(f.FullName, Path.Combine(_configs.TemporaryDirectory, guid+ "_" +f.Name));
                     log.Debug("File(ts) " + f.Name + " moved to temp");
                     // Files are processed one after another; an exception stops the remaining
                     // files until the next poll.
-                    await Processors.FXSAP.GWSAP(Path.Combine(_configs.TemporaryDirectory, guid + "_" + f.Name), _configs).ConfigureAwait(false);
+                    await Processors.FXSAP.GWSAP(tempPath, _configs).ConfigureAwait(false);
                 }
 
                 return;

@@ -63,13 +63,17 @@ namespace FileGatewayAgent.Gateways
                 {
                     while (!Helper.IsFileReady(e.FullPath))
                     {
+                        if (!File.Exists(e.FullPath))
+                        {
+                            return;
+                        }
                         Thread.Sleep(300);
                     }
 
-                    Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
+                    string tempPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
                     log.Debug("File " + e.Name + " moved to temp folder");
 
-                    Task.Run(() => Processors.FXHpds.GWHPDS(Path.Combine(_configs.TemporaryDirectory, guid + e.Name), _configs)).ContinueWith(d =>
+                    Task.Run(() => Processors.FXHpds.GWHPDS(tempPath, _configs)).ContinueWith(d =>
                     {
                         if (d.IsFaulted)
                         {

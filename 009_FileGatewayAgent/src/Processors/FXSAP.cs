@@ -49,10 +49,10 @@ namespace FileGatewayAgent.Processors
                 string excpath = Helper.MoveFile(sapFilePath, Path.Combine(configuration.ExceptionDirectory, Path.GetFileName(sapFilePath)));
                 Helper.MoveFile(Path.Combine(configuration.InboxDirectory, sapFileInfo.Name.Split('.')[0] + "." + configuration.InputFileType), Path.Combine(configuration.ExceptionDirectory, sapFileInfo.Name.Split('.')[0] + "." + configuration.InputFileType));
 
-                for (int i = 0; i < objCtl.FileName.Count; i++)
+                for (int i = 0; i < objCtl.AttachmentFile.Count; i++)
                 {
                     string fname = string.Empty;
-                    string attachment = objCtl.FileName[i].ToString();
+                    string attachment = objCtl.AttachmentFile[i].ToString();
 
                     if (attachment.IndexOf(":\\") < 1 && attachment.IndexOf("\\\\") < 0)
                     {
@@ -105,9 +105,9 @@ namespace FileGatewayAgent.Processors
                 Helper.CreateWorkDirectory(exceptionDir);
 
                 Helper.MoveFile(path, Path.Combine(exceptionDir, Path.GetFileName(path)));
-                for (int i = 0; i < objCtl.FileName.Count; i++)
+                for (int i = 0; i < objCtl.AttachmentFile.Count; i++)
                 {
-                    string tval = objCtl.FileName[i].ToString();
+                    string tval = objCtl.AttachmentFile[i].ToString();
                     string fname = string.Empty;
 
                     if (tval.IndexOf(":\\") < 1)
@@ -132,10 +132,10 @@ namespace FileGatewayAgent.Processors
                 Helper.CreateWorkDirectory(comDir);
 
                 Helper.MoveFile(path, Path.Combine(comDir, Path.GetFileName(path)));
-                for (int i = 0; i < objCtl.FileName.Count; i++)
+                for (int i = 0; i < objCtl.AttachmentFile.Count; i++)
                 {
                     string fname = string.Empty;
-                    string attachment = objCtl.FileName[i].ToString();
+                    string attachment = objCtl.AttachmentFile[i].ToString();
 
                     if (attachment.IndexOf(":\\") < 1 && attachment.IndexOf("\\\\") < 0)
                     {
@@ -224,6 +224,7 @@ namespace FileGatewayAgent.Processors
                         objCtl.IsDocMerge.Add(false);
                         objCtl.FileGuid.Add(Path.GetFileNameWithoutExtension(attachment));
                         objCtl.FileName.Add(attachment);
+                        objCtl.AttachmentFile.Add(fname);
                         Console.WriteLine("add file: {0}", fname);
                     }
 
@@ -443,7 +444,12 @@ namespace FileGatewayAgent.Processors
                 }
 
                 objCtl.Username = serviceId.ToString();
-                ret = (await new APIWork().Send(objCtl).ConfigureAwait(false)).Data;
+                var res = await new APIWork().Send(objCtl).ConfigureAwait(false);
+                if (!res.Status.Equals("success", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    throw new Exception("Message send failed: " + res.Message);
+                }
+                ret = res.Data;
             }
 
             Console.WriteLine("Send status: {0}", ret);
@@ -553,6 +559,7 @@ namespace FileGatewayAgent.Processors
                 catch(Exception e)
                 {
                     log.ErrorFormat("File upload: {0}", e.Message);
+                    throw;
                 }
             }
             else

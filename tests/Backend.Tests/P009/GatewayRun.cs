@@ -24,6 +24,8 @@ namespace Backend.Tests.P009
         public readonly Dictionary<string, long> Users = new Dictionary<string, long>(StringComparer.OrdinalIgnoreCase) { { "alice", 10 } };
         public readonly string Root = Path.Combine(Path.GetTempPath(), "fgw-" + Guid.NewGuid().ToString("N"));
         public readonly fConfig Config;
+        /// <summary>The Status that sendmessage_gateway answers with (HTTP 200 either way).</summary>
+        public string SendStatus = "Success";
 
         public GatewayRun(string inputFileType)
         {
@@ -67,7 +69,7 @@ namespace Backend.Tests.P009
             if (r.Path.EndsWith("/sendmessage_gateway"))
             {
                 lock (Jobs) Jobs.Add(JsonConvert.DeserializeObject<SendMessageGatewayRequestModel>(r.Body));
-                return Tuple.Create(200, "{\"Status\":\"Success\",\"Message\":\"queued\",\"Data\":\"777\"}");
+                return Tuple.Create(200, "{\"Status\":\"" + SendStatus + "\",\"Message\":\"queued\",\"Data\":\"777\"}");
             }
             return Tuple.Create(404, "{}");
         }
