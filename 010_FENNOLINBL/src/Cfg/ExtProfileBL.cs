@@ -255,10 +255,7 @@ namespace FENNOLIN.BL.Cfg
                 spParams.Add(new InputDataParameter(SP_fxsp_Domain_Sync_Record_upd.pErrorInfo, errorInfo, DbType.String, 1000));
                 spParams.Add(new OutputDataParameter(SP_fxsp_Domain_Sync_Record_upd.pResultID, null, DbType.Int32));
 
-                // This call runs on a connection built from DbConnectionString(true), not on the
-                // instance's _ConnStr. Error logging and the action trail still use _ConnStr, so
-                // the update and its logging may reach different connections.
-                DbUtil.ExecuteSP(SP_fxsp_Domain_Sync_Record_upd.SP_Name, spParams, new DbConnectionString(true));
+                DbUtil.ExecuteSP(SP_fxsp_Domain_Sync_Record_upd.SP_Name, spParams, _ConnStr);
 
                 _ResultID = Convert.ToInt32(spParams[SP_fxsp_Domain_Sync_Record_upd.pResultID].Value);
             }

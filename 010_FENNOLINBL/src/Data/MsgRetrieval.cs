@@ -1395,9 +1395,10 @@ namespace FENNOLIN.BL.Data
             filters.Add("xLocalCSID", localCSID);
             filters.Add("xSubject", subject);
             filters.Add("xStatusState", status);
-            filters.Add("xMsgTypeID", msgType);
-            filters.Add("xIsFailed", isFailed);
-            filters.Add("xIsHeld", isHeld);
+            // An empty type/failed/held/printed/saved value goes as NULL (no filter): '' would reach the int parameter as 0.
+            filters.Add("xMsgTypeID", String.IsNullOrEmpty(msgType) ? null : msgType);
+            filters.Add("xIsFailed", String.IsNullOrEmpty(isFailed) ? null : isFailed);
+            filters.Add("xIsHeld", String.IsNullOrEmpty(isHeld) ? null : isHeld);
             filters.Add("xRoutingInfo", routingInfo);
             filters.Add("xKeywords", keywords);
             filters.Add("xFixMsgNo", fixMsgNo.ToString());
@@ -1409,8 +1410,8 @@ namespace FENNOLIN.BL.Data
             filters.Add("xFixEmail", fixEmail.ToString());
             filters.Add("xFixLocalCSID", fixLocalCSID.ToString());
             filters.Add("xFixRoutingInfo", fixRoutingInfo.ToString());
-            filters.Add("xIsPrinted", isPrinted);
-            filters.Add("xIsSave", isSave);
+            filters.Add("xIsPrinted", String.IsNullOrEmpty(isPrinted) ? null : isPrinted);
+            filters.Add("xIsSave", String.IsNullOrEmpty(isSave) ? null : isSave);
 
             return Retrieval.GetGridTable(GetGridType.SearchUserMsg, ErrorGroup.Message,
                 pageNum, pageSize, orderByField, orderByType, filters, out itemCount, ci,
@@ -1479,9 +1480,10 @@ namespace FENNOLIN.BL.Data
             filters.Add("xLocalCSID", localCSID);
             filters.Add("xSubject", subject);
             filters.Add("xStatusState", status);
-            filters.Add("xMsgTypeID", msgType);
-            filters.Add("xIsFailed", isFailed);
-            filters.Add("xIsHeld", isHeld);
+            // An empty type/failed/held/printed/saved value goes as NULL (no filter): '' would reach the int parameter as 0.
+            filters.Add("xMsgTypeID", String.IsNullOrEmpty(msgType) ? null : msgType);
+            filters.Add("xIsFailed", String.IsNullOrEmpty(isFailed) ? null : isFailed);
+            filters.Add("xIsHeld", String.IsNullOrEmpty(isHeld) ? null : isHeld);
             filters.Add("xRoutingInfo", routingInfo);
             filters.Add("xKeywords", keywords);
             filters.Add("xFixMsgNo", fixMsgNo.ToString());
@@ -1493,8 +1495,8 @@ namespace FENNOLIN.BL.Data
             filters.Add("xFixEmail", fixEmail.ToString());
             filters.Add("xFixLocalCSID", fixLocalCSID.ToString());
             filters.Add("xFixRoutingInfo", fixRoutingInfo.ToString());
-            filters.Add("xIsPrinted", isPrinted);
-            filters.Add("xIsSave", isSave);
+            filters.Add("xIsPrinted", String.IsNullOrEmpty(isPrinted) ? null : isPrinted);
+            filters.Add("xIsSave", String.IsNullOrEmpty(isSave) ? null : isSave);
 
             return Retrieval.GetGridTable(GetGridType.SearchDomainMsg, ErrorGroup.Message,
                 pageNum, pageSize, orderByField, orderByType, filters, out itemCount, ci,

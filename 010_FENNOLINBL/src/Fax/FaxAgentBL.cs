@@ -448,7 +448,7 @@ namespace FENNOLIN.BL.Fax
                 foreach (var r in row)
                 {
                     string updateSql = String.Format(Sql_Update_String, r.xMsgTransmitID);
-                    DbUtil.ExecuteQueryOnly(updateSql, null);
+                    DbUtil.ExecuteQueryOnly(updateSql, null, this._ConnStr);
                 }
             }
             catch (Exception ex)
@@ -626,9 +626,7 @@ namespace FENNOLIN.BL.Fax
                     new InputDataParameter(Sql_Preset_Agent_Insert.pValue                    , presetValue       , System.Data.DbType.Int32      )
                 };
 
-                // The insert runs through ExecuteQueryOnly without this instance's connection
-                // string, unlike the stored-procedure calls.
-                DbUtil.ExecuteQueryOnly(Sql_Preset_Agent_Insert.Sql_Insert, pc);
+                DbUtil.ExecuteQueryOnly(Sql_Preset_Agent_Insert.Sql_Insert, pc, this._ConnStr);
             }
             catch (Exception ex)
             {
@@ -660,7 +658,7 @@ namespace FENNOLIN.BL.Fax
                     pc[SP_Assign_LicChannel.pChannelID].Value = licChannel.ChannelID;
                     pc[SP_Assign_LicChannel.pEnabled].Value = licChannel.IsLicensed;
 
-                    DbUtil.ExecuteQueryOnly(SP_Assign_LicChannel.UpdateQuery, pc);
+                    DbUtil.ExecuteQueryOnly(SP_Assign_LicChannel.UpdateQuery, pc, this._ConnStr);
                 }
             }
             catch (Exception ex)

@@ -114,7 +114,7 @@ namespace FENNOLIN.BL.Msg
                 DataParameterCollection param = new DataParameterCollection();
                 param.Add(new InputDataParameter(Query.Sql_Parameter.pParam, xmitID, DbType.Int64));
 
-                DbUtil.ExecuteQueryOnly(qs, param);
+                DbUtil.ExecuteQueryOnly(qs, param, _ConnStr);
             }
             catch (Exception ex)
             {
@@ -172,7 +172,7 @@ namespace FENNOLIN.BL.Msg
                 // This lets it be claimed again as if it had never been started.
                 DataParameterCollection param = new DataParameterCollection();
                 param.Add(new InputDataParameter(Query.Sql_Parameter.pParam, jobIds, DbType.Int64));
-                DbUtil.ExecuteQueryOnly(query, param);
+                DbUtil.ExecuteQueryOnly(query, param, _ConnStr);
 
             }
             catch (Exception ex)
@@ -198,7 +198,7 @@ namespace FENNOLIN.BL.Msg
                 // is the station ID.
                 param.Add(new InputDataParameter(Query.Sql_Parameter.pParam1, xsactID, DbType.Int64));
                 param.Add(new InputDataParameter(Query.Sql_Parameter.pParam, localCSID, DbType.String));
-                DbUtil.ExecuteQueryOnly(query, param);
+                DbUtil.ExecuteQueryOnly(query, param, _ConnStr);
 
             }
             catch (Exception ex)
@@ -219,7 +219,7 @@ namespace FENNOLIN.BL.Msg
                 DataParameterCollection param = new DataParameterCollection();
                 param.Add(new InputDataParameter(Query.Sql_Parameter.pParam, subject, DbType.String));
                 param.Add(new InputDataParameter(Query.Sql_Parameter.pParam1, msgId, DbType.Int64));
-                DbUtil.ExecuteQueryOnly(query, param);
+                DbUtil.ExecuteQueryOnly(query, param, _ConnStr);
             }
             catch (Exception ex)
             {
