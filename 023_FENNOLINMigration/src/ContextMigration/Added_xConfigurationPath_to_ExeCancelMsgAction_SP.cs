@@ -224,7 +224,7 @@ namespace FENNOLIN.Migration.ContextMigration
 				                            FROM dbo.fxtb_Messages_Transmits_' + @xBaseAddrTypeID + N' t 
 				                            WHERE t.xMsgTransmitID IN 
 					                            (
-						                            SELECT MAX(b.xMsgTransmitID) 
+						                            SELECT b.xMsgTransmitID 
 						                            FROM dbo.fxtb_Messages_Transacts a WITH (NOLOCK) 
 								                            RIGHT JOIN dbo.fxtb_Messages_Transmits_ALL b WITH (NOLOCK) ON (a.xMsgTransactID = b.xMsgTransactID AND b.xBaseAddrTypeID = @xAddrTypeCount) 
 						                            WHERE a.xMessageID = @xMessageID  
@@ -356,7 +356,7 @@ namespace FENNOLIN.Migration.ContextMigration
 				                            SET xIsPause = 0 WHERE xMessageID = @xMessageID;
 
 			                            UPDATE dbo.fxtb_Messages_Transacts WITH (ROWLOCK) 
-				                            SET xTransactStatus = 24 WHERE xMessageID = @xMessageID AND xIsNotifyTransaction = 0;
+				                            SET xTransactStatus = 24 WHERE xMessageID = @xMessageID AND xTransactStatus = 23 AND xIsNotifyTransaction = 0;
 
 			                            SET @xSQL1 = N'';
 			                            SET @xAddrTypeCount = 11;
@@ -688,7 +688,7 @@ namespace FENNOLIN.Migration.ContextMigration
 				                            FROM dbo.fxtb_Messages_Transmits_' + @xBaseAddrTypeID + N' t 
 				                            WHERE t.xMsgTransmitID IN 
 					                            (
-						                            SELECT MAX(b.xMsgTransmitID) 
+						                            SELECT b.xMsgTransmitID 
 						                            FROM dbo.fxtb_Messages_Transacts a WITH (NOLOCK) 
 								                            RIGHT JOIN dbo.fxtb_Messages_Transmits_ALL b WITH (NOLOCK) ON (a.xMsgTransactID = b.xMsgTransactID AND b.xBaseAddrTypeID = @xAddrTypeCount) 
 						                            WHERE a.xMessageID = @xMessageID  
@@ -820,7 +820,7 @@ namespace FENNOLIN.Migration.ContextMigration
 				                            SET xIsPause = 0 WHERE xMessageID = @xMessageID;
 
 			                            UPDATE dbo.fxtb_Messages_Transacts WITH (ROWLOCK) 
-				                            SET xTransactStatus = 24 WHERE xMessageID = @xMessageID AND xIsNotifyTransaction = 0;
+				                            SET xTransactStatus = 24 WHERE xMessageID = @xMessageID AND xTransactStatus = 23 AND xIsNotifyTransaction = 0;
 
 			                            SET @xSQL1 = N'';
 			                            SET @xAddrTypeCount = 11;

@@ -123,7 +123,7 @@ namespace FENNOLIN.Migration.ContextMigration
 
 		                            IF (@xAllowToGo = 1) begin 
 			                            UPDATE dbo.fxtb_Messages_Transacts WITH (ROWLOCK) 
-				                            SET xTransactStatus = 23 WHERE xMessageID = @xMessageID AND xTransactStatus NOT IN (0,1,2,7,10,15,16,18,19,20,21,26);
+				                            SET xTransactStatus = 23 WHERE xMsgTransactID = @xMsgTransactID AND xTransactStatus NOT IN (0,1,2,7,10,15,16,18,19,20,21,26);
 
 			                            SET @xSQL1 = N'';
 			                            SET @xSQL1 = N'
@@ -378,7 +378,7 @@ namespace FENNOLIN.Migration.ContextMigration
 
 		                            IF (@xAllowToGo = 1) begin 
 			                            UPDATE dbo.fxtb_Messages_Transacts WITH (ROWLOCK) 
-				                            SET xTransactStatus = 23 WHERE xMessageID = @xMessageID AND xTransactStatus NOT IN (0,1,2,7,10,15,16,18,19,20,21,26);
+				                            SET xTransactStatus = 23 WHERE xMsgTransactID = @xMsgTransactID AND xTransactStatus NOT IN (0,1,2,7,10,15,16,18,19,20,21,26);
 
 			                            SET @xSQL1 = N'';
 			                            SET @xSQL1 = N'

@@ -425,9 +425,8 @@ namespace FENNOLIN.Migration.Helper
         {
             try
             {
-                // Adding a NOT NULL column with no default only works while the table has no rows.
                 return $@"ALTER TABLE [dbo].[{Constant.MessagesTransacts.TableName}]
-                                                        ADD xBaseAddrTypeID INT NOT NULL
+                                                        ADD xBaseAddrTypeID INT NOT NULL DEFAULT(0)
 
                                                     DBCC CHECKIDENT('[dbo].[{Constant.MessagesTransacts.TableName}]', RESEED, {3847983000001L})
                                                     CREATE UNIQUE CLUSTERED INDEX {Constant.MessagesTransacts.PKName} ON [dbo].[{Constant.MessagesTransacts.TableName}] 

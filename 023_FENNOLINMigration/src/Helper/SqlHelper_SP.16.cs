@@ -154,10 +154,10 @@ namespace FENNOLIN.Migration.Helper
 		            ,ISNULL(@xDesc,'')
 	            );
 
-	            SET @xNewContactID = SCOPE_IDENTITY();
-
 	            IF (@@ERROR <> 0)
 		            SET @xResultID = 211;
+
+	            SET @xNewContactID = SCOPE_IDENTITY();
 	
 	            RETURN;
             END";
@@ -350,10 +350,10 @@ namespace FENNOLIN.Migration.Helper
 		            ,@xAnonymousUserID 
 	            ); 
 
-	            SET @xMapID = SCOPE_IDENTITY();
-
 	            IF (@@ERROR <> 0) 
 		            SET @xResultID = 821; 
+
+	            SET @xMapID = SCOPE_IDENTITY();
 
 	            RETURN;
             END";
@@ -797,10 +797,10 @@ namespace FENNOLIN.Migration.Helper
 			            ,@xIsActive
 		            ); 
 
-		            SET @xDictID = SCOPE_IDENTITY();
-
 		            IF (@@ERROR <> 0) 
 			            SET @xResultID = 912;
+
+		            SET @xDictID = SCOPE_IDENTITY();
 	            end
 
 	            RETURN;

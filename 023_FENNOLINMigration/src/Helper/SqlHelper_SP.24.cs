@@ -200,14 +200,14 @@ namespace FENNOLIN.Migration.Helper
 		                                        END
 
 	                                        --Is Printed? or Is Save?
-	                                        IF (ISNULL(@xIsPrinted,'') <> '' OR ISNULL(@xIsSave,'') <> '') 
+	                                        IF (@xIsPrinted IS NOT NULL OR @xIsSave IS NOT NULL) 
 		                                        BEGIN
-                                                      IF (ISNULL(@xIsPrinted,'') <> '') 
+                                                      IF (@xIsPrinted IS NOT NULL) 
 				                                        BEGIN
                                                              SET @xSqlWhere = @xSqlWhere + N'AND o.xIsPrinted = ' + CAST(@xIsPrinted AS varchar(3)) + N' ';
 				                                        END
               
-                                                      IF (ISNULL(@xIsSave,'') <> '') 
+                                                      IF (@xIsSave IS NOT NULL) 
 				                                        BEGIN
                                                              SET @xSqlWhere = @xSqlWhere + N'AND o.xIsSave = ' + CAST(@xIsSave AS varchar(3)) + N' ';
 				                                        END

@@ -219,7 +219,7 @@ namespace FENNOLIN.Migration.Helper
                                 FROM dbo.fxtb_Messages_Transmits_' + @xBaseAddrTypeID + N' t 
                                 WHERE t.xMsgTransmitID IN 
                                     (
-                                        SELECT MAX(b.xMsgTransmitID) 
+                                        SELECT b.xMsgTransmitID 
                                         FROM dbo.fxtb_Messages_Transacts a WITH (NOLOCK) 
                                                 RIGHT JOIN dbo.fxtb_Messages_Transmits_ALL b WITH (NOLOCK) ON (a.xMsgTransactID = b.xMsgTransactID AND b.xBaseAddrTypeID = @xAddrTypeCount) 
                                         WHERE a.xMessageID = @xMessageID  
