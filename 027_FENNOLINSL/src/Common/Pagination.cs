@@ -157,11 +157,11 @@ namespace FENNOLIN.SL.Common
                                         | BindingFlags.IgnoreCase
                                 );
 
-                if (request.Direction.Trim().Equals("ASC", StringComparison.InvariantCultureIgnoreCase))
+                if (sortProperty != null && request.Direction.Trim().Equals("ASC", StringComparison.InvariantCultureIgnoreCase))
                 {
                     queryable = queryable.OrderBy(p => sortProperty.GetValue(p, null));
                 }
-                else
+                else if (sortProperty != null)
                 {
                     queryable = queryable.OrderByDescending(p => sortProperty.GetValue(p, null));
                 }
