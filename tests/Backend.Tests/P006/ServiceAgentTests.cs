@@ -148,6 +148,22 @@ namespace Backend.Tests.P006
             Assert.Equal(bodyLength == 0, failure.ResponseBodyTruncated == "(empty)");
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task UploadStream_NetworkFailureOrMalformedAnswer_Throws(bool apiUp)
+        {
+            await AuthenticationFactory.Instance.CreateSession(Credential(), false);
+            _api.Handler = r => Tuple.Create(200, "not json");
+            if (!apiUp)
+            {
+                _api.Dispose();
+            }
+
+            await Assert.ThrowsAnyAsync<Exception>(() => new RequestClient().UploadStream<ResponseModel<string>>(
+                "/api/upload", new[] { "a.txt" }, new[] { new System.IO.MemoryStream(new byte[] { 1 }) }, RequestType.POST));
+        }
+
         private static AuthTokenModel TokenOf(double minutes)
         {
             var issued = new DateTime(2026, 1, 1, 10, 0, 0);

@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using FENNOLIN.BL.UT.Parser;
 using Xunit;
 
@@ -8,6 +9,7 @@ namespace Backend.Tests.P011
         [Theory]
         [InlineData("john.doe@example.com", "PDF", "john.doe@example.com", "john.doe@example.com FMT=PDF")]
         [InlineData("jane@example.org FMT=TIF", "PDF", "jane@example.org", "jane@example.org FMT=TIF")]
+        [InlineData("a=b@example.org FMT=TIF", "PDF", "a=b@example.org", "a=b@example.org FMT=TIF")]
         public void EmailParserBuildsDisplayAndCanonicalForms(string email, string format, string display, string canonical)
         {
             EmailParser parser = new EmailParser(email, format);
@@ -119,6 +121,30 @@ namespace Backend.Tests.P011
             Assert.False(parser.IsValid);
             Assert.Equal("Invalid URL.", parser.ErrorInfo);
             Assert.Equal("", parser.CanonicalAddr);
+        }
+
+        [Theory]
+        [InlineData("ftp://ftp.example.com/in/ usr=bob; FMT=PDF", "ftp://ftp.example.com/in/", "bob", "", "PDF")]
+        [InlineData("ftp://ftp.example.com/in/ usr=bob;pwd=secret fmt=PDF", "ftp://ftp.example.com/in/", "bob", "secret", "PDF")]
+        [InlineData("http://intranet.local/drop/ fmt=pdf", "http://intranet.local/drop/", "", "", "pdf")]
+        public void UrlParserReadsAMissingPasswordAndALowerCaseFormatKey(string address, string display, string user, string pwd, string format)
+        {
+            UrlParser parser = new UrlParser(address);
+
+            Assert.True(parser.IsValid);
+            Assert.Equal(display, parser.DisplayAddr);
+            Assert.Equal(user, parser.AuthUsr);
+            Assert.Equal(pwd, parser.AuthPwd);
+            Assert.Equal(format, parser.FileFormat);
+        }
+
+        [Fact]
+        public void RouteParserEscapesEveryDotOfAValue()
+        {
+            RouteRule rule = new RouteParser("if DID=1.2.3", new NameValueCollection { { "DID", "1.2.3" } }).RouteRules[0];
+
+            Assert.Matches(rule.TokenPattern, "1.2.3");
+            Assert.DoesNotMatch(rule.TokenPattern, "1.2x3");
         }
     }
 }

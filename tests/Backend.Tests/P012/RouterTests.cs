@@ -95,6 +95,17 @@ namespace Backend.Tests.P012
             Assert.Equal(expected, result);
         }
 
+        /// <summary>Raw fax dial rule setting 2: the custom rules run on the number with its affixes.</summary>
+        [Fact]
+        public void RawFaxRuleModeTwoRunsCustomRulesOnTheAffixedNumber()
+        {
+            DialingRule rule = new DialingRule() { RawDialPrefix = "8" };
+            Type dialRule = BP.GetType("FENNOLIN.BP.DialRule");
+            object agent = Enum.Parse(dialRule, "agent"), none = Enum.Parse(dialRule, "none");
+            string result = (string)Call(NewRouter(), "GetFinalDialString", new[] { Rule("8*", "7") }.AsEnumerable(), rule, true, agent, none, string.Empty, "5550100", string.Empty, string.Empty, 2);
+            Assert.Equal("75550100", result);
+        }
+
         [Theory]
         [InlineData("5550100;ext12", "5550100", ";ext12")]
         [InlineData("5550100,12&3", "5550100", ",12&3")]

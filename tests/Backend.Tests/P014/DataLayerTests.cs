@@ -41,5 +41,16 @@ namespace Backend.Tests.P014
             using (DataConnector dc = new DataConnector(DataProvider.SQLSERVER, " "))
                 Assert.StartsWith("DB Connection Error", Assert.ThrowsAny<Exception>(() => dc.OpenConnection()).Message);
         }
+
+        [Fact]
+        public void AFailedQueryIsRaisedInsteadOfGivingNull()
+        {
+            // Never opened, so the query itself fails.
+            using (DataConnector dc = new DataConnector(DataProvider.SQLSERVER, new DbConnectionString(true).ConnectionString))
+            {
+                Assert.Equal("DB Execution Error", Assert.ThrowsAny<Exception>(() => dc.Query(CommandType.Text, "SELECT 1")).Message);
+                Assert.Equal("DB Execution Error", Assert.ThrowsAny<Exception>(() => dc.Queryable<object>(CommandType.Text, "SELECT 1", null)).Message);
+            }
+        }
     }
 }

@@ -43,12 +43,24 @@ namespace Backend.Tests.P017
         [Theory]
         [InlineData("TabDelimited", "a\tb\nc\td\n")]
         [InlineData(";", "a;b\nc;d\n")]
+        [InlineData("Delimited(;)", "a;b\nc;d\n")]
+        [InlineData("Delimited", "a,b\nc,d\n")]
         public void CsvSourceTakesTheDelimiterFromTheFormat(string format, string content)
         {
             DataTable dt = new CSV(WriteFile(content), false, format).ReadDataSource(null);
 
             Assert.Equal(2, dt.Columns.Count);
             Assert.Equal(new[] { "c", "d" }, dt.Rows[1].ItemArray);
+        }
+
+        [Fact]
+        public void CsvSourceWithHeadersNamesTheColumnsAndKeepsTheLineOutOfTheRows()
+        {
+            DataTable dt = new CSV(WriteFile("Name,Fax\nAlice,555\n"), true, "CSVDelimited").ReadDataSource(null);
+
+            Assert.Equal("Fax", dt.Columns[1].ColumnName);
+            Assert.Equal(1, dt.Rows.Count);
+            Assert.Equal(new[] { "Alice", "555" }, dt.Rows[0].ItemArray);
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace Backend.Tests.P018
                 "dn: ou=People,dc=corp,dc=local", "objectClass: organizationalUnit", "ou: People", "",
                 "dn: uid=jdoe,ou=People,dc=corp,dc=local", "objectClass: inetOrgPerson", "uid: jdoe", "cn: John Doe", "givenName: John", "sn: Doe",
                 "displayName: John Doe", "mail: john.doe@corp.local", "facsimileTelephoneNumber: +44 (20) 7946-0000",
-                "telephoneNumber: +44 20 7946 0001", "o: Corp Ltd", "employeeNumber: +1 (555) 123-4567", ""));
+                "telephoneNumber: +44 20 7946 0001", "o: Corp Ltd", "employeeNumber: +1 (555) 123-4567", "departmentNumber: 66050", ""));
             Run("/usr/sbin/slapadd", string.Format("-f {0} -l {1}", conf, ldif)).WaitForExit();
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -86,13 +86,14 @@ namespace Backend.Tests.P018
                 .Select(ka => new SyncMap { SyncMapID = "AD.LDAP." + ka[0], ProviderType = "AD.LDAP", IsActive = true, SyncMapValue = ka[1] }).ToList();
         }
 
-        private static void Search(ADSearcher searcher, string server, string password)
+        private static void Search(ADSearcher searcher, string server, string password, string secGrps = "", string filter = "objectClass=inetOrgPerson", params string[] extraMaps)
         {
             ADConnection connection = new ADConnection(DirectoryHeader.AD, ADProvider.LDAP, server, "cn=admin,dc=corp,dc=local", password, AuthenticationTypes.ServerBind);
             List<SyncMap> maps = Maps("SYNC.MAP.USERNAME=mail", "SYNC.MAP.FIRSTNAME=givenName", "SYNC.MAP.LASTNAME=sn", "SYNC.MAP.DISPLAYNAME=displayName",
                 "SYNC.MAP.COMPANY=o", "SYNC.MAP.EMAIL=mail", "SYNC.MAP.FAX=facsimileTelephoneNumber", "SYNC.MAP.PHONE=telephoneNumber",
                 "SYNC.MAP.DISTINGUISHEDNAME=entryDN", "SYNC.MAP.ROUTINGDIGITS=employeeNumber");
-            searcher.Search(connection, "corp.local", "People", "", "objectClass=inetOrgPerson", "", 0, maps, 2, "PDF", 2, 3, "AD.LDAP");
+            maps.AddRange(Maps(extraMaps));
+            searcher.Search(connection, "corp.local", "People", secGrps, filter, "", 0, maps, 2, "PDF", 2, 3, "AD.LDAP");
         }
 
         [Fact]
@@ -113,6 +114,26 @@ namespace Backend.Tests.P018
                 new[] { user.UserContact.DisplayName, user.UserContact.FirstName, user.UserContact.LastName, user.UserContact.CompName });
             Assert.Equal(new[] { "2:+44 (20) 79460000:True", "1:john.doe@corp.local FMT=PDF:False", "10:+44 (20) 79460001:False" },
                 user.UserContact.AddressList.Select(a => a.AddressTypeID + ":" + a.CanonicalAddress + ":" + a.IsPrimary));
+        }
+
+        /// <summary>A disabled account whose control value also has "password never expires" (66050 = 65536 + 512 + 2).</summary>
+        [Fact]
+        public void DisabledFlagAmongOtherFlagsMakesTheUserInactive()
+        {
+            ADSearcher searcher = new ADSearcher();
+            Search(searcher, _Directory.Server, "secret", extraMaps: new[] { "SYNC.MAP.STATUS=departmentNumber" });
+
+            Assert.Equal(0, Assert.Single(searcher.ADUserList).IsUserActive);
+        }
+
+        [Fact]
+        public void CompoundFilterWithASecurityGroupIsAValidFilter()
+        {
+            ADSearcher searcher = new ADSearcher();
+            Search(searcher, _Directory.Server, "secret", "Staff", "objectClass=inetOrgPerson;uid=jdoe");
+
+            Assert.StartsWith("(&(&(objectClass=inetOrgPerson)(uid=jdoe))(memberOf:", searcher.SearchFilter);
+            Assert.False(searcher.HasError);
         }
 
         [Theory]

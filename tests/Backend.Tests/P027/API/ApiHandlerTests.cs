@@ -348,5 +348,14 @@ namespace Backend.Tests.P027
             }
             finally { File.Delete(file); }
         }
+
+        [Fact]
+        public void Public_DelegateMessage_WithoutMessage_IsRefusedNotThrown()
+        {
+            var result = new FENNOLIN.SL.API.Public.DelegateMessageValidator().Validate(new PubDelegateMessageModel());
+
+            Assert.False(result.IsValid);
+            Assert.Equal(new[] { "Message" }, result.Errors.Select(e => e.PropertyName).Distinct());
+        }
     }
 }
