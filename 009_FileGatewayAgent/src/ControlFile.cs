@@ -122,14 +122,9 @@ namespace FileGatewayAgent
 
                         // Checks every half second until the file can be opened, for up to
                         // maxAttempts times attemptIntervalSec seconds; the poller picks it up later.
-                        var readyBy = DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec);
-                        while (!Helper.IsFileReady(e.FullPath))
+                        if (!Helper.WaitFileReady(e.FullPath, TimeSpan.FromMilliseconds(500), DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec)))
                         {
-                            if (!File.Exists(e.FullPath) || DateTime.Now > readyBy)
-                            {
-                                throw new IOException($"file {e.Name} is not ready");
-                            }
-                            System.Threading.Thread.Sleep(500);
+                            throw new IOException($"file {e.Name} is not ready");
                         }
 
                         var movedPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));

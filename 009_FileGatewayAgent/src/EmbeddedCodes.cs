@@ -116,15 +116,10 @@ namespace FileGatewayAgent
 
                     // Blocks the event thread until the file can be opened, waiting
                     // RetryIntervalSec between checks, for up to RetryAttempt checks.
-                    int attempts = 0;
-                    while (!Helper.IsFileReady(e.FullPath))
+                    if (!Helper.WaitFileReady(e.FullPath, new TimeSpan(0, 0, _configs.RetryIntervalSec), DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec)))
                     {
-                        if (++attempts > _configs.RetryAttempt)
-                        {
-                            log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
-                            return;
-                        }
-                        Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec));
+                        log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
+                        return;
                     }
 
                     // Moving the file out of the inbox means later change events for it find no

@@ -33,6 +33,23 @@ namespace FileGatewayAgent
         }
 
         /// <summary>
+        /// Checks the file every interval until it can be opened; false when it is gone, or still
+        /// not ready after readyBy.
+        /// </summary>
+        public static bool WaitFileReady(string path, TimeSpan interval, DateTime readyBy)
+        {
+            while (!IsFileReady(path))
+            {
+                if (!File.Exists(path) || DateTime.Now > readyBy)
+                {
+                    return false;
+                }
+                System.Threading.Thread.Sleep(interval);
+            }
+            return true;
+        }
+
+        /// <summary>
         /// When the target exists, a timestamp is added to its name, e.g. "a.txt" becomes
         /// "a--20240105151522.txt"; returns the path actually used, or the unchanged target when
         /// the source is gone.

@@ -187,14 +187,9 @@ namespace FileGatewayAgent
                     // Waits until the file can be opened for reading, i.e. the writer has released
                     // it, for up to maxAttempts times attemptIntervalSec seconds; this blocks the
                     // event thread meanwhile.
-                    var readyBy = DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec);
-                    while (!Helper.IsFileReady(e.FullPath))
+                    if (!Helper.WaitFileReady(e.FullPath, TimeSpan.FromMilliseconds(300), DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec)))
                     {
-                        if (!File.Exists(e.FullPath) || DateTime.Now > readyBy)
-                        {
-                            throw new IOException($"file {e.Name} is not ready");
-                        }
-                        System.Threading.Thread.Sleep(300);
+                        throw new IOException($"file {e.Name} is not ready");
                     }
                     string tempPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
                     log.Debug("File " + e.Name + " moved to temp folder");

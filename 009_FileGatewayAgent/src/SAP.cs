@@ -100,17 +100,10 @@ namespace FileGatewayAgent
             {
                 if (File.Exists(e.FullPath))
                 {
-                    int attempts = 0;
-                    while (!Helper.IsFileReady(e.FullPath))
+                    if (!Helper.WaitFileReady(e.FullPath, new TimeSpan(0, 0, _configs.RetryIntervalSec), DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec)))
                     {
-                        // Waits RetryIntervalSec seconds between checks for up to RetryAttempt
-                        // checks; 0 makes it spin with no delay.
-                        if (++attempts > _configs.RetryAttempt)
-                        {
-                            log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
-                            return;
-                        }
-                        System.Threading.Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec));
+                        log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
+                        return;
                     }
                     string tempPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));
                     log.Debug("File " + e.Name + " moved to temp folder");

@@ -61,13 +61,9 @@ namespace FileGatewayAgent.Gateways
             {
                 if (File.Exists(e.FullPath))
                 {
-                    while (!Helper.IsFileReady(e.FullPath))
+                    if (!Helper.WaitFileReady(e.FullPath, TimeSpan.FromMilliseconds(300), DateTime.MaxValue))
                     {
-                        if (!File.Exists(e.FullPath))
-                        {
-                            return;
-                        }
-                        Thread.Sleep(300);
+                        return;
                     }
 
                     string tempPath = Helper.MoveFile(e.FullPath, Path.Combine(_configs.TemporaryDirectory, guid + e.Name));

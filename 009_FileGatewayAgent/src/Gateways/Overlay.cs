@@ -99,15 +99,10 @@ namespace FileGatewayAgent.Gateways
             {
                 if (File.Exists(e.FullPath))
                 {
-                    int attempts = 0;
-                    while (!Helper.IsFileReady(e.FullPath))
+                    if (!Helper.WaitFileReady(e.FullPath, new TimeSpan(0, 0, _configs.RetryIntervalSec), DateTime.Now.AddSeconds(_configs.RetryAttempt * _configs.RetryIntervalSec)))
                     {
-                        if (++attempts > _configs.RetryAttempt)
-                        {
-                            log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
-                            return;
-                        }
-                        Thread.Sleep(new TimeSpan(0, 0, _configs.RetryIntervalSec));
+                        log.Warn("File " + e.Name + " not ready after " + _configs.RetryAttempt.ToString() + " attempts");
+                        return;
                     }
 
 

@@ -1,4 +1,5 @@
 using log4net;
+using GARTEVIO.ServiceAgent;
 using System;
 using System.Collections;
 using System.IO;
@@ -209,7 +210,7 @@ namespace FileGatewayAgent.Processors
                     objCtl.Username = usrid.ToString();
                     APIWork vApi = new APIWork();
                     var send = await vApi.Send(objCtl).ConfigureAwait(false);
-                    if (!send.Status.Equals("success", StringComparison.InvariantCultureIgnoreCase))
+                    if (!send.IsSuccess())
                     {
                         throw new Exception("Message send failed: " + send.Message);
                     }

@@ -15,6 +15,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 
 using log4net;
+using GARTEVIO.ServiceAgent;
 
 namespace FileGatewayAgent.Processors
 {
@@ -445,7 +446,7 @@ namespace FileGatewayAgent.Processors
 
                 objCtl.Username = serviceId.ToString();
                 var res = await new APIWork().Send(objCtl).ConfigureAwait(false);
-                if (!res.Status.Equals("success", StringComparison.InvariantCultureIgnoreCase))
+                if (!res.IsSuccess())
                 {
                     throw new Exception("Message send failed: " + res.Message);
                 }
