@@ -46,7 +46,7 @@ namespace FENNOLIN.SL.API.Public
                 {
                     AllowFaxRecvPartially = setting.AllowFaxRecvPartially,
                     AreaCode = setting.AreaCode,
-                    CountryCode = setting.AreaCode,
+                    CountryCode = setting.CountryCode,
                     DefaultSendCoverPage = setting.DefaultSendCoverPage,
                     DefaultSendFaxFormat = setting.DefaultSendFaxFormat,
                     DialPrefix = setting.DialPrefix,
