@@ -61,14 +61,15 @@ namespace FENNOLIN.SL.API.Public.Printers
                 _log.Info("Create printer " + request.PrinterName + ", domain " + request.Domain +
                           ", access user name " + _authUserContext["USER.DISPLAY.NAME"]);
 
-                // A negative id is the sign of an unknown domain. The domain is only checked here;
-                // the saved printer gets DomainID 0 whatever name was given.
-                if (_dmnRetrieval.GetDomainIDByName(request.Domain) < 0)
+                // A negative id is the sign of an unknown domain. The saved printer gets the
+                // id of the named domain.
+                var domainId = _dmnRetrieval.GetDomainIDByName(request.Domain);
+                if (domainId < 0)
                     throw new ArgumentNullException("Domain", "Unknown domain");
 
                 var printer = new Printer
                 {
-                    DomainID = 0,
+                    DomainID = domainId,
                     Label = request.Printer,
                     IsActive = request.SetActive == RequestYesNoOption.Yes,
                     VisibilityID = (int)request.Visibility,
