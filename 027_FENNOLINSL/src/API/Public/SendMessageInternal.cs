@@ -44,8 +44,7 @@ namespace FENNOLIN.SL.API.Public
 
             var outbox = new ResponseModel<SendMessageResponseModel>();
 
-            // Nothing is ever added to this list, so the cleanup in the finally block deletes
-            // nothing.
+            // Mapped temp document paths are added to this list and deleted in the finally block.
             var tempFilePaths = new List<string>();
 
             try
@@ -102,6 +101,10 @@ namespace FENNOLIN.SL.API.Public
                     // The temp path is mapped even when document.Path is blank, but a blank path
                     // is sent as "" rather than the mapped value.
                     var filePath = globalManager.MapTempDocPath(document.Path);
+                    if (!string.IsNullOrEmpty(document.Path?.Trim()))
+                    {
+                        tempFilePaths.Add(filePath);
+                    }
 
                     documents.Add
                     (
