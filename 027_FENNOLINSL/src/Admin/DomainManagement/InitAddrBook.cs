@@ -142,7 +142,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     ConnTypeList = _conTypes.BuildConfigType(),
                     MoveArray = _moveToArray.BuildStringArrayType(),
                     DomainPreferPrintSaveFormat = _prefPrintFormat.BuildConfigTypeFormat(),
-                    DomainPreferFileFormat = _prefFileFormat.ConfigValue.EnumFileFormat()
+                    DomainPreferFileFormat = _prefFileFormat != null ? _prefFileFormat.ConfigValue.EnumFileFormat() : ConversionUtils.FormatFile.PDF
                 };
                 _vm.ContactModel = new ContactModel
                 {
