@@ -91,8 +91,8 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
             private readonly IIdentityCollaborator _identityCollaborator;
 
             /// <summary>
-            /// Set from the request and then overwritten by the save result; the response does not
-            /// carry it.
+            /// Set from the request and then overwritten by the save result, which the response
+            /// carries.
             /// </summary>
             private long _userId;
 
@@ -131,7 +131,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                     user.RoleID = userModel.Role;
                     user.IsUserActive = userModel.IsActive.ConvertToInt();
                     user.IsExternalAuth = userModel.AuthType;
-                    user.Description = userModel.ConvertToString();
+                    user.Description = userModel.Description.ConvertToString();
                     user.UserContact = contact;
 
                     var addresses = userModel.Addresses;
@@ -182,6 +182,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 
                 // configs stays null for a new user.
                 _userId = _adminManager.SaveUser(_identityCollaborator, user, contacts, configs);
+                response.UserID = _userId.ToString();
 
                 return await Task.FromResult(response);
             }
