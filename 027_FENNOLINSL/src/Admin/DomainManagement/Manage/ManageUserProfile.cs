@@ -960,12 +960,12 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 
                     addressModelQuery.Addresses = MapAddress(user.UserContact.AddressList, addressTypeSource);
 
+                    addressModelQuery.Total = addressModelQuery.Addresses.Count();
+
                     if (request.Skip != null && request.Take != null)
                     {
                         addressModelQuery.Addresses = addressModelQuery.Addresses.Skip(request.Skip.Value).Take(request.Take.Value);
                     }
-
-                    addressModelQuery.Total = addressModelQuery.Addresses.Count();
                 }
 
                 return addressModelQuery;
