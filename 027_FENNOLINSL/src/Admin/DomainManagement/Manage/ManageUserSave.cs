@@ -262,6 +262,8 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                 }
 
 
+                List<ContactAddress> addresses = AddressList(model);
+
                 // When UserID is empty, the request creates a new user. Only DomainID is set in
                 // that case, and all settings blocks are skipped, so cfgList can hold at most the
                 // owner entry. In the else branch, userProfile is dereferenced without a null
@@ -552,10 +554,9 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 
                 // SaveUser receives the user, the address list and every config entry in a single
                 // call. Its return value overwrites _userId, but the response is sent with UserID
-                // still unset. AddressList runs here, so its primary-address exception is raised
-                // before anything in this call is stored. By this point, a password reset and an
-                // identity update for an existing user have already happened.
-                _userId = _adminManager.SaveUser(_identityCollaborator, user, AddressList(model), cfgList);
+                // still unset. AddressList runs before the password reset and identity update, so
+                // its primary-address exception is raised before anything is changed.
+                _userId = _adminManager.SaveUser(_identityCollaborator, user, addresses, cfgList);
                 return await Task.FromResult(response);
             }
 
