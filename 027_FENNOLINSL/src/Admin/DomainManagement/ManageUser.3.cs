@@ -166,10 +166,10 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
                     FaxRecvUnassignedUser = FaxRecvUnassignedUser
                 };
 
-                // Throws NullReferenceException when the user has no FAX.RECV.UNASSIGNED.USER row,
-                // because Find returns null and nothing checks it first. An empty value leaves
+                // Skipped when the user has no FAX.RECV.UNASSIGNED.USER row, because Find
+                // returns null then. An empty value leaves
                 // both the stored value and UnassignUserName untouched.
-                if (!string.IsNullOrEmpty(FaxRecvUnassignedUser.ConfigValue.ToString())) {
+                if (FaxRecvUnassignedUser != null && !string.IsNullOrEmpty(FaxRecvUnassignedUser.ConfigValue.ToString())) {
                     var userID = FaxRecvUnassignedUser.ConfigValue.ToString();
                     // Only values that parse as a 32-bit int count as a user ID. "12345" passes,
                     // while "abc" or a number above 2147483647 falls through to the else branch
