@@ -186,9 +186,9 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             public async Task<SaveQueryModel> Handle(SaveQuery request, System.Threading.CancellationToken cancellationToken)
             {
                 // This runs before the ID is checked for emptiness. Convert.ToInt64 returns 0 for
-                // a null string but throws FormatException for an empty or non-numeric one, so a
-                // new user sent with "" as ID fails here before the empty-ID branch is reached.
-                var userID = System.Convert.ToInt64(request.ID);
+                // a null string but throws FormatException for an empty or non-numeric one, so an
+                // empty or whitespace ID is mapped to 0 here and a new user reaches the empty-ID branch.
+                var userID = string.IsNullOrWhiteSpace(request.ID) ? 0 : System.Convert.ToInt64(request.ID);
 
                 #region UserContact
                 var uContact = new Contact();
