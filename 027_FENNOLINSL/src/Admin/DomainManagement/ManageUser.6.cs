@@ -490,7 +490,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             {
 
                 DelgProfile objviewprofile = new DelgProfile();
-                objviewprofile.ProfileID = Convert.ToInt32(request.ProfileID.ToString());
+                objviewprofile.ProfileID = string.IsNullOrEmpty(request.ProfileID) ? 0 : Convert.ToInt32(request.ProfileID);
 
                 objviewprofile.Name = string.IsNullOrEmpty(request.SaveDategates.DelegationName) ? string.Empty : request.SaveDategates.DelegationName;
                 objviewprofile.Desc = string.IsNullOrEmpty(request.SaveDategates.DelegationDescription) ? string.Empty : request.SaveDategates.DelegationDescription;
