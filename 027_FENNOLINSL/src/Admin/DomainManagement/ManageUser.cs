@@ -37,9 +37,8 @@ namespace FENNOLIN.SL.Admin.DomainManagement
         public List<Item> ConvertDataSourcesToXml(IDictionary entry)
         {
             List<Item> test = new List<Item>();
-            // Only a dictionary with two or more entries is converted; a single-entry or empty
-            // dictionary yields an empty list, so a lone data source item is dropped.
-            if (entry.Count > 1)
+            // Only a non-empty dictionary is converted; an empty dictionary yields an empty list.
+            if (entry.Count > 0)
             {
                 foreach (System.Collections.DictionaryEntry p in entry)
                 {
@@ -234,9 +233,9 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     // contents.
                     RoleList = RoleXML.Source.Where(p => p.Value == (item["xRoleID"]).ToString()).ToList();
 
-                    // Throws ArgumentOutOfRangeException when the user's xRoleID has no match in
-                    // the role list, because the list is indexed without a count check.
-                    UserProfile.RoleName = RoleList[0].Text;
+                    // The role name is left empty when the user's xRoleID has no match in the
+                    // role list.
+                    UserProfile.RoleName = RoleList.Count > 0 ? RoleList[0].Text : "";
                         UserProfile.IsUserActive = (item["xIsUserActive"]).ToString();
                         UserProfile.IsMultipleLogin = (item["xIsMultipleLogin"]).ToString();
                         // Maps the stored flag to "Yes" for "1" and "No" for "0"; any other value
