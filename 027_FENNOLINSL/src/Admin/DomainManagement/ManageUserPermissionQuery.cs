@@ -292,12 +292,12 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     UserConfig domain = usrConfigList.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.EXCHANGE.DOMAIN"));
                     UserConfig username = usrConfigList.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.EXCHANGE.USERNAME"));
                     UserConfig password = usrConfigList.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.EXCHANGE.PASSWORD"));
-                    // All four settings are read only inside this branch, so a user with the
-                    // permission is expected to have a stored row for each ID.
-                    model.ExchangeIntegrationEnable = Enable.ConfigValue;
-                    model.ExchangeDomain = domain.ConfigValue;
-                    model.ExchangeUsername = username.ConfigValue;
-                    model.ExchangePassword = password.ConfigValue;
+                    // All four settings are read only inside this branch; an ID with no stored
+                    // row leaves its property null.
+                    model.ExchangeIntegrationEnable = Enable?.ConfigValue;
+                    model.ExchangeDomain = domain?.ConfigValue;
+                    model.ExchangeUsername = username?.ConfigValue;
+                    model.ExchangePassword = password?.ConfigValue;
                 }
                 else
                 {
