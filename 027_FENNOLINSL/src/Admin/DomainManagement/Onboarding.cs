@@ -250,10 +250,10 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     Id = onboardingObj.Id,
                     Name = onboardingObj.Name.ConvertToString(),
                     DomainID = onboardingObj.DomainID.ConvertToString(),
-                    DomainName = onboardingObj.DomainName.ToString(),
+                    DomainName = onboardingObj.DomainName.ConvertToString(),
                     TTL = onboardingObj.TTL.ToString(),
                     DateCreated = onboardingObj.DateCreated.ToString(),
-                    Link = onboardingObj.Link.ToString()
+                    Link = onboardingObj.Link.ConvertToString()
                 };
 
                 return result;
