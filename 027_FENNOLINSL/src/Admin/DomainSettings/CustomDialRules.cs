@@ -115,9 +115,9 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 model.Records = recordsQuery;
 
                 List<DomainConfig> domainConfigs = _objRetrieval.GetDomainConfigList(DomainConfigType.FaxSetting, domainId);
-                // Throws when the domain has no FAX.SEND.RAW.DIAL.RULE.INHERIT row, because Find
-                // returns null.
-                model.InheritDomainRules = ConversionUtils.StringToBool(domainConfigs.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.RAW.DIAL.RULE.INHERIT")).ConfigValue);
+                // Left false when the domain has no FAX.SEND.RAW.DIAL.RULE.INHERIT row.
+                DomainConfig inheritConfig = domainConfigs.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.RAW.DIAL.RULE.INHERIT"));
+                model.InheritDomainRules = inheritConfig != null && ConversionUtils.StringToBool(inheritConfig.ConfigValue);
 
                 return model;
             }
