@@ -146,6 +146,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                     model.Server = extProfile.Server;
                     model.UserName = extProfile.UserName;
                     model.Password = password;
+                    model.PasswordIsEncrypted = true;
                     model.AuthType = xItems.BuildConfigType(extProfile.AuthType);
                     model.Domain = extProfile.Domain;
                     model.OrganizationUnit = extProfile.OrganizationUnit;
