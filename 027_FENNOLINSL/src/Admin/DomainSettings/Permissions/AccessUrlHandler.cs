@@ -48,8 +48,7 @@ public class AccessUrlHandler : IRequestHandler<AccessUrlRequest, AccessUrlRespo
         // A profile with no items falls back to the plain list, so nothing shows as checked.
         if (profileItems != null && profileItems.Any())
         {
-            IEnumerable<AccessRequests.Request> accessRequests =
-                _manager.AccessRequests.Skip(request.Skip.Value).Take(request.Take.Value);
+            IEnumerable<AccessRequests.Request> accessRequests = _manager.AccessRequests;
 
             var responseDatas = new List<AccessUrlResponse.ResponseData>();
             foreach (AccessRequests.Request item in accessRequests)
@@ -72,11 +71,11 @@ public class AccessUrlHandler : IRequestHandler<AccessUrlRequest, AccessUrlRespo
                 responseDatas.Add(responseData);
             }
 
-            // Search and sort run only on the current page, so sorting orders rows within the
-            // page, not across all pages.
+            // Search and sort run on all access pages; paging is applied after them.
             IQueryable<AccessUrlResponse.ResponseData> queryable = responseDatas.AsQueryable();
             queryable = Search(queryable, request);
             queryable = Sort(queryable, request);
+            queryable = queryable.Skip(request.Skip.Value).Take(request.Take.Value);
 
             response.Records = queryable;
             // Total counts all access pages before search, so it can exceed the filtered rows
@@ -94,8 +93,6 @@ public class AccessUrlHandler : IRequestHandler<AccessUrlRequest, AccessUrlRespo
     private async Task<AccessUrlResponse> HandleReturnAllResponse(AccessUrlRequest request)
     {
         IQueryable<AccessUrlResponse.ResponseData> queryable = _manager.AccessRequests
-            .Skip(request.Skip.Value)
-            .Take(request.Take.Value)
             .Select(x => new AccessUrlResponse.ResponseData
             {
                 Id = x.Id,
@@ -104,6 +101,7 @@ public class AccessUrlHandler : IRequestHandler<AccessUrlRequest, AccessUrlRespo
             }).AsQueryable();
         queryable = Search(queryable, request);
         queryable = Sort(queryable, request);
+        queryable = queryable.Skip(request.Skip.Value).Take(request.Take.Value);
         return new AccessUrlResponse
         {
             Records = queryable,
