@@ -29,11 +29,9 @@ public class ProfilesHandler : IRequestHandler<ProfileRequest, ProfileResponse>
         // Throws when the context value is missing or not a number.
         long domainId = long.Parse(_authUserContext["DomainConfigID"]);
 
-        // Paging is applied before search and sort, so both act only on the current page.
-        var profiles = (await _manager.DomainProfiles(domainId))
-            .Skip(request.Skip.Value)
-            .Take(request.Take.Value);
-        // Skip and Take never return null, so this check only matters if they are replaced.
+        // Paging is applied after search and sort, so both act on all of the domain's profiles.
+        var profiles = (await _manager.DomainProfiles(domainId));
+        // A null profile list gives a null response.
         if (profiles == null)
         {
             return null;
@@ -51,7 +49,7 @@ public class ProfilesHandler : IRequestHandler<ProfileRequest, ProfileResponse>
         queryable = Sort(queryable, request);
         return new ProfileResponse
         {
-            Records = queryable,
+            Records = queryable.Skip(request.Skip.Value).Take(request.Take.Value),
             Total = queryable.Count()
         };
     }
@@ -73,7 +71,7 @@ public class ProfilesHandler : IRequestHandler<ProfileRequest, ProfileResponse>
     {
         if (!string.IsNullOrEmpty(request.SortBy) && !string.IsNullOrEmpty(request.Direction))
         {
-            // Any Direction other than ASC sorts descending; an unknown SortBy keeps the page
+            // Any Direction other than ASC sorts descending; an unknown SortBy keeps the profile
             // order.
             if (request.Direction.Trim().Equals("ASC", StringComparison.InvariantCultureIgnoreCase))
             {
