@@ -33,14 +33,14 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
 
             var domainId = _authUserContext["DomainConfigID"];
             var mailDomainConfig = _objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, long.Parse(domainId));
-            var deliveryMethodValue = mailDomainConfig.Find(c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.DELIVERY.METHOD")).ConfigValue;
+            var deliveryMethodValue = mailDomainConfig.Find(c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.DELIVERY.METHOD"))?.ConfigValue;
             if (!string.IsNullOrEmpty(deliveryMethodValue))
             {
                 response.CurrentSetting = deliveryMethodValue;
             }
             else
             {
-                var serverSetting = mailDomainConfig.Find(c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.SERVER")).ConfigValue;
+                var serverSetting = mailDomainConfig.Find(c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.SERVER"))?.ConfigValue;
                 if (!string.IsNullOrEmpty(serverSetting))
                 {
                     response.CurrentSetting = "smtpc";
