@@ -201,6 +201,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 return new Model
                 {
                     DomainId = request.DomainId,
+                    UsrAutoLogon = _UsrAutoLogon.BuildConfigType(),
                     UsrMsgAssign = _UsrMsgAssign.BuildConfigType(),
                     UsrMsgDeletePermanentAllow = _UsrMsgDeletePermanentAllow.BuildConfigType(),
 
@@ -284,6 +285,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings
                 // list is left unchanged in storage when saved.
                 List<DomainConfig> _userConfig = new List<DomainConfig>
                 {
+                    model.UsrAutoLogon.BuildDomainConfig(_iDmnId, "USER.AUTO.LOGON"),
                     model.UsrMsgAssign.BuildDomainConfig(_iDmnId, "USER.MSG.ASSIGN"),
                     model.UsrMsgDeletePermanentAllow.BuildDomainConfig(_iDmnId, "USER.MSG.DELETE.PERMANENT.ALLOW"),
 
