@@ -40,10 +40,10 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                     .NotEmpty()
                     .WithLocalizedMessage(typeof(ErrorMessage), "RequiredField");
 
-                // IsAllowAnonymousUser.Value throws when the flag is null; the profile is required
+                // A null IsAllowAnonymousUser counts as false; the profile is required
                 // only when anonymous senders are allowed, and its error is reported under
                 // ProfileAssigntoAnonymousUser.
-                When(m => m.IsAllowAnonymousUser.Value, () =>
+                When(m => m.IsAllowAnonymousUser == true, () =>
                 {
                     RuleFor(m => m.AnonymousUserIDX)
                         .NotEmpty()
