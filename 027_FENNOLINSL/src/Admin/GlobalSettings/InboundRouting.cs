@@ -258,9 +258,9 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                             WHERE a.xTotal >= {3} AND a.xTotal <= {4}";
 
                 // Only the mapped column name and the fixed "ASC"/"DESC" reach the ORDER BY, and
-                // the filter text is quote-escaped; the window bounds are request.Skip and Take *
-                // Page, e.g. Skip 20, Take 10, Page 3 gives rows 20 to 30 inclusive.
-                cmdText = string.Format(cmdText, sortProp, sortOrder, filterProp, request.Skip, request.Take * request.Page);
+                // the filter text is quote-escaped; the window bounds are request.Skip + 1 and Take *
+                // Page, e.g. Skip 20, Take 10, Page 3 gives rows 21 to 30 inclusive.
+                cmdText = string.Format(cmdText, sortProp, sortOrder, filterProp, request.Skip + 1, request.Take * request.Page);
 
                 var grid = _gridRetrieval.GetIBRoutePage(cmdText, filterProp);
 
