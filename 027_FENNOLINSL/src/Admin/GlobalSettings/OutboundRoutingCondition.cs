@@ -203,8 +203,8 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                 string oper = model.Operator;
 
                 // condDdl2 is the display text of the second choice; the operator and second
-                // condition are added only when it has text.
-                if (!string.IsNullOrWhiteSpace(condDdl2))
+                // condition are added only when it has text and a second token was chosen.
+                if (!string.IsNullOrWhiteSpace(condDdl2) && !string.IsNullOrWhiteSpace(condDdl2Value))
                 {
                     // The operator is padded with spaces, e.g. "A = 1" with "AND" and "B = 2"
                     // gives "A = 1 AND B = 2".
