@@ -86,9 +86,12 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                 // the lookup.
                 var dOBRouteID = request.Id.ConvertToInt();
 
-                // The result is read without a null check, so an id that matches no route fails
-                // when the record is built below.
+                // An id that matches no route yields no record.
                 var pOBRoute = this._objRetrieval.GetOBRoute(dOBRouteID);
+                if (pOBRoute == null)
+                {
+                    return null;
+                }
 
                 // The user's date and time formats are joined with one space, for example
                 // "yyyy/MM/dd" and "HH:mm" give "yyyy/MM/dd HH:mm".
