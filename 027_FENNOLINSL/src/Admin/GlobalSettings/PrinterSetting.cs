@@ -348,12 +348,12 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                 }
 
                 // DomainID, VisibilityID, FontSize and FontWeight use Convert, so non-numeric text
-                // throws FormatException; a null DomainID, FontSize or FontWeight becomes 0.
+                // throws FormatException; a null DomainID, VisibilityID, FontSize or FontWeight becomes 0.
                 Printer tmpPrinter = new Printer {
                     DomainID = Convert.ToInt64(model.DomainID),
                     Label = model.PrinterLabel.ConvertToString(),
                     IsActive = Convert.ToBoolean(Convert.ToInt16(model.IsActive)),
-                    VisibilityID = Convert.ToInt32(model.VisibilityID.ToString()),
+                    VisibilityID = Convert.ToInt32(model.VisibilityID),
                     ServerName = model.ServerName.ConvertToString(),
                     Name = model.PrinterName.ConvertToString(),
                     PageSize = model.PageSize.ConvertToString(),
