@@ -64,7 +64,7 @@ namespace FENNOLIN.SL.Admin.NetworkSettings.Fax
 
                 return new Model
                 {
-                    AgentID = request.AgentID,
+                    AgentID = strId,
                     AgentGroupList = result.BuildConfigType()
                 };
             }
