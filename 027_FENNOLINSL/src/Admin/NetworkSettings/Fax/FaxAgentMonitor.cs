@@ -133,9 +133,13 @@ namespace FENNOLIN.SL.Admin.NetworkSettings.Fax
 
                             model.Total = queryable.Count();
 
-                            // The live path applies no Skip/Take, so every matching channel is
-                            // returned even when the query asks for a page; Skip and Take are only
-                            // echoed back on the model.
+                            // Paging applies only when both Take and Skip are set, the same as the
+                            // stored-data fallback.
+                            if (request.Take.HasValue && request.Skip.HasValue)
+                            {
+                                queryable = queryable.Skip(request.Skip.Value).Take(request.Take.Value);
+                            }
+
                             model.Records = queryable;
 
                             return model;
