@@ -755,7 +755,7 @@ namespace FENNOLIN.SL.Admin.NetworkSettings
 
                 return new AgentGroupModel
                 {
-                    AgentID = request.AgentID,
+                    AgentID = currentAgentID,
                     AgentGroupList = agentObjList.BuildConfigType()
                 };
             }
