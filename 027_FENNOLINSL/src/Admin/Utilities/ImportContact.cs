@@ -167,10 +167,13 @@ namespace FENNOLIN.SL.Admin.Utilities
                 string[] values = Regex.Split(rec.Remove(rec.Length - 1), ",");
                 int idx = 0;
                 var trow = tbl.NewRow();
-                foreach (var val in values)
+                foreach (KeyValuePair<string, string> col in OrderHeaderMap(dicHeader))
                 {
-                    trow[idx] = val;
-                    idx++;
+                    idx = int.Parse(col.Value) - 1;
+                    if (values.Length > idx)
+                    {
+                        trow[col.Key] = values[idx];
+                    }
                 }
                 tbl.Rows.Add(trow);
             }
