@@ -280,8 +280,8 @@ namespace FENNOLIN.SL.Admin.Utilities
                         else
                         {
                             importInfo.DelimiterFormat = request.DelimiterFormat;
-                            importInfo.HasHeader = Convert.ToBoolean(int.Parse(objClass.ConvertSelectedValue(request.HasHeader)));
                         }
+                        importInfo.HasHeader = Convert.ToBoolean(int.Parse(objClass.ConvertSelectedValue(request.HasHeader)));
 
                         objClass.ReadCVS(columnMapping, importInfo);
                     }
@@ -365,7 +365,7 @@ namespace FENNOLIN.SL.Admin.Utilities
             {
                 csvParser.Delimiters = new string[] { DelimiterChar };
 
-                if (!csvParser.EndOfData)
+                if (importInfo.HasHeader && !csvParser.EndOfData)
                 {
                     // reads the header
                     csvParser.ReadFields();
@@ -406,11 +406,25 @@ namespace FENNOLIN.SL.Admin.Utilities
                 orgData.Columns.Add(mapping.Key);
             }
 
-            string pattern = @"\[([^\[\]]+)\]";
-            foreach (Match line in Regex.Matches(fileBytes, pattern))
+            var rows = new List<string[]>();
+            if (importInfo.DataTable != null && importInfo.DataTable.Rows.Count > 0)
             {
-                string result = line.Groups[0].Value.Remove(0, 1);
-                string[] splitData = Regex.Split(result.Remove(result.Length - 1), ",");
+                foreach (DataRow sourceRow in importInfo.DataTable.Rows)
+                {
+                    rows.Add(sourceRow.ItemArray.Select(c => Convert.ToString(c)).ToArray());
+                }
+            }
+            else
+            {
+                string pattern = @"\[([^\[\]]+)\]";
+                foreach (Match line in Regex.Matches(fileBytes, pattern))
+                {
+                    string result = line.Groups[0].Value.Remove(0, 1);
+                    rows.Add(Regex.Split(result.Remove(result.Length - 1), ","));
+                }
+            }
+            foreach (string[] splitData in rows)
+            {
                 var newRow = orgData.NewRow();
                 foreach (var mapping in columnMapping)
                 {
