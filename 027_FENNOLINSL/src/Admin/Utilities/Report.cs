@@ -96,7 +96,7 @@ namespace FENNOLIN.SL.Admin.Utilities
                         var totalGenPerSheet = 50000;
                         var totalSize = records.Count();
                         _log.Info("Total Data Size: " + totalSize);
-                        if (totalSize > totalGenPerSheet)
+                        if (totalSize > totalGenPerSheet && !request.IsReturnFile)
                         {
                             // Ceiling division, so a final partial chunk gets its own file:
                             // 120,001 rows at 50,000 per file gives (120001 + 49999) / 50000 = 3
@@ -132,9 +132,8 @@ namespace FENNOLIN.SL.Admin.Utilities
                         importIds.Add(id);
                     }
                     
-                    // When the file goes back in the response, only importIds[0] is read. If the
-                    // rows were split into several files, the response includes the first one
-                    // only.
+                    // When the file goes back in the response, only importIds[0] is read. The
+                    // rows are not split in that case, so the one file holds them all.
                     if(!request.IsReturnFile)
                     {
                         _log.Info($"Send Success Email...");
@@ -290,6 +289,8 @@ namespace FENNOLIN.SL.Admin.Utilities
                 // A GUID file name stops concurrent exports with the same FileName from
                 // overwriting each other. The caller gets the full temp path back.
                 var guid = Guid.NewGuid().ToString();
+                if (fileExt != null && fileExt.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                    throw new ArgumentException("Invalid file extension.");
                 var filenameWithGuid = $"{guid}{fileExt}";
                 var path = $"export\\{filenameWithGuid}";
                 var tempPath = new AppServer().MapTempPath(path);
