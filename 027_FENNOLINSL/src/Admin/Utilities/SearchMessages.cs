@@ -362,10 +362,10 @@ namespace FENNOLIN.SL.Admin.Utilities
                     case "recipientlist":
                         orderBy = "xRecipientList";
                         break;
-                    // The case label carries a trailing space, so a plain "msgstatuslabel" from
-                    // the grid does not match it and falls through to an empty sort key.
-                    case "msgstatuslabel ":
-                        orderBy = "xMsgStatusLabel";
+                    // The plain "msgstatuslabel" key sent by the grid sorts by the current status
+                    // column, which the search procedure orders by.
+                    case "msgstatuslabel":
+                        orderBy = "xMsgCurrStatus";
                         break;
                     case "msgpagecount":
                         orderBy = "xMsgPageCount";
