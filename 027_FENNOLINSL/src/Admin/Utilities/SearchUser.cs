@@ -108,7 +108,7 @@ namespace FENNOLIN.SL.Admin.Utilities
                 {
                     SectionMap = GenerateActionButtonModel(Localize.ActionUserXml()),
                     AllowMsgDelegate = domainAllowMsgDelegate.BuildConfigType(),
-                    DomainPreferFileFormat = ConversionUtils.EnumFileFormat(domainPreferFileFormat.ConfigValue)
+                    DomainPreferFileFormat = domainPreferFileFormat == null ? ConversionUtils.FormatFile.PDF : ConversionUtils.EnumFileFormat(domainPreferFileFormat.ConfigValue)
                 });
             }
 
