@@ -268,11 +268,11 @@ namespace FENNOLIN.SL.Common
                 if (userConfigurations.Count > 0)
                 {
                     // Culture Language
-                    var cultureLanguage = userConfigurations.Find(c => c.ConfigID.Equals("CULTURE.LANGUAGE")).ConfigValue;
+                    var cultureLanguage = userConfigurations.Find(c => c.ConfigID.Equals("CULTURE.LANGUAGE"))?.ConfigValue;
                     // Culture Time Format
-                    var cultureTimeFormat = userConfigurations.Find(c => c.ConfigID.Equals("CULTURE.TIME.FORMAT")).ConfigValue;
+                    var cultureTimeFormat = userConfigurations.Find(c => c.ConfigID.Equals("CULTURE.TIME.FORMAT"))?.ConfigValue;
                     // Culture Date Format
-                    var cultureDateFormat = userConfigurations.Find(c => c.ConfigID.Equals("CULTURE.DATE.FORMAT")).ConfigValue;
+                    var cultureDateFormat = userConfigurations.Find(c => c.ConfigID.Equals("CULTURE.DATE.FORMAT"))?.ConfigValue;
 
 
                     // Set Culture based on user configuration, if failed set to English
