@@ -130,7 +130,7 @@ namespace FENNOLIN.SL.Common
                         PropertyInfo searchProperty = type.GetProperty(field, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
                         if (searchProperty != null)
                         {
-                            IQueryable<T> query = queryable.Where(a => searchProperty.GetValue(a).ToString().ToLower().Contains(filter));
+                            IQueryable<T> query = queryable.Where(a => (Convert.ToString(searchProperty.GetValue(a)) ?? "").ToLower().Contains(filter));
                             result.AddRange(query);
                         }
                     }
