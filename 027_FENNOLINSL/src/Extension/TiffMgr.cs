@@ -120,7 +120,7 @@ namespace FENNOLIN.SL.Extension
             {
                 // The conversion works on a copy, so the caller's image keeps its active frame and
                 // stays usable. The copy is disposed at the end.
-                originBmp = new System.Drawing.Bitmap(input);
+                originBmp = input is Bitmap ? (Bitmap)input.Clone() : new System.Drawing.Bitmap(input);
 
                 int pgCount = originBmp.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page);
 
@@ -231,7 +231,7 @@ namespace FENNOLIN.SL.Extension
             string path = null;
             try
             {
-                originBmp = new System.Drawing.Bitmap(input);
+                originBmp = input is Bitmap ? (Bitmap)input.Clone() : new System.Drawing.Bitmap(input);
 
                 int pgCount = originBmp.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page);
 
@@ -661,7 +661,7 @@ namespace FENNOLIN.SL.Extension
                                         }
                                     }
                                     else if (key.Equals("top-right", StringComparison.InvariantCultureIgnoreCase) ||
-                                        key.Equals("botton-center", StringComparison.InvariantCultureIgnoreCase) ||
+                                        key.Equals("bottom-right", StringComparison.InvariantCultureIgnoreCase) ||
                                         key.Equals("vertical-left-bottom", StringComparison.InvariantCultureIgnoreCase) ||
                                         key.Equals("vertical-right-bottom", StringComparison.InvariantCultureIgnoreCase))
                                     {
@@ -724,9 +724,9 @@ namespace FENNOLIN.SL.Extension
             }
             catch (Exception ex)
             {
-                // Errors are only logged here, not rethrown. The method still goes on to read
-                // whatever is in the stream.
+                // Errors are logged here and rethrown, so an unfinished stream is never read.
                 log.ErrorFormat("[529]Error overlay img handler: {0}", ex.Message);
+                throw;
             }
             finally
             {
