@@ -112,6 +112,11 @@ namespace FENNOLIN.SL.Managers
                 return SignInStatus.Failure;
             }
 
+            if (await UserManager.IsLockedOutAsync(user.Id))
+            {
+                return SignInStatus.LockedOut;
+            }
+
             bool isPasswordChecked = false;
 
             DbConnectionString connString = null;
@@ -129,6 +134,11 @@ namespace FENNOLIN.SL.Managers
                 return await InternalSignInOrTwoFactor(user, isPersistent, rememberBrowser);
             }
             
+            await UserManager.AccessFailedAsync(user.Id);
+            if (await UserManager.IsLockedOutAsync(user.Id))
+            {
+                return SignInStatus.LockedOut;
+            }
             return SignInStatus.Failure;
         }
         private async Task<bool> InternalIsTwoFactorEnabled(UserIdentity user)
