@@ -189,7 +189,7 @@ namespace FENNOLIN.SL.Managers
 
         public async Task<ClaimsIdentity> CreateIdentityAsync(UserIdentity user, string authenticationType, bool rememberMe)
         {
-            ClaimsIdentity claimsIdentity = await base.CreateIdentityAsync(user, authenticationType);
+            ClaimsIdentity claimsIdentity = await CreateIdentityAsync(user, authenticationType);
 
             claimsIdentity.AddClaim(new Claim("REMEMBER.ME", rememberMe.ToString()));
 
@@ -313,7 +313,7 @@ namespace FENNOLIN.SL.Managers
                 }
                 catch (System.Exception ex)
                 {
-                    result.Errors.Append(ex.Message);
+                    result = IdentityResult.Failed(result.Errors.Append(ex.Message).ToArray());
                 }
             }
 
