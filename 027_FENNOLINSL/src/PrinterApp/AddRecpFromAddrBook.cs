@@ -130,7 +130,7 @@ namespace FENNOLIN.SL.PrinterApp
                         sb.AppendFormat("{0}&&", selectedAddressList[i].EncryptStatus == EncryptStatus.Encrypted ? "1" : "0");
                         sb.Append("!!");
                     }
-                    addressBookHtml = sb.ToString().Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"");
+                    addressBookHtml = sb.ToString();
                 }
                 returnvalue.RecpList = AddRecpFromAddrBook(addressBookHtml, currentList);
                 returnvalue.RecpList.ResetOBRecipientSeqForView();
