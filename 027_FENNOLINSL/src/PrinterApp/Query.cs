@@ -104,6 +104,7 @@ namespace FENNOLIN.SL.PrinterApp
                         {
                             image = ImgConvert.CreateBitmapFromFile(img, pageNumber, ImageSize);
                         }
+                        using (image)
                         using (MemoryStream memory = new MemoryStream())
                         {
                             image.Save(memory, ImageFormat.Jpeg);
