@@ -109,6 +109,7 @@ namespace FENNOLIN.SL.Services.Email
                     }
                     catch
                     {
+                        throw;
                     }
                 }
             }
@@ -148,6 +149,7 @@ namespace FENNOLIN.SL.Services.Email
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
