@@ -181,7 +181,7 @@ namespace FENNOLIN.SL.Services.Identity
 
             UserIdentity userIdentity = new UserIdentity(uid, user.UserName)
             {
-                Email = (email == null ? GetPrimaryUserEmail(user) : email),
+                Email = (string.IsNullOrEmpty(email) ? GetPrimaryUserEmail(user) : email),
                 EmailConfirmed = !isActivationEnabled,
                 TwoFactorEnabled = lEnforceTwoFactor.Item1,          // Enforcing by domain level
                 TwoFactorProvider = lEnforceTwoFactor.Item2
