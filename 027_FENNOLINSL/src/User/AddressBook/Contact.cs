@@ -702,7 +702,7 @@ namespace FENNOLIN.SL.User.AddressBook
                     mobjAddresses.Add(temp12);
                 }
 
-                return mobjAddresses;
+                return mobjAddresses.Distinct().ToList();
             }
 
             private ContactAddress CleanContactAddress(ContactAddress item)
@@ -732,7 +732,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         if (!string.IsNullOrWhiteSpace(model.Email.Trim()))
                         {
                             valid = true;
-                            addrParser = new EmailParser(model.Email.Trim(), model.DeliveryEmail.Trim());
+                            addrParser = new EmailParser(model.Email.Trim(), model.DeliveryEmail.ConvertToString().Trim());
                         }
                         break;
 
@@ -748,7 +748,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         if (!string.IsNullOrWhiteSpace(model.HttpAddress.Trim()))
                         {
                             valid = true;
-                            addrParser = new UrlParser(model.HttpAddress.Trim(), model.HttpLogin.ConvertToString().Trim(), model.HttpPassword.ConvertToString().Trim(), model.HttpDelivery.Trim());
+                            addrParser = new UrlParser(model.HttpAddress.Trim(), model.HttpLogin.ConvertToString().Trim(), model.HttpPassword.ConvertToString().Trim(), model.HttpDelivery.ConvertToString().Trim());
                         }
                         break;
 
@@ -756,7 +756,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         if (!string.IsNullOrWhiteSpace(model.FtpAddress.Trim()))
                         {
                             valid = true;
-                            addrParser = new UrlParser(model.FtpAddress.Trim(), model.FtpLogin.ConvertToString().Trim(), model.FtpPassword.ConvertToString().Trim(), model.FtpDelivery.Trim());
+                            addrParser = new UrlParser(model.FtpAddress.Trim(), model.FtpLogin.ConvertToString().Trim(), model.FtpPassword.ConvertToString().Trim(), model.FtpDelivery.ConvertToString().Trim());
                         }
                         break;
 
@@ -1039,7 +1039,7 @@ namespace FENNOLIN.SL.User.AddressBook
                         ConnTypeList = newXmlItem8.BuildConfigType(),
                         MoveArray = newXmlItem9.BuildStringArrayType()
                     };
-                    model.IsExternal = domain.IsAddrBookExt.Value;
+                    model.IsExternal = domain.IsAddrBookExt.GetValueOrDefault();
 
                     if (_authUserContext["USER.ADDRBOOK.EDIT"].Equals("1") && roleId <= _objRetrieval.GetABEditMinReqUserRole())
                     {
