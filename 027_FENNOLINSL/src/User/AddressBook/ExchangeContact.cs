@@ -155,9 +155,9 @@ namespace FENNOLIN.SL.User.AddressBook
         /// </summary>
         public static string SetGridColumn(string XmlDefaultFilePath, string FolderName)
         {
-            // When no folder matches, the empty string splits to one empty entry, and its lookup
-            // below fails.
-            string[] headers = GetHeaders(XmlDefaultFilePath, FolderName).Split(',');
+            // When no folder matches, the empty string splits to no entries, leaving only the
+            // hidden Id column.
+            string[] headers = GetHeaders(XmlDefaultFilePath, FolderName).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             Dictionary<string, string> columnHeaders = GenerateColumnHeader();
 
