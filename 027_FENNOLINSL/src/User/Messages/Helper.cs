@@ -300,7 +300,7 @@ namespace FENNOLIN.SL.User.Messages
                 // A nodeType of 0 means no type filter is wanted.
                 var cat = (int)nodeType;
                 if (cat != 0 && xmitTvNode.Any())
-                    xmitTvNode.Where(a => a.Category.Equals(cat.ToString())).ToList();
+                    xmitTvNode = xmitTvNode.Where(a => a.Category.Equals(cat.ToString())).ToList();
                 result = xmitTvNode;
             }
             else
