@@ -227,7 +227,7 @@ namespace FENNOLIN.SL.User.Messages
                           {
                             var objRetr = ProviderBP.CreateObjRetrieval(delegator > 0 ? delegator : userId);
                             var addRecpGridVM = JsonConvert.DeserializeObject<List<OBRecipientVM>>(request.RecpGridData);
-                            var selectedUserIdString = (List<string>)null;
+                            var selectedUserIdString = new List<string>();
 
                             if (request.SelectedUserId != null)
                               {
@@ -246,7 +246,7 @@ namespace FENNOLIN.SL.User.Messages
                                   }
                               }
 
-                            var addList = ConversionUtils.CreateOBRecipient(objRetr.GetInternalUserList(string.Join(",", request.SelectedUserId)));
+                            var addList = ConversionUtils.CreateOBRecipient(objRetr.GetInternalUserList(string.Join(",", selectedUserIdString)));
 
                             model.RecpList = new List<OBRecipientVM>();
                             //old obRecp in grid
@@ -1039,7 +1039,7 @@ namespace FENNOLIN.SL.User.Messages
 
                                 case 110: // Print network
                                   {
-                                    this.PrintNetwork(model.PrintNetwork, model.SelectedOwnerMsg, query.DelegatorID, query.DelgProID);
+                                    this.PrintNetwork(model.PrintNetwork, model.SelectedOwnerMsg, model.DelegatorID, model.DelgProID);
                                   }
                                   break;
 
