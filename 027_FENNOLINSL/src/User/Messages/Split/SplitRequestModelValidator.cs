@@ -61,7 +61,7 @@ namespace FENNOLIN.SL.User.Messages.Split
         private async Task<bool> MustBeValidInput(SplitRequestModel model)
         {
             // Trailing commas and spaces are trimmed, so "1-2, " is accepted like "1-2".
-            foreach (var split in model.Split.TrimEnd(new[] { ',', ' ' }).Split(','))
+            foreach (var split in (model.Split ?? string.Empty).TrimEnd(new[] { ',', ' ' }).Split(','))
             {
                 var rangeSplit = split.Split('-');
 
@@ -94,7 +94,7 @@ namespace FENNOLIN.SL.User.Messages.Split
 
         private async Task<bool> MustBeOrdered(string split)
         {
-            foreach (var s in split.TrimEnd(new[] { ',', ' ' }).Split(','))
+            foreach (var s in (split ?? string.Empty).TrimEnd(new[] { ',', ' ' }).Split(','))
             {
                 var rangeSplit = s.Split('-');
 
@@ -123,7 +123,7 @@ namespace FENNOLIN.SL.User.Messages.Split
         /// </summary>
         private async Task<bool> MustBeValidInput(string split)
         {
-            foreach (var s in split.TrimEnd(new[] { ',', ' ' }).Split(','))
+            foreach (var s in (split ?? string.Empty).TrimEnd(new[] { ',', ' ' }).Split(','))
             {
                 var rangeSplit = s.Split('-');
 
