@@ -118,7 +118,7 @@ namespace FENNOLIN.SL.User.New {
 
 						delimitedSC.AppendFormat("{0}", "!!");
 					}
-					selectedCanAddr = delimitedSC.ToString().Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"");
+					selectedCanAddr = delimitedSC.ToString();
 				}
 
 				retObj.RecpList = this.AddRecpFromAddrBook(selectedCanAddr, currentRecpList);
