@@ -57,7 +57,7 @@ namespace FENNOLIN.SL.User.New {
 				IObjRetrieval objRetrieval = ProviderBP.CreateObjRetrieval((delegatorID > 0) ? delegatorID : FxUserID);
 
 				List<OBRecipientVM> currentRecpList = JsonConvert.DeserializeObject<List<OBRecipientVM>>(model.RecpGridData);
-				List<String> selectedUser = null;
+				List<String> selectedUser = new List<String>();
 
 				if (model.SelectedUserId != null) {
 					selectedUser = model.SelectedUserId.ToList();
@@ -70,7 +70,7 @@ namespace FENNOLIN.SL.User.New {
 					}
 				}
 
-				List<OBRecipientVM> RecpList = ConversionUtils.CreateOBRecipient(objRetrieval.GetInternalUserList(String.Join(",", model.SelectedUserId)));
+				List<OBRecipientVM> RecpList = ConversionUtils.CreateOBRecipient(objRetrieval.GetInternalUserList(String.Join(",", model.SelectedUserId ?? new String[0])));
 
 				retObj.RecpList = new List<OBRecipientVM>();
 				retObj.RecpList.AddRange(currentRecpList);
