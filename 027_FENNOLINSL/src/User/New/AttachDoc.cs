@@ -94,7 +94,7 @@ namespace FENNOLIN.SL.User.New
                             }
                         }
                     }
-                    else
+                    else if (exception != null)
                     {
                         throw exception;
                     }
