@@ -254,6 +254,7 @@ namespace FENNOLIN.SL.User.New
                 var recpEmail = model.RecepientModel.RecipientAddressEmail.ConvertToString();
                 var recpAddress = model.RecepientModel.RecipientAddress.ConvertToString();
                 var recpFax = model.RecepientModel.RecipientFaxNumber.ConvertToString();
+                var recpPhone = model.RecepientModel.RecipientPhoneNumber.ConvertToString();
                 var recpUserID = model.RecepientModel.RecipientUserID.ConvertToString();
                 var recpUserPassword = model.RecepientModel.RecipientUserPassword.ConvertToString();
                 var recpServer = model.RecepientModel.RecipientServer.ConvertToString();
@@ -273,7 +274,7 @@ namespace FENNOLIN.SL.User.New
                     ContactTypeID = (int)ContactTypes.Internal,
                 };
 
-                if (obRecip.AddressType < 6)
+                if (obRecip.AddressType < 6 || obRecip.AddressType == (int)AddressType.Mobile || obRecip.AddressType == (int)AddressType.Phone)
                 {
                     AddrParser addrParser = null;
                     switch (obRecip.AddressType)
@@ -284,6 +285,11 @@ namespace FENNOLIN.SL.User.New
 
                         case (int)AddressType.Fax:
                             addrParser = new TelcoParser(recpFax);
+                            break;
+
+                        case (int)AddressType.Mobile:
+                        case (int)AddressType.Phone:
+                            addrParser = new TelcoParser(recpPhone);
                             break;
 
                         case (int)AddressType.Http:
