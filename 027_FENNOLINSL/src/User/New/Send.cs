@@ -141,8 +141,8 @@ namespace FENNOLIN.SL.User.New
                 OBMessage objMessage = new OBMessage
                 {
                     BillingCode = model.BillingCode,
-                    Subject = model.Subject.Trim(),
-                    Notes = model.Note.Trim(),
+                    Subject = (model.Subject ?? string.Empty).Trim(),
+                    Notes = (model.Note ?? string.Empty).Trim(),
                     ScheduleDate = model.Schedule != null ? model.Schedule.ToString() : string.Empty,
                     NotifySendBatch = model.EnableBatchNotification,
                     NotifySendFailed = model.NotifyMessageFailure,
