@@ -229,8 +229,10 @@ namespace FENNOLIN.RenderAgent
             {
                 for (int fileCount = 0; fileCount < inputs.Length; fileCount++)
                 {
-                    // Each opened file is assigned to the same variable. Only the last one is
-                    // disposed in the finally block.
+                    // Each opened file is assigned to the same variable. The previous one is
+                    // disposed before the next is opened, and the last one in the finally block.
+                    if (original != null)
+                        original.Dispose();
                     original = (Bitmap)Bitmap.FromFile(inputs[fileCount].Trim());
                     FrameDimension dimension = new FrameDimension(original.FrameDimensionsList[0]);
                     int intTifFrames = original.GetFrameCount(dimension);
@@ -490,7 +492,7 @@ namespace FENNOLIN.RenderAgent
                                             format.FormatFlags = StringFormatFlags.DirectionVertical;
                                     }
                                     else if (textPosition.Equals("top-right", StringComparison.InvariantCultureIgnoreCase) ||
-                                        textPosition.Equals("botton-center", StringComparison.InvariantCultureIgnoreCase) ||
+                                        textPosition.Equals("bottom-right", StringComparison.InvariantCultureIgnoreCase) ||
                                         textPosition.Equals("vertical-left-bottom", StringComparison.InvariantCultureIgnoreCase) ||
                                         textPosition.Equals("vertical-right-bottom", StringComparison.InvariantCultureIgnoreCase))
                                     {
@@ -543,9 +545,9 @@ namespace FENNOLIN.RenderAgent
             }
             catch (Exception ex)
             {
-                // Errors are logged but not rethrown, so the method goes on to read whatever the
-                // stream holds at that point.
+                // Errors are logged and rethrown to the caller.
                 log.ErrorFormat("[529]Error overlay img handler: {0}",ex.Message);
+                throw;
             }
             finally
             {
@@ -556,8 +558,9 @@ namespace FENNOLIN.RenderAgent
                 if (annotatedBmp != null)
                     annotatedBmp.Dispose();
             }
-            // The stream is still at its end position after saving and stays open, because GDI+
+            // The stream is rewound before decoding and stays open, because GDI+
             // needs the stream for the lifetime of the returned image.
+            ms.Position = 0;
             return Image.FromStream(ms) as Bitmap;
         }
 
