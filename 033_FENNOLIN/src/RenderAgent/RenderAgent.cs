@@ -291,10 +291,15 @@ namespace RenderAgent
         {
             log.Debug("Token Expires");
             // The queue timer is stopped for the whole re-authentication, and re-authentication
-            // can retry indefinitely. Polling resumes only after a new token is obtained.
+            // can retry indefinitely. Polling resumes after a new token is obtained, only if it
+            // was running before and no stop has begun; a running job restarts it itself.
+            var wasEnabled = qTimer.Enabled;
             StopTimer();
             Authenticate();
-            StartTimer();
+            if (wasEnabled && !_stopping)
+            {
+                StartTimer();
+            }
         }
 
         private void Instance_TokenSet(object sender, EventArgs e)
@@ -1624,7 +1629,7 @@ namespace RenderAgent
 
                     if (epp.IsEncrypted && !System.IO.Path.GetExtension(epp.FilePath).ToLower().Equals(".enc"))
                     {
-                        jp = epp.FilePath.Remove(epp.FilePath.Length - ".enc".Length).Trim();
+                        jp = $"{epp.FilePath.Trim()}.enc";
                     }
 
                     using (var fm = FileManagerFactory(epp.LoginName, epp.LoginDomain, epp.LoginPwd))
