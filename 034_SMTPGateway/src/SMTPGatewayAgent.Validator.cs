@@ -18,7 +18,10 @@ namespace SMTPGateway
                 ipAddress = tt.Captures[tt.Captures.Count - 1].Value;
             }
 
-            var domain = senderEmail.Split('@')[1];
+            var parts = senderEmail.Split('@');
+            if (parts.Length < 2)
+                return SpfQualifier.None;
+            var domain = parts[1];
 
             var ip = IPAddress.Parse(ipAddress);
 
