@@ -37,7 +37,14 @@ namespace SMTPListenerAgent.Providers
             
             string emlPath = Path.Combine(_inboxDirectory, String.Format("{0}.eml", Guid.NewGuid()));
 
-            WriteBufferToFile(messageBuffer, emlPath); //Writes EML content to an EML file
+            try
+            {
+                WriteBufferToFile(messageBuffer, emlPath); //Writes EML content to an EML file
+            }
+            catch (Exception)
+            {
+                return Task.FromResult(SmtpResponse.TransactionFailed);
+            }
 
             return Task.FromResult(SmtpResponse.Ok);
         }
@@ -59,6 +66,7 @@ namespace SMTPListenerAgent.Providers
             catch (Exception e) 
             {
                 log.ErrorFormat("Error writing EML to file {0}: {1}", filePath, e.Message);
+                throw;
             }
         }
     }
