@@ -16,6 +16,7 @@ using System.Reflection;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 using Topshelf;
 
 namespace SMTPListenerAgent
@@ -210,9 +211,10 @@ namespace SMTPListenerAgent
         #region SMTP Server
 
         /// <summary>
-        /// Returns false on any exception, and Start turns that into a failed start. Only the
-        /// ambiguous certificate configuration is thrown on purpose, so it lands in the catch here
-        /// and is reported a second time, under event id 169.
+        /// Returns false on any exception, and Start turns that into a failed start. The ambiguous
+        /// certificate configuration, an unloadable certificate file and a listener that has already
+        /// failed are thrown on purpose, so they land in the catch here and are reported under
+        /// event id 169.
         /// </summary>
         private bool SetupSmtpServer()
         {
@@ -224,8 +226,8 @@ namespace SMTPListenerAgent
 
                 // Resolve the server certificate. At most one source may be set:
                 //   certificateSubjectName — loaded from the certificate store.
-                //   certificatePath — loaded from file; a load failure falls
-                //     back to plain text.
+                //   certificatePath — loaded from file; a load failure aborts
+                //     the start.
                 // Both set aborts the start.
                 X509Certificate2 cert = null;
                 bool useTls = false;
@@ -254,7 +256,7 @@ namespace SMTPListenerAgent
                 }
                 else if (hasSubject)
                 {
-                    // Unlike the file path branch, a failure here does not fall back to plain
+                    // As in the file path branch, a failure here does not fall back to plain
                     // text. The exception aborts setup.
                     cert = CertificateStoreLoader.LoadOrThrow(_smtpServerConfig.CertificateSubjectName, log);
                     useTls = true;
@@ -269,10 +271,11 @@ namespace SMTPListenerAgent
                     }
                     catch (Exception certEx)
                     {
-                        log.ErrorFormat("Failed to load TLS certificate from '{0}': {1} — falling back to plain text",
+                        log.ErrorFormat("Failed to load TLS certificate from '{0}': {1} — service start aborted",
                             _smtpServerConfig.CertificatePath, certEx.Message);
                         cert = null;
                         useTls = false;
+                        throw;
                     }
                 }
 
@@ -345,9 +348,15 @@ namespace SMTPListenerAgent
                     _smtpServerConfig.Password));
 
                 smtpServer = new SmtpServer.SmtpServer(options, serviceProvider);
-                // Not awaited. Later listener failures surface on the returned task, not in this
-                // catch, so "connected" only means the start was issued.
-                smtpServer.StartAsync(cancellationTokenSource.Token);
+                // Not awaited, because the task runs until shutdown. A failure already present when
+                // StartAsync returns aborts setup; later listener failures are logged.
+                var serverTask = smtpServer.StartAsync(cancellationTokenSource.Token);
+                serverTask.ContinueWith(t => log.ErrorFormat("SMTP server listener failed: {0}", t.Exception.GetBaseException().Message),
+                    TaskContinuationOptions.OnlyOnFaulted);
+                if (serverTask.IsFaulted)
+                {
+                    throw serverTask.Exception.GetBaseException();
+                }
 
                 log.Info("SMTP server connected.");
                 return true;
