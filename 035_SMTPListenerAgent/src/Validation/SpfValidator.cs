@@ -65,9 +65,17 @@ namespace SMTPListenerAgent.Validation
             if (string.IsNullOrWhiteSpace(receivedHeader))
                 throw new Exception("Received header non existent.");
 
-            var match = Regex.Match(receivedHeader, @"\[(.*?)\]"); //Extracts the IP address [SMTP Received IP]
+            // The connecting address is the last bracketed literal of the "from" clause, after any client-given name.
+            var byClause = Regex.Match(receivedHeader, @"\sby\s", RegexOptions.IgnoreCase);
+            string fromClause = byClause.Success ? receivedHeader.Substring(0, byClause.Index) : receivedHeader;
+            var match = Regex.Match(fromClause, @"\[([^\[\]]*)\]", RegexOptions.RightToLeft); //Extracts the IP address [SMTP Received IP]
             if (match.Success)
-                return match.Groups[1].Value; //IP address extracted
+            {
+                string ip = match.Groups[1].Value;
+                if (ip.StartsWith("IPv6:", StringComparison.OrdinalIgnoreCase))
+                    ip = ip.Substring(5);
+                return ip; //IP address extracted
+            }
             else
                 throw new Exception("Failed to find sender's IP address.");
         }
