@@ -123,9 +123,9 @@ namespace FENNOLIN.SL.Common
                         var totalDataSize = data.Count();
                         _log.Info($"Total Data Size: {totalDataSize}");
 
-                        // At or below 50000 rows one file is written; above that the rows are cut
-                        // into parts of at most 50000.
-                        if (totalDataSize > gridDataSize)
+                        // At or below 50000 rows, or when the file is returned directly, one file
+                        // is written; otherwise the rows are cut into parts of at most 50000.
+                        if (totalDataSize > gridDataSize && request.IsReturnFile == false)
                         {
                             // Ceiling division: 120000 rows give 2 full parts plus 1 for the 20000
                             // left over, so 3 files.
@@ -207,7 +207,8 @@ namespace FENNOLIN.SL.Common
                         //Read file to base64
                         var base64 = Convert.ToBase64String(File.ReadAllBytes(filelist[0]));
                         // The whole file goes into a base64 data URI, so response size grows with
-                        // the file; only the first file is read.
+                        // the file; the rows are not split in this case, so the one file holds them
+                        // all.
                         var dataUri = string.Format("data:{0};base64,{1}", request.ContentType, base64);
 
                         response.Data = new ExportModel()
@@ -388,6 +389,8 @@ namespace FENNOLIN.SL.Common
                 var format = request.FileExt;
                 var filename = request.FileName + format;
                 var fileNameGuid = Guid.NewGuid().ToString();
+                if (format != null && format.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+                    throw new ArgumentException("Invalid file extension.");
                 var newFileName = string.Format(@"{0}\{1}", "export", fileNameGuid + format);
                 var outputFile = new AppServer().MapTempPath(newFileName);
                 var directory = Path.GetDirectoryName(outputFile);

@@ -734,6 +734,7 @@ namespace FENNOLIN.SL.Extension
                 if (originBmp != null) { originBmp.Dispose(); }
                 if (resultimg != null) { resultimg.Dispose(); }
             }
+            stream.Position = 0;
             return Image.FromStream(stream) as Bitmap;
         }
 

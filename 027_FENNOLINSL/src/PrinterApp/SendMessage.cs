@@ -84,8 +84,8 @@ namespace FENNOLIN.SL.PrinterApp
                     SenderName = messageModel.TxtFrom.Trim(),
                     SenderCompName = messageModel.TxtCompany.Trim(),
 
-                    Subject = messageModel.TxtSubject.Trim(),
-                    Notes = messageModel.TxtNotes.Trim(),
+                    Subject = (messageModel.TxtSubject ?? string.Empty).Trim(),
+                    Notes = (messageModel.TxtNotes ?? string.Empty).Trim(),
                     BillingCode = messageModel.TxtBillingCode.Trim(),
 
                     HoldPreview = Convert.ToBoolean(messageModel.DeliveryType),

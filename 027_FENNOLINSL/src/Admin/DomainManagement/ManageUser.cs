@@ -128,12 +128,11 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 var DomainDelegationAllow = TxfCfg.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.DELEGATION.ALLOW"));
                 var DomainPreferFileFormat = TxfType.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
 
-                // Both lookups are dereferenced directly, so the model is built only when both
-                // config entries exist; a missing entry throws NullReferenceException.
+                // A missing entry gives an empty delegation setting and the PDF file format.
                 return new Model()
                 {
                     AllowMsgDelegate = DomainDelegationAllow.BuildConfigType(),
-                    DomainPreferFileFormat = ConversionUtils.EnumFileFormat(DomainPreferFileFormat.ConfigValue),
+                    DomainPreferFileFormat = DomainPreferFileFormat == null ? ConversionUtils.FormatFile.PDF : ConversionUtils.EnumFileFormat(DomainPreferFileFormat.ConfigValue),
                 };
             }
         }

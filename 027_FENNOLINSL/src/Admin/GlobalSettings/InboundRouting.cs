@@ -359,7 +359,12 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                 // ConvertToInt turns the string id into the numeric key for the lookup.
                 var targetId = request.Id.ConvertToInt();
 
+                // An id that matches no route yields no record.
                 var retr = _objRetrieval.GetIBRoute(targetId);
+                if (retr == null)
+                {
+                    return null;
+                }
 
                 var formatDateTime = $"{_authUserContext["CULTURE.DATE.FORMAT"]} {_authUserContext["CULTURE.TIME.FORMAT"]}";
                 var timezone = _authUserContext["CULTURE.TIME.ZONE"];

@@ -353,7 +353,7 @@ namespace FENNOLIN.SL.Admin.Utilities
 
                 return new LoadModel
                 {
-                    DomainPreferFileFormat = ConversionUtils.EnumFileFormat(preferFormatConfig.ConfigValue)
+                    DomainPreferFileFormat = preferFormatConfig == null ? ConversionUtils.FormatFile.PDF : ConversionUtils.EnumFileFormat(preferFormatConfig.ConfigValue)
                 };
             }
         }

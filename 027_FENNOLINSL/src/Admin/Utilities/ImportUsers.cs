@@ -65,7 +65,7 @@ namespace FENNOLIN.SL.Admin.Utilities
 
                 LoadModel model = new LoadModel
                 {
-                    DomainPreferFileFormat = domConfig.ConfigValue.EnumFileFormat()
+                    DomainPreferFileFormat = domConfig == null ? FormatFile.PDF : domConfig.ConfigValue.EnumFileFormat()
                 };
 
                 return model;

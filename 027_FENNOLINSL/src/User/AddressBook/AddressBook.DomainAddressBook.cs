@@ -133,16 +133,16 @@ namespace FENNOLIN.SL.User.AddressBook
                 model.Name = domainGroup.AddrBookName;
                 model.Description = domainGroup.Desc;
                 model.VisibilityId = domainGroup.VisibilityID.Value;
-                model.IsAddressBookExt = domainGroup.IsAddrBookExt.Value;
+                model.IsAddressBookExt = domainGroup.IsAddrBookExt.GetValueOrDefault();
                 model.AddrBookConnTypeID = domainGroup.ConnectionType.Value;
                 if (model.AddrBookConnTypeID <= 2 
-                    && domainGroup.IsAddrBookExt.Value)
+                    && domainGroup.IsAddrBookExt.GetValueOrDefault())
                 {
                     model.ConnectionString = domainGroup.ConnectionStringX;
                     model.QueryExpression = domainGroup.QueryExpression;
                 }
                 else if (model.AddrBookConnTypeID > 2
-                    && domainGroup.IsAddrBookExt.Value)
+                    && domainGroup.IsAddrBookExt.GetValueOrDefault())
                 {
                     model.ServerAddress = domainGroup.ServerAddress;
                     model.FBAEnabled = domainGroup.FBAEnabled;

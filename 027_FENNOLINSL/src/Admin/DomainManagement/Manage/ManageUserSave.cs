@@ -553,10 +553,11 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
 
 
                 // SaveUser receives the user, the address list and every config entry in a single
-                // call. Its return value overwrites _userId, but the response is sent with UserID
-                // still unset. AddressList runs before the password reset and identity update, so
-                // its primary-address exception is raised before anything is changed.
+                // call. Its return value overwrites _userId, which the response carries.
+                // AddressList runs before the password reset and identity update, so its
+                // primary-address exception is raised before anything is changed.
                 _userId = _adminManager.SaveUser(_identityCollaborator, user, addresses, cfgList);
+                response.UserID = _userId.ToString();
                 return await Task.FromResult(response);
             }
 

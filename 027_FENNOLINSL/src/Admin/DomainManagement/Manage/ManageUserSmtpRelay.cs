@@ -74,7 +74,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
                 // The delivery method is a domain-level setting, so it is read from the user's
                 // domain rather than from the user's own configs.
                 var currentEmailSendDeliveryMethod = this._objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, user.DomainID).Find(
-                    c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.DELIVERY.METHOD")).ConfigValue;
+                    c => c.ConfigID.ToUpperInvariant().Equals("EMAIL.SEND.DELIVERY.METHOD"))?.ConfigValue;
 
                 // An empty or missing value counts as plain relay, so the settings stay editable.
                 data.IsOAuthManaged = !string.IsNullOrEmpty(currentEmailSendDeliveryMethod) && !currentEmailSendDeliveryMethod.Equals("smtpc", StringComparison.InvariantCultureIgnoreCase);
