@@ -171,11 +171,10 @@ namespace FENNOLIN.BP
          List<UserConfig> cfgList = ProviderBL.CreateUsrRetrProvider(connStr).GetGeneralSetting(userID);
          if (cfgList.Count > 0)
          {
-            // All three culture settings must exist once any general setting exists; a missing one
-            // makes Find return null and throws outside the try block.
-            String cultureID = cfgList.Find(c => c.ConfigID.Equals("CULTURE.LANGUAGE")).ConfigValue;
-            String timePattern = cfgList.Find(c => c.ConfigID.Equals("CULTURE.TIME.FORMAT")).ConfigValue;
-            String datePattern = cfgList.Find(c => c.ConfigID.Equals("CULTURE.DATE.FORMAT")).ConfigValue;
+            // A missing culture setting leaves its value null, which keeps the default below.
+            String cultureID = cfgList.Find(c => c.ConfigID.Equals("CULTURE.LANGUAGE"))?.ConfigValue;
+            String timePattern = cfgList.Find(c => c.ConfigID.Equals("CULTURE.TIME.FORMAT"))?.ConfigValue;
+            String datePattern = cfgList.Find(c => c.ConfigID.Equals("CULTURE.DATE.FORMAT"))?.ConfigValue;
 
             if (!String.IsNullOrWhiteSpace(cultureID))
             {
