@@ -37,6 +37,17 @@ namespace SMTPListenerAgent.Tests
             Assert.Equal(eml, File.ReadAllBytes(file));
         }
 
+        [Fact]
+        public void SaveAsync_AnswersFailureWhenTheInboxCannotBeWritten()
+        {
+            byte[] eml = Encoding.ASCII.GetBytes("From: a@example.com\r\nTo: b@example.com\r\nSubject: x\r\n\r\nbody\r\n");
+
+            SmtpResponse response = new SmtpMessageStore(Path.Combine(_inbox, "missing"))
+                .SaveAsync(null, null, new ReadOnlySequence<byte>(eml), CancellationToken.None).Result;
+
+            Assert.NotEqual(SmtpReplyCode.Ok, response.ReplyCode);
+        }
+
         // The listener's job over loopback: the store, filter and authenticator registered as
         // SMTPListener.SetupSmtpServer registers them; one message to two recipients with an
         // attachment is stored, a sender from a domain outside the allow-list is refused.

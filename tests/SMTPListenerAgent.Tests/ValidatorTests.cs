@@ -38,6 +38,21 @@ namespace SMTPListenerAgent.Tests
             Assert.Equal(expectedDetail, (string)args[5]);
         }
 
+        // The connecting address is the last bracketed literal before "by"; a client's address
+        // literal as its name comes first, and an IPv6 literal carries the "IPv6:" tag.
+        [Theory]
+        [InlineData("from client.example.com (client.example.com [192.0.2.44]) by mx.local with ESMTP", "192.0.2.44")]
+        [InlineData("from [10.0.0.1] (client.example.com [192.0.2.44]) by mx.local with ESMTP", "192.0.2.44")]
+        [InlineData("from client.example.com (client.example.com [IPv6:2001:db8::25]) by mx.local with ESMTP", "2001:db8::25")]
+        public void Spf_SenderIpIsTheConnectingAddressOfTheReceivedHeader(string received, string expected)
+        {
+            File.WriteAllText(_eml, "Received: " + received + "\r\nFrom: alice@example.com\r\nTo: fax@example.com\r\nSubject: x\r\n\r\nbody\r\n");
+
+            object ip = typeof(SpfValidator).GetMethod("ExtractSenderIP", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { MimeMessage.Load(_eml) });
+
+            Assert.Equal(expected, ip);
+        }
+
         [Fact]
         public void Spf_MessageWithoutReceivedHeader_Fails()
         {

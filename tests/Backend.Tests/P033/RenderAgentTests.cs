@@ -159,6 +159,18 @@ namespace Backend.Tests.P033
             Assert.Equal("in.pdf", read.InputFiles.Single().Path);
         }
 
+        /// <summary>An encrypted store's job file is "job.xml.enc"; the path it is named by may leave the ".enc" off.</summary>
+        [Fact]
+        public void JobFile_InAnEncryptedStore_IsFoundWithoutItsEncExtension()
+        {
+            var job = new RenderJob { OutputFile = "out||||||1", SID = "4", InputFiles = new System.Collections.Generic.List<FENNOLIN.Entity.Job.RenderDoc> { new FENNOLIN.Entity.Job.RenderDoc("in.pdf", 1, "", "") } };
+            Assert.True(new FENNOLIN.Network.IO.FileManager().SerializeXml(dir + "job.xml.enc", typeof(RenderJob), job));
+
+            var read = (RenderJob)Call("GetJobWithRetry", InfoSecure.GARTEVIOEncrypt(dir + "job.xml||||||1", "78"), 78L);
+
+            Assert.Equal("4", read.SID);
+        }
+
         /// <summary>Only a network fault that may clear is retried; anything else fails the job at once.</summary>
         [Theory]
         [InlineData(53, null, true)]

@@ -70,13 +70,14 @@ namespace Backend.Tests.P034
         [Theory]
         [InlineData("alice@example.com", SpfQualifier.Pass)]
         [InlineData("carol@nospf.example", SpfQualifier.None)]
+        [InlineData("no-at-sign", SpfQualifier.None)]
+        [InlineData("", SpfQualifier.None)]
         public void SPFValidator_TakesTheDomainAfterTheAtSign(string sender, SpfQualifier expected)
         {
             Assert.Equal(expected, Validator.SPFValidator("192.0.2.7", sender, "by mx.local"));
         }
 
         [Theory]
-        [InlineData("no-at-sign", "192.0.2.7", typeof(IndexOutOfRangeException))]
         [InlineData("alice@example.com", "not-an-ip", typeof(FormatException))]
         public void SPFValidator_RejectsABadSenderOrAddress(string sender, string ip, Type error)
         {

@@ -308,6 +308,38 @@ namespace Backend.Tests.P027
             Assert.Equal(new object[] { 42L, "sales" }, new object[] { response.Data.DomainID, response.Data.DomainName });
         }
 
+        // api/user/faxsetting: the user's country code and area code each come back in their own field.
+        [Fact]
+        public async Task Public_GetUserFaxSetting_AnswersTheUsersCountryCode()
+        {
+            var manager = new Fake(typeof(FENNOLIN.BP.IF.ISDKManager));
+            manager.Returns["GetUserFaxSetting"] = new FENNOLIN.Entity.Sdk.UserFaxSetting { UserID = 7, CountryCode = "1", AreaCode = "212" };
+
+            var response = await Mediator(manager).Send(new GetUserFaxSettingRequestModel { User = "alice" });
+
+            Assert.Equal("success", response.Status);
+            Assert.Equal(new object[] { 7L, "1", "212" }, new object[] { response.Data.UserID, response.Data.CountryCode, response.Data.AreaCode });
+        }
+
+        // POST api/printer: the new printer is saved under the domain its name stands for.
+        [Fact]
+        public async Task Public_CreatePrinter_SavesThePrinterUnderTheNamedDomain()
+        {
+            var admin = new Fake(typeof(FENNOLIN.BP.IF.Dir.IAdminManager));
+            var domains = new Fake(typeof(FENNOLIN.BL.IF.Data.IDmnRetrieval));
+            var context = new Fake(typeof(FENNOLIN.SL.Context.IAuthUserContext));
+            domains.Returns["GetDomainIDByName"] = 5L;
+
+            var response = await Mediator(admin, domains, context).Send(new CreatePrinterRequestModel
+            {
+                Domain = "acme", Printer = "Front desk", PrinterName = "HP-1", FontSize = 10, HMargin = 0.5m, VMargin = 0.5m
+            });
+
+            Assert.True(response.Data);
+            var saved = (FENNOLIN.Entity.Cfg.Printer)admin.Calls.Single(c => c.Item1 == "SavePrinter").Item2[0];
+            Assert.Equal(new object[] { 5L, "Front desk", "HP-1" }, new object[] { saved.DomainID, saved.Label, saved.Name });
+        }
+
         // PUT api/update/profile: an administrator's update reaches the user its Id names, with the profile's role;
         // the user's own update (api/user/profile) keeps the role.
         [Fact]

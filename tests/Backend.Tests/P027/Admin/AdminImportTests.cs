@@ -5,9 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using FENNOLIN.BP;
 using FENNOLIN.BP.Identity;
 using FENNOLIN.BP.IF.Dir;
+using FENNOLIN.BP.IF.Retr;
+using FENNOLIN.Entity.Fax;
 using FENNOLIN.Network.IO;
+using FENNOLIN.SL.Admin.GlobalSettings;
 using FENNOLIN.SL.Admin.Utilities;
 using ImportContact = FENNOLIN.SL.Admin.Utilities.ImportContact;
 using FENNOLIN.SL.Common;
@@ -19,8 +23,9 @@ namespace Backend.Tests.P027
 {
     /// <summary>
     /// The Admin handlers that work on input alone: the user grid exported by Report and read back by
-    /// ImportUsers, the contact CSV import, and the import's password rule. The business process
-    /// managers (database) are recording fakes.
+    /// ImportUsers, the contact CSV import, and the import's password rule; also the routing grid's
+    /// page window, a route's condition text and the message search's sort key. The business process
+    /// managers and retrievals (database) are recording fakes.
     /// </summary>
     public class AdminImportTests
     {
@@ -108,6 +113,107 @@ namespace Backend.Tests.P027
             var ex = Assert.ThrowsAny<Exception>(() => new ImportContact.ImportHandler(admin, Context())
                 .Handle(ContactImport("a,b\r\n", "1_DisplayName=1", "2_Fax=1"), CancellationToken.None).Wait());
             Assert.Contains("Column 1_DisplayName duplicated with field 2_Fax.", ex.GetBaseException().Message);
+        }
+
+        static ImportUsers.ImportUserQuery UserImport(ImportUsers.FileModel file, string fileType, string hasHeader) => new ImportUsers.ImportUserQuery
+        {
+            UserID = "1", DomainID = "1", FileType = fileType, HeaderFormat = "1", FileSelected = file, TableName = "Users",
+            FormColumnHeaderData = JsonConvert.SerializeObject(new[] { "1_UserName", "2_DisplayName", "3_Email" }.Select((n, i) => new ImportUsers.FormModel { Name = n, Value = (i + 1).ToString() })),
+            DelimiterFormat = "CSVDelimited", HasHeader = hasHeader, UserRole = "3", UserPassword = "P@ssw0rd!", ReceiveNotification = "true",
+            SendNotification = "false", FileAttachmentFormat = "true", AddressType = "1", RoutePriority = "0", Authentication = "0", RouteLength = "0",
+        };
+
+        static DataTable ImportedUsers(ImportUsers.ImportUserQuery query)
+        {
+            DataTable imported = null;
+            var admin = Fake<IAdminManager>.Of((m, a) => { if (m == "ImportUser") { imported = ((FENNOLIN.Entity.Uti.ImportUser)a[0]).DataTable; return imported.Rows.Count; } return null; });
+            new ImportUsers.ImportUserHandler(null, Context(), null, admin, Fake<IIdentityCollaborator>.Of((m, a) => null)).Handle(query, CancellationToken.None).Wait();
+            return imported;
+        }
+
+        [Fact]
+        public void UsersCsvWithoutAHeaderRowKeepsItsFirstLine()
+        {
+            var path = new AppServer().MapTempPath("p027-users-noheader.csv");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "alice,Alice Ames,alice@example.test\r\nbob,Bob Burns,bob@example.test\r\n");
+
+            var imported = ImportedUsers(UserImport(new ImportUsers.FileModel { name = "users.csv", Path = "p027-users-noheader.csv", FileData = "", FullFile = "[]" }, "1", "false"));
+
+            Assert.Equal(new[] { "alice", "bob" }, imported.Rows.Cast<DataRow>().Select(r => r["UserName"].ToString()));
+        }
+
+        [Fact]
+        public void UsersAccessTableKeepsACellThatHoldsAComma()
+        {
+            // The upload answers the table both as bracketed comma-joined rows (FileData) and as JSON (FullFile).
+            var file = new ImportUsers.FileModel
+            {
+                name = "users.mdb", FileData = "[bob,Bob, Jr.,bob@example.test]",
+                FullFile = JsonConvert.SerializeObject(new[] { new { UserName = "bob", DisplayName = "Bob, Jr.", Email = "bob@example.test" } }),
+            };
+
+            var row = ImportedUsers(UserImport(file, "2", null)).Rows.Cast<DataRow>().Single();
+
+            Assert.Equal(("bob", "Bob, Jr.", "bob@example.test"), (row["UserName"].ToString(), row["DisplayName"].ToString(), row["Email"].ToString()));
+        }
+
+        [Fact]
+        public void ContactAccessImportPutsEachMappedColumnInItsField()
+        {
+            FENNOLIN.Entity.Uti.ImportContact imported = null;
+            var admin = Fake<IAdminManager>.Of((m, a) => { if (m == "ImportContact") { imported = (FENNOLIN.Entity.Uti.ImportContact)a[0]; return imported.DataTable; } return null; });
+            var query = ContactImport("", "1_DisplayName=1", "2_Email=3");
+            query.FormData = JsonConvert.SerializeObject(new Dictionary<string, string>
+            {
+                ["ImportFileType"] = "Access", ["TableName"] = "Contacts", ["ImportContactVisibility"] = "1", ["ImportContactAddressType"] = "2",
+                ["ContactGroup"] = "", ["WelsaRixUsertxt"] = "",
+            }.Select(p => new ImportContact.FormModel { Name = p.Key, Value = p.Value }));
+            query.FileSelected = new ImportContact.FileModel { Name = "contacts.mdb", FileByte = "[Ann,5551000,ann@example.test],[Ben,5551001,ben@example.test]" };
+
+            new ImportContact.ImportHandler(admin, Context()).Handle(query, CancellationToken.None).Wait();
+
+            Assert.Equal(new[] { "Ann|ann@example.test", "Ben|ben@example.test" },
+                imported.DataTable.Rows.Cast<DataRow>().Select(r => r["DisplayName"] + "|" + r["Email"]));
+        }
+
+        [Fact]
+        public void InboundRoutingLaterPageStartsAfterTheRowsSkipped()
+        {
+            var grid = new Fake<IGridRetrieval>();
+            grid.Returns["GetIBRoutePage"] = Tuple.Create(0, Enumerable.Empty<IBRoute>());
+
+            new InboundRouting.QueryHandler(grid.Object, Context()).Handle(new InboundRouting.Query { Skip = 10, Take = 10, Page = 2 }, CancellationToken.None).Wait();
+
+            Assert.EndsWith("WHERE a.xTotal >= 11 AND a.xTotal <= 20", (string)grid.Calls.Single().Item2[0]);
+        }
+
+        [Fact]
+        public void OutboundRouteConditionLeavesOutASecondConditionLeftOnNone()
+        {
+            var result = new OutboundRoutingCondition.QueryHandler().Handle(new OutboundRoutingCondition.Model
+            {
+                DdlCondition1Text = "User", DdlCondition1Value = "$$USER.USERID$$", Condition1Text = "ken", Condition1Value = "5",
+                DdlCondition2Text = "None", DdlCondition2Value = "0", Condition2Text = "", Condition2Value = "", Operator = "AND",
+            }, CancellationToken.None).Result;
+
+            Assert.Equal("$$USER.USERID$$ = 5", result.RouteByString);
+            Assert.Equal("[User] = 'ken'", result.RouteByStringExpr);
+        }
+
+        [Fact]
+        public void MessageSearchSortsTheStatusLabelByTheCurrentStatus()
+        {
+            var grid = new Fake<IGridRetrieval>();
+            var form = new[] { "username", "msgno", "track", "faxno", "subject", "content" }.Select(n => new SearchMessages.FormModel { Name = n, Value = "" });
+
+            new SearchMessages.QueryHandler(grid.Object, Context()).Handle(new SearchMessages.Query
+            {
+                IsBasicSearch = true, DomainID = "1", Page = 1, Take = 20, SortBy = "msgstatuslabel", Direction = "asc", FormData = JsonConvert.SerializeObject(form),
+            }, CancellationToken.None).Wait();
+
+            var args = grid.Calls.Single(c => c.Item1 == "SearchDmnMsgDt").Item2;
+            Assert.Equal(new object[] { 1, 20, "xMsgCurrStatus", OrderBy.ASC }, args.Take(4));
         }
 
         [Theory]

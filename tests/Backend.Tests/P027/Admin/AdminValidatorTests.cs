@@ -30,6 +30,8 @@ namespace Backend.Tests.P027
             new object[] { new Office365Validator(), new Office365ViewModel { ClientId = "c", ClientSecret = "s", TenantId = "t", ServiceAccountEmail = "not-an-address" }, "ServiceAccountEmail" },
             // GlobalSettings
             new object[] { new EmailMappingSetting.RecordValidator(), new EmailMappingSetting.Model { ExtDomain = "", DomainIDX = "1", IsAllowAnonymousUser = false }, "ExtDomain" },
+            // an unset anonymous-user flag counts as false, as the save takes it
+            new object[] { new EmailMappingSetting.RecordValidator(), new EmailMappingSetting.Model { ExtDomain = "", DomainIDX = "1", IsAllowAnonymousUser = null }, "ExtDomain" },
             // NetworkSettings: the name's error is reported under the form field txtGrpName
             new object[] { new FaxAgentPortsGroupSave.ModelValidator(), new FaxAgentPortsGroupSave.Model { ChannelGrpName = "" }, "txtGrpName" },
         };

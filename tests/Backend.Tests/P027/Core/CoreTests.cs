@@ -36,6 +36,7 @@ namespace Backend.Tests.P027
             public int UserID { get; set; }
             public string Name { get; set; }
             public bool IsActive { get; set; }
+            public string Note { get; set; }
         }
 
         private sealed class UserGrid : GridHandler<Row, Pagination>
@@ -71,6 +72,44 @@ namespace Backend.Tests.P027
             Assert.Equal(ids, string.Join(",", rows.Select(r => r.UserID)));
             Assert.Equal(total, grid.Total);
             Assert.All(rows, r => Assert.Equal(r.UserID != 7, r.IsActive));
+        }
+
+        // A filter over a field that the rows leave empty (xNote is DBNull) still finds the rows
+        // whose other fields hold the text.
+        [Fact]
+        public void GridFilterOverAnEmptyFieldStillFindsTheRows()
+        {
+            var request = new Pagination { Filter = "ann", FilterFields = "Note,Name", SortBy = "UserID", Direction = "ASC" };
+
+            var rows = new UserGrid().InitGrid(request, "UserID", "x").ToList();
+
+            Assert.Equal("5,9", string.Join(",", rows.Select(r => r.UserID)));
+        }
+
+        // A user whose general settings hold no culture rows keeps the en-US default.
+        [Fact]
+        public void UserWithoutCultureSettingsGetsTheDefaultCulture()
+        {
+            var settings = new List<FENNOLIN.Entity.Cfg.UserConfig> { new FENNOLIN.Entity.Cfg.UserConfig { UserID = 5, ConfigID = "COMPANY.NAME", ConfigValue = "Acme" } };
+            var usr = Fake<FENNOLIN.BL.IF.Data.IUsrRetrieval>.Of((m, a) => m == "GetGeneralSetting" ? settings : null);
+
+            Assert.Equal("en-US", new ConfigureDomain.AddrBookQueryHandler(null, null, null, usr).GetUserCulture(5).Name);
+        }
+
+        // A mail the SMTP server does not take (nothing listens on its port) fails the send, so
+        // the caller can tell the user instead of reporting the mail as sent.
+        [Fact]
+        public async Task MailTheServerDoesNotTakeFailsTheSend()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var service = new FENNOLIN.SL.Services.Email.EmailService();
+            typeof(FENNOLIN.SL.Services.Email.EmailService).GetField("_smtp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(service,
+                new FENNOLIN.SL.Account.SmtpSection { Basic = new FENNOLIN.SL.Account.Smtp.BasicConfigElement { Server = "127.0.0.1", Port = port, From = "noreply@example.test", DefaultCredentials = true } });
+
+            await Assert.ThrowsAnyAsync<Exception>(() => service.SendAsync(new Microsoft.AspNet.Identity.IdentityMessage { Destination = "ann@example.test", Subject = "Reset Password", Body = "<p>Reset</p>" }));
         }
 
         // The lenient conversions request values and settings go through.

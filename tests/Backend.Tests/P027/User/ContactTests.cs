@@ -40,6 +40,23 @@ namespace Backend.Tests.P027
             Assert.Equal(failedProperty, error.PropertyName);
             Assert.Equal(parserError ?? ErrorMessage.RequiredField, error.ErrorMessage);
         }
+
+        // Contact edit: the stored fax address is updated in place and handed to the save once.
+        [Fact]
+        public async Task SavedContactKeepsEachStoredAddressOnce()
+        {
+            var stored = new FENNOLIN.Entity.Dir.Contact { ContactID = 9, AddressList = new List<FENNOLIN.Entity.Dir.ContactAddress> { new FENNOLIN.Entity.Dir.ContactAddress { AddressID = 5, AddressTypeID = 2 } } };
+            var retrieval = Fake<IObjRetrieval>.Of((m, a) => m == "GetContact" ? stored : null);
+            var manager = new Fake<FENNOLIN.BP.IF.Dir.IUserManager>();
+
+            await new Contact.SaveCommandHandler(manager.Object, retrieval).Handle(
+                new Contact.Detail { Action = 1, ContactId = 9, DisplayName = "Jane Doe", PreferAddress = 2, FaxNumber = "+1 212 555 0100" }, CancellationToken.None);
+
+            var saved = (List<FENNOLIN.Entity.Dir.ContactAddress>)manager.Calls.Single(c => c.Item1 == "SaveContact").Item2[1];
+            var address = Assert.Single(saved);
+            Assert.Equal(5, address.AddressID);
+            Assert.Equal(new FENNOLIN.BL.UT.Parser.TelcoParser("+1 212 555 0100").CanonicalAddr, address.CanonicalAddress);
+        }
     }
 
     // Needs User/New/New.cs and User/Settings/UserProfile.cs, which come into the build with Contact.cs.
@@ -82,6 +99,41 @@ namespace Backend.Tests.P027
             Assert.Equal(2, documents.Count);
             Assert.Contains(documents, d => d.DocType == DocTypes.CoverPage && d.DocumentID == 11);
             Assert.Contains(documents, d => d.DocType == DocTypes.StandardDoc && d.DocumentID == 42 && d.FileName == "Quote.pdf" && d.StorageID == 3);
+        }
+
+        // Recipient typed into a new message with SMS (7) or voice (10) delivery: the address is the phone number.
+        [Theory]
+        [InlineData("7")]
+        [InlineData("10")]
+        public async Task AdHocPhoneRecipientTakesThePhoneNumber(string delivery)
+        {
+            var added = await new AdHocUser.AdHocUserCommandHandler(null, null, null).Handle(new AdHocUser.Model
+            {
+                RecpGridData = "[]",
+                RecepientModel = new AdHocUser.RecepientModel { RecipientName = "Jane Doe", RecipientDelivery = delivery, RecipientPhoneNumber = "+1 212 555 0100" }
+            }, CancellationToken.None);
+
+            var recipient = Assert.Single(added.RecpList);
+            Assert.Equal(new FENNOLIN.BL.UT.Parser.TelcoParser("+1 212 555 0100").CanonicalAddr, recipient.CanonicalAddr);
+            Assert.Equal(new FENNOLIN.BL.UT.Parser.TelcoParser("+1 212 555 0100").DisplayAddr, recipient.DisplayAddr);
+        }
+
+        // Address book entries picked on the printer's send-fax page: names with quotes, apostrophes,
+        // backslashes, ampersands or exclamation marks are kept as they are. (The user page's handler
+        // builds the same list but needs the database for its retrieval.)
+        [Fact]
+        public async Task PrinterAppAddressBookRecipientsKeepTheirNamesAsTyped()
+        {
+            var picked = new AddressVM { AddrBookID = "3", AddressID = "8", Seq = "", AddressTypeID = "2", Cat = "1", ContactTypeID = "1",
+                DisplayName = "O'Brien \"Pat\" & Co!", CompanyName = "A\\B", CanonicalAddress = "+1 212 555 0100", DisplayAddress = "+1 212 555 0100" };
+
+            var added = await new FENNOLIN.SL.PrinterApp.AddRecpFromAddrBook.AdHocUserCommandHandler().Handle(
+                new FENNOLIN.SL.PrinterApp.AddRecpFromAddrBook.Model { RecpGridData = "[]", SelectedAddress = new[] { picked } }, CancellationToken.None);
+
+            var recipient = Assert.Single(added.RecpList);
+            Assert.Equal("O'Brien \"Pat\" & Co!", recipient.Name);
+            Assert.Equal("A\\B", recipient.CompanyName);
+            Assert.Equal("+1 212 555 0100", recipient.CanonicalAddr);
         }
 
         // Recipient typed into a new message: the field of the chosen delivery type is required and parsed.

@@ -40,6 +40,7 @@ namespace Backend.Tests.P027
         [InlineData(5, "2-9", "SplitGreaterInputMsg")]
         [InlineData(5, "0-2", "SplitGreaterInputMsg")]
         [InlineData(5, "1-x", "SplitValidInputMsg")]
+        [InlineData(5, null, "SplitValidInputMsg")]
         public async Task SplitRangesMustBeNumbersInOrderWithinThePages(int pages, string split, string messageKey)
         {
             var model = new SplitRequestModel { Pages = pages, Split = split, MessageId = 7 };
