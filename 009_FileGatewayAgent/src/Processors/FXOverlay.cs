@@ -365,27 +365,19 @@ namespace FileGatewayAgent.Processors
                     string responseData = response.Data;
                     string responseStatus = response.Status;
                     string responseMsg = response.Message;
-                    // A non-success status throws, so the output image and source file are moved
-                    // to the exception folder.
-                    if (responseStatus.Equals("success", StringComparison.InvariantCultureIgnoreCase))
+                    // A non-success status or non-numeric data throws, so the output image and
+                    // source file are moved to the exception folder.
+                    long rd = 0L;
+                    if (responseStatus.Equals("success", StringComparison.InvariantCultureIgnoreCase) && long.TryParse(responseData, out rd))
                     {
-                        long rd = 0L;
-                        if (long.TryParse(responseData, out rd))
-                        {
-                            // The numeric response data is the job id that the caller uses to
-                            // decide the source file is done.
-                            JobDoneMessage = responseData;
-                            log.InfoFormat("Send complete. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData);
-                            Helper.MoveFile( overlayOutput, Path.Combine(_configuration.CompleteDirectory, DateTime.Now.ToString("yyyyMMdd"), Path.GetFileName(overlayOutput)));
-                        }
-                        else
-                        { 
-                            log.InfoFormat("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData);
-                            throw new Exception(string.Format("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData));
-                        }
+                        // The numeric response data is the job id that the caller uses to
+                        // decide the source file is done.
+                        JobDoneMessage = responseData;
+                        log.InfoFormat("Send complete. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData);
+                        Helper.MoveFile( overlayOutput, Path.Combine(_configuration.CompleteDirectory, DateTime.Now.ToString("yyyyMMdd"), Path.GetFileName(overlayOutput)));
                     }
                     else
-                    {
+                    { 
                         log.InfoFormat("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData);
                         throw new Exception(string.Format("Send error. Status:{0}, Message:{1}, Data:{2}", responseStatus, responseMsg, responseData));
                     }
