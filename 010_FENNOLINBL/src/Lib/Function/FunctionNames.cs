@@ -1,5 +1,5 @@
-// Stands in for the database function name classes of the data library that the first commit
-// uses here and declares nowhere: each names a function and its parameters ("@x" + name).
+// Stands in for the database function name classes of the data library that this library
+// uses and the sources declare nowhere: each names a function and its parameters ("@x" + name).
 namespace FENNOLIN.DL.Lib.Function
 {
     public static class FN_fxfn_ApprovalReqList_get

@@ -1,5 +1,5 @@
-// Stands in for the query classes of the data library that the first commit uses here and
-// declares nowhere: the shared parameter names, the blacklist queries and the failed-render query.
+// Stands in for the query classes of the data library that this library uses and the sources
+// declare nowhere: the shared parameter names, the blacklist queries and the failed-render query.
 // Every value is a parameter; tables and columns are those the entities and the migration map.
 namespace FENNOLIN.DL.Lib.Query
 {

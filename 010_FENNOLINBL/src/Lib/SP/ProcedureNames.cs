@@ -1,5 +1,5 @@
-// Stands in for the stored-procedure name classes of the data library that the first commit
-// uses here and declares nowhere: each names a procedure and its parameters ("@x" + name).
+// Stands in for the stored-procedure name classes of the data library that this library
+// uses and the sources declare nowhere: each names a procedure and its parameters ("@x" + name).
 namespace FENNOLIN.DL.Lib.SP
 {
     public static class SP_Assign_LicChannel
