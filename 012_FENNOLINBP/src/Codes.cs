@@ -1,6 +1,6 @@
 namespace FENNOLIN.BP
 {
-    // Codes the managers name and no file of the first commit declares. Where the code, its
+    // Codes the managers name and no other source file declares. Where the code, its
     // comments or the stored procedures show a value (folders 1001..1012 and personal folders from
     // 2000, the reset types of ResetType, the transaction states of MessageStatus, the address
     // types of AddressType) it is used; the others are numbered in the order the code names them.
