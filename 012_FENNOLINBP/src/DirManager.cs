@@ -141,14 +141,14 @@ namespace FENNOLIN.BP
                         case (int)ConnTypes.OleDb:
                             OleDb oleDb = new OleDb(addrBook.ConnectionStringX, String.Empty,
                                 new NameValueCollection());
-                            IsValid = ((ExtSource)oleDb).TestConnection();
+                            IsValid = oleDb.TestConnection();
                             if (!IsValid) errorMsg = oleDb.ErrorInfo;
                             break;
 
                         case (int)ConnTypes.ODBC:
                             Odbc odbc = new Odbc(addrBook.ConnectionStringX, String.Empty,
                                 new NameValueCollection());
-                            IsValid = ((ExtSource)odbc).TestConnection();
+                            IsValid = odbc.TestConnection();
                             if (!IsValid) errorMsg = odbc.ErrorInfo;
                             break;
 
@@ -826,7 +826,7 @@ namespace FENNOLIN.BP
         /// <returns>Import table containing success and failed import row with error info</returns>
         public virtual DataTable ImportContact(ImportContact importInfo)
         {
-            ((ImportInfo)importInfo).ImportType = ImportTypes.Contact;
+            importInfo.ImportType = ImportTypes.Contact;
             DataTable dtReturn = new DataTable();
 
             try
@@ -892,7 +892,7 @@ namespace FENNOLIN.BP
                                 DomainID = user.DomainID,
                                 UserID = user.UserID,
                                 VisibilityID = importInfo.VisibilityID,
-                                PreferAddressTypeID = ((ImportInfo)importInfo).PreferAddrTypeID
+                                PreferAddressTypeID = importInfo.PreferAddrTypeID
                             };
 
                             string attachFormat = String.Empty;
@@ -904,7 +904,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["Email"].ToString().Trim(),
                                     (int)AddressType.email,
                                     importInfo, contact.ContactID,
-                                    attachFormat, user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    attachFormat, user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["Fax"].ToString().Trim()))
@@ -912,7 +912,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["Fax"].ToString().Trim(),
                                     (int)AddressType.fax,
                                     importInfo, contact.ContactID,
-                                    attachFormat, user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    attachFormat, user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["Http"].ToString().Trim()))
@@ -920,7 +920,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["Http"].ToString().Trim(),
                                     (int)AddressType.http, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["Ftp"].ToString().Trim()))
@@ -928,7 +928,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["Ftp"].ToString().Trim(),
                                     (int)AddressType.ftp, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["File"].ToString().Trim()))
@@ -936,7 +936,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["File"].ToString().Trim(),
                                     (int)AddressType.file, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["Printer"].ToString().Trim()))
@@ -944,7 +944,7 @@ namespace FENNOLIN.BP
                                 ContactAddress printerCont = ImportAddress(dr["Printer"].ToString().Trim(),
                                     (int)AddressType.printer, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID);
+                                    user.DomainID, importInfo.PreferAddrTypeID);
                                 if (printerCont != null)
                                 {
                                     addrList.Add(printerCont);
@@ -956,7 +956,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["Mobile"].ToString().Trim(),
                                     (int)AddressType.mobile, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["FaxRaw"].ToString().Trim()))
@@ -964,7 +964,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["FaxRaw"].ToString().Trim(),
                                     (int)AddressType.faxraw, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["Phone"].ToString().Trim()))
@@ -972,7 +972,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["Phone"].ToString().Trim(),
                                     (int)AddressType.phone, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
                             if (!String.IsNullOrWhiteSpace(dr["CSID/CallerID"].ToString().Trim()))
@@ -980,7 +980,7 @@ namespace FENNOLIN.BP
                                 addrList.Add(ImportAddress(dr["CSID/CallerID"].ToString().Trim(),
                                     (int)AddressType.csidorcallerid, importInfo,
                                     contact.ContactID, attachFormat,
-                                    user.DomainID, ((ImportInfo)importInfo).PreferAddrTypeID));
+                                    user.DomainID, importInfo.PreferAddrTypeID));
                             }
 
 

@@ -1560,9 +1560,9 @@ namespace FENNOLIN.BP.Retr
             foreach (TrackRec trackValue in configValues)
             {
                 // add column into datatable define above
-                dtAddrValue.Columns.Add(((TrackCfg)trackValue).DisplayLabel);
+                dtAddrValue.Columns.Add(trackValue.DisplayLabel);
                 // add default attribute+value
-                dtAddrValue.Columns[((TrackCfg)trackValue).DisplayLabel].ExtendedProperties.Add("ConfigID", ((TrackCfg)trackValue).TrackCfgID);
+                dtAddrValue.Columns[trackValue.DisplayLabel].ExtendedProperties.Add("ConfigID", trackValue.TrackCfgID);
             }
 
             // add auto increment column to datatable

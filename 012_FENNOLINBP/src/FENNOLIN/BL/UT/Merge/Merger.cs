@@ -125,8 +125,8 @@ namespace FENNOLIN.BL.UT.Merge
             string[] tokenGroups = multiValuesStr.Split(new string[] { delimiterToken }, StringSplitOptions.None);
 
             // Get merged value list & token list.
-            string[] mergedValueList = new string[(int)(tokenGroups.Length - 1) / 2];
-            string[] tokenList = new string[(int)(tokenGroups.Length - 1) / 2];
+            string[] mergedValueList = new string[(tokenGroups.Length - 1) / 2];
+            string[] tokenList = new string[(tokenGroups.Length - 1) / 2];
             int index = 0;
             bool nextIncrement = false;
             for (int i = 0; i < tokenGroups.Length; i++)
