@@ -528,9 +528,7 @@ namespace FENNOLIN.BP
 				// The owner record is updated before the file is built, so it changes even if
 				// fetching the bytes fails.
 				msgAction.UpdateMsgOwner(msgID, true, 1);
-				byte[] fileBytes = this.GetMsgBytes(msgID, true, fileType, deselectPages, skipBrokenPage, false);
-
-				return fileBytes;
+				return this.GetMsgBytes(msgID, true, fileType, deselectPages, skipBrokenPage, false);
 			}
 			catch (GARTEVIOException ex)
 			{
@@ -876,9 +874,7 @@ namespace FENNOLIN.BP
 				MsgAction msgAction = new MsgAction(_UserID, _DelegatorID, _IsDelegated, _IPAddress, _Culture, _ConnStr);
 				// Same ordering as SaveMsgFile, using the transaction flag.
 				msgAction.UpdateMsgOwner(xsactID, false, 1);
-				byte[] fileBytes = this.GetMsgBytes(xsactID, false, fileType, deselectPages, skipBrokenPage, false);
-
-				return fileBytes;
+				return this.GetMsgBytes(xsactID, false, fileType, deselectPages, skipBrokenPage, false);
 			}
 			catch (GARTEVIOException ex)
 			{
