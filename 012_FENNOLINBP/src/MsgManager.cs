@@ -211,7 +211,7 @@ namespace FENNOLIN.BP
 
                     foreach (long id in intUserList)
                     {
-                        Owner msgOwner = GetMsgOwnerObj(id, (int)GrantOwnerType.Assigned, 1001, _UserID);
+                        Owner msgOwner = GetMsgOwnerObj(id, (int)GrantOwnerType.Assigned, (int)MessageFolder.usr_INBOX, _UserID);
 
                         if (MsgHelper.IsBlackListed(id, job.CallingNumber, _ConnStr, (int)BlackListType.Inbound))
                         {
@@ -285,7 +285,7 @@ namespace FENNOLIN.BP
                 {
                     Transact aftNotifyXsact = xsact;
                     aftNotifyXsact.AdditionalInfo["NotifyType"] = "N";
-                    Owner msgOwner = GetMsgOwnerObj(destID, (int)GrantOwnerType.Assigned, 1001, _UserID);
+                    Owner msgOwner = GetMsgOwnerObj(destID, (int)GrantOwnerType.Assigned, (int)MessageFolder.usr_INBOX, _UserID);
 
                     // A blacklisted sender still produces an owner row, but it is filed in the
                     // failed area and no notification shadow is created for it.
