@@ -472,7 +472,7 @@ namespace FENNOLIN.BP
         public int ImportUser(ImportUser importInfo, IIdentityCollaborator collaborator)
         {
             AdminOnly();
-            ((ImportInfo)importInfo).ImportType = ImportTypes.User;
+            importInfo.ImportType = ImportTypes.User;
             DataTable rows = Importer.ReadImportData(importInfo, importInfo.DataTable);
             int count = 0;
             foreach (DataRow dr in rows.Rows)

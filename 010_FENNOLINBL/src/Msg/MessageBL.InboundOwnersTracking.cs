@@ -212,11 +212,10 @@ namespace FENNOLIN.BL.Msg
                 DataParameterCollection paramList = new DataParameterCollection();
                 paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pMessageID, obj.MessageID, DbType.Int64));
                 paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pUserID, obj.UserID, DbType.Int64));
-                // TrackRec is cast to TrackCfg to read the configuration identifier and label, so
-                // obj must be a TrackCfg at run time or an InvalidCastException is raised and
-                // logged under TrackRec.
-                paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pTrackCfgID, ((TrackCfg)obj).TrackCfgID, DbType.Int64));
-                paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pDisplayLabel, ((TrackCfg)obj).DisplayLabel, DbType.String, 255));
+                // The configuration identifier and label are the ones TrackRec inherits from
+                // TrackCfg.
+                paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pTrackCfgID, obj.TrackCfgID, DbType.Int64));
+                paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pDisplayLabel, obj.DisplayLabel, DbType.String, 255));
                 paramList.Add(new InputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pTrackValue, obj.TrackValue, DbType.String, 2000));
                 paramList.Add(new OutputDataParameter(SP_fxsp_Msg_Track_Rec_cr.pResultID, null, DbType.Int32));
 
@@ -245,7 +244,7 @@ namespace FENNOLIN.BL.Msg
                     // History event 907 is recorded on every call, including failed ones, with the
                     // label and the new tracking value.
                     LoggerManager.LogMessageHistory(907, _UserID, obj.UserID.ToString(), string.Format("New tracking info=  {0}:{1}",
-                           ((TrackCfg)obj).DisplayLabel, obj.TrackValue), obj.MessageID, _ConnStr);
+                           obj.DisplayLabel, obj.TrackValue), obj.MessageID, _ConnStr);
                 }
                 catch (Exception)
                 {
@@ -292,7 +291,7 @@ namespace FENNOLIN.BL.Msg
                 // Uses obj.MessageID and the TrackCfg label, so the caller must fill both even
                 // though only TrackRecID, TrackValue and UserID go to the procedure.
                 LoggerManager.LogMessageHistory(907, _UserID, obj.UserID.ToString(), string.Format("New tracking info=  {0}:{1}",
-                      ((TrackCfg)obj).DisplayLabel, obj.TrackValue), obj.MessageID, _ConnStr);
+                      obj.DisplayLabel, obj.TrackValue), obj.MessageID, _ConnStr);
             }
         }
 
