@@ -14,14 +14,11 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = new List<string> 
+                return new List<string> 
                 { 
                     SqlHelper.ActionTrail_Refs_Delete_External_Profile_Success_Seed(),
                     SqlHelper.ActionTrail_Refs_Delete_External_Profile_Failed_Seed()
                 };
-
-                return result;
             }
         }
 

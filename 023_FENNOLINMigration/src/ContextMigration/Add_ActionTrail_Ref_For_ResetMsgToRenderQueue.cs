@@ -14,11 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-
-                result = SqlHelper.ActionTrail_Refs_Create_ResetToRenderQueue_Seed();
-
-                return result;
+                return SqlHelper.ActionTrail_Refs_Create_ResetToRenderQueue_Seed();
             }
         }
 

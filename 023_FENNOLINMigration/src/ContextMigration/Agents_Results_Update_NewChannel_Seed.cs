@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = new List<string>() { SqlHelper.Agents_Results_Update_NewChannel_Seed() };
-                return result;
+                return new List<string>() { SqlHelper.Agents_Results_Update_NewChannel_Seed() };
             }
         }
 

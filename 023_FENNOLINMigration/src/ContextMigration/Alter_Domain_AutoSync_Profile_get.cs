@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper_SP.Alter_Domain_AutoSync_Profile_get();
-                return result;
+                return SqlHelper_SP.Alter_Domain_AutoSync_Profile_get();
             }
         }
 

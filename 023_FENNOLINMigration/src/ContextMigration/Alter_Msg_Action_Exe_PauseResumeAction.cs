@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper_SP.Alter_Msg_Action_Exe_PauseResumeAction();
-                return result;
+                return SqlHelper_SP.Alter_Msg_Action_Exe_PauseResumeAction();
             }
         }
 

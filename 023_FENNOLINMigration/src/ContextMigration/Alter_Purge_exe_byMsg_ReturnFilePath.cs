@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper_SP.Alter_Purge_exe_byMsg_ReturnFilePath();
-                return result;
+                return SqlHelper_SP.Alter_Purge_exe_byMsg_ReturnFilePath();
             }
         }
 

@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = new string[] { SqlHelper_SP.Alter_fxsp_ActionTrailLog_cr01() };
-                return result;
+                return new string[] { SqlHelper_SP.Alter_fxsp_ActionTrailLog_cr01() };
             }
         }
 

@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper.CreateTable_FaxNumbers().Merge(SqlHelper_SP.FaxNumbers_Create());
-                return result;
+                return SqlHelper.CreateTable_FaxNumbers().Merge(SqlHelper_SP.FaxNumbers_Create());
             }
         }
 

@@ -14,14 +14,10 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-
-                result = 
+                return
                     SqlHelper.CreateTable_CustomHeader_And_Seed_ActionTrail_PatchInitialRecord()
                         .Merge(SqlHelper_SP.Alter_Template_Create_Update_Remove())
                         .Merge(SqlHelper_SP.Create_Template_CustomHeader_Create_Update_Remove());
-
-                return result;
             }
         }
 

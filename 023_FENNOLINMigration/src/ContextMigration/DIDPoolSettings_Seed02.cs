@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = new List<string>() { SqlHelper.DIDPoolSettings_Seed02() };
-                return result;
+                return new List<string>() { SqlHelper.DIDPoolSettings_Seed02() };
             }
         }
 

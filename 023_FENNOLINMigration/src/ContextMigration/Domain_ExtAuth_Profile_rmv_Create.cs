@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper_SP.Domain_ExtAuth_Profile_rmv_Create();
-                return result;
+                return SqlHelper_SP.Domain_ExtAuth_Profile_rmv_Create();
             }
         }
 

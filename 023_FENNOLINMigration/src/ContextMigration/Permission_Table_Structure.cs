@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper.PermissionTableStructure();
-                return result;
+                return SqlHelper.PermissionTableStructure();
             }
         }
 

@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = base.GetType().Name.GetSqlScripts();
-                return result;
+                return base.GetType().Name.GetSqlScripts();
             }
         }
 

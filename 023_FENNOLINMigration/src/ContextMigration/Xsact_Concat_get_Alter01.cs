@@ -14,9 +14,7 @@ namespace FENNOLIN.Migration.ContextMigration
         {
             get
             {
-                IEnumerable<string> result;
-                result = SqlHelper_FN.Xsact_Concat_get_Alter01();
-                return result;
+                return SqlHelper_FN.Xsact_Concat_get_Alter01();
             }
         }
 

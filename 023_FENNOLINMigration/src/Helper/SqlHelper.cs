@@ -17,7 +17,7 @@ namespace FENNOLIN.Migration.Helper
                 // The database name and FileGroupDir are concatenated straight into the SQL, so
                 // the name must be a valid unquoted identifier and the directory must already
                 // exist on the SQL Server host, not on the machine running the migration.
-                var sql = @"ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"
+                return @"ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"
                                     ADD FILEGROUP gartevio_pri
                                 ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"
                                     ADD FILE
@@ -27,7 +27,6 @@ namespace FENNOLIN.Migration.Helper
                                     MAXSIZE = UNLIMITED,
                                     FILEGROWTH = 10%)
                                     TO FILEGROUP gartevio_pri";
-                return sql;
             }
             catch (Exception)
             {
@@ -46,7 +45,7 @@ namespace FENNOLIN.Migration.Helper
                 // Each pair adds a filegroup and then one file into it with TO FILEGROUP; the
                 // filegroup must be created before the file that targets it. None of the adds are
                 // guarded, so the script fails when any filegroup already exists.
-                var sql = @"ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"
+                return @"ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"
                                     ADD FILEGROUP gartevio_xmsg_data
                                 ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"
                                     ADD FILE
@@ -177,8 +176,6 @@ namespace FENNOLIN.Migration.Helper
                                     MAXSIZE = UNLIMITED,
                                     FILEGROWTH = 2MB)
                                     TO FILEGROUP gartevio_xaction_index";
-
-                return sql;
             }
             catch (Exception)
             {
@@ -196,7 +193,7 @@ namespace FENNOLIN.Migration.Helper
             {
                 // sp_dbcmptlevel receives the compatibility level spliced in as unquoted text, so
                 // DatabaseCompatibilityLevel must hold a bare number such as 100.
-                var sql = @"EXEC dbo.sp_dbcmptlevel @dbname='" + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"', 
+                return @"EXEC dbo.sp_dbcmptlevel @dbname='" + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @"', 
                                 @new_cmptlevel=" + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseCompatibilityLevel + @";
                                 IF (1 = FULLTEXTSERVICEPROPERTY('IsFullTextInstalled'))
                                 begin
@@ -229,8 +226,6 @@ namespace FENNOLIN.Migration.Helper
                                 ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @" SET MULTI_USER
                                  ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @" SET PAGE_VERIFY CHECKSUM
                                 ALTER DATABASE " + FENNOLIN.Migration.ContextMigration.Configuration.DatabaseName + @" SET DB_CHAINING OFF";
-
-                return sql;
             }
             catch (Exception)
             {
@@ -248,7 +243,7 @@ namespace FENNOLIN.Migration.Helper
                 // Each filegroup block is guarded by IF NOT EXISTS against sys.filegroups, so this
                 // script can be rerun without failing, unlike Database_CreatePrimary and
                 // Database_CreateSecondary which add filegroups unconditionally.
-                var sql = @"IF NOT EXISTS(
+                return @"IF NOT EXISTS(
                                 SELECT name FROM sys.filegroups
                                 WHERE name = 'gartevio_xcontent_data')
                                 BEGIN
@@ -279,8 +274,6 @@ namespace FENNOLIN.Migration.Helper
                                         FILEGROWTH = 1MB)
                                         TO FILEGROUP gartevio_xcontent_index
                                 END";
-
-                return sql;
             }
             catch (Exception)
             {
@@ -298,7 +291,7 @@ namespace FENNOLIN.Migration.Helper
                 // The database name is fixed as [gartevio] here rather than taken from
                 // Configuration.DatabaseName, so this script only targets a database with that
                 // name; the log file still goes under Configuration.FileGroupDir.
-                var sql = @"ALTER DATABASE [gartevio]
+                return @"ALTER DATABASE [gartevio]
                                     ADD LOG FILE
                                     (
                                         NAME = N'gartevio_log', 
@@ -307,8 +300,6 @@ namespace FENNOLIN.Migration.Helper
                                         MAXSIZE = 2048GB , 
                                         FILEGROWTH = 10%
                                     ) ";
-
-                return sql;
             }
             catch (Exception)
             {
@@ -330,11 +321,10 @@ namespace FENNOLIN.Migration.Helper
                 // Placeholders {0}-{6} are filled positionally from the literal list that follows;
                 // the table name appears twice ({1} and {5}) and the index filegroup twice ({3}
                 // and {6}), so a rename must change both positions.
-                var sql = string.Format(@"CREATE UNIQUE CLUSTERED INDEX {0} ON [dbo].[{1}] 
+                return string.Format(@"CREATE UNIQUE CLUSTERED INDEX {0} ON [dbo].[{1}] 
                                                             ([{2}] ASC) WITH (DROP_EXISTING = ON) ON [{3}]
                                                         CREATE NONCLUSTERED INDEX {4} ON [dbo].[{5}]
                                                             ([xPriUserID] ASC) ON [{6}]", "fxtb_ActionTrail_Logs_PK", "fxtb_ActionTrail_Logs", "xLogID", "gartevio_xaction_index", "fxtb_ActionTrail_Logs_idx_01", "fxtb_ActionTrail_Logs", "gartevio_xaction_index");
-                return sql;
             }
             catch
             {
@@ -352,7 +342,7 @@ namespace FENNOLIN.Migration.Helper
                 // The primary key and its clustered index go on gartevio_xsys_index and the table is
                 // declared ON gartevio_xsys_data; because the clustered index holds the rows, the data
                 // ends up on gartevio_xsys_index. Both filegroups must exist before this runs.
-                var sql = @"CREATE TABLE [dbo].[fxtb_ActionTrail_Refs] 
+                return @"CREATE TABLE [dbo].[fxtb_ActionTrail_Refs] 
                             (
 	                            xActionID int NOT NULL
 	                            ,xAnyError bit NOT NULL 
@@ -368,7 +358,6 @@ namespace FENNOLIN.Migration.Helper
 		                            [xActionID] ASC
 	                            ) ON [gartevio_xsys_index]
                             ) ON [gartevio_xsys_data] ";
-                return sql;
             }
             catch
             {

@@ -5,7 +5,7 @@ namespace FENNOLIN.Migration.Helper
     public partial class SqlHelper_SP
     {
         public static List<string> Grid_UserMsgList_Get_Alter_ColCallerNumber() {
-            List<string> sqlForSp = new List<string>{
+            return new List<string>{
                 @"IF OBJECT_ID ('fxsp_Grid_UserMsgList_get', 'P' ) IS NOT NULL 
 						DROP PROCEDURE [dbo].[fxsp_Grid_UserMsgList_get]",
                 @"CREATE PROCEDURE [dbo].[fxsp_Grid_UserMsgList_get] 
@@ -606,7 +606,6 @@ namespace FENNOLIN.Migration.Helper
 					DELETE FROM dbo.fxtb_Contacts_Match_Tmp WHERE xTmpCode = @xTmpCode;
 				END"
 			};
-            return sqlForSp;
         }
     }
 }

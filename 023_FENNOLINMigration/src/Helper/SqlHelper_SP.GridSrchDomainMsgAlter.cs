@@ -437,9 +437,7 @@ namespace FENNOLIN.Migration.Helper
 
             // The list order is the execution order. Running the create before the drop would fail
             // whenever the procedure already exists.
-            List<string> lstreturn = new List<string>() { strSql, strSql1 };
-
-            return lstreturn;
+            return new List<string>() { strSql, strSql1 };
         }
     }
 

@@ -19,7 +19,7 @@ namespace FENNOLIN.Migration.Helper
                 // user of type 1, which makes the first LEFT JOIN act as an inner join. The
                 // preferred address is filled only when a primary address of the preferred type
                 // exists, and is null otherwise.
-                List<String> lst_Script = new List<String>() { 
+                return new List<String>() { 
                     @"IF EXISTS (SELECT * FROM sys.objects 
                                     WHERE object_id = OBJECT_ID(N'[dbo].[fxvw_Domains_Users_Search]') AND type in (N'V'))
                                     DROP VIEW [dbo].[fxvw_Domains_Users_Search]",
@@ -51,8 +51,6 @@ namespace FENNOLIN.Migration.Helper
 		                                    LEFT JOIN dbo.fxtb_Contact_Addresses a WITH (NOLOCK) ON (c.xContactID = a.xContactID AND a.xIsPrimary = 1 AND c.xPreferAddressTypeID = a.xAddressTypeID)
                                     WHERE u.xUserID IS NOT NULL"
                 };
-
-                return lst_Script;
             }
             catch (Exception)
             {

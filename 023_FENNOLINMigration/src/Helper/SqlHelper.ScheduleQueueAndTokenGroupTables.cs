@@ -788,14 +788,12 @@ CREATE NONCLUSTERED INDEX [fxtb_Queue_11_idx_01] ON [dbo].[fxtb_Queue_11]
             {
                 // Plain INSERTs with no existence check, so running this seed twice fails on the
                 // primary key at the first duplicate ID.
-                var __return =
+                return
                     @"INSERT INTO dbo.fxtb_Documents_Types (xDocTypeID,xDocTypeName,xDocTypeDesc) VALUES (1,N'Standard Document',N'Any normal or standard document'); 
 INSERT INTO dbo.fxtb_Documents_Types (xDocTypeID,xDocTypeName,xDocTypeDesc) VALUES (2,N'Cover Page',N'Cover page'); 
 INSERT INTO dbo.fxtb_Documents_Types (xDocTypeID,xDocTypeName,xDocTypeDesc) VALUES (3,N'Attachment',N'Attachment that goes along with Send Message'); 
 INSERT INTO dbo.fxtb_Documents_Types (xDocTypeID,xDocTypeName,xDocTypeDesc) VALUES (4,N'Image',N'Image the can be used to insert into any cover page or merge document'); 
 INSERT INTO dbo.fxtb_Documents_Types (xDocTypeID,xDocTypeName,xDocTypeDesc) VALUES (7,N'Overlay Template',N'Image the can be used as a template for overlay document');";
-
-                return __return;
             }
             catch
             {

@@ -256,7 +256,7 @@ namespace FENNOLIN.Migration.Helper
         {
             // @xGrantByUserID has a default of NULL, so callers may leave it out. The other
             // parameters have no default and must be passed.
-            String str0 = "ALTER PROCEDURE [dbo].[fxsp_Msg_Owner_cr] " + "\r\n" +
+            return "ALTER PROCEDURE [dbo].[fxsp_Msg_Owner_cr] " + "\r\n" +
                 "                    ( " + "\r\n" +
                 "	                    @xUserID bigint " + "\r\n" +
                 "	                    ,@xMessageID bigint " + "\r\n" +
@@ -305,7 +305,6 @@ namespace FENNOLIN.Migration.Helper
                 "" + "\r\n" +
                 "	                    RETURN;" + "\r\n" +
                 "                    END";
-            return str0;
         }
         public static string Msg_Track_Cfg_Cr_Alter01_SCOPEIDENTITY()
         {
