@@ -428,7 +428,7 @@ namespace FENNOLIN.Migration.Helper
                 return $@"ALTER TABLE [dbo].[{Constant.MessagesTransacts.TableName}]
                                                         ADD xBaseAddrTypeID INT NOT NULL DEFAULT(0)
 
-                                                    DBCC CHECKIDENT('[dbo].[{Constant.MessagesTransacts.TableName}]', RESEED, {3847983000001L})
+                                                    DBCC CHECKIDENT('[dbo].[{Constant.MessagesTransacts.TableName}]', RESEED, {Constant.SeedValue.MessageTransacts})
                                                     CREATE UNIQUE CLUSTERED INDEX {Constant.MessagesTransacts.PKName} ON [dbo].[{Constant.MessagesTransacts.TableName}] 
                                                         ([{Constant.MessagesTransacts.PKColumnName}] ASC) WITH(DROP_EXISTING = ON) ON [{Constant.FilegroupSecondary.UserIndex}]
                                                     CREATE NONCLUSTERED INDEX {Constant.MessagesTransacts.NonClusteredIndexName01} ON [dbo].[{Constant.MessagesTransacts.TableName}] 

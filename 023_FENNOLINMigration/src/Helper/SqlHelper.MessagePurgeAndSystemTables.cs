@@ -27,7 +27,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]
                                                     CREATE NONCLUSTERED INDEX {6} ON [dbo].[{7}] 
                                                         ([{8}] ASC, [{9}] ASC, [{10}] ASC) ON [{11}]",
-                                                        "fxtb_Delg_Assign", 23001, "fxtb_Delg_Assign_PK", "fxtb_Delg_Assign", "xAssignID", "gartevio_xuser_index",
+                                                        "fxtb_Delg_Assign", Constant.SeedValue.DelgAssign, "fxtb_Delg_Assign_PK", "fxtb_Delg_Assign", "xAssignID", "gartevio_xuser_index",
                                                             "fxtb_Delg_Assign_idx_01", "fxtb_Delg_Assign", "xProfileID", "xDelegatee", "xDelegator", "gartevio_xuser_index");
             }
             catch { throw; }
@@ -47,7 +47,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]
                                                     CREATE NONCLUSTERED INDEX {6} ON [dbo].[{7}] 
                                                         ([{8}] ASC) ON [{9}]",
-                                                        "fxtb_Delg_Profile_Cfg", 901, "fxtb_Delg_Profile_Cfg_PK", "fxtb_Delg_Profile_Cfg", "xProfileID", "gartevio_xuser_data",
+                                                        "fxtb_Delg_Profile_Cfg", Constant.SeedValue.DelgProfileCfg, "fxtb_Delg_Profile_Cfg_PK", "fxtb_Delg_Profile_Cfg", "xProfileID", "gartevio_xuser_data",
                                                             "fxtb_Delg_Profile_Cfg_idx_01", "fxtb_Delg_Profile_Cfg", "xUserID", "gartevio_xuser_index");
             }
             catch { throw; }
@@ -137,7 +137,7 @@ namespace FENNOLIN.Migration.Helper
                                                             ([{36}] ASC) INCLUDE([{37}]) ON [{38}]
                                                         CREATE NONCLUSTERED INDEX {39} ON [dbo].[{40}]
                                                             ([{41}] ASC) INCLUDE([{42}], [{43}], [{44}], [{45}]) ON [{46}]",
-                                                        "fxtb_Messages", 208100000001, "fxtb_Messages_PK", "fxtb_Messages",
+                                                        "fxtb_Messages", Constant.SeedValue.Messages, "fxtb_Messages_PK", "fxtb_Messages",
                                                             "xMessageID", "gartevio_xmsg_index", "fxtb_Messages_idx_01", "fxtb_Messages", "xUserID", "xFolderID", "gartevio_xmsg_data",
                                                             "fxtb_Messages_idx_02", "fxtb_Messages", "xMsgTypeID", "gartevio_xmsg_index",
                                                             "fxtb_Messages_idx_03", "fxtb_Messages", "xCrDate", "xScheduleDate", "xCompleteDate", "gartevio_xmsg_index",
@@ -203,7 +203,7 @@ namespace FENNOLIN.Migration.Helper
                                                             ([{28}] ASC, [{29}] ASC, [{30}] ASC) ON [{31}]
                                                         CREATE NONCLUSTERED INDEX {32} ON [dbo].[{33}] 
                                                             ([{34}] ASC) INCLUDE ([{35}], [{36}], [{37}]) ON [{38}]",
-                                                        "fxtb_Messages_Owners", 236980100000004541, "fxtb_Messages_Owners_PK", "fxtb_Messages_Owners",
+                                                        "fxtb_Messages_Owners", Constant.SeedValue.MessagesOwners, "fxtb_Messages_Owners_PK", "fxtb_Messages_Owners",
                                                             "xUserMsgID", "gartevio_xmsg_index", "fxtb_Messages_Owners_idx_01", "fxtb_Messages_Owners", "xUserID", "xFolderID",
                                                             "xIsDeleted", "xProcessSignID", "xMessageID", "gartevio_xmsg_index",
                                                             "fxtb_Messages_Owners_idx_02", "fxtb_Messages_Owners", "xIsDeleted", "gartevio_xmsg_index",
@@ -242,7 +242,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{23}] ASC, [{24}] ASC, [{25}] ASC) ON [{26}]
                                                     CREATE NONCLUSTERED INDEX {27} ON [dbo].[{28}] 
                                                         ([{29}] ASC, [{30}] ASC) INCLUDE([{31}], [{32}], [{33}], [{34}]) ON [{35}]",
-                                                        "fxtb_Messages_Transacts", "fxtb_Messages_Transacts", 3847983000001, "fxtb_Messages_Transacts_PK",
+                                                        "fxtb_Messages_Transacts", "fxtb_Messages_Transacts", Constant.SeedValue.MessageTransacts, "fxtb_Messages_Transacts_PK",
                                                             "fxtb_Messages_Transacts", "xMsgTransactID", "gartevio_xmsg_index",
                                                             "fxtb_Messages_Transacts_idx_01", "fxtb_Messages_Transacts", "xMessageID", "xDocumentID", "gartevio_xmsg_index",
                                                             "fxtb_Messages_Transacts_idx_02", "fxtb_Messages_Transacts", "xTransactStatus", "gartevio_xmsg_index",
@@ -383,7 +383,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]
                                                     CREATE NONCLUSTERED INDEX {6} ON [dbo].[{7}] 
                                                         ([{8}] ASC) ON [{9}]",
-                                                        "fxtb_Msg_Track_Dictionaries", 101, "fxtb_Msg_Track_Dictionaries_PK", "fxtb_Msg_Track_Dictionaries",
+                                                        "fxtb_Msg_Track_Dictionaries", Constant.SeedValue.MsgTrackDictionaries, "fxtb_Msg_Track_Dictionaries_PK", "fxtb_Msg_Track_Dictionaries",
                                                             "xDictID", "gartevio_xmsg_index", "fxtb_Msg_Track_Dictionaries_idx_01", "fxtb_Msg_Track_Dictionaries", "xDomainID", "gartevio_xmsg_index");
             }
             catch { throw; }
@@ -403,7 +403,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]
                                                     CREATE NONCLUSTERED INDEX {6} ON [dbo].[{7}] 
                                                         ([{8}] ASC, [{9}] ASC) ON [{10}]",
-                                                        "fxtb_PersonalFolder", 2001, "fxtb_PersonalFolder_PK", "fxtb_PersonalFolder", 
+                                                        "fxtb_PersonalFolder", Constant.SeedValue.PersonalFolder, "fxtb_PersonalFolder_PK", "fxtb_PersonalFolder", 
                                                             "xFolderID", "gartevio_xuser_index", "fxtb_PersonalFolder_idx_01", "fxtb_PersonalFolder", "xUserID", "xParentFolderID", "gartevio_xuser_index");
             }
             catch { throw; }
@@ -548,7 +548,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]
                                                     CREATE NONCLUSTERED INDEX {6} ON [dbo].[{7}] 
                                                         ([{8}] ASC) ON [{9}]",
-                                                        "fxtb_Purge_Profiles", 8000, "fxtb_Purge_Profiles_PK" , "fxtb_Purge_Profiles", 
+                                                        "fxtb_Purge_Profiles", Constant.SeedValue.PurgeProfiles, "fxtb_Purge_Profiles_PK" , "fxtb_Purge_Profiles", 
                                                             "xPurgeID", "gartevio_xsys_index", "fxtb_Purge_Profiles_idx_01", "fxtb_Purge_Profiles", "xDomainID", "gartevio_xsys_index");
             }
             catch { throw; }
@@ -634,7 +634,7 @@ namespace FENNOLIN.Migration.Helper
                 return string.Format(@"DBCC CHECKIDENT ('[dbo].[{0}]', RESEED, {1})
                                                     CREATE UNIQUE CLUSTERED INDEX {2} ON [dbo].[{3}] 
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]",
-                                                        "fxtb_Templates_Raw_Compts", 135700000001, "fxtb_Template_Compts_PK", "fxtb_Templates_Raw_Compts", 
+                                                        "fxtb_Templates_Raw_Compts", Constant.SeedValue.TemplatesRawCompts, "fxtb_Template_Compts_PK", "fxtb_Templates_Raw_Compts", 
                                                             "xTemplateComptID", "gartevio_xsys_index");
             }
             catch { throw; }

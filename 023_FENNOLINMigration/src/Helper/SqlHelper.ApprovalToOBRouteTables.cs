@@ -46,7 +46,7 @@ namespace FENNOLIN.Migration.Helper
                 return String.Format(@"DBCC CHECKIDENT ('[dbo].[{0}]', RESEED, {1})
                                                         CREATE UNIQUE CLUSTERED INDEX {2} ON [dbo].[{3}] 
                                                             ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]",
-                                                        "fxtb_Agents", 100001,
+                                                        "fxtb_Agents", Constant.SeedValue.Agents,
                                                         "fxtb_Agents_PK", "fxtb_Agents", "xAgentID",
                                                         "gartevio_xsys_index");
             }
@@ -91,7 +91,7 @@ namespace FENNOLIN.Migration.Helper
                 return String.Format(@"DBCC CHECKIDENT ('[dbo].[{0}]', RESEED, {1})
                                                         CREATE UNIQUE CLUSTERED INDEX {2} ON [dbo].[{3}] 
                                                             ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]",
-                                                        "fxtb_BlackList_Publications", 60001,
+                                                        "fxtb_BlackList_Publications", Constant.SeedValue.BlackListPublications,
                                                         "fxtb_BlackList_Publications_PK", 
                                                         "fxtb_BlackList_Publications", "xBLpID",
                                                         "gartevio_xsys_index");
@@ -112,7 +112,7 @@ namespace FENNOLIN.Migration.Helper
                 return String.Format(@"DBCC CHECKIDENT ('[dbo].[{0}]', RESEED, {1})
                                                         CREATE UNIQUE CLUSTERED INDEX {2} ON [dbo].[{3}] 
                                                             ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]",
-                                                        "fxtb_BlackList_Subscriptions", 800001,
+                                                        "fxtb_BlackList_Subscriptions", Constant.SeedValue.BlackListSubscriptions,
                                                         "fxtb_Users_BlackList_Subscriptions_PK",
                                                         "fxtb_BlackList_Subscriptions", "xBLsID",
                                                         "gartevio_xuser_index");
@@ -183,7 +183,7 @@ namespace FENNOLIN.Migration.Helper
                                                         CREATE NONCLUSTERED INDEX {10} ON [dbo].[{11}]
                                                             ([{12}] ASC) ON [{13}]",
                                                         "fxtb_Contact_AddrBooks", 
-                                                        10, "fxtb_Contact_AddrBooks_PK", 
+                                                        Constant.SeedValue.ContactAddrBooks, "fxtb_Contact_AddrBooks_PK", 
                                                         "fxtb_Contact_AddrBooks", "xAddrBookID",
                                                         "gartevio_xuser_index", "fxtb_Contact_AddrBook_idx_01",
                                                         "fxtb_Contact_AddrBooks","xUserID",
@@ -264,7 +264,7 @@ namespace FENNOLIN.Migration.Helper
                                                             ([{8}] ASC) ON [{9}]
                                                         CREATE NONCLUSTERED INDEX {10} ON [dbo].[{11}]
                                                             ([{12}] ASC) ON [{13}]",
-                                                        "fxtb_Contacts", 2000000001,
+                                                        "fxtb_Contacts", Constant.SeedValue.Contacts,
                                                         "fxtb_Contacts_PK", "fxtb_Contacts", 
                                                         "xContactID", "gartevio_xuser_index",
                                                         "fxtb_Contacts_idx_01", "fxtb_Contacts",
@@ -359,7 +359,7 @@ namespace FENNOLIN.Migration.Helper
                                                         ([{4}] ASC) WITH (DROP_EXISTING = ON) ON [{5}]
                                                     CREATE NONCLUSTERED INDEX {6} ON [dbo].[{7}] 
                                                         ([{8}] ASC) ON [{9}]",
-                                                    "fxtb_Delg_Profile_Cfg", 901,
+                                                    "fxtb_Delg_Profile_Cfg", Constant.SeedValue.DelgProfileCfg,
                                                     "fxtb_Delg_Profile_Cfg_PK", 
                                                     "fxtb_Delg_Profile_Cfg", "xProfileID",
                                                     "gartevio_xuser_data",
@@ -596,7 +596,7 @@ namespace FENNOLIN.Migration.Helper
                                                             ([{29}] ASC) INCLUDE([{30}]) ON [{31}]
                                                         CREATE NONCLUSTERED INDEX {32} ON [dbo].[{33}] 
                                                             ([{34}] ASC) INCLUDE([{35}]) ON [{36}]",
-                                                        "fxtb_Messages", 208100000001,
+                                                        "fxtb_Messages", Constant.SeedValue.Messages,
                                                         "fxtb_Messages_PK", "fxtb_Messages", "xMessageID",
                                                         "gartevio_xmsg_index", "fxtb_Messages_idx_01",
                                                         "fxtb_Messages", "xUserID", "xFolderID",
@@ -639,7 +639,7 @@ namespace FENNOLIN.Migration.Helper
                                                         CREATE NONCLUSTERED INDEX {28} ON [dbo].[{29}] 
                                                             ([{30}] ASC, [{31}] ASC, [{32}] ASC) ON [{33}]",
                                                         "fxtb_Messages_Owners",
-                                                        236980100000004541, "fxtb_Messages_Owners_PK",
+                                                        Constant.SeedValue.MessagesOwners, "fxtb_Messages_Owners_PK",
                                                         "fxtb_Messages_Owners", "xUserMsgID",
                                                         "gartevio_xmsg_index", "fxtb_Messages_Owners_idx_01",
                                                         "fxtb_Messages_Owners", "xUserID", "xFolderID",
