@@ -15,10 +15,10 @@ namespace FENNOLIN.Migration.Helper
         /// </summary>
         public static List<string> Grid_Approval_Get_Alter_OrderByMessageId()
         {
-            List<string> Rer = new List<string>();
-            Rer.Add(@"IF OBJECT_ID ('fxsp_Grid_Approval_get', 'P' ) IS NOT NULL 
+            List<string> result = new List<string>();
+            result.Add(@"IF OBJECT_ID ('fxsp_Grid_Approval_get', 'P' ) IS NOT NULL 
 										DROP PROCEDURE [dbo].[fxsp_Grid_Approval_get]");
-            Rer.Add(@"CREATE PROCEDURE [dbo].[fxsp_Grid_Approval_get] 
+            result.Add(@"CREATE PROCEDURE [dbo].[fxsp_Grid_Approval_get] 
                     (
 	                    @xUserID bigint 
 	                    ,@xPageNum int 
@@ -252,7 +252,7 @@ namespace FENNOLIN.Migration.Helper
 								DROP TABLE #xResultTB;
 	                    RETURN;
                     END");
-            return Rer;
+            return result;
         }
         #endregion
         #endregion
