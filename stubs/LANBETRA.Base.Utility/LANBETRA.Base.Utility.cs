@@ -1,5 +1,5 @@
 // Stands in for LANBETRA.Base.Utility, an outside utility library that is not served. 027 only names
-// these classes in using aliases (Admin/DomainManagement/ManageUser.5.cs) and calls none of their
+// these classes in using aliases (Admin/DomainManagement/ManageUser.SaveHandler.cs) and calls none of their
 // members, so they carry none.
 namespace LANBETRA.Base.Utility
 {

@@ -2,7 +2,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 {
     public partial class ManageUser
     {
-        // The codes ActionHandler (ManageUser.7) reads as Enum.EnumManageUser.Action.
+        // The codes ActionHandler (ManageUser.Actions.cs) reads as Enum.EnumManageUser.Action.
         public static class Enum
         {
             public static class EnumManageUser

@@ -323,8 +323,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             private XmlItems GetXmlByName(string defaultPath, string name)
             {
                 var path = $"{defaultPath}\\{name}.xml";
-                var objXML = FENNOLIN.DL.XML.XmlFile.Load<XmlItems>(path);
-                return objXML;
+                return FENNOLIN.DL.XML.XmlFile.Load<XmlItems>(path);
             }
 
             private string BitToString(string value)

@@ -72,43 +72,43 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
             public async Task<ActionModel> Handle(ActionQuery request, CancellationToken cancellationToken)
             {
-                List<long> agendaIds = new List<long>();
+                List<long> userIds = new List<long>();
                 string[] recordIds = request.UserId;
                 var result = new ActionModel();
 
                 foreach (string recordId in recordIds)
                 {
-                    agendaIds.Add(System.Convert.ToInt64(recordId));
+                    userIds.Add(System.Convert.ToInt64(recordId));
                 }
 
                 switch (System.Convert.ToInt32(request.Action))
                 {
                     case (int)Enum.EnumManageUser.Action.Active:
-                        _adminManager.SetUserListToActive(agendaIds);
+                        _adminManager.SetUserListToActive(userIds);
                         break;
 
                     case (int)Enum.EnumManageUser.Action.InActive:
-                        _adminManager.SetUserListToInactive(agendaIds);
+                        _adminManager.SetUserListToInactive(userIds);
                         break;
 
                     case (int)Enum.EnumManageUser.Action.Standard:
-                        _adminManager.SetUserListToStandardUser(_collaborator, agendaIds);
+                        _adminManager.SetUserListToStandardUser(_collaborator, userIds);
                         break;
 
                     case (int)Enum.EnumManageUser.Action.Super:
-                        _adminManager.SetUserListToSuperUser(_collaborator, agendaIds);
+                        _adminManager.SetUserListToSuperUser(_collaborator, userIds);
                         break;
 
                     case (int)Enum.EnumManageUser.Action.Admin:
-                        _adminManager.SetUserListToAdminUser(_collaborator, agendaIds);
+                        _adminManager.SetUserListToAdminUser(_collaborator, userIds);
                         break;
 
                     case (int)Enum.EnumManageUser.Action.ExtAuth:
-                        _adminManager.SetUserListToExtAuth(agendaIds);
+                        _adminManager.SetUserListToExtAuth(userIds);
                         break;
 
                     case (int)Enum.EnumManageUser.Action.IntAuth:
-                        _adminManager.SetUserListToIntAuth(agendaIds);
+                        _adminManager.SetUserListToIntAuth(userIds);
                         break;
                 }
                 result.Result = "true";

@@ -297,7 +297,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                     {
                         // Both conditions must hold. A primary entry of any other address type is
                         // dropped, and a type-1 entry that is not primary is dropped too.
-                        if (Convert.ToBoolean(item.IsPrimary) && Convert.ToInt32(item.AddressTypeID) == 1)
+                        if (Convert.ToBoolean(item.IsPrimary) && Convert.ToInt32(item.AddressTypeID) == (int)FENNOLIN.BL.Enum.AddressTypes.Email)
                         {
                             tempAddressesList.Add(item);
                         }
@@ -324,7 +324,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                         // The loop stops at the first qualifying entry, so later entries cannot
                         // turn a pass back into a fail. Non-qualifying entries before it only set
                         // the interim value 1.
-                        if (Convert.ToBoolean(item.IsPrimary) && Convert.ToInt32(item.AddressTypeID) == 1)
+                        if (Convert.ToBoolean(item.IsPrimary) && Convert.ToInt32(item.AddressTypeID) == (int)FENNOLIN.BL.Enum.AddressTypes.Email)
                         {
                             addressCheck = 0; //Pass
                             break;

@@ -98,10 +98,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
                 UserConfig FaxSendLocalCSID = UserInfos.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.LOCAL.CSID"));
                 UserConfig FaxSendLocalCallerID = UserInfos.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.LOCAL.CALLER.ID"));
                 UserConfig FaxSendLocalNumber = UserInfos.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.LOCAL.NUMBER"));
-                // The local name does not match the key. This row is the
-                // FAX.SEND.DEFAULT.ADDR.TYPE setting and is assigned to FaxSendDefaultAddrType
-                // below.
-                UserConfig UsrMsgAutoResumeOn = UserInfos.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.DEFAULT.ADDR.TYPE"));
+                UserConfig FaxSendDefaultAddrType = UserInfos.Find(c => c.ConfigID.ToUpperInvariant().Equals("FAX.SEND.DEFAULT.ADDR.TYPE"));
 
                 // The _1 suffix is part of the stored key and has to be kept exactly, as with the
                 // MAXBYTES_1 keys.
@@ -147,7 +144,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement {
                     FaxSendLocalCSID = FaxSendLocalCSID,
                     FaxSendLocalCallerID = FaxSendLocalCallerID,
                     FaxSendLocalNumber = FaxSendLocalNumber,
-                    FaxSendDefaultAddrType = UsrMsgAutoResumeOn,
+                    FaxSendDefaultAddrType = FaxSendDefaultAddrType,
                     
                     FaxSendNotifyAttachEmail = FaxSendNotifyAttachEmail,
                     FaxSendNotifyAttachSizeEmail = sendNotifyAttachSize.BuildConfigType(),
