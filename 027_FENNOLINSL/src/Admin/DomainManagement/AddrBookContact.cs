@@ -687,11 +687,11 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
             public async Task<GenericModel> Handle(GenericQuery request, CancellationToken cancellationToken)
             {
-                bool Void = false;
+                bool isUrl = false;
                 short AddrTypeID = Convert.ToInt16(request.AddressTypeID);
                 try
                 {
-                    List<ContactAddress> ContactAddrList = ConversionUtils.GetContactAddrList(ref Void, ref AddrTypeID, request);
+                    List<ContactAddress> ContactAddrList = ConversionUtils.GetContactAddrList(ref isUrl, ref AddrTypeID, request);
 
                     var contact = new Contact()
                     {

@@ -36,7 +36,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
         /// </summary>
         public List<Item> ConvertDataSourcesToXml(IDictionary entry)
         {
-            List<Item> test = new List<Item>();
+            List<Item> items = new List<Item>();
             // Only a non-empty dictionary is converted; an empty dictionary yields an empty list.
             if (entry.Count > 0)
             {
@@ -44,10 +44,10 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                 {
                     // The dictionary value becomes the item's first argument and the key its
                     // second; each is stringified, so a null key or value throws here.
-                    test.Add(new Item(p.Value.ToString(), p.Key.ToString()));
+                    items.Add(new Item(p.Value.ToString(), p.Key.ToString()));
                 }
             }
-            return test;
+            return items;
         }
 
         /// <summary>
@@ -120,13 +120,13 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                 // DomainPermission and DomainSetting config lists are read separately; the delegation flag is
                 // looked up in the DomainPermission list and the preferred file format in the DomainSetting list.
-                var TxfCfg = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainPermission, vDomainId);
-                var TxfType = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, vDomainId);
+                var domainPermissions = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainPermission, vDomainId);
+                var domainSettings = _objRetrieval.GetDomainConfigList(DomainConfigType.DomainSetting, vDomainId);
 
                 // Case-insensitive match on the config ID through ToUpperInvariant; a null
                 // ConfigID in the list would throw here.
-                var DomainDelegationAllow = TxfCfg.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.DELEGATION.ALLOW"));
-                var DomainPreferFileFormat = TxfType.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
+                var DomainDelegationAllow = domainPermissions.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.DELEGATION.ALLOW"));
+                var DomainPreferFileFormat = domainSettings.Find(c => c.ConfigID.ToUpperInvariant().Equals("USER.PREFER.FILE.FORMAT"));
 
                 // A missing entry gives an empty delegation setting and the PDF file format.
                 return new Model()
@@ -256,8 +256,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
             {
                 // The path is joined with a backslash and ".xml" appended; for example a path
                 // "C:\cfg" and name "Roles" load "C:\cfg\Roles.xml".
-                XmlItems XmlItems1 = XmlItems1 = XmlFile.Load<XmlItems>(defaultPath + "\\" + name + ".xml");
-                return XmlItems1;
+                return XmlFile.Load<XmlItems>(defaultPath + "\\" + name + ".xml");
             }
             /// <summary>
             /// Returns "Yes" for "1", "No" for "0" and an empty string for every other input,
@@ -441,8 +440,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
             private XmlItems GetXmlByName(string defaultPath, string name)
             {
-                XmlItems XmlItems1 = XmlItems1 = XmlFile.Load<XmlItems>(defaultPath + "\\" + name + ".xml");
-                return XmlItems1;
+                return XmlFile.Load<XmlItems>(defaultPath + "\\" + name + ".xml");
             }
         }
         #endregion

@@ -95,7 +95,7 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
 
                 var dataDt = _gridRetrieval.GetBLPublicationDt();
 
-                var qwe = dataDt.Select(x =>
+                var records = dataDt.Select(x =>
                 {
                     var row = (IDictionary<string, object>)x;
                     // Left as object so IsActive can use a direct cast, which throws if the column
@@ -120,7 +120,7 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                 });
                 // The projection is lazy, so every row is read and mapped again each time the
                 // query is enumerated, including by Count below.
-                var model = qwe.AsQueryable();
+                var model = records.AsQueryable();
 
                 // Filter runs before sort, so sorting and the total both see only the matching
                 // rows.

@@ -103,33 +103,33 @@ namespace FENNOLIN.SL.Admin.GlobalSettings {
                 var xdoc_quota_size = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOC.CTRL.DOMAIN.UPLOAD.QUOTA"));
                 var xintegration_config = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.EXCHANGE.INTEGRATION.ENABLE"));
                 var xallow_delegation = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.DELEGATION.ALLOW"));
-                // The short names pair with IDs as follows: the _1 to _6 and _9 suffixes map to
-                // email, fax, HTTP, FTP, file, print and raw fax, the same for send and for
-                // forward; keep these pairs in step with the save list.
-                var x = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN.ON"));
-                var x2 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_2"));
-                var x3 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_2.INTL"));
-                var x4 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_2.COLOR"));
-                var x5 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_9"));
-                var x7 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_1"));
-                var x11 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN.ATTACH_1"));
-                var x8 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_3"));
-                var x9 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_4"));
-                var x10 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_5"));
-                var x12 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_6"));
-                var y11 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD.ON"));
-                var y2 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_2"));
-                var y5 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_9"));
-                var y = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_1"));
-                var y7 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD.ATTACH_1"));
-                var y12 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_6"));
-                var y8 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_3"));
-                var y10 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_4"));
-                var y9 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_5"));
+                // The _1 to _6 and _9 suffixes map to email, fax, HTTP, FTP, file, print and raw
+                // fax, the same for send and for forward; keep these pairs in step with the save
+                // list.
+                var sendOn = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN.ON"));
+                var sendFax = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_2"));
+                var sendFaxIntl = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_2.INTL"));
+                var sendFaxColor = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_2.COLOR"));
+                var sendRawFax = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_9"));
+                var sendEmail = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_1"));
+                var sendEmailAttach = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN.ATTACH_1"));
+                var sendHttp = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_3"));
+                var sendFtp = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_4"));
+                var sendFile = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_5"));
+                var sendPrint = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("SEND.CTRL.DOMAIN_6"));
+                var forwardOn = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD.ON"));
+                var forwardFax = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_2"));
+                var forwardRawFax = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_9"));
+                var forwardEmail = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_1"));
+                var forwardEmailAttach = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD.ATTACH_1"));
+                var forwardPrint = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_6"));
+                var forwardHttp = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_3"));
+                var forwardFtp = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_4"));
+                var forwardFile = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("RECV.CTRL.DOMAIN.FORWARD_5"));
                 // FORWARD.CTRL.DOMAIN.ON, not RECV.CTRL, backs ForwardUserOn, while
                 // RECV.CTRL.DOMAIN.FORWARD.ON backs ForwardOn.
-                var y3 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("FORWARD.CTRL.DOMAIN.ON"));
-                var c1 = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOC.CTRL.DOMAIN.UPLOAD.ALLOW"));
+                var forwardUserOn = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("FORWARD.CTRL.DOMAIN.ON"));
+                var allowDoc = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOC.CTRL.DOMAIN.UPLOAD.ALLOW"));
 			    var msgdownload = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.MSG.DOWNLOAD"));
                 var msgprint = configList.Find(c => c.ConfigID.ToUpperInvariant().Equals("DOMAIN.MSG.PRINT"));
 
@@ -137,30 +137,30 @@ namespace FENNOLIN.SL.Admin.GlobalSettings {
                     SendEmailAttachSize = xsendemail_attach_size.BuildConfigType(xmlItems),
                     FwdEmailAttachMaxSize = xfwd_email_attach_size.BuildConfigType(xmlItems),
                     DocumentQuotaSize = xdoc_quota_size.BuildConfigType(xmlItems),
-                    AllowDoc = c1.BuildConfigType(),
+                    AllowDoc = allowDoc.BuildConfigType(),
                     AllowMsgDelegate = xallow_delegation.BuildConfigType(),
                     ExchAddrBookInt = xintegration_config.BuildConfigType(),
-                    ForwardEmail = y.BuildConfigType(),
-                    ForwardEmailAttach = y7.BuildConfigType(),
-                    ForwardFax = y2.BuildConfigType(),
-                    ForwardFile = y9.BuildConfigType(),
-                    ForwardFtp = y10.BuildConfigType(),
-                    ForwardHttp = y8.BuildConfigType(),
-                    ForwardOn = y11.BuildConfigType(),
-                    ForwardPrint = y12.BuildConfigType(),
-                    ForwardRawFax = y5.BuildConfigType(),
-                    ForwardUserOn = y3.BuildConfigType(),
-                    SendEmail = x7.BuildConfigType(),
-                    SendEmailAttach = x11.BuildConfigType(),
-                    SendFax = x2.BuildConfigType(),
-                    SendFaxColor = x4.BuildConfigType(),
-                    SendFaxIntl = x3.BuildConfigType(),
-                    SendFile = x10.BuildConfigType(),
-                    SendFtp = x9.BuildConfigType(),
-                    SendHttp = x8.BuildConfigType(),
-                    SendOn = x.BuildConfigType(),
-                    SendPrint = x12.BuildConfigType(),
-                    SendRawFax = x5.BuildConfigType(),
+                    ForwardEmail = forwardEmail.BuildConfigType(),
+                    ForwardEmailAttach = forwardEmailAttach.BuildConfigType(),
+                    ForwardFax = forwardFax.BuildConfigType(),
+                    ForwardFile = forwardFile.BuildConfigType(),
+                    ForwardFtp = forwardFtp.BuildConfigType(),
+                    ForwardHttp = forwardHttp.BuildConfigType(),
+                    ForwardOn = forwardOn.BuildConfigType(),
+                    ForwardPrint = forwardPrint.BuildConfigType(),
+                    ForwardRawFax = forwardRawFax.BuildConfigType(),
+                    ForwardUserOn = forwardUserOn.BuildConfigType(),
+                    SendEmail = sendEmail.BuildConfigType(),
+                    SendEmailAttach = sendEmailAttach.BuildConfigType(),
+                    SendFax = sendFax.BuildConfigType(),
+                    SendFaxColor = sendFaxColor.BuildConfigType(),
+                    SendFaxIntl = sendFaxIntl.BuildConfigType(),
+                    SendFile = sendFile.BuildConfigType(),
+                    SendFtp = sendFtp.BuildConfigType(),
+                    SendHttp = sendHttp.BuildConfigType(),
+                    SendOn = sendOn.BuildConfigType(),
+                    SendPrint = sendPrint.BuildConfigType(),
+                    SendRawFax = sendRawFax.BuildConfigType(),
                     DomainId = request.DomainId,
 					MsgDownload = msgdownload.BuildConfigType(),
                     MsgPrint = msgprint.BuildConfigType()

@@ -177,10 +177,10 @@ namespace FENNOLIN.SL.Admin.GlobalSettings
                 }
 
                 // Same rule as the first password, for the second remote account.
-                string KeyPwmtPwd2 = "RmtPwd2";
-                if (item.ContainsKey(KeyPwmtPwd2))
+                string KeyRmtPwd2 = "RmtPwd2";
+                if (item.ContainsKey(KeyRmtPwd2))
                 {
-                    record.RmtPwd2 = item[KeyPwmtPwd2].ConvertToString().EncryptPassword();
+                    record.RmtPwd2 = item[KeyRmtPwd2].ConvertToString().EncryptPassword();
                 }
 
                 // OBRoute Server Type
