@@ -158,7 +158,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 
                             // if previous password is still same, set IsEncrpted false automatically so that it will not decrypt it again.
                             request.LoginPasswordIsEncrypted = (string.IsNullOrEmpty(request.LoginPassword) || !request.LoginPasswordIsEncrypted) ? false : true;
-                            entity.LoginPassword = string.IsNullOrEmpty(request.LoginPassword) ? string.Empty : ((bool)request.LoginPasswordIsEncrypted.ToBool()) ?
+                            entity.LoginPassword = string.IsNullOrEmpty(request.LoginPassword) ? string.Empty : (request.LoginPasswordIsEncrypted.ToBool()) ?
                                                 FENNOLIN.Secure.InfoSecure.GARTEVIODecrypt(request.LoginPassword, AddressBooks.ControlKey) :
                                                 request.LoginPassword;
 
@@ -328,7 +328,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
                             entity.LoginUserID = model.LoginUserID.ConvertToString();
 
                             entity.LoginPassword =
-                                string.IsNullOrEmpty(model.LoginPassword) ? string.Empty : ((bool)model.LoginPasswordIsEncrypted.ToBool()) ?
+                                string.IsNullOrEmpty(model.LoginPassword) ? string.Empty : (model.LoginPasswordIsEncrypted.ToBool()) ?
                                 FENNOLIN.Secure.InfoSecure.GARTEVIODecrypt(model.LoginPassword, AddressBooks.ControlKey) :
                                 model.LoginPassword;
 

@@ -651,9 +651,7 @@ namespace FENNOLIN.SL.Admin.Utilities
         private XmlItems GetXmlByName(String defaultPath, String name)
         {
             var path = $@"{defaultPath}\{name}.xml";
-            var result = DL.XML.XmlFile.Load<Entity.Xml.XmlItems>(path);
-
-            return result;
+            return DL.XML.XmlFile.Load<Entity.Xml.XmlItems>(path);
         }
 
         private string ExternalAuth(string ExternalAuthValue)

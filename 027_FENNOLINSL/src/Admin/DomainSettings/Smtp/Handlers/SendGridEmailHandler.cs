@@ -29,9 +29,7 @@ internal sealed class SendGridEmailHandler : ISmtpEmailHandler
         {
             foreach (MailAddress mailAddress in model.MailTo)
             {
-                // The builder methods return a base type, so each result is cast back to
-                // SendGridEmailBuilder to keep the concrete builder.
-                builder = (SendGridEmailBuilder)builder.WithRecipient(mailAddress.DisplayName, mailAddress.Address);
+                builder = builder.WithRecipient(mailAddress.DisplayName, mailAddress.Address);
             }
         }
 
@@ -39,7 +37,7 @@ internal sealed class SendGridEmailHandler : ISmtpEmailHandler
         {
             foreach (MailAddress mailAddress in model.MailCC)
             {
-                builder = (SendGridEmailBuilder)builder.WithCc(mailAddress.DisplayName, mailAddress.Address);
+                builder = builder.WithCc(mailAddress.DisplayName, mailAddress.Address);
             }
         }
 
@@ -47,7 +45,7 @@ internal sealed class SendGridEmailHandler : ISmtpEmailHandler
         {
             foreach (MailAddress mailAddress in model.MailBcc)
             {
-                builder = (SendGridEmailBuilder)builder.WithBcc(mailAddress.DisplayName, mailAddress.Address);
+                builder = builder.WithBcc(mailAddress.DisplayName, mailAddress.Address);
             }
         }
 
@@ -55,8 +53,8 @@ internal sealed class SendGridEmailHandler : ISmtpEmailHandler
         {
             // The sender is also used as the reply-to address, so replies go back to the same
             // mailbox.
-            builder = (SendGridEmailBuilder)builder.WithSender(model.MailFrom.DisplayName, model.MailFrom.Address);
-            builder = (SendGridEmailBuilder)builder.WithReplyTo(model.MailFrom.DisplayName, model.MailFrom.Address);
+            builder = builder.WithSender(model.MailFrom.DisplayName, model.MailFrom.Address);
+            builder = builder.WithReplyTo(model.MailFrom.DisplayName, model.MailFrom.Address);
         }
 
         if (model.AttachmentList != null)
@@ -65,12 +63,12 @@ internal sealed class SendGridEmailHandler : ISmtpEmailHandler
             {
                 // Only attachments whose ContentStream is a MemoryStream work here; any other
                 // stream type fails the cast.
-                builder = (SendGridEmailBuilder)builder.WithAttachment(attachment.Name, attachment.ContentType.MediaType,
+                builder = builder.WithAttachment(attachment.Name, attachment.ContentType.MediaType,
                     ((MemoryStream)attachment.ContentStream).ToArray());
             }
         }
 
-        builder = (SendGridEmailBuilder)builder.WithBody(model.Body, model.HtmlBody)
+        builder = builder.WithBody(model.Body, model.HtmlBody)
             .WithSubject(model.Subject);
 
         var email = await builder.Build();
