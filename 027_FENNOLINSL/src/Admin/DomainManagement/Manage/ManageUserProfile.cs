@@ -488,7 +488,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement.Manage
             private string MapPrimaryAddress(List<ContactAddress> contactAddresses)
             {
                 XmlItems primaryAddressTypeSource = new XmlItems();
-                foreach (ContactAddress item in contactAddresses.Where(x => x.AddressTypeID == 1 && x.IsPrimary.GetValueOrDefault()))
+                foreach (ContactAddress item in contactAddresses.Where(x => x.AddressTypeID == (int)Types.AddressType.Email && x.IsPrimary.GetValueOrDefault()))
                 {
                     if (primaryAddressTypeSource.Items.Find(c => c.Value.ToString().Equals(item.DisplayAddress)) == null)
                     {
