@@ -28,7 +28,7 @@ namespace Backend.Tests.P027
     /// culture is stored as UTC, for the domain or (apply to all) for every domain. The user and
     /// permission screens: new user, user permissions, profiles and access pages.
     /// </summary>
-    public class AdminGapsTests
+    public class AdminUserAndPurgeSettingsTests
     {
         [Theory]
         [InlineData("8:30 PM", "en-US", false, "11:30", "SavePurgeProfile")]
