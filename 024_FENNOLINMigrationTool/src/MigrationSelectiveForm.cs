@@ -17,7 +17,7 @@ namespace FENNOLIN.MigrationTool
         private readonly log4net.ILog _log;
         private readonly IDomainService _domainService = new DomainService();
         private IDictionary<string, long> nameIds;
-        private IDictionary<string, long> keyValuePairs;
+        private IDictionary<string, long> targetNameIds;
         private IEnumerable<Domain> targetDomains;
         private readonly MigrationConnection _connection = new MigrationConnection();
         private NetworkChecker _networkChecker;
@@ -36,14 +36,14 @@ namespace FENNOLIN.MigrationTool
             // Matches the attribute by simple type name rather than by type, so any attribute
             // class named like DbFieldAttribute counts. Every type with at least one such property
             // gets an WelsaRixDbTypeMapper<T> registered as its Dapper type map.
-            var parentInterface = typeof(MigrationSelectiveForm).Assembly.GetTypes()
+            var mappedTypes = typeof(MigrationSelectiveForm).Assembly.GetTypes()
                 .Where(f => f.GetProperties().Any(p => p.GetCustomAttributes(true).Any(a => a.GetType().Name == (typeof(DbFieldAttribute)).Name)));
             var type = typeof(WelsaRixDbTypeMapper<>);
-            foreach (var pp in parentInterface)
+            foreach (var mappedType in mappedTypes)
             {
-                var genericType = type.MakeGenericType(pp);
+                var genericType = type.MakeGenericType(mappedType);
 
-                Dapper.SqlMapper.SetTypeMap(pp, Activator.CreateInstance(genericType) as Dapper.SqlMapper.ITypeMap);
+                Dapper.SqlMapper.SetTypeMap(mappedType, Activator.CreateInstance(genericType) as Dapper.SqlMapper.ITypeMap);
             }
         }
 
@@ -73,7 +73,7 @@ namespace FENNOLIN.MigrationTool
             if (_connection.Target != null)
             {
                 ProgressText("Fetching target domains");
-                targetDomains = _domainService.RetrieveDomains(_connection.Target, out keyValuePairs);
+                targetDomains = _domainService.RetrieveDomains(_connection.Target, out targetNameIds);
             }            
 
             // On the import paths the given domains replace the source list, and the source name
@@ -87,7 +87,7 @@ namespace FENNOLIN.MigrationTool
                 nameIds = domain.ToDictionary(x => x.Name, y => y.Id);
 
                 if (_connection.Target == null)
-                    keyValuePairs = domain.ToDictionary(x => x.Name, y => y.Id);
+                    targetNameIds = domain.ToDictionary(x => x.Name, y => y.Id);
             }
 
             if (sourceDomains.Any())
@@ -138,10 +138,10 @@ namespace FENNOLIN.MigrationTool
                 treeView1.ExpandAll();
                 treeView1.EndUpdate();
 
-                if (keyValuePairs != null)
+                if (targetNameIds != null)
                 {
                     comboBox1.BeginUpdate();
-                    foreach (var item in keyValuePairs)
+                    foreach (var item in targetNameIds)
                     {
                         comboBox1.Items.Add(item.Key);
                     }
@@ -450,9 +450,9 @@ namespace FENNOLIN.MigrationTool
         private void comboBox1_SelectedValueChanged(object sender, EventArgs e)
         {
             var combo = comboBox1.Text;
-            if (keyValuePairs.ContainsKey(combo))
+            if (targetNameIds.ContainsKey(combo))
             {
-                var value = keyValuePairs[combo];
+                var value = targetNameIds[combo];
                 var nodeObjects = treeView1.Nodes.Find(value.ToString(), true);
                 if (nodeObjects != null)
                 {
@@ -729,7 +729,7 @@ namespace FENNOLIN.MigrationTool
                         // to this level. Example: A(checked) → B(checked), C(unchecked);
                         // D(unchecked) → E(checked) gives roots [A→B, E], and each root is
                         // migrated once.
-                        var oldNode = new TreeNode()
+                        var copiedNode = new TreeNode()
                         {
                             Name = node.Name,
                             Text = node.Text,
@@ -738,9 +738,9 @@ namespace FENNOLIN.MigrationTool
                         };
 
                         if (node.Nodes != null)
-                            oldNode.Nodes.AddRange(RecursiveSearch(node.Nodes.OfType<TreeNode>()).ToArray());
+                            copiedNode.Nodes.AddRange(RecursiveSearch(node.Nodes.OfType<TreeNode>()).ToArray());
 
-                        allNodes.Add(oldNode);
+                        allNodes.Add(copiedNode);
                     }
                     else if (node.Nodes != null)
                     {
@@ -766,7 +766,7 @@ namespace FENNOLIN.MigrationTool
                 {
                     if (node.Checked)
                     {
-                        var oldNode = new TreeNode()
+                        var copiedNode = new TreeNode()
                         {
                             Name = node.Name,
                             Text = node.Text,
@@ -775,9 +775,9 @@ namespace FENNOLIN.MigrationTool
                         };
 
                         if (node.Nodes != null)
-                            oldNode.Nodes.AddRange(RecursiveSearch(node.Nodes.OfType<TreeNode>(), node).ToArray());
+                            copiedNode.Nodes.AddRange(RecursiveSearch(node.Nodes.OfType<TreeNode>(), node).ToArray());
 
-                        allNodes.Add(oldNode);
+                        allNodes.Add(copiedNode);
                     }
 
                     if (node.Nodes != null)
@@ -797,7 +797,7 @@ namespace FENNOLIN.MigrationTool
             if (_connection.Target != null)
             {
                 ProgressText("Fetching target domains");
-                targetDomains = _domainService.RetrieveDomains(_connection.Target, out keyValuePairs);
+                targetDomains = _domainService.RetrieveDomains(_connection.Target, out targetNameIds);
                 var treeNodes = _domainService.ConstructTreeView(targetDomains);
 
                 if (treeView1.Nodes.Count > 0)
@@ -813,10 +813,10 @@ namespace FENNOLIN.MigrationTool
                 treeView1.ExpandAll();
                 treeView1.EndUpdate();
 
-                if (keyValuePairs != null)
+                if (targetNameIds != null)
                 {
                     comboBox1.BeginUpdate();
-                    foreach (var item in keyValuePairs)
+                    foreach (var item in targetNameIds)
                     {
                         comboBox1.Items.Add(item.Key);
                     }
