@@ -48,7 +48,7 @@ namespace ObdaTra.Areas.User.Controllers
             ViewBag.EnableCrud = false;
             if (addressBook == "domain")
             {
-                var ndAdq = new NewContactRequest()
+                var domainRequest = new NewContactRequest()
                 {
                     UserId = _authUserContext["FxUserID"],
                     UserName = _authUserContext.Username,
@@ -58,8 +58,8 @@ namespace ObdaTra.Areas.User.Controllers
                 };
 
                 ViewBag.IsAdmin = true;
-                NewContactResponse ndResp = await _mediator.Send(ndAdq);
-                return View("Domain", ndResp);
+                NewContactResponse domainResponse = await _mediator.Send(domainRequest);
+                return View("Domain", domainResponse);
             }
             var q = new NewContactRequest
             {

@@ -96,12 +96,12 @@ namespace ObdaTra.Areas.User.Api.Settings
 
                 if (!result.Succeeded)
                 {
-                    var gabungan = "Error Update Primary Email";
+                    var errorMessage = "Error Update Primary Email";
                     if (result.Errors.Any())
                     {
-                        gabungan = String.Join(" ,", result.Errors);
+                        errorMessage = String.Join(" ,", result.Errors);
                     }
-                    throw new Exception(gabungan);
+                    throw new Exception(errorMessage);
                 }
 
                 await _signInManager.SignInAsync(user, isPersistent: false, rememberBrowser: false);
@@ -370,12 +370,12 @@ namespace ObdaTra.Areas.User.Api.Settings
                 var result = await _userManager.ChangePasswordAsync(User.Identity.GetUserId(), model.OldPassword, model.NewPassword);
                 if (!result.Succeeded)
                 {
-                    var gabungan = "Error Change Password";
+                    var errorMessage = "Error Change Password";
                     if (result.Errors.Any())
                     {
-                        gabungan = String.Join(" ,", result.Errors);
+                        errorMessage = String.Join(" ,", result.Errors);
                     }
-                    throw new Exception(gabungan);
+                    throw new Exception(errorMessage);
                 }
 
                 return this.Json(model, JsonRequestBehavior.AllowGet);
