@@ -79,7 +79,7 @@ namespace ObdaTra.Areas.User.Api.Report
         {
             Record record = (Record)Activator.CreateInstance(typeof(Record));
 
-            var propertyinfos = ((object)record).GetType().GetProperties();
+            var propertyinfos = record.GetType().GetProperties();
 
             if (data.Any()) foreach (var row in data)
                 {
