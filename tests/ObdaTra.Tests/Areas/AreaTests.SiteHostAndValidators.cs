@@ -27,7 +27,7 @@ using Xunit;
 
 namespace Backend.Tests.P008
 {
-    // The site on this host (issue 33): lists read from Common/Xml, validators built in the request's
+    // The site on this host: lists read from Common/Xml, validators built in the request's
     // scope, empty fields answered by their validators, the messages the validators name.
     public partial class AreaTests
     {

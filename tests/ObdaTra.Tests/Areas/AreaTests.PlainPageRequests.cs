@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Backend.Tests.P008
 {
-    // Issue 36: the site's pages and grids as a browser asks for them (a plain GET, no ajax header).
+    // The site's pages and grids as a browser asks for them (a plain GET, no ajax header).
     public partial class AreaTests
     {
         class GetRequest : HttpRequestBase
