@@ -365,11 +365,11 @@ namespace FENNOLIN.DispatchAgent
                 if (qReponse.Data != null)
                 {
                     /// Send Mail
-                    var hMail = new SendMessageRequestModel();
-                    hMail.Job = qReponse.Data;
-                    hMail.Type = (int)QJobType.Email;
+                    var sendRequest = new SendMessageRequestModel();
+                    sendRequest.Job = qReponse.Data;
+                    sendRequest.Type = (int)QJobType.Email;
 
-                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(hMail, Api.Post.SendMessage, RequestType.Put);
+                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(sendRequest, Api.Post.SendMessage, RequestType.Put);
                     Console.WriteLine("Email job state: {0}", hResponse.Status);
                 }
             }
@@ -396,11 +396,11 @@ namespace FENNOLIN.DispatchAgent
                 if (qReponse.Data != null)
                 {
                     /// Send Ftp
-                    var hMail = new SendMessageRequestModel();
-                    hMail.Job = qReponse.Data;
-                    hMail.Type = (int)QJobType.Ftp;
+                    var sendRequest = new SendMessageRequestModel();
+                    sendRequest.Job = qReponse.Data;
+                    sendRequest.Type = (int)QJobType.Ftp;
 
-                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(hMail, Api.Post.SendMessage, RequestType.Put);
+                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(sendRequest, Api.Post.SendMessage, RequestType.Put);
                     Console.WriteLine("FTP job state: {0}", hResponse.Status);
                 }
             }
@@ -426,11 +426,11 @@ namespace FENNOLIN.DispatchAgent
                 if (qReponse.Data != null)
                 {
                     /// Send HTTP
-                    var hMail = new SendMessageRequestModel();
-                    hMail.Job = qReponse.Data;
-                    hMail.Type = (int)QJobType.Http;
+                    var sendRequest = new SendMessageRequestModel();
+                    sendRequest.Job = qReponse.Data;
+                    sendRequest.Type = (int)QJobType.Http;
 
-                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(hMail, Api.Post.SendMessage, RequestType.Put);
+                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(sendRequest, Api.Post.SendMessage, RequestType.Put);
                     Console.WriteLine("HTTP job state: {0}", hResponse.Status);
                 }
             }
@@ -457,11 +457,11 @@ namespace FENNOLIN.DispatchAgent
                 if (qReponse.Data != null)
                 {
                     ///Send File
-                    var hMail = new SendMessageRequestModel();
-                    hMail.Job = qReponse.Data;
-                    hMail.Type = (int)QJobType.File;
+                    var sendRequest = new SendMessageRequestModel();
+                    sendRequest.Job = qReponse.Data;
+                    sendRequest.Type = (int)QJobType.File;
 
-                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(hMail, Api.Post.SendMessage, RequestType.Put);
+                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(sendRequest, Api.Post.SendMessage, RequestType.Put);
                     Console.WriteLine("File job state: {0}", hResponse.Status);
                 }
 
@@ -488,11 +488,11 @@ namespace FENNOLIN.DispatchAgent
                 if (qReponse.Data != null)
                 {
                     /// Send Print
-                    var hMail = new SendMessageRequestModel();
-                    hMail.Job = qReponse.Data;
-                    hMail.Type = (int)QJobType.Print;
+                    var sendRequest = new SendMessageRequestModel();
+                    sendRequest.Job = qReponse.Data;
+                    sendRequest.Type = (int)QJobType.Print;
 
-                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(hMail, Api.Post.SendMessage, RequestType.Put);
+                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(sendRequest, Api.Post.SendMessage, RequestType.Put);
                     Console.WriteLine("Print job state: {0}", hResponse.Status);
                 }
             }
@@ -517,11 +517,11 @@ namespace FENNOLIN.DispatchAgent
                 if (qReponse.Data != null)
                 {
                     /// Send Internal
-                    var hMail = new SendMessageRequestModel();
-                    hMail.Job = qReponse.Data;
-                    hMail.Type = (int)QJobType.Internal;
+                    var sendRequest = new SendMessageRequestModel();
+                    sendRequest.Job = qReponse.Data;
+                    sendRequest.Type = (int)QJobType.Internal;
 
-                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(hMail, Api.Post.SendMessage, RequestType.Put);
+                    var hResponse = await this._requestClient.Execute<SendMessageRequestModel, ResponseModel<Boolean>>(sendRequest, Api.Post.SendMessage, RequestType.Put);
                     Console.WriteLine("Internal job state: {0}", hResponse.Status);
                 }
             }
