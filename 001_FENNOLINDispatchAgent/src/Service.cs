@@ -19,6 +19,7 @@ using GARTEVIO.ServiceAgent.Model;
 using GARTEVIO.ServiceAgent.Workers;
 using FENNOLIN.Entity.Api;
 using FENNOLIN.Entity.Job;
+using FENNOLIN.Entity.Model;
 using FENNOLIN.Network.IO;
 using log4net;
 
@@ -1313,7 +1314,7 @@ namespace FENNOLIN.DispatchAgent
                     // Execute SendMessage with retry (3 attempts, exponential backoff)
                     var sendResult = await ExecuteWithRetry(
                         () => _requestClient.Execute<SendMessageRequestModel, ResponseModel<bool>>(
-                            new SendMessageRequestModel() { Job = emailJob.Data, Type = 1 }, "/api/dispatch/send_message", RequestType.Post),
+                            new SendMessageRequestModel() { Job = emailJob.Data, Type = (int)QJobType.Email }, "/api/dispatch/send_message", RequestType.Post),
                         "SendMessage",
                         "JobEmail");
 
@@ -1404,7 +1405,7 @@ namespace FENNOLIN.DispatchAgent
                 {
                     var sendResult = await ExecuteWithRetry(
                         () => _requestClient.Execute<SendMessageRequestModel, ResponseModel<bool>>(
-                            new SendMessageRequestModel() { Job = ftpJob.Data, Type = 4 }, "/api/dispatch/send_message", RequestType.Post),
+                            new SendMessageRequestModel() { Job = ftpJob.Data, Type = (int)QJobType.Ftp }, "/api/dispatch/send_message", RequestType.Post),
                         "SendMessage",
                         "JobFtp");
 
@@ -1490,7 +1491,7 @@ namespace FENNOLIN.DispatchAgent
                 {
                     var sendResult = await ExecuteWithRetry(
                         () => _requestClient.Execute<SendMessageRequestModel, ResponseModel<bool>>(
-                            new SendMessageRequestModel() { Job = httpJob.Data, Type = 3 }, "/api/dispatch/send_message", RequestType.Post),
+                            new SendMessageRequestModel() { Job = httpJob.Data, Type = (int)QJobType.Http }, "/api/dispatch/send_message", RequestType.Post),
                         "SendMessage",
                         "JobHttp");
 
@@ -1576,7 +1577,7 @@ namespace FENNOLIN.DispatchAgent
                 {
                     var sendResult = await ExecuteWithRetry(
                         () => _requestClient.Execute<SendMessageRequestModel, ResponseModel<bool>>(
-                            new SendMessageRequestModel() { Job = fileJob.Data, Type = 5 }, "/api/dispatch/send_message", RequestType.Post),
+                            new SendMessageRequestModel() { Job = fileJob.Data, Type = (int)QJobType.File }, "/api/dispatch/send_message", RequestType.Post),
                         "SendMessage",
                         "JobFile");
 
@@ -1662,7 +1663,7 @@ namespace FENNOLIN.DispatchAgent
                 {
                     var sendResult = await ExecuteWithRetry(
                         () => _requestClient.Execute<SendMessageRequestModel, ResponseModel<bool>>(
-                            new SendMessageRequestModel() { Job = printJob.Data, Type = 6 }, "/api/dispatch/send_message", RequestType.Post),
+                            new SendMessageRequestModel() { Job = printJob.Data, Type = (int)QJobType.Print }, "/api/dispatch/send_message", RequestType.Post),
                         "SendMessage",
                         "JobPrint");
 
@@ -1748,7 +1749,7 @@ namespace FENNOLIN.DispatchAgent
                 {
                     var sendResult = await ExecuteWithRetry(
                         () => _requestClient.Execute<SendMessageRequestModel, ResponseModel<bool>>(
-                            new SendMessageRequestModel() { Job = internalJob.Data, Type = 11 }, "/api/dispatch/send_message", RequestType.Post),
+                            new SendMessageRequestModel() { Job = internalJob.Data, Type = (int)QJobType.Internal }, "/api/dispatch/send_message", RequestType.Post),
                         "SendMessage",
                         "JobInternal");
 
