@@ -119,9 +119,7 @@ namespace WelsaRix.Internal.Api.Context
             builder.RegisterWebApiFilterProvider(config);
             builder.RegisterHttpRequestMessage(config);
 
-            var container = builder.Build();
-
-            return container;
+            return builder.Build();
         }
         private void ConfigureHttp(HttpConfiguration config, IContainer container)
         {

@@ -131,8 +131,7 @@ namespace WelsaRix.Report.Api.Model.Context
             }
 
             var parameters = PushParameters(dataParams);
-            var command = new CommandDefinition(cmdText, parameters, transaction, timeout, cmdType, CommandFlags.Buffered);
-            return command;
+            return new CommandDefinition(cmdText, parameters, transaction, timeout, cmdType, CommandFlags.Buffered);
         }
 
         public static DynamicParameters PushParameters(DataParameterCollection dataParams)

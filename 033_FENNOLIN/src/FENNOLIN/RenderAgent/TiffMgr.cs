@@ -469,7 +469,7 @@ namespace FENNOLIN.RenderAgent
                                     string textAlign = annotateInfo.Get(j).Trim();
                                     string textPosition = annotateInfo.GetKey(j).Trim();
                                     Rectangle rectangle = PositionRectangle(annotatedBmp_RGB.Height, annotatedBmp_RGB.Width,
-                                                                            textPosition, (int)font.Height);
+                                                                            textPosition, font.Height);
                                     StringFormat format = new StringFormat();
                                     // Keys choose placement and values hold the text. A key that
                                     // matches no listed position keeps the default near alignment.
