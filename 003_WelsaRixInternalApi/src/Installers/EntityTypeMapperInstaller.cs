@@ -27,8 +27,8 @@ namespace WelsaRix.Internal.Api.Installers
 
             foreach (Type type in types)
             {
-                Type fin = welsaRixDBtypeMap.MakeGenericType(new Type[] { type });
-                Dapper.SqlMapper.SetTypeMap(type, Activator.CreateInstance(fin) as Dapper.SqlMapper.ITypeMap);
+                Type typeMapType = welsaRixDBtypeMap.MakeGenericType(new Type[] { type });
+                Dapper.SqlMapper.SetTypeMap(type, Activator.CreateInstance(typeMapType) as Dapper.SqlMapper.ITypeMap);
             }
         }
     }
