@@ -473,11 +473,11 @@ namespace FileGatewayAgent.Processors
             prepTemplateName = Path.Combine(_configuration.TemporaryDirectory, Guid.NewGuid().ToString());
             using (FileStream tfs = new FileStream(templateName, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                Bitmap tcntr = new Bitmap(tfs);
+                Bitmap templateImage = new Bitmap(tfs);
                 // Only the template's first frame is used; later frames in a multi-page template
                 // are ignored.
-                tcntr.SelectActiveFrame(FrameDimension.Page, 0);
-                template = (Bitmap)tcntr.Clone();
+                templateImage.SelectActiveFrame(FrameDimension.Page, 0);
+                template = (Bitmap)templateImage.Clone();
 
                 ImageCodecInfo info = GetEncoderInfo("image/tiff");
                 System.Drawing.Imaging.Encoder enc = System.Drawing.Imaging.Encoder.Compression;
@@ -511,10 +511,10 @@ namespace FileGatewayAgent.Processors
                 // Without this Flush the multi-frame file is left unfinished and stays open.
                 pages1.SaveAdd(ep2);
 
-                if (tcntr != null)
+                if (templateImage != null)
                 {
-                    tcntr.Dispose();
-                    tcntr = null;
+                    templateImage.Dispose();
+                    templateImage = null;
                 }
                 pages2 = pages1;
                 // pages2 refers to the same bitmap as pages1, so this is the one disposal; the
@@ -615,7 +615,7 @@ namespace FileGatewayAgent.Processors
                         // Font size and margins are parsed from configuration strings; a
                         // non-numeric value throws and fails the overlay.
                         font = new Font(_configuration.FontFamily, int.Parse(_configuration.FontSize));
-                        for (int orccntr = 0; orccntr < pages.Length; orccntr++)
+                        for (int pageIndex = 0; pageIndex < pages.Length; pageIndex++)
                         {
                             Bitmap pages2 = null;
                             Bitmap temporary = null;
@@ -624,18 +624,18 @@ namespace FileGatewayAgent.Processors
                             {
                                 // Frame n of the prepared template matches page n, which holds
                                 // because PrepareTemplate wrote exactly one frame per page.
-                                tiffcontainer.SelectActiveFrame(FrameDimension.Page, orccntr);
+                                tiffcontainer.SelectActiveFrame(FrameDimension.Page, pageIndex);
                                 pages2 = (Bitmap)tiffcontainer.Clone();
                                 // Text is drawn on a 32 bpp copy because GDI+ cannot create a
                                 // Graphics object on an indexed bitmap.
                                 temporary = RGB(pages2); //convert to 32bit rgb then convert to 1bppIndexed
-                                Rectangle tiffClone = new Rectangle(0, 0, temporary.Width, temporary.Height);
-                                using (Graphics tiff = Graphics.FromImage(temporary))
+                                Rectangle pageBounds = new Rectangle(0, 0, temporary.Width, temporary.Height);
+                                using (Graphics graphics = Graphics.FromImage(temporary))
                                 {
                                     // Each page's text is drawn as one string at the configured
                                     // margins with no wrapping or clipping, so overflow is lost
                                     // off the edge.
-                                    tiff.DrawString(pages[orccntr], font, Brushes.Black, int.Parse(_configuration.HorizontalMargin), int.Parse(_configuration.VerticalMargin));
+                                    graphics.DrawString(pages[pageIndex], font, Brushes.Black, int.Parse(_configuration.HorizontalMargin), int.Parse(_configuration.VerticalMargin));
                                 }
 
                                 // The result is made 1 bpp again because CCITT4 compression only
@@ -643,7 +643,7 @@ namespace FileGatewayAgent.Processors
                                 horiBmp = ConvertToBitonal(temporary);
                                 ImageCodecInfo info = GetEncoderInfo("image/tiff");
                                 System.Drawing.Imaging.Encoder enc = System.Drawing.Imaging.Encoder.Compression;
-                                if (orccntr == 0)
+                                if (pageIndex == 0)
                                 {
                                     using (EncoderParameters EncoderParams1 = new EncoderParameters(2))
                                     {

@@ -470,8 +470,8 @@ namespace FileGatewayAgent.Processors
                     {
                         username = configuration.DefaultUsername;
                         // service id
-                        string tstr = await new APIWork().Authenticate(username).ConfigureAwait(false);
-                        rStat = Convert.ToInt64(tstr);
+                        string defaultUserId = await new APIWork().Authenticate(username).ConfigureAwait(false);
+                        rStat = Convert.ToInt64(defaultUserId);
                     }
                 }
                 else
@@ -485,16 +485,16 @@ namespace FileGatewayAgent.Processors
                     }
 
                     // service id
-                    string uservice = await new APIWork().Authenticate(username).ConfigureAwait(false);
-                    rStat = Convert.ToInt64(uservice);
+                    string userId = await new APIWork().Authenticate(username).ConfigureAwait(false);
+                    rStat = Convert.ToInt64(userId);
 
                     if (rStat < 3)
                     {
                         if (configuration.AllowAnonymousUser)
                         {
                             username = configuration.DefaultUsername;
-                            string defauth = await new APIWork().Authenticate(username).ConfigureAwait(false);
-                            rStat = Convert.ToInt64(defauth);
+                            string defaultUserId = await new APIWork().Authenticate(username).ConfigureAwait(false);
+                            rStat = Convert.ToInt64(defaultUserId);
 
                             log.Info("allow anonymous authentication triggered.");
                         }
