@@ -734,8 +734,8 @@ namespace RenderAgent
                                     // re-render to the same TIFF.
                                     file.OutputPath = outputTifPath;
 
-                                    var pca = 0;
-                                    inputs[j] = GetInputStream(epp, inputPath, outputTifPath, null, renderTempDir, out pca, jobID, BlankPageRoute.RecipientDocument, out var attachResult);
+                                    var documentPageCount = 0;
+                                    inputs[j] = GetInputStream(epp, inputPath, outputTifPath, null, renderTempDir, out documentPageCount, jobID, BlankPageRoute.RecipientDocument, out var attachResult);
                                     if (attachResult != null)
                                     {
                                         if (attachResult.IsWarning)
@@ -751,12 +751,12 @@ namespace RenderAgent
                                             updateWfMessage2 += attachResult.ErrorInfoText;
                                         }
                                     }
-                                    pageCount += pca;
+                                    pageCount += documentPageCount;
                                     log.DebugFormat("[RENDERING]Remove first page: {0}", file.Remove1stPage);
                                     // The first page is dropped only from a non-merge document
                                     // that has more than one page. A one-page document is kept
                                     // whole.
-                                    if (file.Remove1stPage && pca > 1 && !file.IsMerge)
+                                    if (file.Remove1stPage && documentPageCount > 1 && !file.IsMerge)
                                     {
                                         log.Debug("[RENDERING]Removing first page");
                                         pageCount--;
@@ -773,7 +773,7 @@ namespace RenderAgent
                                     sb.AppendFormat("[RENDERING]Doc rendered[{0}]: ", j.ToString());
                                     sb.AppendFormat("input: {0}", inputPath);
                                     sb.AppendFormat("output: {0}", outputTifPath);
-                                    sb.AppendFormat("docPageCount: {0}", pca.ToString());
+                                    sb.AppendFormat("docPageCount: {0}", documentPageCount.ToString());
                                     log.Debug(sb.ToString());
                                 }
                                 else
@@ -1265,7 +1265,7 @@ namespace RenderAgent
         private Stream RenderDoc(string tempDir, ExtPathParser inputStorage, string inputPath, string output, ExtPathParser outputStorage, out int pageCount, string jobID, BlankPageRoute route, out BlankPageStepResult blankResult)
         {
             Stream strm = null;
-            var inputFIL = new FileMetaInfo();
+            var inputFileInfo = new FileMetaInfo();
             try
             {
                 log.DebugFormat("[RENDER_DOC]Rendering document: i={0}; o={1}", inputPath, output);
@@ -1289,7 +1289,7 @@ namespace RenderAgent
                 log.DebugFormat("[RENDER_DOC]Temp doc deleted: {0}", outputPath);
 
                 var inputFM = new FileManager(inputStorage.LoginName, inputStorage.LoginDomain, inputStorage.LoginPwd);
-                if (!inputFM.GetFileInfo(inputPath, out inputFIL))
+                if (!inputFM.GetFileInfo(inputPath, out inputFileInfo))
                 {
                     log.ErrorFormat("[RENDER_DOC]Error in getfileinfo: {0}", inputFM.Error);
                     throw new Exception(inputFM.Error);
@@ -1298,7 +1298,7 @@ namespace RenderAgent
                 using (var newFS = new System.IO.FileStream(outputPath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite))
                 {
                     log.DebugFormat("[[RENDER_DOC]Jump in create file: " + outputPath);
-                    newFS.Write(inputFIL.FileBytes, 0, inputFIL.FileBytes.Length);
+                    newFS.Write(inputFileInfo.FileBytes, 0, inputFileInfo.FileBytes.Length);
                     newFS.Close();
                     newFS.Dispose();
                 }
@@ -1414,7 +1414,7 @@ namespace RenderAgent
                     RenderDoc input = inputFiles[i];
 
                     var _hasPCToken = false;
-                    var _pcType = string.Empty;
+                    var _mergeFileExt = string.Empty;
 
                     RenderInputFile file = new RenderInputFile();
                     log.Debug("[GETINPUTLIST]Additional properties: " + input.AdditionalProperties);
@@ -1441,12 +1441,12 @@ namespace RenderAgent
                         // than three parts throws.
                         var props = input.Properties.Split(new[] { "||" }, StringSplitOptions.None);
                         var _mergeFileName = props[0].Trim();
-                        _pcType = props[1].Trim();
+                        _mergeFileExt = props[1].Trim();
                         _hasPCToken = Convert.ToBoolean(int.Parse(props[2].Trim()));
 
                         file.MergeFileName = $"_{_mergeFileName}";
                         file.IsMerge = true;
-                        file.MergeFileExt = _pcType;
+                        file.MergeFileExt = _mergeFileExt;
                     }
 
                     if (!string.IsNullOrEmpty(input.AdditionalProperties))
