@@ -416,42 +416,42 @@ namespace SMTPListenerAgent
         /// </summary>
         private bool LoadConfiguration()
         {
-            bool sdVal = false;
-            bool sdvSmtp = false;
+            bool smtpSectionValid = false;
+            bool serverSectionValid = false;
 
-            var stSD = (System.Collections.Specialized.NameValueCollection)
+            var smtpSection = (System.Collections.Specialized.NameValueCollection)
                 ConfigurationManager.GetSection("SMTPListener/SMTP");
-            var stSDU = (System.Collections.Specialized.NameValueCollection)
+            var serverSection = (System.Collections.Specialized.NameValueCollection)
                 ConfigurationManager.GetSection("SMTPListener/SMTPServer");
 
-            if (stSD != null && stSD.Count > 0)
+            if (smtpSection != null && smtpSection.Count > 0)
             {
                 _config.ExeBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                _config.BaseDirectory = ResolvePath(stSD.Get("baseDirectory"), _config.ExeBaseDirectory);
-                _config.InboxDirectory = ResolvePath(stSD.Get("inboxDirectory"), _config.ExeBaseDirectory);
-                _config.SpamDirectory = ResolvePath(stSD.Get("spamDirectory"), _config.ExeBaseDirectory);
-                _config.CompleteDirectory = ResolvePath(stSD.Get("completeDirectory"), _config.ExeBaseDirectory);
-                _config.ExceptionDirectory = ResolvePath(stSD.Get("exceptionDirectory"), _config.ExeBaseDirectory);
-                _config.UnauthorisedDirectory = ResolvePath(stSD.Get("unauthorizedDirectory"), _config.ExeBaseDirectory);
+                _config.BaseDirectory = ResolvePath(smtpSection.Get("baseDirectory"), _config.ExeBaseDirectory);
+                _config.InboxDirectory = ResolvePath(smtpSection.Get("inboxDirectory"), _config.ExeBaseDirectory);
+                _config.SpamDirectory = ResolvePath(smtpSection.Get("spamDirectory"), _config.ExeBaseDirectory);
+                _config.CompleteDirectory = ResolvePath(smtpSection.Get("completeDirectory"), _config.ExeBaseDirectory);
+                _config.ExceptionDirectory = ResolvePath(smtpSection.Get("exceptionDirectory"), _config.ExeBaseDirectory);
+                _config.UnauthorisedDirectory = ResolvePath(smtpSection.Get("unauthorizedDirectory"), _config.ExeBaseDirectory);
                 // Unlike the other folders, this path is not resolved against the exe directory
                 // and has no default. An empty value fails the required-path check.
-                _config.SMTPGatewayDirectory = stSD.Get("smtpgatewayDirectory")?.Trim() ?? string.Empty;
+                _config.SMTPGatewayDirectory = smtpSection.Get("smtpgatewayDirectory")?.Trim() ?? string.Empty;
 
-                string bsBuffer = stSD.Get("bufferSize");
+                string bsBuffer = smtpSection.Get("bufferSize");
                 _config.BufferSize = !string.IsNullOrEmpty(bsBuffer) ? Convert.ToInt32(bsBuffer) : 65536;
 
-                string bsVal = stSD.Get("isValidationEnabled");
+                string validationFlag = smtpSection.Get("isValidationEnabled");
                 // The flags are parsed as integers, so "1" or any non-zero number means on and "0"
                 // means off. A value such as "true" makes int.Parse throw. This flag defaults to
                 // off, while the SPF and DKIM flags below default to on when absent.
-                _config.IsValidationEnabled = !string.IsNullOrEmpty(bsVal) && Convert.ToBoolean(int.Parse(bsVal));
+                _config.IsValidationEnabled = !string.IsNullOrEmpty(validationFlag) && Convert.ToBoolean(int.Parse(validationFlag));
 
-                _config.PublicKeyFilePath = stSD.Get("publicKeyFilePath")?.Trim() ?? string.Empty;
+                _config.PublicKeyFilePath = smtpSection.Get("publicKeyFilePath")?.Trim() ?? string.Empty;
 
-                string spfEnabled = stSD.Get("enableSpfValidation");
+                string spfEnabled = smtpSection.Get("enableSpfValidation");
                 _config.EnableSpfValidation = string.IsNullOrEmpty(spfEnabled) || Convert.ToBoolean(int.Parse(spfEnabled));
 
-                string dkimEnabled = stSD.Get("enableDkimValidation");
+                string dkimEnabled = smtpSection.Get("enableDkimValidation");
                 _config.EnableDkimValidation = string.IsNullOrEmpty(dkimEnabled) || Convert.ToBoolean(int.Parse(dkimEnabled));
 
                 if (string.IsNullOrEmpty(_config.InboxDirectory) ||
@@ -459,11 +459,11 @@ namespace SMTPListenerAgent
                     string.IsNullOrEmpty(_config.SpamDirectory))
                 {
                     log.Error("Required directory paths missing: inboxDirectory, smtpgatewayDirectory, and spamDirectory must all be configured");
-                    sdVal = false;
+                    smtpSectionValid = false;
                 }
                 else
                 {
-                    sdVal = true;
+                    smtpSectionValid = true;
                 }
             }
             else
@@ -471,61 +471,61 @@ namespace SMTPListenerAgent
                 log.Error("SMTPListener/SMTP configuration section missing or empty");
             }
 
-            if (stSDU != null && stSDU.Count > 0)
+            if (serverSection != null && serverSection.Count > 0)
             {
-                _smtpServerConfig.Name = stSDU.Get("name")?.Trim() ?? "localhost";
+                _smtpServerConfig.Name = serverSection.Get("name")?.Trim() ?? "localhost";
 
-                string portVal = stSDU.Get("port");
+                string portVal = serverSection.Get("port");
                 _smtpServerConfig.Port = !string.IsNullOrEmpty(portVal)
                     ? portVal.Trim().Split(',').Select(int.Parse).ToArray()
                     : new int[] { 25 };
 
-                _smtpServerConfig.User = stSDU.Get("user")?.Trim() ?? string.Empty;
-                _smtpServerConfig.Password = stSDU.Get("password")?.Trim() ?? string.Empty;
+                _smtpServerConfig.User = serverSection.Get("user")?.Trim() ?? string.Empty;
+                _smtpServerConfig.Password = serverSection.Get("password")?.Trim() ?? string.Empty;
 
-                string allowIncoming = stSDU.Get("allowIncomingDomains");
+                string allowIncoming = serverSection.Get("allowIncomingDomains");
                 _smtpServerConfig.AllowIncomingDomains = !string.IsNullOrEmpty(allowIncoming)
                     ? allowIncoming.Trim().Split(',')
                     : new string[0];
 
-                string allowOutgoing = stSDU.Get("allowOutgoingDomains");
+                string allowOutgoing = serverSection.Get("allowOutgoingDomains");
                 _smtpServerConfig.AllowOutgoingDomains = !string.IsNullOrEmpty(allowOutgoing)
                     ? allowOutgoing.Trim().Split(',')
                     : new string[0];
 
-                string incFilter = stSDU.Get("enableIncomingDomainFiltering");
+                string incFilter = serverSection.Get("enableIncomingDomainFiltering");
                 _smtpServerConfig.EnableIncomingDomainFiltering = !string.IsNullOrEmpty(incFilter) && Convert.ToBoolean(int.Parse(incFilter));
 
-                string outFilter = stSDU.Get("enableOutgoingDomainFiltering");
+                string outFilter = serverSection.Get("enableOutgoingDomainFiltering");
                 _smtpServerConfig.EnableOutgoingDomainFiltering = !string.IsNullOrEmpty(outFilter) && Convert.ToBoolean(int.Parse(outFilter));
 
-                string cmdTimeout = stSDU.Get("commandTimeout");
+                string cmdTimeout = serverSection.Get("commandTimeout");
                 // In seconds, so the default of 100 is a timeout of 100 s.
                 _smtpServerConfig.CommandTimeout = !string.IsNullOrEmpty(cmdTimeout)
                     ? Convert.ToInt32(cmdTimeout)
                     : 100;
 
-                _smtpServerConfig.CertificatePath = stSDU.Get("certificatePath")?.Trim() ?? string.Empty;
+                _smtpServerConfig.CertificatePath = serverSection.Get("certificatePath")?.Trim() ?? string.Empty;
                 // This runs even when no certificate path is set, so a problem with the password
                 // setting can abort configuration.
                 _smtpServerConfig.CertificatePassword = CertificatePasswordLoader.LoadOrThrow(
-                    stSDU.Get("certificatePassword"),
+                    serverSection.Get("certificatePassword"),
                     log);
-                _smtpServerConfig.CertificateSubjectName = stSDU.Get("certificateSubjectName")?.Trim() ?? string.Empty;
+                _smtpServerConfig.CertificateSubjectName = serverSection.Get("certificateSubjectName")?.Trim() ?? string.Empty;
 
-                string securePort = stSDU.Get("securePort");
+                string securePort = serverSection.Get("securePort");
                 _smtpServerConfig.SecurePort = !string.IsNullOrEmpty(securePort)
                     ? securePort.Trim().Split(',').Select(int.Parse).ToArray()
                     : new int[0];
 
-                sdvSmtp = true;
+                serverSectionValid = true;
             }
             else
             {
                 log.Error("SMTPListener/SMTPServer configuration section missing or empty");
             }
 
-            return sdVal && sdvSmtp;
+            return smtpSectionValid && serverSectionValid;
         }
 
         #endregion
