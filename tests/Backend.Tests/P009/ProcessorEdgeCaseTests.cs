@@ -6,9 +6,9 @@ using Xunit;
 
 namespace Backend.Tests.P009
 {
-    /// <summary>Inputs on which the processors once sent the wrong job or filed a file in the wrong folder.</summary>
+    /// <summary>Inputs with empty values, missing files, refused users or failed sends: the jobs each processor sends and the folder it files each file in.</summary>
     [Collection("GARTEVIO session")]
-    public class ProcessorFaultTests
+    public class ProcessorEdgeCaseTests
     {
         [Theory]
         [InlineData("userName:alice\nrecipientAddress:5551234\nnotes:\nsenderCompany:\n", 1, "complete")]
