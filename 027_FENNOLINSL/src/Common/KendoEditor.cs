@@ -72,8 +72,7 @@ namespace FENNOLIN.SL.Common
             private string GetTokenByTokenGroup(long userId, string tokenGroupId)
             {
                 var dict = DataRetrieval.GetGeneralDataSources(userId, RetrieveTypes.MailMergeFields, tokenGroupId);
-                string tokenHtml = dict.ToDropDownHtml(false);
-                return tokenHtml;
+                return dict.ToDropDownHtml(false);
             }
         }
     }

@@ -137,7 +137,7 @@ namespace FENNOLIN.SL.Common
                     queryable = queryable.OrderBy(x => x.xUserID);
                 }
 
-                return (IEnumerable<dynamic>)queryable;
+                return queryable;
             }
 
         }

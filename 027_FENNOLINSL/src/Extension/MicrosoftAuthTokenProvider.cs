@@ -93,8 +93,7 @@ namespace FENNOLIN.SL.Extension
                     HttpResponseMessage response = await httpClient.SendAsync(request);
 
                     response.EnsureSuccessStatusCode();
-                    var result = await response.Content.ReadAsAsync<OauthTokenResponse>();
-                    return result;
+                    return await response.Content.ReadAsAsync<OauthTokenResponse>();
                 }
 
 

@@ -1010,9 +1010,7 @@ namespace FENNOLIN.SL.Extension
             int outputWidth = width;
             int outputHeight = (Int32)(img.Height * ratio);
 
-            Bitmap resultBmp = this.ScaleImage(img, outputWidth, outputHeight, hRes, vRes);
-
-            return resultBmp;
+            return this.ScaleImage(img, outputWidth, outputHeight, hRes, vRes);
         }
         private Bitmap ScaleByHeight(Image img, int height, float hRes, float vRes)
         {
@@ -1020,9 +1018,7 @@ namespace FENNOLIN.SL.Extension
             int outputWidth = (Int32)(img.Width * ratio);
             int outputHeight = height;
 
-            Bitmap resultBmp = ScaleImage(img, outputWidth, outputHeight, hRes, vRes);
-
-            return resultBmp;
+            return ScaleImage(img, outputWidth, outputHeight, hRes, vRes);
         }
         #endregion
 
@@ -1079,9 +1075,9 @@ namespace FENNOLIN.SL.Extension
                 // fontSize + 15 pixels wide. For example, with a width of 1728 and a font height
                 // of 20, X is 1653 and the strip is 35 pixels wide.
                 case "RIGHT":
-                    rectangle.X = (int)width - fontSize - 55;
+                    rectangle.X = width - fontSize - 55;
                     rectangle.Y = 0;
-                    rectangle.Height = (int)height;
+                    rectangle.Height = height;
                     rectangle.Width = fontSize + 15;
                     break;
                 case "TOP":

@@ -133,45 +133,45 @@ namespace FENNOLIN.SL.User.Messages
                     txtTransactStatus = model.TransactStatus.MessageStatus(model.TransactStatusDef.Trim());
                     txtAddrTypeDef = model.AddressTypeID.AddressType();
                     txtMsgType = model.MessageTypeID.MessageType();
-                    ((Notification.Record)(result)).TxtAddrTypeDef = ((string)(txtAddrTypeDef));
+                    ((Notification.Record)(result)).TxtAddrTypeDef = txtAddrTypeDef;
                     // DateTime.MinValue marks a transaction that has not completed, and in that
                     // case TxtCompDate is left unset.
                     if (model.CompleteDate != DateTime.MinValue)
-                        ((Notification.Record)(result)).TxtCompDate = ((string)(TimeZoneInfo.ConvertTimeFromUtc(model.CompleteDate, timezone).ToString()));
-                    ((Notification.Record)(result)).TxtCrDate = ((string)(TimeZoneInfo.ConvertTimeFromUtc(model.CreateDate, timezone).ToString()));
-                    ((Notification.Record)(result)).TxtLocalCSID = ((string)(model.LocalCSID));
-                    ((Notification.Record)(result)).TxtMSgDisAddr = ((string)(model.DisplayAddress.HidePassword("pwd")));
-                    ((Notification.Record)(result)).TxtMsgID = ((string)(model.MessageID.ToString()));
-                    ((Notification.Record)(result)).TxtMsgNo = ((string)(model.MessageNo.ToString()));
-                    ((Notification.Record)(result)).TxtMsgType = ((string)(txtMsgType));
-                    ((Notification.Record)(result)).TxtPageCount = ((string)(model.InitPageCount.ToString()));
-                    ((Notification.Record)(result)).TxtPageSent = ((string)(model.SentPageCount.ToString()));
-                    ((Notification.Record)(result)).TxtRecpCompName = ((string)(model.RecpCompName));
-                    ((Notification.Record)(result)).TxtRecpName = ((string)(model.RecpName));
-                    ((Notification.Record)(result)).TxtRemoteCSID = ((string)(model.RemoteCSID));
-                    ((Notification.Record)(result)).TxtTotalTransmitTime = ((string)(model.TransmitTimeTotal.ToString()));
-                    ((Notification.Record)(result)).TxtTracking = ((string)(model.TrackValue));
-                    ((Notification.Record)(result)).TxtTransactID = ((string)(model.TransactID.ToString()));
-                    ((Notification.Record)(result)).TxtTransactSeq = ((string)(model.Sequence.ToString()));
-                    ((Notification.Record)(result)).TxtTransmitErrID = ((string)(model.TransmitErrorID.ToString()));
+                        ((Notification.Record)(result)).TxtCompDate = TimeZoneInfo.ConvertTimeFromUtc(model.CompleteDate, timezone).ToString();
+                    ((Notification.Record)(result)).TxtCrDate = TimeZoneInfo.ConvertTimeFromUtc(model.CreateDate, timezone).ToString();
+                    ((Notification.Record)(result)).TxtLocalCSID = model.LocalCSID;
+                    ((Notification.Record)(result)).TxtMSgDisAddr = model.DisplayAddress.HidePassword("pwd");
+                    ((Notification.Record)(result)).TxtMsgID = model.MessageID.ToString();
+                    ((Notification.Record)(result)).TxtMsgNo = model.MessageNo.ToString();
+                    ((Notification.Record)(result)).TxtMsgType = txtMsgType;
+                    ((Notification.Record)(result)).TxtPageCount = model.InitPageCount.ToString();
+                    ((Notification.Record)(result)).TxtPageSent = model.SentPageCount.ToString();
+                    ((Notification.Record)(result)).TxtRecpCompName = model.RecpCompName;
+                    ((Notification.Record)(result)).TxtRecpName = model.RecpName;
+                    ((Notification.Record)(result)).TxtRemoteCSID = model.RemoteCSID;
+                    ((Notification.Record)(result)).TxtTotalTransmitTime = model.TransmitTimeTotal.ToString();
+                    ((Notification.Record)(result)).TxtTracking = model.TrackValue;
+                    ((Notification.Record)(result)).TxtTransactID = model.TransactID.ToString();
+                    ((Notification.Record)(result)).TxtTransactSeq = model.Sequence.ToString();
+                    ((Notification.Record)(result)).TxtTransmitErrID = model.TransmitErrorID.ToString();
                     // The error description is looked up by numeric id first, then by the stored
                     // error text. If both lookups fail, an empty MsgErrorInfo is used so the view
                     // never receives null.
                     var errInfo = DataRetrieval.GetMsgErrorInfo(model.TransmitErrorID.ToString());
                     if (errInfo == null)
                         errInfo = DataRetrieval.GetMsgErrorInfo(model.TransmitErrorInfo);
-                    ((Notification.Record)(result)).MsgErrorInfo = ((FENNOLIN.Entity.Msg.MsgErrorInfo)(errInfo ?? new FENNOLIN.Entity.Msg.MsgErrorInfo()));
-                    ((Notification.Record)(result)).TxtTransmitSpeed = ((string)(model.TransmitSpeed.ToString()));
-                    ((Notification.Record)(result)).TxtTransactTypeDef = ((string)(model.TransactAsTypeDef));
-                    ((Notification.Record)(result)).TxtTransactTypeID = ((string)(model.TransactAsTypeID.ToString()));
-                    ((Notification.Record)(result)).TxtStatus = ((string)(model.TransactStatus.ToString()));
-                    ((Notification.Record)(result)).TxtStatusDef = ((string)(txtTransactStatus));
-                    ((Notification.Record)(result)).TxtFaxDialString = ((string)(model.FaxDialString.ToString()));
+                    ((Notification.Record)(result)).MsgErrorInfo = (errInfo ?? new FENNOLIN.Entity.Msg.MsgErrorInfo());
+                    ((Notification.Record)(result)).TxtTransmitSpeed = model.TransmitSpeed.ToString();
+                    ((Notification.Record)(result)).TxtTransactTypeDef = model.TransactAsTypeDef;
+                    ((Notification.Record)(result)).TxtTransactTypeID = model.TransactAsTypeID.ToString();
+                    ((Notification.Record)(result)).TxtStatus = model.TransactStatus.ToString();
+                    ((Notification.Record)(result)).TxtStatusDef = txtTransactStatus;
+                    ((Notification.Record)(result)).TxtFaxDialString = model.FaxDialString.ToString();
                     // The parent transaction row is filled in and shown only for notifications.
                     if (isNotify) 
                     {
-                        ((Notification.Record)(result)).ShowRowParentXsact = ((bool)(true));
-                        ((Notification.Record)(result)).TxtParentXsact = ((string)(model.ParentTransactID.ToString()));
+                        ((Notification.Record)(result)).ShowRowParentXsact = true;
+                        ((Notification.Record)(result)).TxtParentXsact = model.ParentTransactID.ToString();
                     }
                     break;
                 case "TRANSMIT":
@@ -180,43 +180,43 @@ namespace FENNOLIN.SL.User.Messages
                     // request.Info, and Convert.ToInt32 throws FormatException on other text.
                     var model1 = objRetrieval.GetTransmitDetails(Convert.ToInt64(id), Convert.ToInt32(addr));
                     txtTransactStatus = model1.TransmitStatus.MessageStatus();
-                    ((Attempt.Record)(result)).TxtAgentID = ((string)(model1.AgentID.ToString()));
-                    ((Attempt.Record)(result)).TxtAgentName = ((string)(model1.AgentName.ToString()));
-                    ((Attempt.Record)(result)).TxtAttemptNo = ((string)(model1.AttemptNo.ToString()));
-                    ((Attempt.Record)(result)).TxtBoardID = ((string)(model1.BoardID));
-                    ((Attempt.Record)(result)).TxtCallDuration = ((string)(model1.CallDuration.ToString()) + " " + (Global.Common.IntervalSeconds));
-                    ((Attempt.Record)(result)).TxtCalledNo = ((string)(model1.CalledNumber));
-                    ((Attempt.Record)(result)).TxtCallingNo = ((string)(model1.CallingNumber));
+                    ((Attempt.Record)(result)).TxtAgentID = model1.AgentID.ToString();
+                    ((Attempt.Record)(result)).TxtAgentName = model1.AgentName.ToString();
+                    ((Attempt.Record)(result)).TxtAttemptNo = model1.AttemptNo.ToString();
+                    ((Attempt.Record)(result)).TxtBoardID = model1.BoardID;
+                    ((Attempt.Record)(result)).TxtCallDuration = (model1.CallDuration.ToString() + " " + (Global.Common.IntervalSeconds));
+                    ((Attempt.Record)(result)).TxtCalledNo = model1.CalledNumber;
+                    ((Attempt.Record)(result)).TxtCallingNo = model1.CallingNumber;
                     // As in the transaction branch, MinValue means no completion, so the
                     // completion date stays unset.
                     if(model1.CompleteDate != DateTime.MinValue)
-                        ((Attempt.Record)(result)).TxtCompDate = ((string)(TimeZoneInfo.ConvertTimeFromUtc(model1.CompleteDate, timezone).ToString()));
-                    ((Attempt.Record)(result)).TxtCompMode = ((string)(model1.CompressionMode));
-                    ((Attempt.Record)(result)).TxtCrDate = ((string)(TimeZoneInfo.ConvertTimeFromUtc(model1.CrDate, timezone).ToString()));
-                    ((Attempt.Record)(result)).TxtErrID = ((string)(model1.ErrorID.ToString()));
+                        ((Attempt.Record)(result)).TxtCompDate = TimeZoneInfo.ConvertTimeFromUtc(model1.CompleteDate, timezone).ToString();
+                    ((Attempt.Record)(result)).TxtCompMode = model1.CompressionMode;
+                    ((Attempt.Record)(result)).TxtCrDate = TimeZoneInfo.ConvertTimeFromUtc(model1.CrDate, timezone).ToString();
+                    ((Attempt.Record)(result)).TxtErrID = model1.ErrorID.ToString();
                     // Same two-step error lookup as for transactions, by error id first and then
                     // by error text, with an empty MsgErrorInfo as the fallback.
                     var errInfo1 = DataRetrieval.GetMsgErrorInfo(model1.ErrorID.ToString());
                     if (errInfo1 == null)
                         errInfo1 = DataRetrieval.GetMsgErrorInfo(model1.ErrorInfo);
-                    ((Attempt.Record)(result)).MsgErrorInfo = ((FENNOLIN.Entity.Msg.MsgErrorInfo)(errInfo1 ?? new FENNOLIN.Entity.Msg.MsgErrorInfo()));
-                    ((Attempt.Record)(result)).TxtErrInfo = ((string)(model1.ErrorInfo));
-                    ((Attempt.Record)(result)).TxtMaxAttemptNo = ((string)(model1.AttemptMaxNo.ToString()));
-                    ((Attempt.Record)(result)).TxtPageCount = ((string)(model1.PageCountInit.ToString()));
-                    ((Attempt.Record)(result)).TxtPageSent = ((string)(model1.PageCountSent.ToString()));
-                    ((Attempt.Record)(result)).TxtPortNo = ((string)(model1.PortNo.ToString()));
-                    ((Attempt.Record)(result)).TxtProtocol = ((string)(model1.FaxProtocol));
-                    ((Attempt.Record)(result)).TxtRemoteCSID = ((string)(model1.RemoteCSID));
-                    ((Attempt.Record)(result)).TxtResolution = ((string)(model1.FaxResolution));
-                    ((Attempt.Record)(result)).TxtRouteInfo = ((string)(model1.RoutingInfo));
-                    ((Attempt.Record)(result)).TxtSchDate = ((string)(TimeZoneInfo.ConvertTimeFromUtc(model1.ScheduleDate, timezone).ToString()));
-                    ((Attempt.Record)(result)).TxtServerIP = ((string)(model1.ServerIP));
-                    ((Attempt.Record)(result)).TxtStartPageNo = ((string)(model1.StartPageNo.ToString()));
-                    ((Attempt.Record)(result)).TxtTranmissionID = ((string)(model1.TransmitID.ToString()));
-                    ((Attempt.Record)(result)).TxtTranmissionStat = ((string)(model1.TransmitStatus.ToString()));
-                    ((Attempt.Record)(result)).TxtTransactID = ((string)(model1.TransactID.ToString()));
-                    ((Attempt.Record)(result)).TxtTransmissionStatDef = ((string)(txtTransactStatus));
-                    ((Attempt.Record)(result)).TxtTrSpeed = ((string)(model1.TransmitSpeed.ToString()));
+                    ((Attempt.Record)(result)).MsgErrorInfo = (errInfo1 ?? new FENNOLIN.Entity.Msg.MsgErrorInfo());
+                    ((Attempt.Record)(result)).TxtErrInfo = model1.ErrorInfo;
+                    ((Attempt.Record)(result)).TxtMaxAttemptNo = model1.AttemptMaxNo.ToString();
+                    ((Attempt.Record)(result)).TxtPageCount = model1.PageCountInit.ToString();
+                    ((Attempt.Record)(result)).TxtPageSent = model1.PageCountSent.ToString();
+                    ((Attempt.Record)(result)).TxtPortNo = model1.PortNo.ToString();
+                    ((Attempt.Record)(result)).TxtProtocol = model1.FaxProtocol;
+                    ((Attempt.Record)(result)).TxtRemoteCSID = model1.RemoteCSID;
+                    ((Attempt.Record)(result)).TxtResolution = model1.FaxResolution;
+                    ((Attempt.Record)(result)).TxtRouteInfo = model1.RoutingInfo;
+                    ((Attempt.Record)(result)).TxtSchDate = TimeZoneInfo.ConvertTimeFromUtc(model1.ScheduleDate, timezone).ToString();
+                    ((Attempt.Record)(result)).TxtServerIP = model1.ServerIP;
+                    ((Attempt.Record)(result)).TxtStartPageNo = model1.StartPageNo.ToString();
+                    ((Attempt.Record)(result)).TxtTranmissionID = model1.TransmitID.ToString();
+                    ((Attempt.Record)(result)).TxtTranmissionStat = model1.TransmitStatus.ToString();
+                    ((Attempt.Record)(result)).TxtTransactID = model1.TransactID.ToString();
+                    ((Attempt.Record)(result)).TxtTransmissionStatDef = txtTransactStatus;
+                    ((Attempt.Record)(result)).TxtTrSpeed = model1.TransmitSpeed.ToString();
                     break;
             }
             return result;

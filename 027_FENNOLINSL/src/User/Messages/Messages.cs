@@ -377,11 +377,9 @@ namespace FENNOLIN.SL.User.Messages
 
             private Dictionary<long, List<TreeViewData>> GroupTree(XmlTypes xmlTypes, long userId)
               {
-                var model = DataRetrieval.GetTvDataList(xmlTypes, userId).
+                return DataRetrieval.GetTvDataList(xmlTypes, userId).
                   GroupBy(a => a.ParentID).
                     ToDictionary(a => a.Key, a => a.OrderBy(b => b.Name).ToList());
-
-                return model;
               }
 
             private List<MenuViewModel> InitDocumentTree(IXmlRetrieval xmlRetr, long userId, MsgInitType msgInitType)
@@ -578,11 +576,9 @@ namespace FENNOLIN.SL.User.Messages
                       }
                   }
 
-                var result = btnList.
+                return btnList.
                   GroupBy(a => a.Section).
                   ToDictionary(a => a.Key, a => a.OrderBy(b => b.Order.ConvertToInt()).ToList());
-
-                return result;
               }
 
             private List<ActionButtonModel> InitMoveFolder(long delegatorID, long UserID, ActionButtonModel model, string currentFolder)

@@ -274,9 +274,9 @@ namespace FENNOLIN.SL.User.Search
                     return new Record
                     {
                         MID = item["xMID"] != null ? item["xMID"].ToString() : string.Empty,
-                        MessageID = ((Int64)iMsgId).ConvertToString(),
-                        UserMsgID = ((Int64)iUsrMsgId).ConvertToString(),
-                        MsgNo = ((Int64)iMsgNo).ConvertToString(),
+                        MessageID = iMsgId.ConvertToString(),
+                        UserMsgID = iUsrMsgId.ConvertToString(),
+                        MsgNo = iMsgNo.ConvertToString(),
                         MsgType = int.Parse(item["xMsgTypeID"].ToString()),
                         MsgTypeLabel = Localize.MessageType(item["xMsgTypeID"].ConvertToInt()),
                         Subject = item["xSubject"] != null ? item["xSubject"].ToString() : string.Empty,
