@@ -1418,7 +1418,7 @@ namespace FENNOLIN.SL.Extension
         {
             var returnStr = WelsaRix.Web.Localization.Global.Message.MsgInbound;
 
-            if (msgTypeID == 1)
+            if (msgTypeID == (int)FENNOLIN.BP.MsgType.Outbound)
             {
                 returnStr = WelsaRix.Web.Localization.Global.Message.MsgOutbound;
             }
@@ -2241,9 +2241,7 @@ namespace FENNOLIN.SL.Extension
         {
             // This list has no resource entry, so it always comes from the bundled file whatever
             // the culture.
-            var xmlString = Localize.GetXmlString("~\\Common\\Xml\\GridPageSize.xml");
-
-            return xmlString;
+            return Localize.GetXmlString("~\\Common\\Xml\\GridPageSize.xml");
         }
 
         public static string DateFormatXml()

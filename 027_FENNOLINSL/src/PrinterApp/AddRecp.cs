@@ -81,7 +81,7 @@ namespace FENNOLIN.SL.PrinterApp
                     CompanyName = model.RecepientModel.RecipientCompany.ConvertToString(),
                     CanonicalAddr = addressCanonical,
                     DisplayAddr = addressDisplay,
-                    AddressType = 2,
+                    AddressType = (int)FENNOLIN.Entity.Types.AddressType.Fax,
                     IsRRFOn = model.RecepientModel.RecipientIsRRFOn,
                     IsRRSOn = model.RecepientModel.RecipientIsRRSOn,
                     Seq = sequence

@@ -82,7 +82,7 @@ namespace FENNOLIN.SL.API.Public
                             new Entity.Sdk.MsgRecipient
                             {
                                 Address = userID.ToString(),
-                                AddressType = 11,
+                                AddressType = (int)Entity.Types.AddressType.InternalUser,
                                 CompName = string.Empty,
                                 IsRRFOn = false,
                                 IsRRSOn = false,

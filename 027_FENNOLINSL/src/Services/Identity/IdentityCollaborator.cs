@@ -155,7 +155,7 @@ namespace FENNOLIN.SL.Services.Identity
             {
                 // The primary address with AddressTypeID 1 is used. A null IsPrimary throws here,
                 // and with no such address the result is "".
-                ContactAddress emailAddress = user.UserContact.AddressList.FirstOrDefault(ca => ca.IsPrimary.Value && ca.AddressTypeID == 1);
+                ContactAddress emailAddress = user.UserContact.AddressList.FirstOrDefault(ca => ca.IsPrimary.Value && ca.AddressTypeID == (int)FENNOLIN.Entity.Types.AddressType.Email);
                 if (emailAddress != null)
                     userEmail = emailAddress.DisplayAddress;
             }
@@ -404,7 +404,7 @@ namespace FENNOLIN.SL.Services.Identity
         {
             var urlHelper = DependencyResolver.Current.GetService<UrlHelper>();
 
-            var resourceHandler = DependencyResolver.Current.GetService<IResourceHandler>() as IResourceHandler;
+            var resourceHandler = DependencyResolver.Current.GetService<IResourceHandler>();
 
             var _mediator = DependencyResolver.Current.GetService<IMediator>();
 
@@ -611,7 +611,7 @@ namespace FENNOLIN.SL.Services.Identity
         {
             var _mediator = DependencyResolver.Current.GetService<IMediator>();
 
-            var resourceHandler = DependencyResolver.Current.GetService<IResourceHandler>() as IResourceHandler;
+            var resourceHandler = DependencyResolver.Current.GetService<IResourceHandler>();
 
             var urlHelper = DependencyResolver.Current.GetService<UrlHelper>();
 

@@ -311,7 +311,7 @@ namespace FENNOLIN.SL.User.Documents
                             var doc4Edit = _objRetrieval.GetDocument(Convert.ToInt64(request.SelectedDocId));
                             // Only type 2 documents stored as .html have their content loaded for
                             // the editor; other types open with metadata only.
-                            if(doc4Edit.DocTypeID == 2 
+                            if(doc4Edit.DocTypeID == (int)FENNOLIN.Entity.Msg.DocTypes.CoverPage 
                                 && doc4Edit.DocFileExt.Equals(".html"))
                             {
                                 try

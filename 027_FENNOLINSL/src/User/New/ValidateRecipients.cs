@@ -62,7 +62,7 @@ namespace FENNOLIN.SL.User.New
                 {
                     if (recp.ContactTypeID == 2)
                     {
-                        if (recp.AddressType == 11)
+                        if (recp.AddressType == (int)FENNOLIN.Entity.Types.AddressType.InternalUser)
                         {
                             var usr = _objRetrieval.GetUserGroup(recp.UserID);
                             if (usr != null && (usr.GroupEntryList == null || !usr.GroupEntryList.Any()))
