@@ -1,4 +1,4 @@
-// The TIFF-to-PDF converter (FENNOLIN.Img.Img2PDF) of the report API's export and SL's report, declared nowhere in the first commit:
+// Stand-in for the TIFF-to-PDF converter (FENNOLIN.Img.Img2PDF) of the report API's export and SL's report, declared nowhere in the sources:
 // every TIFF frame becomes one PDF page of the frame's size (PDFsharp).
 using System.Drawing;
 using System.Drawing.Imaging;
