@@ -28,9 +28,7 @@ namespace FENNOLIN.FaxAgentHost
                 string r = @"[^\x09\x0A\x0D\x20-\xD7FF\xE000-\xFFFD\x10000-x10FFFF]";
 
                 // Characters outside the listed ranges are removed, not replaced.
-                string res = Regex.Replace(csidEscaped, r, "");
-
-                return res;
+                return Regex.Replace(csidEscaped, r, "");
             }
             else
             {

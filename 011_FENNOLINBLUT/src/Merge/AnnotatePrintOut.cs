@@ -44,8 +44,7 @@ namespace FENNOLIN.BL.UT.Merge
         {
             // The stream returned by AnnotateThis is handed to Image.FromStream and is never
             // disposed here. GDI+ needs the stream to stay open for as long as the bitmap lives.
-            Bitmap annotatedBMP  = Image.FromStream(AnnotateThis(imgTif, font, borderTexts)) as Bitmap;
-            return annotatedBMP; 
+            return Image.FromStream(AnnotateThis(imgTif, font, borderTexts)) as Bitmap;
         }
 
         public static System.IO.Stream AnnonatePrint(System.IO.Stream imgTif, NameValueCollection borderTexts, System.Drawing.Font font)
@@ -56,8 +55,7 @@ namespace FENNOLIN.BL.UT.Merge
                 // The Bitmap constructor reads from the caller's stream, so that stream must be
                 // positioned at the start of the image.
                 imgConv = new Bitmap(imgTif);
-                System.IO.Stream annotatedBMP = AnnotateThis(imgConv, font, borderTexts);
-                return annotatedBMP;
+                return AnnotateThis(imgConv, font, borderTexts);
             }
             catch (System.Exception ex)
             {

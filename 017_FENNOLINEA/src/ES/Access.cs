@@ -23,9 +23,7 @@ namespace FENNOLIN.EA.ES
         {
             get
             {
-                DbConnectionString connStr = new FileConnectionString(DataProvider.OLEDB, ConnectionType.ACCESS, _FilePath);
-                
-                return connStr;
+                return new FileConnectionString(DataProvider.OLEDB, ConnectionType.ACCESS, _FilePath);
             }
         }
 
