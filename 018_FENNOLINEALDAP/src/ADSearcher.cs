@@ -13,6 +13,7 @@ using FENNOLIN.Entity.AD;
 using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Dir;
 using FENNOLIN.Entity.Lib;
+using FENNOLIN.Entity.Types;
 using FENNOLIN;
 
 namespace FENNOLIN.EA.LDAP
@@ -944,7 +945,7 @@ namespace FENNOLIN.EA.LDAP
 
                 ContactAddress address = new ContactAddress()
                 {
-                    AddressTypeID = 2,
+                    AddressTypeID = (int)AddressType.Fax,
                     CanonicalAddress = tp.CanonicalAddr,
                     DisplayAddress = tp.DisplayAddr,
                     IsSync = true
@@ -952,7 +953,7 @@ namespace FENNOLIN.EA.LDAP
 
                 // An address is primary only when its type ID equals the configured preferred
                 // type. If none matches, no address is primary.
-                if (_PreferAddrType == 2)
+                if (_PreferAddrType == (int)AddressType.Fax)
                 { address.IsPrimary = true; }
 
                 user.UserContact.AddressList.Add(address);
@@ -967,7 +968,7 @@ namespace FENNOLIN.EA.LDAP
 
                 ContactAddress address = new ContactAddress()
                 {
-                    AddressTypeID = 1,
+                    AddressTypeID = (int)AddressType.Email,
                     CanonicalAddress = ep.CanonicalAddr,
                     DisplayAddress = ep.DisplayAddr,
                     NOR = true,
@@ -975,7 +976,7 @@ namespace FENNOLIN.EA.LDAP
                     IsSync = true
                 };
 
-                if (_PreferAddrType == 1)
+                if (_PreferAddrType == (int)AddressType.Email)
                 { address.IsPrimary = true; }
 
                 user.UserContact.AddressList.Add(address);
@@ -990,13 +991,13 @@ namespace FENNOLIN.EA.LDAP
 
                 ContactAddress address = new ContactAddress()
                 {
-                    AddressTypeID = 10,
+                    AddressTypeID = (int)AddressType.Phone,
                     CanonicalAddress = tp.CanonicalAddr,
                     DisplayAddress = tp.DisplayAddr,
                     IsSync = true
                 };
 
-                if (_PreferAddrType == 10)
+                if (_PreferAddrType == (int)AddressType.Phone)
                 { address.IsPrimary = true; }
 
                 user.UserContact.AddressList.Add(address);
