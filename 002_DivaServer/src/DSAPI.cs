@@ -1078,14 +1078,14 @@ namespace DivaServer
 				{
 					// Expands the two-digit year to the century nearest the current year, so a
 					// year more than 90 away from the current two-digit year is moved one century.
-					// Example: in 2003 (this_century 3) a stored year of 99 gives 1999 because 99
+					// Example: in 2003 (this_year_in_century 3) a stored year of 99 gives 1999 because 99
 					// > 3+90; a stored year of 5 gives 2005.
 					int this_year = DateTime.Now.Year;
-					int this_century = this_year%100;
-					int year = this_year-this_century+this.year;
-					if (this.year>this_century+90)
+					int this_year_in_century = this_year%100;
+					int year = this_year-this_year_in_century+this.year;
+					if (this.year>this_year_in_century+90)
 						year-=100;
-					else if (this_century>this.year+90)
+					else if (this_year_in_century>this.year+90)
 						year+=100;
 
 					// Subtracting gmt_offset turns the local stamp into UTC. Example: 12:00 with

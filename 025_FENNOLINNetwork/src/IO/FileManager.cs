@@ -1032,9 +1032,9 @@ namespace FENNOLIN.Network.IO
                         newFs = new MemoryStream(FileSecure.DecryptFile(bin, _FileKey));
                     }
 
-                    using (StreamReader sw = new StreamReader(newFs, encoding, true))
+                    using (StreamReader sr = new StreamReader(newFs, encoding, true))
                     {
-                        lRes = sw.ReadToEnd();
+                        lRes = sr.ReadToEnd();
                     }
                 }
             }
