@@ -1,10 +1,12 @@
 using System;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using FENNOLIN.SL.Admin.Utilities;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using WelsaRix.Report.Api.Model;
+using WelsaRix.Reporting.Api.Controllers;
 using Xunit;
 
 namespace Backend.Tests.P004
@@ -36,6 +38,31 @@ namespace Backend.Tests.P004
             Assert.StartsWith(start, file);
             if (ext == ".csv")
                 Assert.Equal(new[] { "Name,Col1", "0,0", "1,1", "2,2" }, file.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        // Runs what is posted to it at once and keeps the exception a posted callback throws.
+        class Catching : SynchronizationContext
+        {
+            public Exception Error;
+            public override void Post(SendOrPostCallback d, object state) { try { d(state); } catch (Exception e) { Error = e; } }
+        }
+
+        // The server export's background work logs data that is not base64 instead of throwing it
+        // out of the method, where on the thread pool it would end the service.
+        [Fact]
+        public void ServerExport_DataNotBase64_IsLoggedNotThrown()
+        {
+            var previous = SynchronizationContext.Current;
+            var context = new Catching();
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                typeof(ExportController).GetMethod("ProcessData", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(new ExportController(), new object[] { new FileData { Base64 = "not base64", FileName = "Activity", FileExt = ".xlsx" } });
+            }
+            finally { SynchronizationContext.SetSynchronizationContext(previous); }
+
+            Assert.Null(context.Error);
         }
     }
 }

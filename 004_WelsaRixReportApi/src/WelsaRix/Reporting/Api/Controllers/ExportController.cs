@@ -65,11 +65,11 @@ namespace WelsaRix.Reporting.Api.Controllers
 
         private async void ProcessData(FileData fileData)
         {
-            byte[] byteinfo = System.Convert.FromBase64String(fileData.Base64);
-            string fileName = fileData.FileName;
-            string fullname = SaveToTemp(fileName + ".xlsx", byteinfo, "excel");
             try
             {
+                byte[] byteinfo = System.Convert.FromBase64String(fileData.Base64);
+                string fileName = fileData.FileName;
+                string fullname = SaveToTemp(fileName + ".xlsx", byteinfo, "excel");
                 log.Info("ProcessData: " + fileData.FileName);
                 if (fileData.FileExt.Equals(".pdf"))
                 {
