@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using FENNOLIN.MigrationTool;
 using FENNOLIN.MigrationTool.Models;
 using FENNOLIN.MigrationTool.Properties;
+using FENNOLIN.MigrationTool.Scripts;
 using FENNOLIN.MigrationTool.Services;
 using FENNOLIN.MigrationTool.Services.Domains.Tracking;
 using Xunit;
@@ -92,6 +93,13 @@ namespace Backend.Tests.P024
             Assert.NotNull(events.Last().Exception);
             Assert.DoesNotContain(events, e => e.HeaderText == "Migrating domain Sales East");
             Assert.Null(child.ParentId);
+        }
+
+        [Fact]
+        public void TrackingConfigUpdateKeepsItsErrorCode()
+        {
+            // a failed UPDATE sets 691; it must not be overwritten by the success code 690
+            Assert.DoesNotMatch(@"SET @xResultID = 691;\s*SET @xResultID = 690;", UpdatedProcedures.Msg_Track_Cfg_upd());
         }
 
         private static void NewNode(Type nodeType, Domain domain, out object node)
