@@ -33,10 +33,10 @@ namespace FENNOLIN.Permissions
 
             ProfileUserClaim access = principal.FindAccessClaim(accessId);
 
-            //if claim not exist means everyone has access
+            //if claim not exist means no access
             if (access == null)
             {
-                return true;
+                return false;
             }
 
             //if claim exist check for read or write
@@ -47,10 +47,10 @@ namespace FENNOLIN.Permissions
         {
             ProfileUserClaim access = principal.FindAccessClaim(accessId);
 
-            //if claim not exist means everyone has access
+            //if claim not exist means no access
             if (access == null)
             {
-                return true;
+                return false;
             }
 
             //if claim exist check for read
@@ -61,10 +61,10 @@ namespace FENNOLIN.Permissions
         {
             ProfileUserClaim access = principal.FindAccessClaim(accessId);
 
-            //if claim not exist means everyone has access
+            //if claim not exist means no access
             if (access == null)
             {
-                return true;
+                return false;
             }
 
             //if claim exist check for write

@@ -37,8 +37,8 @@ namespace Backend.Tests.P026
         [InlineData("USERS", true, true, false, true)]
         [InlineData("ROUTES", true, false, true, true)]
         [InlineData("NONE", false, false, false, true)]
-        // item not listed in the profile: open to everyone, but not a permission "for" it
-        [InlineData("REPORTS", true, true, true, false)]
+        // item not listed in the profile: no access
+        [InlineData("REPORTS", false, false, false, false)]
         public void ProfileItemsDecideAccess(string item, bool any, bool read, bool write, bool permissionFor)
         {
             var user = User(Items);
@@ -49,10 +49,12 @@ namespace Backend.Tests.P026
         }
 
         [Fact]
-        public void WithoutProfileEverythingIsOpenButNoAnyAccessOrOwnership()
+        public void WithoutProfileNoItemIsOpenNorAnyAccessOrOwnership()
         {
             var user = User(null);
-            Assert.True(user.HasAccess("USERS"));
+            Assert.False(user.HasAccess("USERS"));
+            Assert.False(user.HasReadAccess("USERS"));
+            Assert.False(user.HasWriteAccess("USERS"));
             Assert.False(user.HasAccess("*"));
             Assert.True(user.HasPermissionFor("USERS"));
             Assert.False(user.HasDomainOwner());
@@ -95,6 +97,10 @@ namespace Backend.Tests.P026
             Assert.True(Check(User(Items, false, "Clerk"), "AccessId", "NONE", "Roles", "Auditor, Clerk"));
             Assert.True(Check(User(Items, true), "AccessId", "NONE"));
             Assert.True(Check(User(Items), "AccessId", "*,USERS"));
+            // a user without a profile is refused a read or write guarded action, but passes by a listed role
+            Assert.False(Check(User(null, false, "STANDARD USER"), "AccessId", "USERS", "CanRead", true));
+            Assert.False(Check(User(null, false, "STANDARD USER"), "AccessId", "USERS", "CanWrite", true));
+            Assert.True(Check(User(null, false, "STANDARD USER"), "AccessId", "AUS19", "CanRead", true, "Roles", "SUPER USER, STANDARD USER"));
         }
 
         private class Db : WelsaRixDbContext
