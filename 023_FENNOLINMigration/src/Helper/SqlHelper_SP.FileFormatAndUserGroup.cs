@@ -134,24 +134,26 @@ namespace FENNOLIN.Migration.Helper
 					IF (@@Error <> 0) 
 						SET @xResultID = 271;
 
-					IF (@xIncludeSubDomain = 0) begin 
+					IF (@xIncludeSubDomain = 0) 
 						SET @xResultID = 270;
-						UPDATE dbo.fxtb_Users_Cfg WITH (ROWLOCK) 
-						SET xValue = @xValue 
-						WHERE xUserID IN (SELECT xUserID FROM dbo.fxtb_Users WITH (NOLOCK) WHERE xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID)) 
-							AND xConfigID = @xConfigID AND xIsSet = 0;		
 
+					UPDATE dbo.fxtb_Users_Cfg WITH (ROWLOCK) 
+					SET xValue = @xValue 
+					WHERE xUserID IN (SELECT xUserID FROM dbo.fxtb_Users WITH (NOLOCK) WHERE xDomainID = @xDomainID OR (@xIncludeSubDomain = 1 AND xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID))) 
+						AND xConfigID = @xConfigID AND xIsSet = 0;		
+
+					IF (@@Error <> 0) 
+						SET @xResultID = 271;
+
+					IF (@xIncludeSubDomain = 1) begin 
+						UPDATE dbo.fxtb_Domains_Cfg WITH (ROWLOCK) 
+						SET xValue = @xValue 
+						WHERE xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID) 
+							AND xConfigID = @xConfigID AND xIsSet = 0; 
+	
 						IF (@@Error <> 0) 
 							SET @xResultID = 271;
 					end
-
-					UPDATE dbo.fxtb_Domains_Cfg WITH (ROWLOCK) 
-					SET xValue = @xValue 
-					WHERE xDomainID IN (SELECT xJntChildDomainID FROM dbo.fxtb_Domains_Joints WITH (NOLOCK) WHERE xJntParentDomainID = @xDomainID) 
-						AND xConfigID = @xConfigID AND xIsSet = 0; 
-	
-					IF (@@Error <> 0) 
-						SET @xResultID = 271;
 
 				END");
 

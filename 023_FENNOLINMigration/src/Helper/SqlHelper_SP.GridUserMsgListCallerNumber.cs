@@ -58,7 +58,7 @@ namespace FENNOLIN.Migration.Helper
 					IF (@xOrderByType IS NULL OR UPPER(@xOrderByType) NOT IN (N'ASC', N'DESC')) 
 						SET @xOrderByType = N'DESC';
 
-					IF (@xOrderByField = N'' OR @xOrderByField IS NULL) begin 
+					IF (@xOrderByField IS NULL OR @xOrderByField NOT IN (N'xCrDate', N'xTrackValue', N'xCalledNumber', N'xRecpList', N'xMsgStatus', N'xPageCount', N'xCallerID', N'xMsgNo', N'xMessageID', N'xSenderName', N'xSubject', N'xRouteInfo')) begin 
 						IF (@xFolderID = 1001 OR @xFolderID = 1012) begin 
 							SET @xOrderByField = N'o.xUserMsgID'; 
 							SET @xGroupByField = N'';

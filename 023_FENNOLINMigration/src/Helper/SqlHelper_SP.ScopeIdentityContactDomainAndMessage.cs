@@ -288,11 +288,12 @@ namespace FENNOLIN.Migration.Helper
 			            ,@xVisibilityID  
 		            ); 
 		
+		            IF (@@ERROR <> 0) 
+			            SET @xResultID = 701;
+
 		            SET @xDocFolderID = SCOPE_IDENTITY();
 	            end
 
-	            IF (@@ERROR <> 0) 
-		            SET @xResultID = 701;
 	            RETURN;
             END";
         }

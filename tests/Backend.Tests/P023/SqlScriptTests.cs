@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using System.Data.Entity.Migrations;
+using System.Data.Entity.Migrations.Model;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using FENNOLIN.Migration.ContextMigration;
 using FENNOLIN.Migration.Helper;
 using Xunit;
@@ -61,6 +66,46 @@ namespace Backend.Tests.P023
         public void QueuePickUpgradeDropsTheProcedureItCreates()
         {
             Assert.Equal("IF OBJECT_ID ( 'fxsp_QP_2', 'P' ) IS NOT NULL DROP PROCEDURE[dbo].[fxsp_QP_2]", SqlHelper_SP.Update_fxsp_qp2_Noport()[0]);
+        }
+
+        /// <summary>The SQL a migration's Down queues (DbMigration keeps its operations internal).</summary>
+        private static IEnumerable<string> DownSql(DbMigration migration)
+        {
+            migration.Down();
+            var ops = (IEnumerable<MigrationOperation>)typeof(DbMigration).GetProperty("Operations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(migration);
+            return ops.OfType<SqlOperation>().Select(o => o.Sql);
+        }
+
+        [Fact]
+        public void GridSortValuesOutsideTheMappedNamesTakeTheDefaultColumn()
+        {
+            // the sort value is joined into the ORDER BY that sp_executesql runs
+            var scripts = new Update_fxsp_Grid_AddrBook_get().Scripts
+                .Concat(DownSql(new Update_fxsp_Grid_AddrBook_get()))
+                .Concat(SqlHelper_SP.Grid_UserMsgList_Get_Alter_ColCallerNumber().Where(s => s.Contains("@xOrderByField")));
+            foreach (string sql in scripts)
+                Assert.Contains("IF (@xOrderByField IS NULL OR @xOrderByField NOT IN (N'x", sql);
+        }
+
+        [Fact]
+        public void TrackDictionaryRollbackUsesOnlyTheUserParameterItDeclares()
+        {
+            Assert.DoesNotContain("@xDomainID", DownSql(new update_fxsp_Msg_Track_Dict_upd()).Single());
+        }
+
+        [Fact]
+        public void InsertErrorsAreReadBeforeAnyOtherStatement()
+        {
+            Assert.Matches(@"\);\s*IF \(@@ERROR <> 0\)\s*SET @xResultID = 211;", SqlHelper_SP.Contact_Cr_Alter01_SCOPEIDENTITY());
+            Assert.Matches(@"\);\s*IF \(@@ERROR <> 0\)\s*SET @xResultID = 701;", SqlHelper_SP.Doc_Folder_Cr_Alter01_SCOPEIDENTITY());
+        }
+
+        [Fact]
+        public void DomainSettingReachesSubDomainsOnlyWhenAskedAndTheDomainsUsersAlways()
+        {
+            string sql = Regex.Replace(SqlHelper_SP.Domain_InclUser_Cfg_upd_Alter01().Last(), @"\s+", " ");
+            Assert.Contains("WHERE xDomainID = @xDomainID OR (@xIncludeSubDomain = 1 AND xDomainID IN", sql);
+            Assert.Contains("IF (@xIncludeSubDomain = 1) begin UPDATE dbo.fxtb_Domains_Cfg", sql);
         }
     }
 }
