@@ -159,7 +159,7 @@ namespace FENNOLIN.BL.Data
                     new InputDataParameter(Sql_Parameter.pParam, filter, DbType.String, 255)
                 };
 
-                items = DbUtil.Query(Sql_BlackList.Sql_Get_BLPList, dpc, CommandType.Text, _ConnStr);
+                items = DbUtil.Query(Sql_BlackList.Sql_Get_BLPList_Filter, dpc, CommandType.Text, _ConnStr);
             }
             catch (Exception ex)
             {

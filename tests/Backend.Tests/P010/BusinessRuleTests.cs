@@ -69,6 +69,13 @@ namespace Backend.Tests.P010
             Assert.ThrowsAny<Exception>(() => purge.ExePurgeByMsg(7, 70, 700, false, true));
         }
 
+        [Fact]
+        public void BlackListListingWithoutAFilterNeedsNoFilterParameter()
+        {
+            Assert.DoesNotContain("@xParam", FENNOLIN.DL.Lib.Query.Sql_BlackList.Sql_Get_BLPList);
+            Assert.Contains("@xParam", FENNOLIN.DL.Lib.Query.Sql_BlackList.Sql_Get_BLPList_Filter);
+        }
+
         [Theory]
         [InlineData("john.doe+fax@example.com", true)]
         [InlineData("J\u00fcrgen_M-2", true)]

@@ -30,7 +30,8 @@ namespace FENNOLIN.DL.Lib.Query
 
         public static string Sql_Get_BLEList_ByBLP => BLE + "WHERE e.xBLpID = @xParam ORDER BY e.xDialString";
         public static string Sql_Get_BLP_ByID => BLP + "WHERE p.xBLpID = @xParam";
-        public static string Sql_Get_BLPList => BLP + "WHERE (@xParam IS NULL OR p.xName LIKE '%' + @xParam + '%') ORDER BY p.xName";
+        public static string Sql_Get_BLPList => BLP + "ORDER BY p.xName";
+        public static string Sql_Get_BLPList_Filter => BLP + "WHERE (@xParam IS NULL OR p.xName LIKE '%' + @xParam + '%') ORDER BY p.xName";
         public static string Sql_Get_ActiveBLPList => BLP + "WHERE p.xIsActive = 1 ORDER BY p.xName";
         public static string Sql_Get_ActiveBLPList_Filter => BLP + "WHERE p.xIsActive = 1 AND p.xName LIKE '%' + @xParam + '%' ORDER BY p.xName";
         public static string Sql_Get_DomainList_Subs_ByBLP => @"SELECT s.xSubscriberID AS xDomainID FROM dbo.fxtb_BlackList_Subscriptions s WITH (NOLOCK) WHERE s.xBLpID = @xParam AND s.xSubscriberTypeID = 'D'";
