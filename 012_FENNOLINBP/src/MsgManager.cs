@@ -2257,7 +2257,7 @@ namespace FENNOLIN.BP
                                 }
                                 else if (xsact.Status == (int)XsactStatus.FailedBlackList)
                                 {
-                                    if (!MsgHelper.IsBlackListed(_UserID, xsact.FaxCleansedAddr, _ConnStr, (int)BlackListType.Fax))
+                                    if (MsgHelper.IsBlackListed(_UserID, xsact.FaxCleansedAddr, _ConnStr, (int)BlackListType.Fax))
                                     {
                                         CreateSenderNotification(xsact.TransactID, true);
                                         return retVal;

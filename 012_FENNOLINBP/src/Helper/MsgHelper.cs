@@ -172,11 +172,11 @@ namespace FENNOLIN.BP.Helper
             foreach (var entry in entryList)
             {
                 // An outbound entry with "*" becomes a regex anchored only at the start. For
-                // example, "1800*" becomes "^1800.*", which matches "18005551212". Any other regex
-                // characters in the entry are not escaped.
+                // example, "1800*" becomes "^1800.*", which matches "18005551212". Any other
+                // character in the entry, such as "+" or brackets, matches only itself.
                 if (msgType == (int)MsgType.Outbound && entry.DialString.Contains("*"))
                 {
-                    Regex regex = new Regex(string.Format("^{0}", entry.DialString.Replace("*", ".*")));
+                    Regex regex = new Regex(string.Format("^{0}", Regex.Escape(entry.DialString).Replace(@"\*", ".*")));
                     // blackListed is overwritten on every wildcard entry, and the loop stops at
                     // the first match. An empty list returns false.
                     blackListed = regex.IsMatch(cleansedAddr);

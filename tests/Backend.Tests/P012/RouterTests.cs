@@ -7,20 +7,30 @@ using System.Dynamic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using FENNOLIN.BL.IF.Data;
 using FENNOLIN.DL.DC;
+using FENNOLIN.Entity.Cfg;
 using FENNOLIN.Entity.Fax;
+using FENNOLIN.Entity.Msg;
+using log4net.Appender;
 using Xunit;
 
 namespace Backend.Tests.P012
 {
     /// <summary>
     /// Outbound and inbound routing of FENNOLIN.BP's Router on rules and numbers made for the run
-    /// (its rule matching, time windows, custom dialing rules and the dial string it builds), and
-    /// the pages a message download or print keeps.
+    /// (its rule matching, time windows, custom dialing rules and the dial string it builds), the
+    /// pages a message download or print keeps, and the outbound blacklist check and its retry.
     /// </summary>
     public class RouterTests
     {
         private static readonly Assembly BP = typeof(FENNOLIN.BP.ProviderBP).Assembly;
+        private static readonly MemoryAppender Logged = new MemoryAppender();
+
+        static RouterTests()
+        {
+            log4net.Config.BasicConfigurator.Configure(log4net.LogManager.GetRepository(typeof(FENNOLIN.Log.LoggerManager).Assembly), Logged);
+        }
 
         private static object NewRouter()
         {
@@ -139,6 +149,42 @@ namespace Backend.Tests.P012
             byte[] pdf = (byte[])select.Invoke(null, args);
             Assert.Equal(4, args[5]);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
+        }
+
+        /// <summary>Runs with the blacklist lookup answering entries with the given dial strings.</summary>
+        private static object WithBlackList(Func<object> run, params string[] entries)
+        {
+            FieldInfo lookup = BP.GetType("FENNOLIN.BP.Helper.MsgHelper").GetField("cfgRetr", BindingFlags.Static | BindingFlags.NonPublic);
+            lookup.SetValue(null, Fake<ICfgRetrieval>.Of((m, a) => entries.Select(d => new BlackListEntry { DialString = d }).ToList()));
+            try { return run(); }
+            finally { lookup.SetValue(null, null); }
+        }
+
+        [Theory]
+        [InlineData("1800*", "18005551212", true)]
+        [InlineData("+1800*", "+18005551212", true)]
+        [InlineData("1[80]*", "18005551212", false)]
+        public void OutboundWildcardEntryMatchesItsOtherCharactersAsThemselves(string entry, string number, bool expected)
+        {
+            MethodInfo check = BP.GetType("FENNOLIN.BP.Helper.MsgHelper").GetMethod("IsBlackListed");
+            Assert.Equal(expected, (bool)WithBlackList(() => check.Invoke(null, new object[] { 7L, number, null, 1 }), entry));
+        }
+
+        /// <summary>A retry of a transact that failed on the blacklist tells the sender only while the number is still listed.</summary>
+        [Theory]
+        [InlineData("1800*", true)]
+        [InlineData("1900*", false)]
+        public void BlackListRetryNotifiesTheSenderOnlyWhileStillListed(string entry, bool notified)
+        {
+            var manager = new FENNOLIN.BP.MsgManager("127.0.0.1", new DbConnectionString(true));
+            var xsact = new Transact { TransactID = 5, Status = 2 /* failed on the blacklist */, FaxCleansedAddr = "18005551212" };
+            Type msgTypes = BP.GetType("FENNOLIN.BP.MsgTypes");
+            MethodInfo retry = typeof(FENNOLIN.BP.MsgManager).GetMethod("ContinueTransmission", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Transact), typeof(long), msgTypes, typeof(bool), typeof(string) }, null);
+            object[] args = { xsact, 5L, Enum.ToObject(msgTypes, 3), true, "" };
+            Logged.Clear();
+            // Both ways fail further on (no SQL Server, no template here); what was logged shows which way was taken.
+            Assert.ThrowsAny<Exception>(() => WithBlackList(() => retry.Invoke(manager, args), entry));
+            Assert.Equal(notified, Logged.GetEvents().Any(e => e.ExceptionObject?.StackTrace?.Contains("CreateSenderNotification") == true));
         }
 
         /// <summary>Bilevel pages 11, 12, ... pixels wide, so each page can be told apart.</summary>
