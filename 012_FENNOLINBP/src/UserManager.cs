@@ -182,8 +182,8 @@ namespace FENNOLIN.BP
 			try
 			{
 				Params.Add(new InputDataParameter("@xFromUserMsgID", fromUserMsgID, System.Data.DbType.Int64));
-				Params.Add(new InputDataParameter("@@xFromMessageID", fromMsgID, System.Data.DbType.Int64));
-				Params.Add(new InputDataParameter("@@xToMessageID", toMsgID, System.Data.DbType.Int64));
+				Params.Add(new InputDataParameter("@xFromMessageID", fromMsgID, System.Data.DbType.Int64));
+				Params.Add(new InputDataParameter("@xToMessageID", toMsgID, System.Data.DbType.Int64));
 
 				DbUtil.ExecuteSP("fxsp_Rendatra_Message_Reply_cr", Params, _ConnStr);
 			}
