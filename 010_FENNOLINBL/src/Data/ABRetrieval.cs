@@ -344,7 +344,7 @@ namespace FENNOLIN.BL.Data
             {
                 NameValueCollection inputs = new NameValueCollection();
                 inputs.Add("xAddrBookID", addrBookID.ToString());
-                inputs.Add("xSearchField", searchField);
+                inputs.Add("xSrchField", searchField);
 
                 contactLs = Retrieval.GetGridTable(GetGridType.AddrBook, ErrorGroup.Contact, pageNum, pageSize, orderByField,
                     orderByType, inputs, out itemCount, null, _ConnStr);
