@@ -440,8 +440,9 @@ namespace FENNOLIN.MigrationTool.Scripts
             // earlier than now plus one day, so a run also takes profiles due later the same day.
             // The next date comes from fxsp_Manipulate_Date applied once to the stored date. If
             // that result is still on an earlier day than now, it moves to the day after today.
-            // For example, a result 3 days back moves 3 + 1 = 4 days, to tomorrow at the same time
-            // of day. The stored next date changes before the profiles are selected, so a second
+            // For example, a result 3 days back moves 3 + 1 = 4 days, to tomorrow. The time of day
+            // is then set to xIntervalValue, the sync time kept in UTC (for example "22:30:00").
+            // The stored next date changes before the profiles are selected, so a second
             // call right after finds only profiles still due. The final SELECT returns the
             // password through dbo.fxfn_Decrypt as ExtAuthPwdX, and the caller reads it by that
             // column name.
@@ -461,6 +462,7 @@ namespace FENNOLIN.MigrationTool.Scripts
 	                    DECLARE @xIntervalValue nvarchar(10);
 	                    DECLARE @xAutoSyncNextDate datetime;
 	                    DECLARE @xNewDate datetime;
+	                    DECLARE @xNewDateString nvarchar(100);
 	                    DECLARE @tb_SyncDomainList TABLE (xNextSyncDomainID bigint);
 
 	                    IF (@xSyncSign = N'SYNC_SIGN_PLACEHOLDER') begin 
@@ -492,6 +494,10 @@ namespace FENNOLIN.MigrationTool.Scripts
 			                    IF (DATEDIFF(DAY,@xNewDate,@xCurrDate) > 0) begin 
 				                    SET @xNewDate = DATEADD(DAY,DATEDIFF(DAY,@xNewDate,@xCurrDate) + 1,@xNewDate);
 			                    end
+
+			                    SET @xNewDateString = CONVERT(VARCHAR(20),@xNewDate,102) + ' ' + @xIntervalValue;
+
+			                    SET @xNewDate = CONVERT(DATETIME, @xNewDateString, 102);
 
 			                    UPDATE dbo.fxtb_Domains_ExtAuth_Profiles WITH (ROWLOCK) 
 			                    SET xAutoSyncNextDate = @xNewDate 

@@ -197,10 +197,10 @@ namespace FENNOLIN.MigrationTool.Scripts
 		                    SET @xResultID = 1060;
 		                    INSERT INTO dbo.fxtb_BlackList_Entries (xBLpID,xDialString,xIsActive,xCrDate) VALUES (@xBLpID,@xDialString,@xIsActive,GETUTCDATE());
 
-		                    SET @xBLeID = @@IDENTITY; 
-
 		                    IF (@@ERROR <> 0) 
 			                    SET @xResultID = 1062;	
+
+		                    SET @xBLeID = @@IDENTITY; 
 	                    end	
                     END";
         }
@@ -272,11 +272,11 @@ namespace FENNOLIN.MigrationTool.Scripts
 
 		                    INSERT INTO dbo.fxtb_BlackList_Publications (xCreatorID,xName,xDesc,xIsActive,xCrDate,xMsgTypeID) VALUES (@xCreatorID,@xName,@xDesc,@xIsActive,GETUTCDATE(),@xMsgTypeID); 
                 	
-		                    SET @xBLpID = @@IDENTITY;
-
 		                    IF (@@error <> 0) begin 
 			                    SET @xResultID = 1052;
 		                    end
+
+		                    SET @xBLpID = @@IDENTITY;
 	                    end
                     END";
         }
@@ -361,10 +361,10 @@ namespace FENNOLIN.MigrationTool.Scripts
 
 		                    INSERT INTO dbo.fxtb_BlackList_Subscriptions (xSubscriberID,xSubscriberTypeID,xSubscriberTermID,xBLpID,xIsActive,xCrDate) VALUES (@xSubscriberID,@xSubscriberTypeID,@xSubscriberTermID,@xBLpID,@xIsActive,GETUTCDATE());
 		
-		                    SET @xBLsID = @@IDENTITY;		
-
 		                    IF (@@ERROR <> 0) 
 			                    SET @xResultID = 1072; 
+
+		                    SET @xBLsID = @@IDENTITY;		
 
 		                    IF (@xResultID = 1072 AND @xSubscriberTermID = 'EX') 
 			                    SET @xResultID = 1082;
@@ -668,10 +668,10 @@ namespace FENNOLIN.MigrationTool.Scripts
 		                    ,GETUTCDATE()
 	                    ); 
 	
-	                    SET @xCustomID = @@IDENTITY;
-	
 	                    IF (@@ERROR <> 0) 
 		                    SET @xResultID = 861;
+	
+	                    SET @xCustomID = @@IDENTITY;
 
 	                    RETURN; 
                     END";

@@ -100,6 +100,16 @@ namespace Backend.Tests.P024
         {
             // a failed UPDATE sets 691; it must not be overwritten by the success code 690
             Assert.DoesNotMatch(@"SET @xResultID = 691;\s*SET @xResultID = 690;", UpdatedProcedures.Msg_Track_Cfg_upd());
+            // a failed INSERT's @@ERROR is read before any other statement resets it
+            foreach (var sql in new[] { UpdatedProcedures.Msg_Track_Cfg_cr(), UpdatedProcedures.Doc_Folder_cr(), UpdatedProcedures.Domain_EmlMap_cr(),
+                UpdatedProcedures.BLE_cr(), UpdatedProcedures.BLP_cr(), UpdatedProcedures.BLS_cr(), UpdatedProcedures.Domain_CustR_cr() })
+                Assert.Matches(@"(?i)\);\s*IF \(@@ERROR <> 0\)", sql);
+        }
+
+        [Fact]
+        public void AutoSyncNextDateTakesTheSyncTimeOfDay()
+        {
+            Assert.Contains("CONVERT(VARCHAR(20),@xNewDate,102) + ' ' + @xIntervalValue", UpdatedProcedures.Domain_AutoSync_Profile_get());
         }
 
         private static void NewNode(Type nodeType, Domain domain, out object node)
