@@ -17,7 +17,11 @@ namespace FENNOLIN.SL.Admin.DomainManagement
 {
     public sealed class AddressBooks
     {
-        public const string ControlKey = "<control-key>";
+        /// <summary>
+        /// Key of the login password sent to the page and posted back encrypted (GetAddrBook
+        /// encrypts it): appSettings addrbook:ControlKey, else the built-in value.
+        /// </summary>
+        public static readonly string ControlKey = System.Configuration.ConfigurationManager.AppSettings["addrbook:ControlKey"] ?? "<control-key>";
 
         public class Record : IRequest
         {

@@ -18,7 +18,11 @@ namespace FENNOLIN.SL.Admin.DomainManagement
     {
         #region Public Members
 
-        public const string ControlKey = "b9201412-342d-4a59-8f95-cd529c95921d";
+        /// <summary>
+        /// Key of the login password sent to the page and posted back encrypted (DomainAddressBook
+        /// encrypts it): appSettings addrbook:ControlKey, else the built-in value.
+        /// </summary>
+        public static readonly string ControlKey = System.Configuration.ConfigurationManager.AppSettings["addrbook:ControlKey"] ?? "b9201412-342d-4a59-8f95-cd529c95921d";
 
         #endregion
 

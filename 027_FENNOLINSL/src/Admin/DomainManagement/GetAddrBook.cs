@@ -41,7 +41,7 @@ namespace FENNOLIN.SL.Admin.DomainManagement
         }
         #endregion
         #region Handler
-        public const string ControlKey = "<control-key>";
+        public static readonly string ControlKey = AddressBooks.ControlKey;
         public sealed class QueryHandler : IRequestHandler<Query, Model>
         {
             private readonly IObjRetrieval _objRetrieval;

@@ -15,7 +15,10 @@ namespace FENNOLIN.SL.User.AddressBook
 {
     public sealed class DomainAddressBook
     {
-        public const string ControlKey = "00000000-0000-0000-0000-000000000000";
+        /// <summary>
+        /// The key AddressBooksUser decrypts the posted login password with.
+        /// </summary>
+        public static readonly string ControlKey = Admin.DomainManagement.AddressBooksUser.ControlKey;
 
         public class Model : ISlModel
         {

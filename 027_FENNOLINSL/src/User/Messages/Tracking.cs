@@ -5,6 +5,8 @@ using MediatR;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Security.Claims;
 using System.Threading.Tasks;
 
 namespace FENNOLIN.SL.User.Messages
@@ -150,6 +152,15 @@ namespace FENNOLIN.SL.User.Messages
 				long userId = ConversionUtils.ConvertToLong(_authUserContext["FxUserID"]);
 
 				long msgId = ConversionUtils.ConvertToInt64(model.ID);
+				// Records are read from the tracking key's message and written to the saved one: the
+				// signed-in user (whom the injected retrieval answers for) must reach both as owner,
+				// approver or delegatee, as the viewer checks; admins act on their users' messages.
+				long keyMsgId = ConversionUtils.ConvertToLong(model.TrackingKeyInfo.MessageId);
+				if (!_authUserContext[ClaimTypes.Role].ToLower().Contains("admin")
+					&& (!_objRetrieval.IsMsgAccessible(msgId) || (keyMsgId > 0 && !_objRetrieval.IsMsgAccessible(keyMsgId))))
+				{
+					throw new GARTEVIOException(HttpStatusCode.Forbidden);
+				}
 				bool newTracking = Convert.ToBoolean(int.Parse(model.TrackingType));
 
 				Dictionary<string, string> trackRecCollection = null;

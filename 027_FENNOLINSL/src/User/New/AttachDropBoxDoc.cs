@@ -95,11 +95,23 @@ namespace FENNOLIN.SL.User.New
                 return response;
             }
 
+            /// <summary>
+            /// The hosts of the file links that the Dropbox chooser and the OneDrive picker return
+            /// (and their subdomains): Dropbox's direct and download links, OneDrive's download links
+            /// (personal accounts on onedrive.live.com, 1drv.com, livefilestore.com; work accounts
+            /// on sharepoint.com).
+            /// </summary>
+            private static readonly string[] DriveHosts = { "dropbox.com", "dropboxusercontent.com", "1drv.com", "livefilestore.com", "onedrive.live.com", "sharepoint.com" };
+
+            /// <summary>
+            /// Downloads a picked file; a link that is not https on one of DriveHosts gives null.
+            /// </summary>
             public static byte[] GetFileViaHttp(string url)
             {
                 Uri uri;
                 if (!Uri.TryCreate(url, UriKind.Absolute, out uri)
-                    || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
+                    || uri.Scheme != Uri.UriSchemeHttps
+                    || !DriveHosts.Any(h => uri.Host.Equals(h, StringComparison.OrdinalIgnoreCase) || uri.Host.EndsWith("." + h, StringComparison.OrdinalIgnoreCase)))
                 {
                     return null;
                 }

@@ -2,12 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using System.Net;
+using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
+using FENNOLIN;
 using FENNOLIN.BP;
+using FENNOLIN.BP.IF.Dir;
 using FENNOLIN.BP.IF.Retr;
+using FENNOLIN.Entity.Dir;
+using FENNOLIN.SL.Admin.DomainManagement;
+using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
 using FENNOLIN.SL.User.AddressBook;
+using FENNOLIN.SL.User.Messages;
 using FENNOLIN.SL.User.Messages.Split;
 using FENNOLIN.SL.User.New;
 using FENNOLIN.SL.User.Search;
@@ -93,6 +101,53 @@ namespace Backend.Tests.P027
             Assert.Equal("1007", record.MsgNo);
             Assert.Equal("Ken, Ann", record.RecipientList);
             Assert.Equal(3, record.MsgPageCount);
+        }
+
+        // Tracking save: a standard user who is not the message's owner, approver or delegatee is
+        // refused before any tracking record is read or written.
+        [Fact]
+        public async Task TrackingSaveOnAMessageTheUserCannotReachIsRefused()
+        {
+            var user = Fake<IAuthUserContext>.Of((m, a) => (string)a[0] == ClaimTypes.Role ? "STANDARD USER" : "5");
+            var retrieval = new Fake<IObjRetrieval>();
+            var save = new Tracking.SaveModel { ID = "7", TrackingType = "0", TrackingFormData = new FormModel[0],
+                TrackingKeyInfo = new Tracking.TrackingKeyInfo { UserId = "9", MessageId = "7", TrackingKey = 2 } };
+
+            var error = await Assert.ThrowsAsync<GARTEVIOException>(() => new Tracking.CommandHandler(user, null, retrieval.Object).Handle(save, CancellationToken.None));
+
+            Assert.Equal(HttpStatusCode.Forbidden, error.ErrorType);
+            Assert.Equal(new[] { "IsMsgAccessible" }, retrieval.Calls.Select(c => c.Item1));
+        }
+
+        // A file picked on a drive is fetched only by https from the drive's hosts: a link to an
+        // address of this machine is not downloaded.
+        [Fact]
+        public void DriveFileLinkToThisMachineIsNotFetched()
+        {
+            using (var local = new P030.Loopback { Reply = _ => (200, "internal") })
+            {
+                Assert.Null(AttachDropBoxDoc.AttachCommandHandler.GetFileViaHttp(local.Url + "/report.pdf"));
+            }
+        }
+
+        // A domain address book's login password, sent to the page encrypted, is read back by the
+        // connection test as the stored password.
+        [Fact]
+        public async Task DomainAddressBookPasswordComesBackFromThePage()
+        {
+            var book = new AddrBook { AddrBookID = 3, DomainID = 1, VisibilityID = 1, IsAddrBookExt = true, ConnectionType = 3, LoginPassword = "s3cret" };
+            var detail = await new DomainAddressBook.QueryDetailHandler(null, null, Fake<IObjRetrieval>.Of((m, a) => book))
+                .Handle(new DomainAddressBook.QueryDetail { Id = "3" }, CancellationToken.None);
+            var manager = new Fake<IUserManager>();
+
+            await new AddressBooksUser.TestReadQueryHandler(manager.Object).Handle(new AddressBooksUser.TestReadQuery
+            {
+                DomainID = "1", IsAddrBookExt = "true", ConnectionType = "3", Action = "12",
+                LoginPassword = detail.LoginPassword, LoginPasswordIsEncrypted = detail.LoginPasswordIsEncrypted
+            }, CancellationToken.None);
+
+            var tested = (AddrBook)manager.Calls.Single(c => c.Item1 == "TestExtConnection").Item2[0];
+            Assert.Equal("s3cret", tested.LoginPassword);
         }
     }
 }
