@@ -21,14 +21,18 @@ using FENNOLIN.BP.Identity;
 using FENNOLIN.BP.IF;
 using FENNOLIN.BP.IF.Retr;
 using FENNOLIN.Entity.Api;
+using FENNOLIN.Entity.Identity;
 using FENNOLIN.Entity.ViewModels;
 using FENNOLIN.SL.Admin.GlobalSettings;
 using FENNOLIN.SL.Admin.Support;
 using FENNOLIN.SL.Common;
 using FENNOLIN.SL.Context;
+using FENNOLIN.SL.Managers;
+using FENNOLIN.SL.Providers;
 using FENNOLIN.SL.PrinterApp;
 using FluentValidation;
 using MediatR;
+using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using ObdaTra.Areas.API.Controllers;
 using ObdaTra.Attributes;
@@ -445,6 +449,57 @@ namespace Backend.Tests.P008
 
                 var prices = await controller.Prices();
                 Assert.Equal(("_PricesContent2", null), (prices.ViewName, prices.Model));
+            }
+        }
+
+        // The signed-in user alone, as the user store gives it.
+        class OneUser : IUserEmailStore<UserIdentity, string>, IUserTwoFactorStore<UserIdentity, string>, IUserSecurityStampStore<UserIdentity, string>, IUserStore<UserIdentity>
+        {
+            public UserIdentity User;
+            public Task CreateAsync(UserIdentity user) => Task.CompletedTask;
+            public Task UpdateAsync(UserIdentity user) => Task.CompletedTask;
+            public Task DeleteAsync(UserIdentity user) => Task.CompletedTask;
+            public Task<UserIdentity> FindByIdAsync(string id) => Task.FromResult(id == User.Id ? User : null);
+            public Task<UserIdentity> FindByNameAsync(string name) => Task.FromResult<UserIdentity>(null);
+            public Task<UserIdentity> FindByEmailAsync(string email) => Task.FromResult(email == User.Email ? User : null);
+            public Task<string> GetEmailAsync(UserIdentity user) => Task.FromResult(user.Email);
+            public Task<bool> GetEmailConfirmedAsync(UserIdentity user) => Task.FromResult(true);
+            public Task SetEmailConfirmedAsync(UserIdentity user, bool confirmed) => Task.CompletedTask;
+            public Task SetTwoFactorEnabledAsync(UserIdentity user, bool enabled) { user.TwoFactorEnabled = enabled; return Task.CompletedTask; }
+            public Task<bool> GetTwoFactorEnabledAsync(UserIdentity user) => Task.FromResult(user.TwoFactorEnabled);
+            public Task SetSecurityStampAsync(UserIdentity user, string stamp) { user.SecurityStamp = stamp; return Task.CompletedTask; }
+            public Task<string> GetSecurityStampAsync(UserIdentity user) => Task.FromResult(user.SecurityStamp);
+            public void Dispose() { }
+        }
+
+        // User Settings (Api): two-factor sign-in is turned off only with a current code of the user's provider.
+        [Fact]
+        public async Task UserTwoFactorIsTurnedOffOnlyWithTheUsersCode()
+        {
+            var secret = System.Text.Encoding.ASCII.GetBytes("12345678901234567890");
+            var user = new UserIdentity { Id = "42", UserName = "jane", Email = "jane@example.com", TwoFactorEnabled = true,
+                TwoFactorProvider = "googletwofactorauthenticator", GoogleAuthSecretKey = OtpNet.Base32Encoding.ToString(secret) };
+            // Built on the store alone, as UserManager builds it: its own constructor reads settings that System.Web's
+            // configuration hides once a test has made an HttpContext.
+            var manager = (GartevioAppUserManager)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(GartevioAppUserManager));
+            typeof(UserManager<UserIdentity>).GetConstructor(new[] { typeof(IUserStore<UserIdentity>) }).Invoke(manager, new object[] { new OneUser { User = user } });
+            manager.RegisterTwoFactorProvider(user.TwoFactorProvider, new GoogleAuthenticatorTokenProvider());
+            var controller = On(new ObdaTra.Areas.User.Api.Settings.UserProfileController(null, null, null, manager));
+            controller.HttpContext.User = new System.Security.Claims.ClaimsPrincipal(new System.Security.Claims.ClaimsIdentity(new[] { new System.Security.Claims.Claim(System.Security.Claims.ClaimTypes.NameIdentifier, "42") }));
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            HttpContext.Current = new HttpContext(new SiteRequest());
+            try
+            {
+                var refused = await controller.DisabledTwoFactor(new VerifyCodeViewModel());
+                Assert.Equal(("false", true), (((FENNOLIN.SL.User.Settings.UserProfile.AuthenticationModel)refused.Data).Result, user.TwoFactorEnabled));
+
+                var done = await controller.DisabledTwoFactor(new VerifyCodeViewModel { Code = new OtpNet.Totp(secret).ComputeTotp() });
+                Assert.Equal(("true", false, null), (((FENNOLIN.SL.User.Settings.UserProfile.AuthenticationModel)done.Data).Result, user.TwoFactorEnabled, user.TwoFactorProvider));
+            }
+            finally
+            {
+                HttpContext.Current = null;
+                AppDomain.CurrentDomain.SetData(".appVPath", null);
             }
         }
 

@@ -307,7 +307,7 @@ namespace ObdaTra.Areas.User.Api.Settings
         }
 
         [HttpPost]
-        public async System.Threading.Tasks.Task<JsonResult> DisabledTwoFactor()
+        public async System.Threading.Tasks.Task<JsonResult> DisabledTwoFactor(VerifyCodeViewModel viewModel)
         {
             var result = new AuthenticationModel();
             if (ModelState.IsValid)
@@ -322,13 +322,20 @@ namespace ObdaTra.Areas.User.Api.Settings
                 {
                     var user = await _userManager.FindByIdAsync(User.Identity.GetUserId());
 
-                    user.GoogleAuthSecretKey = null;
-                    user.TwoFactorProvider = null;
+                    if (await _userManager.VerifyTwoFactorTokenAsync(user.Id, user.TwoFactorProvider, viewModel.Code))
+                    {
+                        user.GoogleAuthSecretKey = null;
+                        user.TwoFactorProvider = null;
 
-                    user.TwoFactorEnabled = false;
-                    await _userManager.UpdateAsync(user);
-                    await _userManager.SetTwoFactorEnabledAsync(user.Id, false);
-                    result.Result = "true";
+                        user.TwoFactorEnabled = false;
+                        await _userManager.UpdateAsync(user);
+                        await _userManager.SetTwoFactorEnabledAsync(user.Id, false);
+                        result.Result = "true";
+                    }
+                    else
+                    {
+                        result.Result = "false";
+                    }
                 }
                 catch (Exception)
                 {
