@@ -95,7 +95,7 @@ namespace ObdaTra.Controllers
 
         [HttpPost]
         [Route("SaveTracking")]
-        [RequestPropertyActionFilter(Messages = "MessageId")]
+        [RequestPropertyActionFilter(Messages = "ID")]
         [AccessMsgViewerAuthorize(Roles = "SYSTEM ADMIN, DOMAIN ADMIN, SUPER USER, STANDARD USER", CanWrite = true, AccessId = "AUS19")]
         public async Task SaveTracking(FENNOLIN.SL.User.Messages.Tracking.SaveModel model)
         {
