@@ -172,7 +172,7 @@ namespace FENNOLIN.SL.User.Messages
 					trackRecCollection = trackingFormData.ToDictionary(a => a.Id, a => a.Value);
 				}
 
-				TrackingKey objLoc = new TrackingKey(new FENNOLIN.BP.Retr.ObjRetrieval(ConversionUtils.ConvertToLong(model.TrackingKeyInfo.UserId)), ConversionUtils.ConvertToLong(model.TrackingKeyInfo.MessageId), ConversionUtils.ConvertToLong(model.TrackingKeyInfo.UserId), true, model.TrackingKeyInfo.TrackingKey);
+				TrackingKey objLoc = new TrackingKey(new FENNOLIN.BP.Retr.ObjRetrieval(ConversionUtils.ConvertToLong(model.TrackingKeyInfo.UserId)), keyMsgId, ConversionUtils.ConvertToLong(model.TrackingKeyInfo.UserId), true, model.TrackingKeyInfo.TrackingKey);
 				objLoc.CreateTracking();
 
 				List<FENNOLIN.Entity.Msg.TrackRec> resultRecord = objLoc.GetTrackRecs();
