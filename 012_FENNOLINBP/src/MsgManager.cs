@@ -518,6 +518,9 @@ namespace FENNOLIN.BP
             IMessageBL msgBL = ProviderBL.CreateMsgProvider(_UserID, _IPAddress, _Culture, _ConnStr);
             try
             {
+                // Cleared so that a failure before the message is created purges nothing that an
+                // earlier send on this manager created.
+                _MessageID = 0;
                 log.DebugFormat("[SendMsg]UserID:{0}; IsDelegated:{1}; SendType: {2}; SendFrmType: {3}", _UserID, isDelegated ? delegatorID : 0, sendType, sendFrmType);
 
                 if (recpList.Count == 0)
@@ -1212,12 +1215,12 @@ namespace FENNOLIN.BP
             catch (GARTEVIOException ex)
             {
                 // Empty-group errors pass through unchanged, generic send errors become the
-                // broadcast error code, and other GARTEVIO errors end the broadcast without being
-                // rethrown.
+                // broadcast error code, and other GARTEVIO errors pass through unchanged too.
                 if (ex.ErrorCode == RetCode.MSG_INVALID_GROUPMSTMEMBERS)
                     throw;
                 if (ex.ErrorCode == RetCode.MSG_SND_GENERIC)
                     throw new GARTEVIOException(RetCode.MSG_SND_GENERIC_BROADCAST, "Failed to send broadcast message(s)!", ex.ExceptionObj);
+                throw;
             }
             catch (System.Exception ex)
             {
