@@ -148,7 +148,8 @@ namespace FENNOLIN.Broadcast
                     // this throw a SocketException, which is how the loop ends.
                     var x=listener.Receive(ref endPoint);
                     // The callback runs on the listener thread, and a slow handler delays the next
-                    // receive. Type is never set, so it stays NewMessage.
+                    // receive. Type is never set, so it stays NewMessage. A handler's exception has
+                    // no caller on this thread to reach, so it is dropped and the loop goes on.
                     if (_broadcastEvent != null)
                     {
                         UdpBroadcastEventArgs args = new UdpBroadcastEventArgs();
@@ -157,7 +158,7 @@ namespace FENNOLIN.Broadcast
                         // packet's sender.
                         args.EndPoint = endPoint;
                         
-                        _broadcastEvent(args);
+                        try { _broadcastEvent(args); } catch (Exception) { }
                     }                   
                 }
             }

@@ -129,6 +129,30 @@ namespace Backend.Tests.P013
             }
         }
 
+        [Fact]
+        public void AHandlerThatThrowsLeavesTheListenerHearing()
+        {
+            int port = FreeUdpPort();
+            var received = new ManualResetEventSlim(false);
+            int calls = 0;
+            var listener = new UdpBroadcaster { PortNo = port };
+            listener.ReceiveEvent = e =>
+            {
+                if (Interlocked.Increment(ref calls) == 1) throw new InvalidOperationException("handler failed");
+                received.Set();
+            };
+            var sender = new UdpBroadcaster { PortNo = port };
+            try
+            {
+                Assert.True(listener.StartListener());
+                Assert.True(Hears(sender, received), "the listener stopped hearing after its handler threw");
+            }
+            finally
+            {
+                listener.Dispose();
+            }
+        }
+
         [Theory]
         [InlineData("192.168.1.10/24", "192.168.1.255")]
         [InlineData("10.20.30.40/8", "10.255.255.255")]
