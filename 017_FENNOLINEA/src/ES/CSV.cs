@@ -100,11 +100,11 @@ namespace FENNOLIN.EA.ES
                 if (!parser.EndOfData)
                 {
                     // The first line is kept as a data row unless _WithHeaders is true.
-                    // Empty header cells add an unnamed column.
+                    // Empty header cells, and cells that repeat a name, add an unnamed column.
                     headers = parser.ReadFields();
                     foreach (string colHeader in headers)
                     {
-                        if (!string.IsNullOrEmpty(colHeader))
+                        if (!string.IsNullOrEmpty(colHeader) && !dt.Columns.Contains(colHeader))
                         {
                             dt.Columns.Add(colHeader);
                         }

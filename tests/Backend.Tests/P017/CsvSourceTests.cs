@@ -64,6 +64,16 @@ namespace Backend.Tests.P017
         }
 
         [Fact]
+        public void CsvSourceKeepsAFirstLineThatRepeatsACell()
+        {
+            DataTable dt = new CSV(WriteFile("Yes,Yes,No\nNo,Yes,Yes\n"), false, "CSVDelimited").ReadDataSource(null);
+
+            Assert.Equal(2, dt.Rows.Count);
+            Assert.Equal(new[] { "Yes", "Yes", "No" }, dt.Rows[0].ItemArray);
+            Assert.Equal(new[] { "No", "Yes", "Yes" }, dt.Rows[1].ItemArray);
+        }
+
+        [Fact]
         public void CsvSourceFailsOnAShortLineAndTheOdbcTestReportsNoDriver()
         {
             CSV csv = new CSV(WriteFile("a,b,c\nd,e\n"), false, "CSVDelimited");
