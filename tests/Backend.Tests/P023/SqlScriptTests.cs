@@ -99,6 +99,7 @@ namespace Backend.Tests.P023
             Assert.Matches(@"\);\s*IF \(@@ERROR <> 0\)\s*SET @xResultID = 211;", SqlHelper_SP.Contact_Cr_Alter01_SCOPEIDENTITY());
             Assert.Matches(@"\);\s*IF \(@@ERROR <> 0\)\s*SET @xResultID = 701;", SqlHelper_SP.Doc_Folder_Cr_Alter01_SCOPEIDENTITY());
             Assert.Matches(@"(?<!IDENTITY\()\);\s*IF \(@@ERROR <> 0\)\s*SET @xResultID = 821;", SqlHelper_SP.Domain_EmlMap_cr_Alter01_SCOPEIDENTITY());
+            Assert.Matches(@"(?<!IDENTITY\()\);\s*IF \(@@ERROR <> 0\)\s*SET @xResultID = 912;", SqlHelper_SP.Msg_Track_Dict_Cr_Alter01_SCOPEIDENTITY());
         }
 
         [Fact]
