@@ -202,11 +202,9 @@ namespace FENNOLIN.Network.IO
                         // error.
                         if (extension.ToLowerInvariant().Equals(".enc"))
                         {
-                            // This is a bare file name with no folder, so the output is resolved
-                            // against the current working directory rather than the input's
-                            // folder. Example: "\\srv\d\a.pdf.enc" writes "a.pdf" to the working
-                            // directory.
-                            String outFile = Path.GetFileNameWithoutExtension(input);
+                            // The output is written beside the input with ".enc" removed.
+                            // Example: "\\srv\d\a.pdf.enc" writes "\\srv\d\a.pdf".
+                            String outFile = input.Remove(input.Length - extension.Length);
                             DecryptFile(input, outFile);
                         }
                     }
@@ -313,9 +311,9 @@ namespace FENNOLIN.Network.IO
                 if (file.Exists)
                 {
                     // When either side is ".enc", the file is rewritten rather than moved. A
-                    // ".enc" source is decrypted and anything else is encrypted, and the source
-                    // file is left in place. When both sides are ".enc", the bytes are decrypted
-                    // while keeping the ".enc" name.
+                    // ".enc" source is decrypted and a ".enc" destination is encrypted, and the
+                    // source file is left in place. When both sides are ".enc", the bytes are
+                    // decrypted and encrypted again, so the new file stays encrypted.
                     if (System.IO.Path.GetExtension(pDestination).ToLowerInvariant().Equals(".enc") || System.IO.Path.GetExtension(pNewDestination).ToLowerInvariant().Equals(".enc"))
                     {
                         using (FileStream fs = new FileStream(pDestination, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
@@ -323,11 +321,11 @@ namespace FENNOLIN.Network.IO
                             Byte[] bin = new Byte[fs.Length];
                             // A single Read call is relied on to fill the whole buffer.
                             fs.Read(bin, 0, bin.Length);
-                            Byte[] newBin = null;
+                            Byte[] newBin = bin;
                             if (System.IO.Path.GetExtension(pDestination).ToLowerInvariant().Equals(".enc"))
                             { newBin = FileSecure.DecryptFile(bin, _FileKey); }
-                            else
-                            { newBin = FileSecure.EncryptFile(bin, _FileKey); }
+                            if (System.IO.Path.GetExtension(pNewDestination).ToLowerInvariant().Equals(".enc"))
+                            { newBin = FileSecure.EncryptFile(newBin, _FileKey); }
                             using (FileStream fnew = new FileStream(pNewDestination, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
                             {
                                 fnew.Write(newBin, 0, newBin.Length);
@@ -856,12 +854,13 @@ namespace FENNOLIN.Network.IO
                         Stream stream = fs;
                         Byte[] bin = new Byte[fs.Length];
                         fs.Read(bin, 0, bin.Length);
+                        // A plain file is decoded from fs, so it is wound back to the start after
+                        // the Read above.
+                        fs.Position = 0;
                         if (System.IO.Path.GetExtension(pPath).ToLowerInvariant().Equals(".enc"))
                         {
                             bin = FileSecure.DecryptFile(bin, _FileKey);
-                            // Only decrypted content is read through a MemoryStream. A plain file
-                            // is decoded from fs, whose position is already at the end after the
-                            // Read above.
+                            // Only decrypted content is read through a MemoryStream.
                             stream = new MemoryStream(bin);
                             isEncrypted = true;
                         }
@@ -1063,17 +1062,33 @@ namespace FENNOLIN.Network.IO
         }
 
         /// <summary>
-        /// Appends plain text even to a ".enc" file, so encrypted content gets unencrypted bytes
-        /// added after it. The size is then found by calling the public GetFileInfo.
+        /// Appends the text in the given encoding. A ".enc" file is decrypted, the text added and
+        /// the whole encrypted again. The size is then found by calling the public GetFileInfo.
         /// </summary>
         private Int32 AppendFile(String destination, String content, Encoding encoding)
         {
             Int32 lRes = 0;
             String pPath = FilePath.GetUNCPath(destination);
             CreateDirIfNotExist(pPath);
-            using (StreamWriter outputWriter = new StreamWriter(new FileStream(pPath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite)))
+            Byte[] outByte = encoding.GetBytes(content);
+            FileMode mode = FileMode.Append;
+            if (System.IO.Path.GetExtension(pPath).ToLowerInvariant().Equals(".enc"))
             {
-                outputWriter.Write(content);
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    if (File.Exists(pPath))
+                    {
+                        Byte[] oldByte = FileSecure.DecryptFile(File.ReadAllBytes(pPath), _FileKey);
+                        ms.Write(oldByte, 0, oldByte.Length);
+                    }
+                    ms.Write(outByte, 0, outByte.Length);
+                    outByte = FileSecure.EncryptFile(ms.ToArray(), _FileKey);
+                }
+                mode = FileMode.Create;
+            }
+            using (FileStream fs = new FileStream(pPath, mode, FileAccess.Write, FileShare.ReadWrite))
+            {
+                fs.Write(outByte, 0, outByte.Length);
             }
 
             // This nested call grants access and then releases it in its own finally block. That

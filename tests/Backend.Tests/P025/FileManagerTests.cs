@@ -51,6 +51,12 @@ namespace Backend.Tests.P025
             Assert.True(fm.MoveFile(enc, back));
             Assert.True(File.Exists(enc));
             Assert.Equal(_content, File.ReadAllBytes(back));
+
+            string encCopy = In("copy", "doc.txt.enc");
+            Assert.True(fm.MoveFile(enc, encCopy));
+            Assert.NotEqual(_content, File.ReadAllBytes(encCopy));
+            Assert.True(fm.GetFileInfo(encCopy, out info));
+            Assert.Equal(_content, info.FileBytes);
         }
 
         [Fact]
@@ -62,6 +68,10 @@ namespace Backend.Tests.P025
             Assert.True(fm.EncryptSingleFile(single, In("one.pdf.x")));
             Assert.True(fm.DecryptSingleFile(In("one.pdf.x"), In("one.copy.pdf")));
             Assert.Equal(_content, File.ReadAllBytes(In("one.copy.pdf")));
+            Assert.True(fm.EncryptMultipleFile(new[] { single }, false));
+            File.Delete(single);
+            Assert.True(fm.DecryptMultipleFile(new[] { single + ".enc" }, false));
+            Assert.Equal(_content, File.ReadAllBytes(single));
 
             string folder = In("batch");
             Directory.CreateDirectory(Path.Combine(folder, "deep"));
@@ -77,6 +87,24 @@ namespace Backend.Tests.P025
             Assert.True(fm.DecryptMultipleFile(new[] { folder }, true));
             Assert.Equal(_content, File.ReadAllBytes(Path.Combine(folder, "a.tif")));
             Assert.Equal(_content, File.ReadAllBytes(Path.Combine(folder, "deep", "b.tif")));
+        }
+
+        [Fact]
+        public void AppendFileWritesTheGivenEncodingAndKeepsAnEncFileEncrypted()
+        {
+            var fm = new FileManager();
+            int size;
+            string plain = In("log", "latin.txt"), enc = In("log", "day.log.enc");
+
+            Assert.True(fm.AppendFile(plain, "caf\u00e9 ", Encoding.GetEncoding("ISO-8859-1"), out size));
+            Assert.True(fm.AppendFile(plain, "na\u00efve", Encoding.GetEncoding("ISO-8859-1"), out size));
+            Assert.Equal(Encoding.GetEncoding("ISO-8859-1").GetBytes("caf\u00e9 na\u00efve"), File.ReadAllBytes(plain));
+
+            Assert.True(fm.WriteFile(enc, "first run\n", out size));
+            Assert.True(fm.AppendFile(enc, "second run\n", out size));
+            string text;
+            Assert.True(fm.ReadToEnd(enc, out text));
+            Assert.Equal("first run\nsecond run\n", text);
         }
 
         [Theory]
