@@ -356,9 +356,12 @@ namespace FENNOLIN.SL.Admin.Utilities
                     var fixedWidthColumn = columns.Where(a => !String.IsNullOrEmpty(a.Width) && !a.Width.ToLower().Equals("auto"));
                     var totalFixedWidth = fixedWidthColumn.Select(a => double.Parse(a.Width)).Sum();
                     var remainingWidth = maxWidth  - totalFixedWidth;
+                    // When the fixed widths leave no room, each auto column takes an even share of
+                    // the page (maxWidth / columns) and the fixed columns are scaled into the rest.
+                    var autoWidth = remainingWidth < 0 ? maxWidth / columns.Count() * (columns.Count() - fixedWidthColumn.Count()) : remainingWidth;
                     // If every column has a fixed width, this divides by zero, giving Infinity or
                     // NaN. The result is never used, because no column takes the else branch.
-                    var widthPerColumn = remainingWidth / (columns.Count() - fixedWidthColumn.Count());
+                    var widthPerColumn = autoWidth / (columns.Count() - fixedWidthColumn.Count());
 
                     int row = 0;
                     for (int i = 0; i < columns.Count(); i++)
@@ -374,11 +377,11 @@ namespace FENNOLIN.SL.Admin.Utilities
                         {
                             double width = double.Parse(column.Width);
                             // When the fixed widths add up to more than maxWidth, they are scaled
-                            // to fit exactly. With widths 400 and 400 and a maxWidth of 650, each
-                            // becomes 400 / (800 / 650) = 325.
+                            // to fit exactly beside the auto columns. With widths 400 and 400, no
+                            // auto column and a maxWidth of 650, each becomes 400 / (800 / 650) = 325.
                             if (remainingWidth < 0)
                             {
-                                width = width / (totalFixedWidth / maxWidth);
+                                width = width / (totalFixedWidth / (maxWidth - autoWidth));
                             }
                             
                             ColumnWidth columnWidth = new ColumnWidth(width, true);

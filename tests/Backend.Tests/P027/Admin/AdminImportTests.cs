@@ -211,6 +211,54 @@ namespace Backend.Tests.P027
             Assert.Equal("587", ((List<FENNOLIN.Entity.Cfg.DomainConfig>)admin.Calls.Single(c => c.Item1 == "SaveSetting").Item2[1]).Single().ConfigValue);
         }
 
+        // Resetting the SMTP relay clears the domain's delivery method only when the relay is that
+        // method; another working method (here MailGun) stays.
+        [Theory]
+        [InlineData("MG", false)]
+        [InlineData("smtpc", true)]
+        public void SmtpRelayResetClearsTheDeliveryMethodOnlyWhenItIsTheRelay(string method, bool cleared)
+        {
+            var configs = new List<FENNOLIN.Entity.Cfg.DomainConfig>
+            {
+                new FENNOLIN.Entity.Cfg.DomainConfig { ConfigID = "EMAIL.SEND.SERVER", ConfigValue = "smtp.example.test" },
+                new FENNOLIN.Entity.Cfg.DomainConfig { ConfigID = "EMAIL.SEND.DELIVERY.METHOD", ConfigValue = method },
+            };
+            var mediator = new Fake<MediatR.IMediator> { Answer = (m, a) => System.Threading.Tasks.Task.FromResult(new SmtpActionResponse()) };
+
+            var response = new DeleteSmtpAuthRequestHandler(mediator.Object, Fake<IObjRetrieval>.Of((m, a) => configs), new Fake<IAdminManager>().Object)
+                .Handle(new DeleteSmtpAuthRequest { DomainId = 1, IsSmtpc = true }, CancellationToken.None).Result;
+
+            Assert.True(response.IsSuccess, response.Message);
+            Assert.Equal("", configs[0].ConfigValue);
+            var clearSent = mediator.Calls.Any(c => c.Item2[0] is FENNOLIN.SL.Admin.DomainSettings.Smtp.Configs.UpdateDomainSmtpConfigRequest r && r.Action == 3);
+            Assert.Equal(cleared ? "" : method, clearSent ? "" : configs[1].ConfigValue);
+        }
+
+        // Fixed column widths wider than the page leave each auto-width column an even share of the
+        // page (650 wide in portrait) instead of a negative width; the fixed ones shrink into the rest.
+        [Fact]
+        public void ExportAutoColumnKeepsItsShareBesideFixedColumnsWiderThanThePage()
+        {
+            var export = new Report.ExportQuery
+            {
+                FileName = "users", FileExt = ".xlsx", IsReturnFile = true, DateRange = "2026-01-01|2026-01-31",
+                Column = new[] { "UserName=400px", "DisplayName=auto", "Email=400" }.Select(c => new ExcelColumnModel { Field = c.Split('=')[0], Title = c.Split('=')[0], Width = c.Split('=')[1], Hidden = "false" }).ToList(),
+                Data = new[] { (IEnumerable<ExcelColumnModel>)new[] { Cell("UserName", "alice"), Cell("DisplayName", "Alice Ames"), Cell("Email", "alice@example.test") } }.ToList(),
+            };
+
+            var exported = new Report.ExportHandler(Context(), Fake<IIdentityCollaborator>.Of((m, a) => null), null).Handle(export, CancellationToken.None).Result;
+
+            Assert.Equal("Success", exported.Status);
+            var xlsx = Convert.FromBase64String(exported.Data.DataUri.Substring(exported.Data.DataUri.IndexOf(",") + 1));
+            using (var doc = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(new MemoryStream(xlsx), false))
+            {
+                // Widths in the file are in characters: (pixels - 5) / 7, so a third of 650 is about 30.2.
+                var widths = doc.WorkbookPart.WorksheetParts.First().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Column>().Select(c => c.Width.Value).ToList();
+                Assert.Equal(3, widths.Count);
+                Assert.All(widths, w => Assert.InRange(w, 29.5, 31.0));
+            }
+        }
+
         [Fact]
         public void InboundRoutingLaterPageStartsAfterTheRowsSkipped()
         {

@@ -37,6 +37,7 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
             {
                 try
                 {
+                    string deletedType = null;
                     if (request.IsSmtpc)
                     {
                         var result = _objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, request.DomainId);
@@ -54,12 +55,13 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
                             {
                                 dc.ConfigValue = "0";
                             }
-                            else
+                            else if(dc.ConfigID != "EMAIL.SEND.DELIVERY.METHOD")
                             {
                                 dc.ConfigValue = "";
                             }
                         }
                         _adminManager.SaveSetting(DomainConfigType.SMTPRelay, result);
+                        deletedType = "smtpc";
                         response.Message = "Successfuly removed";
                         response.IsSuccess = true;
                     }
@@ -70,16 +72,22 @@ namespace FENNOLIN.SL.Admin.DomainSettings.Smtp
                         {
                             dbContext.SmtpAuthSettings.Remove(entity);
                             await dbContext.SaveChangesAsync();
+                            deletedType = entity.Type;
                             response.Message = "Successfuly removed";
                             response.IsSuccess = true;
                         }
                     }
 
-                    var effectiveSmtp = await _mediator.Send(new UpdateDomainSmtpConfigRequest
+                    // The domain's delivery method is cleared only when it is the method just removed.
+                    var deliveryMethod = _objRetrieval.GetDomainConfigList(DomainConfigType.SMTPRelay, request.DomainId).Find(c => c.ConfigID == "EMAIL.SEND.DELIVERY.METHOD")?.ConfigValue;
+                    if (deletedType != null && string.Equals(deliveryMethod, deletedType, StringComparison.OrdinalIgnoreCase))
                     {
-                        DomainId = request.DomainId,
-                        Action = 3
-                    });
+                        var effectiveSmtp = await _mediator.Send(new UpdateDomainSmtpConfigRequest
+                        {
+                            DomainId = request.DomainId,
+                            Action = 3
+                        });
+                    }
                 }
                 catch (Exception ex)
                 {
