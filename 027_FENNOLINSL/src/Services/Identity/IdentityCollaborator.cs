@@ -205,7 +205,7 @@ namespace FENNOLIN.SL.Services.Identity
                 result = new IdentityResult<string>(uid);
                 Create = result;
                 if (sendEmailConfirmation)
-                    SendConfirmationEmail(uid, user.UserName).ConfigureAwait(false);
+                    SendConfirmationEmail(uid, user.UserName).GetAwaiter().GetResult();
             }
             else
             {
@@ -383,7 +383,7 @@ namespace FENNOLIN.SL.Services.Identity
                     result = new IdentityResult<string>(uid);
                     Create = result;
                     if (sendEmailConfirmation)
-                        SendConfirmationEmail(uid, user.UserName).ConfigureAwait(false);
+                        SendConfirmationEmail(uid, user.UserName).GetAwaiter().GetResult();
                 }
                 else
                 {
@@ -408,17 +408,17 @@ namespace FENNOLIN.SL.Services.Identity
 
             var _mediator = DependencyResolver.Current.GetService<IMediator>();
 
-            var code = await _manager.GenerateEmailConfirmationTokenAsync(userId);
+            var code = await _manager.GenerateEmailConfirmationTokenAsync(userId).ConfigureAwait(false);
 
-            var configUrl = await _mediator.Send(new ConfigServerUrl.Query() { ConfigId = "CONFIG.SERVER.URL" });
+            var configUrl = await _mediator.Send(new ConfigServerUrl.Query() { ConfigId = "CONFIG.SERVER.URL" }).ConfigureAwait(false);
             // The token is URL-encoded, since it can hold characters that are not valid in a query
             // string.
             var callbackUrl = configUrl.Url + "/confirmation?u=" + userId + "&c=" + urlHelper.Encode(code);
 
-            string message = await resourceHandler.Read(urlHelper.RequestContext.HttpContext.Server.MapPath("~/Common/Templates/EmailConfirmation.txt"));
+            string message = await resourceHandler.Read(urlHelper.RequestContext.HttpContext.Server.MapPath("~/Common/Templates/EmailConfirmation.txt")).ConfigureAwait(false);
             message = message.Replace("{username}", username);
             message = message.Replace("$$CONFIG.SERVER.URL$$", callbackUrl);
-            await _manager.SendEmailAsync(userId, "Please verify your account", message);
+            await _manager.SendEmailAsync(userId, "Please verify your account", message).ConfigureAwait(false);
         }
 
         /// <summary>
