@@ -938,29 +938,33 @@ namespace FENNOLIN.SL.User.Settings
             public async Task<AddAsNewModel> Handle(AddAsNewQuery request, CancellationToken cancellationToken)
             {
 
-                // The parsers here are built and then thrown away, so the result is always "true".
-                // Any error in validation shows up only as an exception from a constructor.
+                // The parsers here only check the address: one the parser finds invalid throws
+                // with its error, so "true" means the address can be added.
                 var type = Convert.ToInt32(request.Type);
                 switch (type)
                 {
 
                     case (int)AddressType.Email:
                         var parser = new EmailParser(request.Address, request.Format);
+                        if (!parser.IsValid) throw new Exception(parser.ErrorInfo);
 
                         break;
                     case (int)AddressType.Telco:
                     case (int)AddressType.Landline:
                     case (int)AddressType.LandlineSip:
                         var telcoParser = new TelcoParser(request.Number);
+                        if (!telcoParser.IsValid) throw new Exception(telcoParser.ErrorInfo);
 
                         break;
                     case (int)AddressType.Http:
                     case (int)AddressType.Https:
                         var httpParser = new UrlParser(request.Address, request.UID, request.Password, request.Format);
+                        if (!httpParser.IsValid) throw new Exception(httpParser.ErrorInfo);
 
                         break;
                     case (int)AddressType.File:
                         var fileParser = new FileParser(request.Server, request.Path, request.UID, request.Password, request.Format);
+                        if (!fileParser.IsValid) throw new Exception(fileParser.ErrorInfo);
 
                         break;
                 }

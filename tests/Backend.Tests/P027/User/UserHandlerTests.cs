@@ -164,5 +164,18 @@ namespace Backend.Tests.P027
             var tested = (AddrBook)manager.Calls.Single(c => c.Item1 == "TestExtConnection").Item2[0];
             Assert.Equal("s3cret", tested.LoginPassword);
         }
+
+        // Profile "add as new": an address its parser finds invalid is refused with the parser's
+        // error instead of being answered "true".
+        [Fact]
+        public async Task ProfileAddAsNewRefusesAnInvalidAddress()
+        {
+            var handler = new FENNOLIN.SL.User.Settings.UserProfile.AddAsNewhandler(null, null, null, null, null, null, null);
+
+            var error = await Assert.ThrowsAsync<Exception>(() => handler.Handle(
+                new FENNOLIN.SL.User.Settings.UserProfile.AddAsNewQuery { Type = "1", Address = "not an address", Format = "PDF" }, CancellationToken.None));
+
+            Assert.Equal(ErrorMessage.InvalidEmailAddress, error.Message);
+        }
     }
 }
