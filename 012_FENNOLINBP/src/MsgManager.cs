@@ -1214,10 +1214,8 @@ namespace FENNOLIN.BP
             }
             catch (GARTEVIOException ex)
             {
-                // Empty-group errors pass through unchanged, generic send errors become the
-                // broadcast error code, and other GARTEVIO errors pass through unchanged too.
-                if (ex.ErrorCode == RetCode.MSG_INVALID_GROUPMSTMEMBERS)
-                    throw;
+                // Generic send errors become the broadcast error code; other GARTEVIO errors,
+                // empty-group errors among them, pass through unchanged.
                 if (ex.ErrorCode == RetCode.MSG_SND_GENERIC)
                     throw new GARTEVIOException(RetCode.MSG_SND_GENERIC_BROADCAST, "Failed to send broadcast message(s)!", ex.ExceptionObj);
                 throw;
